@@ -1,0 +1,6 @@
+using System;
+
+public interface ISubscriber {
+	Action<object[]> Handler { set; }
+	void Unsubscribe();
+}

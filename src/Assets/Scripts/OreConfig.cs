@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class OreConfig : MonoBehaviour {
+	public GameObject[] m_ores;
+}

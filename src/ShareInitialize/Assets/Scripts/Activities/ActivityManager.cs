@@ -1,0 +1,53 @@
+using UnityEngine;
+using System;
+
+using confint = System.Int32;
+using strint = System.Int32;
+using keyint = System.Int32;
+using floatint = System.Single;
+
+internal enum RiChangHuoDong_Type
+{
+	BOSS1,
+	BOSS2, 
+	DuoRenFuBen, 
+	CostumeBall, 
+	JunTuanZhan, 
+	JunTuanBoss,
+	CrossServerBattle,
+	XianShiZheKou,
+	
+}
+	
+internal enum MeiRiRenWu_Type
+{
+	YaoQianShu, 
+	JingJiChang, 
+	AthleticsDraw,
+	JingYingFuBen,
+	ZhanShenTa,
+	MaoXianDaoXunBao,
+	MaoXianDaoTanXian,
+	JunTuanJuanZeng,
+	ShiShen, 
+	ShangDuiHuSong							//商队护送
+	,JueDouChang//决斗场
+}
+
+internal enum JiangLi_Type
+{
+	XinShouJiangLi, 
+	ShangXianJiangLi,
+	ZaiXianJiangLi,
+	PaiMingJiangLi,
+	MeiRiQianDao,
+	BossJiangLi,
+	JunTuanZhanJiangLi,
+	TiLiJiangLi,
+	XinShouLiBao,
+	HuoDongJiangLi,
+	ShouChongJiangLi,
+	ZhengBaZhanJiangLi,
+	JueDouJiangLi,
+
+}

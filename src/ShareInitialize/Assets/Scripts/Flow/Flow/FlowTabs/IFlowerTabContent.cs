@@ -1,0 +1,6 @@
+using ixtador;
+
+public interface IFlowerTabContent
+{
+	void SetTarget(Socialist target);
+}

@@ -1,0 +1,211 @@
+// Stand-in for the Unity engine (UnityEngine.dll): Transform, the object hierarchy with positions, and the
+// blank placeholders that stand for scene content no code created.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        Transform m_parent;
+        readonly List<Transform> m_children = new List<Transform>();
+
+        public Vector3 localPosition = Vector3.zero;
+        public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localScale = Vector3.one;
+
+        internal List<Transform> Children() { return new List<Transform>(m_children); }
+
+        internal void RemoveChild(Transform t) { m_children.Remove(t); }
+
+        internal void CopyLocal(Transform t)
+        {
+            localPosition = t.localPosition;
+            localRotation = t.localRotation;
+            localScale = t.localScale;
+        }
+
+        internal void SetParentInternal(Transform p)
+        {
+            if (m_parent != null) m_parent.m_children.Remove(this);
+            else SceneGraph.ms_roots.Remove(gameObject);
+            m_parent = p;
+            if (p != null) p.m_children.Add(this);
+            else if (!gameObject.m_isAsset) SceneGraph.ms_roots.Add(gameObject);
+        }
+
+        public Transform parent
+        {
+            get { return m_parent; }
+            set
+            {
+                if (value == m_parent) return;
+                bool before = gameObject.activeInHierarchy;
+                Vector3 pos = position;
+                Quaternion rot = rotation;
+                SetParentInternal(value);
+                if (value != null && value.gameObject.m_isAsset != gameObject.m_isAsset) MarkAsset(value.gameObject.m_isAsset);
+                position = pos;
+                rotation = rot;
+                gameObject.OnHierarchyActiveChanged(before);
+            }
+        }
+
+        void MarkAsset(bool asset)
+        {
+            gameObject.m_isAsset = asset;
+            foreach (Transform c in m_children) c.MarkAsset(asset);
+        }
+
+        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
+
+        public int childCount { get { return m_children.Count; } }
+
+        public Transform GetChild(int index) { return m_children[index]; }
+
+        public int GetChildCount() { return m_children.Count; }
+
+        public IEnumerator GetEnumerator() { return Children().GetEnumerator(); }
+
+        Matrix4x4 LocalMatrix { get { return Matrix4x4.TRS(localPosition, localRotation, localScale); } }
+
+        public Matrix4x4 localToWorldMatrix
+        {
+            get { return m_parent == null ? LocalMatrix : m_parent.localToWorldMatrix * LocalMatrix; }
+        }
+
+        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+
+        public Vector3 position
+        {
+            get { return m_parent == null ? localPosition : m_parent.localToWorldMatrix.MultiplyPoint(localPosition); }
+            set { localPosition = m_parent == null ? value : m_parent.worldToLocalMatrix.MultiplyPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return m_parent == null ? localRotation : m_parent.rotation * localRotation; }
+            set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return localRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+
+        public Vector3 lossyScale
+        {
+            get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); }
+        }
+
+        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
+        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
+        public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint(p); }
+        public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint(p); }
+
+        public void Translate(Vector3 translation) { localPosition += rotation * translation; }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+
+        public void LookAt(Vector3 worldPosition)
+        {
+            Vector3 dir = worldPosition - position;
+            if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir);
+        }
+
+        public void LookAt(Transform target) { LookAt(target.position); }
+
+        internal Transform FindExisting(string path)
+        {
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = null;
+                foreach (Transform c in t.m_children)
+                    if (!c.m_destroyed && c.gameObject.name == part) { next = c; break; }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        internal Transform FindDeep(string name)
+        {
+            if (gameObject.name == name) return this;
+            foreach (Transform c in m_children)
+            {
+                Transform f = c.FindDeep(name);
+                if (f != null) return f;
+            }
+            return null;
+        }
+
+        // A path that does not exist under scene content is a blank placeholder: the scene would have held it.
+        public Transform Find(string name)
+        {
+            Transform t = FindExisting(name);
+            if (t != null || !gameObject.m_sceneContent) return t;
+            t = this;
+            foreach (string part in name.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = t.FindExisting(part);
+                t = next != null ? next : GameObject.Placeholder(part, t).transform;
+            }
+            return t;
+        }
+
+        public Transform FindChild(string name) { return Find(name); }
+
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.m_parent) if (t == parent) return true;
+            return false;
+        }
+    }
+
+    // Scene content that no code created: the public GameObject and Component fields of a component on scene
+    // content get blank placeholders, as the scene would have filled them.
+    static class Placeholders
+    {
+        static int ms_depth;
+
+        internal static void FillFields(Component c)
+        {
+            if (ms_depth > 1) return;
+            ms_depth++;
+            try { Fill(c); }
+            finally { ms_depth--; }
+        }
+
+        static void Fill(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(GameObject))
+                        f.SetValue(c, GameObject.Placeholder(f.Name, null));
+                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+                    {
+                        if (ft == typeof(Transform)) f.SetValue(c, GameObject.Placeholder(f.Name, c.transform).transform);
+                        else f.SetValue(c, GameObject.Placeholder(f.Name, c.transform).GetComponent(ft));
+                    }
+                }
+        }
+    }
+}

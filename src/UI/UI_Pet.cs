@@ -1,6 +1,4 @@
 using UnityEngine;
-using mw.Pet;
-using mw.Plugins;
 
 public class UI_Pet : MWGUIPageMobile
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using mw.Pet;
-using proto;
-using mw.Plugins;
 
 public class UI_PetRecruit : MWGUIPageMobile
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using mw.Enums;
 using System.Collections.Generic;
 
 /// <summary>

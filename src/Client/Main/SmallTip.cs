@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ixtador;
 using UnityEngine;
-using UILockType = mw.Enums.UILockType;
 
 //小标记系统，如天赋需点、技能点，礼包
 public class SmallTip : MonoBehaviour {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ixtador;
-using mw.Enums;
 
 public class BossData
 {

@@ -1,6 +1,4 @@
 using ixtador;
-using mw.Scenes;
-using Engine.Utility;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Engine.Utility;
 using ixtador;
 using UnityEngine;
 public class MyArmyLogInfo : UI_MyArmyTabContent

@@ -1,8 +1,6 @@
 using ixtador;
-using mw.Scenes;
 using System;
 using System.Collections.Generic;
-using Engine.Utility;
 using UnityEngine;
 
 public class MyArmyMemberInfo : UI_MyArmyTabContent

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Engine.Utility;
-using mw.Scenes;
 using ixtador;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using ixtador;
-using mw.Enums;
 using UnityEngine;
 
 public class NpcTalkMobile : MWGUIPageMobile

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Welrovo.RPC;
-using Welrovo.Util;
-using Welrovo.Game;
 
 public class lottListInfo
 {

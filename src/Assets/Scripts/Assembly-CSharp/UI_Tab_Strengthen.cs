@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Messenger_protocol;
 using UnityEngine;
 
 public class UI_Tab_Strengthen : UI_TabContent

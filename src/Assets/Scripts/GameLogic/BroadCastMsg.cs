@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using SD;
+using static SD;
 using ixtador;
 using ProtoBuf;
 

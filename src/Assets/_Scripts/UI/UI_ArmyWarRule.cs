@@ -1,5 +1,4 @@
 using UnityEngine;
-using Welrovo.Game;
 
 public class UI_ArmyWarRule : MWGUIPageMobile {
 

@@ -1,7 +1,4 @@
 using UnityEngine;
-using proto;
-using mw.Plugins;
-using Juice.GUI;
 
 /// <summary>
 /// 每日任务主界面

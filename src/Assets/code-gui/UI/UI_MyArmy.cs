@@ -1,7 +1,4 @@
-using Juice.GUI;
-using proto;
 using UnityEngine;
-using mw.Plugins;
 
 public class UI_MyArmy : MWGUIPageMobile
 {

@@ -1,6 +1,4 @@
-using proto;
 using UnityEngine;
-using mw.Plugins;
 using System.Collections.Generic;
 
 public class UI_MyArmyTabContent : UI_TabContent

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SD = mw.Enums;
 using ixtador;
 
 public class QuestRewardData

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using EZGUI;
-using GameDefine;
+using static GameDefine;
 
 public class TopUpPrefab : MWGUIPageMobile
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using mw.Enums;
 
 public class UI_Shop : MWGUIPageMobile {
     public int m_townID;

@@ -1,4 +1,3 @@
-using mw.Enums;
 using System;
 using System.Collections;
 using System.Collections.Generic;

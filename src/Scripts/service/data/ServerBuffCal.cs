@@ -1,5 +1,4 @@
 using UnityEngine;
-using mw.Enums;
 
 public class BUFF_KB_DATA
 {

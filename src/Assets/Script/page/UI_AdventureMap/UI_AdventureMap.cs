@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ixtador;
-using mw.Pet;
 
 public class UI_AdventureMap : MWGUIPageMobile {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using mw.Enums;
 
 public class EnhanceBar : MonoBehaviour {
 	public MWSuperLabel m_text;

@@ -1,6 +1,4 @@
 using System;
-using mw.Enums;
-using mw.Net;
 using UnityEngine;
 
 public class MWGridListItem_PVEMapItem : MWGridListItem

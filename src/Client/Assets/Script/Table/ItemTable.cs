@@ -1,5 +1,4 @@
 using ixtador;
-using mw.Enums;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using mw.Enums;
 
 public class UnlockMobile : MWGUIPageMobile
 {

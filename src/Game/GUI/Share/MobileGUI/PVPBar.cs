@@ -1,4 +1,3 @@
-using mw.Enums;
 using UnityEngine;
 
 public class PVPBar : MonoBehaviour

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using EZGUI;
-using libNetwork;
 
 public class TopBarMobile : MonoBehaviour
 {

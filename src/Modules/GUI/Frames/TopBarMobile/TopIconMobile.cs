@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
-using EZGUI;
-using GameDefine;
+using static GameDefine;
 
 public class TopIconMobile : MonoBehaviour
 {

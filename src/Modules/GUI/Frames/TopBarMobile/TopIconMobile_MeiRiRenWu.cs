@@ -1,5 +1,4 @@
 using UnityEngine;
-using EZGUI;
 
 public class TopIconMobile_MeiRiRenWu  : TopIconMobile
 {

@@ -1,7 +1,4 @@
-using ImpactEffects;
 using UnityEngine;
-using EZGUI;
-using GameCommon;
 
 public class TopIconMobile_XiaoZhuShou : TopIconMobile
 {

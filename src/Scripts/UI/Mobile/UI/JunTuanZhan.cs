@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using fogs.proto.msg;
 public class UI_JunTuanZhan : MonoBehaviour {
 
 	public Transform m_vsPanel;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ixtador;
-using mw.Enums;
 
 [UnityEngine.AddComponentMenu("M/GUI/MWGUIManagerMobile")]
 public class MWGUIManagerMobile : MonoBehaviour

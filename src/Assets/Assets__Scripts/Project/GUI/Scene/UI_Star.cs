@@ -1,5 +1,4 @@
 using UnityEngine;
-using CTuple;
 
 public class UI_Star : MWGUIPageMobile
 {

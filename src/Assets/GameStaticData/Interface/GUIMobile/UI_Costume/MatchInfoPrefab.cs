@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using EZResolution;
 using ixtador;
-using MelbeVo_Module;
 
 
 public class DanceRecord

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ixtador;
-using SD;
-using mw.Enums;
+using static SD;
 
 public class MainUIMobile : MWGUIPageMobile
 {

@@ -1,7 +1,5 @@
 using ixtador;
-using mw.ActorAction;
-using mw.Enums;
-using SD;
+using static SD;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SD;
+using static SD;
 using ixtador;
 
 public class PlayerPropertyTown : MonoBehaviour {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Welrovo.Util;
-using mw.Enums;
 using ixtador;
 
 public class PlayerInfo : UI_TabContent

@@ -1,8 +1,4 @@
 using UnityEngine;
-using Welrovo.Util;
-using Welrovo.FSM;
-using Welrovo.Game;
-using mw.Pet;
 
 public class RecruitPetMessPrefab : MWGUIPageMobile
 {

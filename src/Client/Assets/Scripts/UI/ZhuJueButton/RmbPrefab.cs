@@ -1,5 +1,4 @@
 using UnityEngine;
-using Welrovo.Util;
 
 public class RmbPrefab : MonoBehaviour
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Mobile;
-using Module.Log;
-using mw.Plugin;
-using SE.DataModel;
 
 public class UI_Instance : MWGUIPageMobile
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using mw.Enums;
-using Mobile;
-using Module.Log;
 
 public class UI_JBPMQ : MWGUIPageMobile
 {

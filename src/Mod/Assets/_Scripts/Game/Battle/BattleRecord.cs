@@ -5,9 +5,7 @@ using UnityEngine;
 using System;
 
 using ixtador;
-using mw.Enums;
 using System.IO;
-using SBaseData;
 
 public class BattleRecord : MonoBehaviour
 {

@@ -1,11 +1,5 @@
 using UnityEngine;
-using Welrovo;
-using GameLoader.Utils;
-using Welrovo.Util;
-using Welrovo.GameData;
 using System;
-using WelrovoEngine.Utils;
-using Welrovo.Game;
 public class BattleIntroducePrefab : MWGUIPageMobile
 {
     private UIButton m_btnClose;

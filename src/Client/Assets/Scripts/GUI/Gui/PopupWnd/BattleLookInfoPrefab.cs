@@ -1,12 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Welrovo;
-using GameLoader.Utils;
-using Welrovo.Util;
-using Welrovo.GameData;
 using System;
-using WelrovoEngine.Utils;
-using Welrovo.Game;
 public class BattleLookInfoPrefab : MWGUIPageMobile
 {
     private UIButton m_btnClose;

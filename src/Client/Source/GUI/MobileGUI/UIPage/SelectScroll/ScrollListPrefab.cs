@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Game;
 public class ScrollListPrefab : MWGUIPageMobile
 {
     public Action<int> m_callBack;

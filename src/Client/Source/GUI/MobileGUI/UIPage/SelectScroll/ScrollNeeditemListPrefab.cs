@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Game;
-using GCGame.Table;
 public class ScrollNeeditemListPrefab : MWGUIPageMobile
 {
     private MWGridList m_listT;

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Game;
-using GCGame;
 public class SendFlowerUI : UI_TabContent, IFlowerTabContent
 {
     public PackedSprite m_targetIcon;

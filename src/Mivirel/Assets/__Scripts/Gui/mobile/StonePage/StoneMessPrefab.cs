@@ -1,5 +1,4 @@
 using System;
-using mw.Enums;
 using UnityEngine;
 
 

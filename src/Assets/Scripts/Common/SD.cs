@@ -537,6 +537,7 @@ public class SD
     //done		2	1	1	2
     //get		3	2	3	3
 
+    public enum TaskType { }  // SCAFFOLD
     public enum QuestState
     {
 		QUEST_CAN_ACCEPT = -1,

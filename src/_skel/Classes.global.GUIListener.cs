@@ -1,0 +1,4 @@
+// SCAFFOLD: empty declaration, to be replaced by the real type
+public class GUIListener : UnityEngine.MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+// SCAFFOLD: empty declaration, to be replaced by the real type
+namespace ixtador
+{
+    public class S2C_FosterInfo : ProtoMessage
+    {
+    }
+}

@@ -141,11 +141,11 @@ namespace ixtador
 
 							bool dotCallback = false;
 							Packet pak = Packet.Parse((int)type, stm);
-							if (pak.m_packetType == (int)Packet.PacketTypeS2C.HEART_BEAT) {
+							if (pak.m_packetType == (int)Packet.PacketTypeS2C.GS2C_HEART_BEAT) {
 								Packet reply = Packet.BuildHeartBeat(m_sessionId);
 								SendPacket(reply);
 								dotCallback = true;
-							} else if (pak.m_packetType == (int)Packet.PacketTypeS2C.LOGIN) {
+							} else if (pak.m_packetType == (int)Packet.PacketTypeS2C.LS2C_LOGIN) {
 								LoginReturn login = pak.m_object as LoginReturn;
 				                m_sessionId = (login.errCode == (int)ixtador.pb.LoginReturnRes.LoginSuccess) ? login.sessionID : -1;
 							}
@@ -196,9 +196,9 @@ namespace ixtador
 						ms.Read(protobuf, 0, protobuf.Length);
 
 						//enc pk
-						if (pak.m_packetType != (int)Packet.PacketTypeC2S.LOGIN &&
-						    pak.m_packetType != (int)Packet.PacketTypeC2S.NEW_LOGIN &&
-						    pak.m_packetType != (int)Packet.PacketTypeC2S.LOGIN_TOKEN) {
+						if (pak.m_packetType != (int)Packet.PacketTypeC2S.C2LS_LOGIN &&
+						    pak.m_packetType != (int)Packet.PacketTypeC2S.C2LS_LOGIN_DEVICE_ID &&
+						    pak.m_packetType != (int)Packet.PacketTypeC2S.C2LS_LOGIN_PLATFORM_ID) {
 							protobuf = ms_r(protobuf);
 						}
 

@@ -1,1 +1,0 @@
-namespace ixtador { public class ProtoMessage : ProtoBuf.IExtensible { ProtoBuf.IExtension m_ext; ProtoBuf.IExtension ProtoBuf.IExtensible.GetExtensionObject(bool c) { return ProtoBuf.Extensible.GetExtensionObject(ref m_ext, c); } } }

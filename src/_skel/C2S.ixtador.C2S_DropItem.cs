@@ -1,7 +1,0 @@
-// SCAFFOLD: empty declaration, to be replaced by the real type
-namespace ixtador
-{
-    public class C2S_DropItem : ProtoMessage
-    {
-    }
-}

@@ -1758,7 +1758,7 @@ public class NetReceiver
             Actor serverPlayer = Globals.Instance.PlayerManager.GetMainPlayer();
             var pm = serverPlayer.m_Property.m_mainPro;
 
-            foreach (SkillPlateData spd in info.skill)
+            foreach (ixtador.SkillPlateData spd in info.skill)
             {
                 int skilID = spd.skillID;
                 int skillLv = spd.skillLevel;
@@ -2669,10 +2669,10 @@ public class NetReceiver
 
         if (info.bInit)
         {
-            List<DrugData> data = info.drugs;
+            List<ixtador.DrugData> data = info.drugs;
             for (int i = 0; i < data.Count; i++)
             {
-                DrugData item = data[i];
+                ixtador.DrugData item = data[i];
 
                 int type = item.attrType;
 
@@ -2682,10 +2682,10 @@ public class NetReceiver
         }
         else
         {
-            List<DrugData> data = info.drugs;
+            List<ixtador.DrugData> data = info.drugs;
             for (int i = 0; i < data.Count; i++)
             {
-                DrugData item = data[i];
+                ixtador.DrugData item = data[i];
 
                 int type = item.attrType;
                 int[] tmp = drugs[type];

@@ -496,7 +496,7 @@ namespace UnityEngine
         public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), 1e-5f); }
     }
 
-    public static class Random
+    public sealed class Random
     {
         static System.Random ms_random = new System.Random();
 

@@ -44,7 +44,8 @@ public class UI_Chat : MWGUIPageMobile
         GM,
         World,
         Army,
-        Self
+        Self,
+        NOTICE = GM
     }
 
     private TabType m_currentTab;
@@ -496,11 +497,11 @@ public class UI_Chat : MWGUIPageMobile
         {
             ixtador.SignInfo baseSignInfo = baseSignInfoList[i];
             int equipUniqueId = baseSignInfo.equipIndex;
-            List<SignData> baseSignInfoDataList = baseSignInfo.data; //每个装备上面对应的标志列表
+            List<ixtador.SignData> baseSignInfoDataList = baseSignInfo.data; //每个装备上面对应的标志列表
             Dictionary<int, global::SignInfo> slotSignInfos = new Dictionary<int, global::SignInfo>();
             for (int j = 0; j < baseSignInfoDataList.Count; j++)
             {
-                SignData baseSignInfoData = baseSignInfoDataList[j];
+                ixtador.SignData baseSignInfoData = baseSignInfoDataList[j];
                 global::SignInfo signInfo = new global::SignInfo(baseSignInfoData.signID, baseSignInfoData.slot, equipUniqueId, baseSignInfoData.value);
                 slotSignInfos.Add(baseSignInfoData.slot, signInfo);
             }

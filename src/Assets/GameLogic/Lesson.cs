@@ -80,4 +80,9 @@ public abstract class Lesson
 		tempGo.renderer.material.color = new Color(0, 0, 0, 0.6f);
 		return tempGo;
 	}
+
+    protected static void Destroy(UnityEngine.Object obj)
+    {
+        UnityEngine.Object.Destroy(obj);
+    }
 }

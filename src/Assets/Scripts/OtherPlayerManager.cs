@@ -141,7 +141,7 @@ public class OtherPlayerManager : MonoBehaviour {
 		for (int j = 0; j < 6; ++j) {
 			back.m_equipSlots[j] = -1;
 		}
-		foreach (EquipData info2 in otherData.equips) {
+		foreach (ixtador.EquipData info2 in otherData.equips) {
 			EquipInfo equipInfo = new EquipInfo(info2.equipID, info2.equipLv);
 			back.m_equips[info2.index] = equipInfo;
 			back.m_equipSlots[equipInfo.m_data.m_type] = info2.index;
@@ -175,10 +175,10 @@ public class OtherPlayerManager : MonoBehaviour {
 		for (int i3 = 0; i3 < signs.Count; ++i3) {
 			ixtador.SignInfo info5 = signs[i3];
 			int index = info5.equipIndex;
-			List<SignData> sds = info5.data;
+			List<ixtador.SignData> sds = info5.data;
 			Dictionary<int, SignInfo> sl = new Dictionary<int, SignInfo>();
 			for (int j3 = 0; j3 < sds.Count; ++j3) {
-				SignData info6 = sds[j3];
+				ixtador.SignData info6 = sds[j3];
 				SignInfo oriObj = new SignInfo(info6.signID, info6.slot, index, info6.value);
 				sl.Add(info6.slot, oriObj);
 			}

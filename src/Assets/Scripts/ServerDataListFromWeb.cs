@@ -13,6 +13,12 @@ public class ServerDataListFromWeb
 			ST_HOT=4,
 			TYPE_LOGINSERVER=100,
 			TYPE_PAYSERVER=101,
+			SS_HALFFULL,
+			SS_FULL,
+			SS_TOBEMANTAIN,
+			SS_IDLE=ST_NORMAL,
+			SS_HOT=ST_HOT,
+			SS_INMANTAIN=ST_MAINTENANCE,
 		}
 		public string Name;
 		public string Port;

@@ -196,7 +196,7 @@ public class SignAutoPrefab : MWGUIPageMobile
 			{
 				SignData data = current2.m_data;
 				int num = key * 3 + current2.m_slot - 1;
-				this.m_autoAttrs[num].Text = MWGUIStringUtility.GetColorBySignQuality(data.m_quality) + MWGUIStringUtility.DES_OF_TYPE[data.m_attrType] + " +" + current2.m_digit1;
+				this.m_autoAttrs[num].Text = MWGUIStringUtility.GetColorBySignQuality(data.m_quality) + MWGUIStringUtility.DES_OF_TYPE[(int)data.m_attrType] + " +" + current2.m_digit1;
 			}
 		}
 	}
@@ -209,7 +209,7 @@ public class SignAutoPrefab : MWGUIPageMobile
 		{
 			if (i % 3 == lie)
 			{
-				this.m_autoAttrs[i].Text = GUIColors.C11 + MWGUIStringUtility.DES_OF_TYPE[signInfo.m_data.m_attrType] + " +" + signInfo.m_digit1;
+				this.m_autoAttrs[i].Text = GUIColors.C11 + MWGUIStringUtility.DES_OF_TYPE[(int)signInfo.m_data.m_attrType] + " +" + signInfo.m_digit1;
 			}
 		}
 	}
@@ -239,7 +239,7 @@ public class SignAutoPrefab : MWGUIPageMobile
 			{
 				SignInfo value = current.Value;
 				SignData data = value.m_data;
-				this.m_attrTexts[value.m_slot - 1].Text = MWGUIStringUtility.GetColorBySignQuality(data.m_quality) + MWGUIStringUtility.DES_OF_TYPE[data.m_attrType] + " +" + value.m_digit1;
+				this.m_attrTexts[value.m_slot - 1].Text = MWGUIStringUtility.GetColorBySignQuality(data.m_quality) + MWGUIStringUtility.DES_OF_TYPE[(int)data.m_attrType] + " +" + value.m_digit1;
 			}
 		}
 	}

@@ -7,12 +7,12 @@ public static class MWGUITools
 	const int LIST_MAX_COUNT = 500;
 	static List<GameObjectZ> m_z;
 	static Dictionary<GameObject, int> m_pos;
-	public static void HideGameObject(GameObject go)
+	public static void HideGameObject(this GameObject go)
 	{
 		Vector3 v = go.transform.localPosition;
 		go.transform.localPosition = new Vector3(v.x,v.y, -10000);
 	}
-	public static void ShowGameObject(GameObject go, float z)
+	public static void ShowGameObject(this GameObject go, float z = 0)
 	{
 		Vector3 v = go.transform.localPosition;
 		go.transform.localPosition = new Vector3(v.x,v.y, z);

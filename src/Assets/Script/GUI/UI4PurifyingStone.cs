@@ -56,7 +56,7 @@ public class StonePrefab1 : MonoBehaviour
                 else
                 {
                     Globals.Instance.GUIManagerMobile.ShowMessageBox(GUIColors.C1 + "背包满了",
-                        MessageBoxMobile.ButtonType.OK, MessageBoxMobile.IconType.Icon1, MessageBoxMobile.OptionType.Option1, null);
+                        MessageBoxMobile.ButtonType.OK, MessageBoxMobile.IconType.Icon1, MessageBoxMobile.OptionType.Option1, null, null);
                 }
             }
         });

@@ -181,7 +181,7 @@ public class UI_Tab_Strengthen : UI_TabContent
 
 	private void SetMess(EquipInfo ei)
 	{
-		m_equipIcon.SetData(false, ei, m_equipIndex, null);
+		m_equipIcon.SetData(new object[] { false, ei, m_equipIndex, null });
 		ServerCharCal serverCharCal = new ServerCharCal();
 		List<string> skillValueDes = MWGUIStringUtility.GetSkillValueDes(serverCharCal.calEquip(ei.m_data.m_id, ei.m_level));
 		for (int i = 0; i < m_beforeAttr.Length; i++)

@@ -210,7 +210,7 @@ public static class MWGUIStringUtility
         return lv_describe;
     }
 
-    public static List<string> GetSkillValueDes(Dictionary<int, List<float>> list, string sign)
+    public static List<string> GetSkillValueDes(Dictionary<int, List<float>> list, string sign = " +")
     {
         List<string> resultList = new List<string>();
         foreach (KeyValuePair<int, List<float>> kv in list)
@@ -797,7 +797,7 @@ public static class MWGUIStringUtility
     }
 
 
-    public static string FormatRewardString(List<ixtador.Reward> rewards, System.Func<ixtador.Reward, string> formater, System.Comparison<ixtador.Reward> sorter, string itemSp)
+    public static string FormatRewardString(List<ixtador.Reward> rewards, System.Func<ixtador.Reward, string> formater, System.Comparison<ixtador.Reward> sorter = null, string itemSp = ",")
     {
         List<ixtador.Reward> _rewards = rewards;
         if (sorter != null)

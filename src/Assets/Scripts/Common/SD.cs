@@ -537,13 +537,29 @@ public class SD
     //done		2	1	1	2
     //get		3	2	3	3
 
-    public enum TaskType { }  // SCAFFOLD
+    public enum TaskType
+    {
+        TASK_LEVEL,     // 通关
+        TALK,           // 对话
+        TASK_KILL,      // 杀怪
+        TASK_COLLECT,   // 收集
+        ACHIEVE = TASK_LEVEL,
+        TaskType_Interaction = TALK,
+        KILL = TASK_KILL,
+        TaskType_Kill = TASK_KILL,
+        ITEM = TASK_COLLECT,
+        COLLECT = TASK_COLLECT,
+    };
     public enum QuestState
     {
 		QUEST_CAN_ACCEPT = -1,
 		QUEST_ACCEPT,
 		QUEST_COMPLETE,
         QUEST_DONE,
+        QUEST_ACCEPTED = QUEST_ACCEPT,
+        QUEST_IN_PROGRESS = QUEST_ACCEPT,
+        QUEST_RUN = QUEST_ACCEPT,
+        QUEST_UNCOMPLETE = QUEST_ACCEPT,
     };
 
     #endregion

@@ -15,7 +15,8 @@ public class NetManager : MonoBehaviour {
     public enum ConnectionState {
         NotConnect,
         Connecting,
-        Connected
+        Connected,
+        Idle = NotConnect
     }
 
     private ISubscriber m_subSystemReset;

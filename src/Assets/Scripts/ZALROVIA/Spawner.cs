@@ -44,6 +44,15 @@ public class Spawner : MonoBehaviour
 		}
 	}
 	
+	// 点位在地面上的位置(x,z)和朝向
+	public void GetSlotTransform(int index, out Vector2 pos, out float rot)
+	{
+		SpawnSlot slot = m_slots[index];
+		Vector3 center = transform.position;
+		pos = new Vector2(center.x + slot.m_position.x, center.z + slot.m_position.y);
+		rot = slot.m_rotation;
+	}
+	
 	void OnDrawGizmos()
 	{			
 		Store();		

@@ -46,7 +46,7 @@ public class PropertyManager : MonoBehaviour
     public int JingYan;
     public int vipLevel;
 
-	public ServerDetailData m_serverDetailData = null;
+	public ServerDetailData m_serverDetailData;
 
 	public void OnSystemReset (object[] objs){
 		m_armyID = 0;

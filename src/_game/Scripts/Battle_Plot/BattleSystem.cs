@@ -313,7 +313,7 @@ public class BattleSystem : MonoBehaviour
 		this.m_battleNotifier.NotifySkillStart(a, skillId);
 		a.m_SkillSystem.SkillStart(skillId, targets, sd, delegate(SkillSystem.SkillEvent evt, SkillRunner runner, Actor[] tars)
 		{
-			if (evt == SkillSystem.SkillEvent.Damage)
+			if (evt == SkillSystem.SkillEvent.Hit)
 			{
 				Actor[] array = tars;
 				for (int j = 0; j < array.Length; j++)

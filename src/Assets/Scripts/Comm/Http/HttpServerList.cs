@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Newtonsoft.Json;
+using ServerState = ServerDataListFromWeb.BaseServerData.ServerState;
 
 public class HttpServerList : MonoBehaviour
 {

@@ -122,7 +122,7 @@ public class UI_ArmyFood : MWGUIPageMobile
         mone.ShowText(true);
 
         int armyId = Globals.Instance.PlayerManager.GetMainPlayer().m_Property.m_mainPro.m_armyID;
-        NetSender.Instance.SendGetArmyList((ixtador.GetArmyType)GetArmyType.COOK_LIST, 1, armyId);
+        NetSender.Instance.SendGetArmyList((ixtador.GetArmyType)ixtador.GetArmyType.COOK_LIST, 1, armyId);
 
         m_list.AddPage();
 

@@ -76,7 +76,7 @@ public class UI_ArmyLookBattle : MWGUIPageMobile
             MWGUIManagerMobile.StandardHalfScreenSize.y, MWGUIManagerMobile.m_guiz_ArmyLookBattle);
 
 		int armyId = Globals.Instance.PlayerManager.GetMainPlayer().m_Property.m_mainPro.m_armyID;
-		NetSender.Instance.SendGetArmyList((ixtador.GetArmyType)GetArmyType.MATCH_RESULT, 1, armyId);
+		NetSender.Instance.SendGetArmyList((ixtador.GetArmyType)ixtador.GetArmyType.MATCH_RESULT, 1, armyId);
 		
         m_closeBtn = GetComp<UIButton>("closeBtn");
         m_lookBtn = GetComp<UIButton>("contents/btn");

@@ -8,12 +8,18 @@ public class FailTipPublisher : EventManager.Publisher {
 	public static FailTipPublisher Instance() {return m_failTipPub;}
 
 	override public string Name { get { return "failtip"; } }
+
+	// 客户端自己发出的冒字ID
+	public static class FailTipEnum {
+		public const int FTE_No_Gold = -1002;
+		public const int FTE_No_Silver = -1003;
+	}
 	
 	public void NotifyFailTip(int id, DES des) {
 		NotifyFailTipFrom(id, des, 0);
 	}
 	
-	public void NotifyFailTipFrom(int id, DES des, int from) {
+	public void NotifyFailTipFrom(int id, DES des, int from = -1) {
 		Notify("failtip", id, des, from);
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using TaskType = SD.TaskType;
 
 public class MWGridListItem_PVEMapItem : MWGridListItem
 {

@@ -1758,7 +1758,7 @@ public class NetReceiver
             Actor serverPlayer = Globals.Instance.PlayerManager.GetMainPlayer();
             var pm = serverPlayer.m_Property.m_mainPro;
 
-            foreach (SkillPlateData spd in info.skill)
+            foreach (ixtador.SkillPlateData spd in info.skill)
             {
                 int skilID = spd.skillID;
                 int skillLv = spd.skillLevel;
@@ -2669,10 +2669,10 @@ public class NetReceiver
 
         if (info.bInit)
         {
-            List<DrugData> data = info.drugs;
+            List<ixtador.DrugData> data = info.drugs;
             for (int i = 0; i < data.Count; i++)
             {
-                DrugData item = data[i];
+                ixtador.DrugData item = data[i];
 
                 int type = item.attrType;
 
@@ -2682,10 +2682,10 @@ public class NetReceiver
         }
         else
         {
-            List<DrugData> data = info.drugs;
+            List<ixtador.DrugData> data = info.drugs;
             for (int i = 0; i < data.Count; i++)
             {
-                DrugData item = data[i];
+                ixtador.DrugData item = data[i];
 
                 int type = item.attrType;
                 int[] tmp = drugs[type];
@@ -2824,11 +2824,11 @@ public class NetReceiver
                 ixtador.SignInfo item = serverInfo[i];
                 int equipIndex = item.equipIndex;
 
-                List<SignData> list = item.data;
+                List<ixtador.SignData> list = item.data;
                 Dictionary<int, SignInfo> data = new Dictionary<int, SignInfo>();
                 for (int j = 0; j < list.Count; j++)
                 {
-                    SignData msg = list[j];
+                    ixtador.SignData msg = list[j];
                     SignInfo pInfo = new SignInfo(msg.signID, msg.slot, equipIndex, msg.value);
 
                     data.Add(msg.slot, pInfo);
@@ -2844,7 +2844,7 @@ public class NetReceiver
                 ixtador.SignInfo item = serverInfo[i];
                 int equipIndex = item.equipIndex;
 
-                List<SignData> list = item.data;
+                List<ixtador.SignData> list = item.data;
                 Dictionary<int, SignInfo> data = null;
                 if (allList.ContainsKey(equipIndex))
                 {
@@ -2858,7 +2858,7 @@ public class NetReceiver
                 for (int j = 0; j < list.Count; j++)
                 {
                     
-                    SignData msg = list[j];
+                    ixtador.SignData msg = list[j];
                     SignInfo pInfo = null;
                     if(data.ContainsKey(msg.slot))
                     {
@@ -2893,10 +2893,10 @@ public class NetReceiver
         {
             List<SignInfo> makeInfo = new List<SignInfo>();
 
-            List<SignData> data = serverInfo[i].data;
+            List<ixtador.SignData> data = serverInfo[i].data;
             for (int j = 0; j < data.Count; j++)
             {
-                SignData msg = data[j];
+                ixtador.SignData msg = data[j];
                 SignInfo pInfo = new SignInfo(msg.signID, msg.slot,equipIndex, msg.value);
 
                 makeInfo.Add(pInfo);

@@ -192,7 +192,7 @@ public class UI_StoneHole : MWGUIPageMobile
                 }
 
                 Globals.Instance.GUIManagerMobile.ShowPayBox(tips, 
-                                                     PayTable.RMBValueType.RMB_useStoneRadar, 
+                                                     SD.CONSUME_TIP_STONE, 
                                                      delegate() { 
                     if (Globals.SW.IsLocking(ServerWait.WaitType.WAITTYPE_UseLadar))
                     {

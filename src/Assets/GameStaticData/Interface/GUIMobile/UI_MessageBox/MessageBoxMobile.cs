@@ -26,6 +26,9 @@ public class MessageBoxMobile : MWGUIPageMobile
     {
         Ok,
         Cancel,
+        OK = Ok,
+        Sure = Ok,
+        YES = Ok,
     };
 
     public UIButton[] m_btnPrefabs;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ixtador;
 using static SD;
+using TaskType = SD.TaskType;
 
 public class MainUIMobile : MWGUIPageMobile
 {
@@ -245,7 +246,7 @@ public class MainUIMobile : MWGUIPageMobile
 		{
 			NumValueUIEffect.StartEffect(m_tiliText.gameObject, m_currentTili,
 				prop.m_mainPro.m_power, GUIColors.C16,
-				m_currentTili > prop.m_mainPro.m_power ? GUIColors.C9 : GUIColors.C4);
+				m_currentTili > prop.m_mainPro.m_power ? GUIColors.C9 : GUIColors.C4, 1.0f);
 			m_currentTili = prop.m_mainPro.m_power;
 
 			float newSize = m_tiliFillFullSize * ((float)Mathf.Min(prop.m_mainPro.m_power,
@@ -1053,7 +1054,7 @@ public class MainUIMobile : MWGUIPageMobile
 		List<LessonData> dd = Globals.Instance.LessonTable.FindLessonByUnlockType(t);
 		foreach(LessonData d in dd)
 		{
-			Globals.Instance.LessonManager.StartLesson(d.m_lessonType);
+			Globals.Instance.LessonManager.StartLesson(d.m_lessonType, -1);
 		}
 	}
 

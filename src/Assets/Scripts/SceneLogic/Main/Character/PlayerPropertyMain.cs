@@ -1,5 +1,6 @@
 using ixtador;
 using static SD;
+using TaskType = SD.TaskType;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1480,7 +1480,7 @@ public class BattleRecord : MonoBehaviour
                 battlePro.m_speSkill = null;
             }
             PropertyManager pro = a.m_Property;
-            if (pro.playerType == PropertyManager.PlayerType.LocalPlayer)
+            if (pro.playerType == PlayerManager.PlayerType.ClientPlayer)
             {
                 if (act.norSkillID > 0)
                 {

@@ -132,7 +132,7 @@ public class UI_Quest : MWGUIPageMobile
 
     private void OnFindPath(QuestInfo qi)
     {
-        if (qi.GetState() == QuestInfo.EState.CanAccept)
+        if (qi.GetState() == SD.QuestState.QUEST_CAN_ACCEPT)
         {
             if (qi.IsJinYing())
             {

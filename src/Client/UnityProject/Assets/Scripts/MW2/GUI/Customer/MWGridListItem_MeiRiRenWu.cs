@@ -45,7 +45,7 @@ public class MWGridListItem_MeiRiRenWu : MWGridListItem
 		MeiRiRenWu_Type mType = (MeiRiRenWu_Type)(int)data[0];
 		System.Action<MeiRiRenWu_Type> callback = (System.Action<MeiRiRenWu_Type>)data[1];
 		SetIcon(mType.ToString());
-		if(mType == MeiRiRenWu_Type.ZhaoCaiShenFu){
+		if(mType == MeiRiRenWu_Type.YaoQianShu){
 			m_btn.SetValueChangedDelegate((o)=>{
 				GameObject go = Instantiate(m_zhaoCaiShenFuPrefab) as GameObject;
 				callback(mType);

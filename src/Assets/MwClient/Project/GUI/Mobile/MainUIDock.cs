@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+
+// The dock at the bottom right of the main UI: "btnOpen" opens and closes it; its buttons ("buttons/<name>")
+// open the pages. m_locktypes / m_locktypesV hold the UILockType of each button of its row / its column.
+public class MainUIDock : MonoBehaviour
+{
+    public int[] m_locktypes = new int[0];
+    public int[] m_locktypesV = new int[0];
+
+    private Transform m_buttons;
+    private bool m_isOpen;
+
+    void Awake()
+    {
+        m_buttons = transform.Find("buttons");
+        transform.Find("btnOpen").GetComponent<UIButton>().SetValueChangedDelegate(OnOpenClose);
+        SetPage("BeiBao", () => Globals.Instance.GUIManagerMobile.Create_BeiBao());
+        SetPage("JueSe", () => Globals.Instance.GUIManagerMobile.Create_JBPMQ());
+        SetPage("HuanShen", () => Globals.Instance.GUIManagerMobile.Create_Pet());
+        SetPage("KeYing", () => Globals.Instance.GUIManagerMobile.Create_Sign());
+        SetPage("JiNeng", () => Globals.Instance.GUIManagerMobile.Create_Skill());
+        SetPage("BaoShi", () => Globals.Instance.GUIManagerMobile.Create_BaoShi());
+        m_buttons.gameObject.SetActiveRecursively(false);
+    }
+
+    public bool IsOpen
+    {
+        get { return m_isOpen; }
+    }
+
+    public UIButton GetDockButton(string name)
+    {
+        return m_buttons.Find(name).GetComponent<UIButton>();
+    }
+
+    public void CloseDock()
+    {
+        if (!m_isOpen)
+        {
+            return;
+        }
+        m_isOpen = false;
+        m_buttons.gameObject.SetActiveRecursively(false);
+        EventManager.Notify("gui:dock_open_close", false);
+    }
+
+    public void Reset()
+    {
+        CloseDock();
+    }
+
+    private void OnOpenClose(IUIObject obj)
+    {
+        if (m_isOpen)
+        {
+            CloseDock();
+            return;
+        }
+        m_isOpen = true;
+        m_buttons.gameObject.SetActiveRecursively(true);
+        EventManager.Notify("gui:dock_open_close", true);
+    }
+
+    private void SetPage(string name, Action open)
+    {
+        GetDockButton(name).SetValueChangedDelegate(obj =>
+        {
+            CloseDock();
+            open();
+        });
+    }
+}

@@ -220,7 +220,7 @@ public class MWSuperLabel : SpriteText, IUIObject
     {
         string t = base.Text;
         StringBuilder sb = new StringBuilder();
-        m_links.Clear();
+        m_links = new List<Link>();
         Link link = null;
         int i = 0;
         while (i < t.Length)

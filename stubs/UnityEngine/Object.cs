@@ -122,6 +122,9 @@ namespace UnityEngine
             return null;
         }
 
+        // A prefab that no file holds (missing art): a blank placeholder asset, outside the scene.
+        public static GameObject Placeholder(string name) { return GameObject.Placeholder(name, null); }
+
         // A level: a root named after it holding the MonoBehaviour of that name, if the game has one.
         internal static void LoadLevel(string name, bool additive)
         {

@@ -12,19 +12,19 @@ namespace ixtador
         [ProtoMember(3)]
         public int cooldown;
         [ProtoMember(4)]
-        public string name;
+        public string name = "";
         [ProtoMember(5)]
-        public string des;
+        public string des = "";
         [ProtoMember(6)]
         public int mapID;
         [ProtoMember(7)]
-        public TFloat expK;
+        public TFloat expK = new TFloat();
         [ProtoMember(8)]
-        public TFloat expB;
+        public TFloat expB = new TFloat();
         [ProtoMember(9)]
-        public TFloat moneyB;
+        public TFloat moneyB = new TFloat();
         [ProtoMember(10)]
-        public TFloat moneyK;
+        public TFloat moneyK = new TFloat();
     }
 
     [ProtoContract]
@@ -35,7 +35,7 @@ namespace ixtador
         [ProtoMember(2)]
         public int extraMoney;
         [ProtoMember(3)]
-        public string name;
+        public string name = "";
     }
 
     [ProtoContract]
@@ -62,13 +62,13 @@ namespace ixtador
         [ProtoMember(1)]
         public int sceneID;
         [ProtoMember(2)]
-        public string activityName;
+        public string activityName = "";
         [ProtoMember(3)]
-        public TFloat startTime;
+        public TFloat startTime = new TFloat();
         [ProtoMember(4)]
-        public TFloat duration;
+        public TFloat duration = new TFloat();
         [ProtoMember(5)]
-        public string description;
+        public string description = "";
         [ProtoMember(6)]
         public int bossID;
         [ProtoMember(7)]
@@ -85,7 +85,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int needPoint;
         [ProtoMember(4)]
@@ -106,7 +106,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int fame;
         [ProtoMember(4)]
@@ -127,7 +127,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int needMoney;
         [ProtoMember(4)]
@@ -178,13 +178,13 @@ namespace ixtador
         [ProtoMember(1)]
         public int sceneID;
         [ProtoMember(2)]
-        public string activityName;
+        public string activityName = "";
         [ProtoMember(3)]
-        public TFloat startTime;
+        public TFloat startTime = new TFloat();
         [ProtoMember(4)]
-        public TFloat duration;
+        public TFloat duration = new TFloat();
         [ProtoMember(5)]
-        public string description;
+        public string description = "";
         [ProtoMember(6)]
         public Enums.UILockType lockType;
         [ProtoMember(7)]
@@ -201,7 +201,7 @@ namespace ixtador
         [ProtoMember(2)]
         public int onlyChat;
         [ProtoMember(3)]
-        public string msg;
+        public string msg = "";
     }
 
     [ProtoContract]
@@ -210,110 +210,110 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
-        public string buffIcon;
+        public string buffIcon = "";
         [ProtoMember(4)]
-        public string dotHitEffect;
+        public string dotHitEffect = "";
         [ProtoMember(5)]
         public int isDebuff;
         [ProtoMember(6)]
-        public string buffEffect;
+        public string buffEffect = "";
         [ProtoMember(7)]
-        public TFloat strBuff;
+        public TFloat strBuff = new TFloat();
         [ProtoMember(8)]
-        public TFloat dexBuff;
+        public TFloat dexBuff = new TFloat();
         [ProtoMember(9)]
-        public TFloat intBuff;
+        public TFloat intBuff = new TFloat();
         [ProtoMember(10)]
-        public float hpBuff;
+        public int hpBuff;
         [ProtoMember(11)]
-        public TFloat atkBuff;
+        public TFloat atkBuff = new TFloat();
         [ProtoMember(12)]
-        public TFloat matkBuff;
+        public TFloat matkBuff = new TFloat();
         [ProtoMember(13)]
-        public TFloat defBuff;
+        public TFloat defBuff = new TFloat();
         [ProtoMember(14)]
-        public TFloat mdefBuff;
+        public TFloat mdefBuff = new TFloat();
         [ProtoMember(15)]
-        public TFloat hitBuff;
+        public TFloat hitBuff = new TFloat();
         [ProtoMember(16)]
-        public TFloat criBuff;
+        public TFloat criBuff = new TFloat();
         [ProtoMember(17)]
-        public TFloat parBuff;
+        public TFloat parBuff = new TFloat();
         [ProtoMember(18)]
-        public TFloat dodBuff;
+        public TFloat dodBuff = new TFloat();
         [ProtoMember(19)]
-        public TFloat resBuff;
+        public TFloat resBuff = new TFloat();
         [ProtoMember(20)]
-        public TFloat penBuff;
+        public TFloat penBuff = new TFloat();
         [ProtoMember(21)]
-        public TFloat aspdBuff;
+        public TFloat aspdBuff = new TFloat();
         [ProtoMember(22)]
-        public TFloat damBuff;
+        public TFloat damBuff = new TFloat();
         [ProtoMember(23)]
-        public TFloat healBuff;
+        public TFloat healBuff = new TFloat();
         [ProtoMember(24)]
-        public TFloat k5;
+        public TFloat k5 = new TFloat();
         [ProtoMember(25)]
-        public TFloat b3;
+        public TFloat b3 = new TFloat();
         [ProtoMember(26)]
-        public TFloat dotTime;
+        public TFloat dotTime = new TFloat();
     }
 
     [ProtoContract]
     public class CharacterConfig : ProtoMessage
     {
         [ProtoMember(1)]
-        public TFloat ATK;
+        public TFloat ATK = new TFloat();
         [ProtoMember(2)]
-        public TFloat DEF;
+        public TFloat DEF = new TFloat();
         [ProtoMember(3)]
-        public TFloat MATK;
+        public TFloat MATK = new TFloat();
         [ProtoMember(4)]
-        public TFloat MDEF;
+        public TFloat MDEF = new TFloat();
         [ProtoMember(5)]
-        public TFloat hit;
+        public TFloat hit = new TFloat();
         [ProtoMember(6)]
-        public TFloat cri;
+        public TFloat cri = new TFloat();
         [ProtoMember(7)]
-        public TFloat par;
+        public TFloat par = new TFloat();
         [ProtoMember(8)]
-        public TFloat dod;
+        public TFloat dod = new TFloat();
         [ProtoMember(9)]
-        public TFloat res;
+        public TFloat res = new TFloat();
         [ProtoMember(10)]
-        public TFloat pen;
+        public TFloat pen = new TFloat();
         [ProtoMember(11)]
-        public TFloat criPer;
+        public TFloat criPer = new TFloat();
         [ProtoMember(12)]
-        public TFloat parPer;
+        public TFloat parPer = new TFloat();
         [ProtoMember(13)]
-        public TFloat baseSpd;
+        public TFloat baseSpd = new TFloat();
         [ProtoMember(14)]
-        public float strBase;
+        public int strBase;
         [ProtoMember(15)]
-        public float dexBase;
+        public int dexBase;
         [ProtoMember(16)]
-        public float intBase;
+        public int intBase;
         [ProtoMember(17)]
-        public float HP;
+        public int HP;
         [ProtoMember(18)]
-        public TFloat c1;
+        public TFloat c1 = new TFloat();
         [ProtoMember(19)]
-        public TFloat c2;
+        public TFloat c2 = new TFloat();
         [ProtoMember(20)]
-        public TFloat c3;
+        public TFloat c3 = new TFloat();
         [ProtoMember(21)]
-        public TFloat c4;
+        public TFloat c4 = new TFloat();
         [ProtoMember(22)]
-        public TFloat c5;
+        public TFloat c5 = new TFloat();
         [ProtoMember(23)]
-        public TFloat c6;
+        public TFloat c6 = new TFloat();
         [ProtoMember(24)]
-        public TFloat c7;
+        public TFloat c7 = new TFloat();
         [ProtoMember(25)]
-        public TFloat c8;
+        public TFloat c8 = new TFloat();
         [ProtoMember(26)]
         public int x1;
         [ProtoMember(27)]
@@ -331,33 +331,33 @@ namespace ixtador
         [ProtoMember(33)]
         public int x8;
         [ProtoMember(34)]
-        public TFloat cp1;
+        public TFloat cp1 = new TFloat();
         [ProtoMember(35)]
-        public TFloat cp2;
+        public TFloat cp2 = new TFloat();
         [ProtoMember(36)]
         public int id;
         [ProtoMember(37)]
         public int isMale;
         [ProtoMember(38)]
-        public string jobName;
+        public string jobName = "";
         [ProtoMember(39)]
-        public string modelName;
+        public string modelName = "";
         [ProtoMember(40)]
-        public string leftWeapon;
+        public string leftWeapon = "";
         [ProtoMember(41)]
-        public string rightWeapon;
+        public string rightWeapon = "";
         [ProtoMember(42)]
         public int isLong;
         [ProtoMember(43)]
         public int isMagic;
         [ProtoMember(44)]
-        public string normalAttack1;
+        public string normalAttack1 = "";
         [ProtoMember(45)]
-        public string normalAttack2;
+        public string normalAttack2 = "";
         [ProtoMember(46)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(47)]
-        public string description;
+        public string description = "";
     }
 
     [ProtoContract]
@@ -366,9 +366,9 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(4)]
         public int costMoney;
         [ProtoMember(5)]
@@ -386,46 +386,46 @@ namespace ixtador
         [ProtoMember(11)]
         public int defense;
         [ProtoMember(12)]
-        public TFloat hit;
+        public TFloat hit = new TFloat();
         [ProtoMember(13)]
-        public TFloat cri;
+        public TFloat cri = new TFloat();
         [ProtoMember(14)]
-        public TFloat par;
+        public TFloat par = new TFloat();
         [ProtoMember(15)]
-        public TFloat dod;
+        public TFloat dod = new TFloat();
         [ProtoMember(16)]
-        public TFloat res;
+        public TFloat res = new TFloat();
         [ProtoMember(17)]
-        public TFloat pen;
+        public TFloat pen = new TFloat();
         [ProtoMember(18)]
-        public TFloat aspd;
+        public TFloat aspd = new TFloat();
         [ProtoMember(19)]
-        public string normalAttack1;
+        public string normalAttack1 = "";
         [ProtoMember(20)]
-        public string normalAttack2;
+        public string normalAttack2 = "";
         [ProtoMember(21)]
-        public string normalSkill;
+        public string normalSkill = "";
         [ProtoMember(22)]
-        public string specialSkill;
+        public string specialSkill = "";
         [ProtoMember(23)]
-        public string modelName;
+        public string modelName = "";
     }
 
     [ProtoContract]
     public class CutsceneConfig : ProtoMessage
     {
         [ProtoMember(1)]
-        public string anim;
+        public string anim = "";
         [ProtoMember(2)]
-        public TFloat duration;
+        public TFloat duration = new TFloat();
         [ProtoMember(3)]
         public int id;
         [ProtoMember(4)]
         public CutsceneFunc func;
         [ProtoMember(5)]
-        public string text;
+        public string text = "";
         [ProtoMember(6)]
-        public string extra;
+        public string extra = "";
         [ProtoMember(7)]
         public int actorId;
         [ProtoMember(8)]
@@ -440,21 +440,21 @@ namespace ixtador
     public class DanceConfig : ProtoMessage
     {
         [ProtoMember(1)]
-        public string activityName;
+        public string activityName = "";
         [ProtoMember(2)]
-        public string activityName_eng;
+        public string activityName_eng = "";
         [ProtoMember(3)]
         public int fightScene;
         [ProtoMember(4)]
-        public TFloat startTime;
+        public TFloat startTime = new TFloat();
         [ProtoMember(5)]
-        public TFloat duration;
+        public TFloat duration = new TFloat();
         [ProtoMember(6)]
         public int randomCost;
         [ProtoMember(7)]
         public int k1;
         [ProtoMember(8)]
-        public TFloat b1;
+        public TFloat b1 = new TFloat();
         [ProtoMember(9)]
         public int k2;
         [ProtoMember(10)]
@@ -462,11 +462,11 @@ namespace ixtador
         [ProtoMember(11)]
         public int k3;
         [ProtoMember(12)]
-        public TFloat b3;
+        public TFloat b3 = new TFloat();
         [ProtoMember(13)]
-        public TFloat k4;
+        public TFloat k4 = new TFloat();
         [ProtoMember(14)]
-        public TFloat b4;
+        public TFloat b4 = new TFloat();
         [ProtoMember(15)]
         public int c4;
     }
@@ -497,19 +497,19 @@ namespace ixtador
     public class DualConfig : ProtoMessage
     {
         [ProtoMember(1)]
-        public TFloat moneyK;
+        public TFloat moneyK = new TFloat();
         [ProtoMember(2)]
-        public TFloat moneyB;
+        public TFloat moneyB = new TFloat();
         [ProtoMember(3)]
-        public TFloat honorK;
+        public TFloat honorK = new TFloat();
         [ProtoMember(4)]
-        public TFloat honorB;
+        public TFloat honorB = new TFloat();
         [ProtoMember(5)]
-        public TFloat starK;
+        public TFloat starK = new TFloat();
         [ProtoMember(6)]
-        public TFloat starB;
+        public TFloat starB = new TFloat();
         [ProtoMember(7)]
-        public TFloat seasonK;
+        public TFloat seasonK = new TFloat();
     }
 
     [ProtoContract]
@@ -549,7 +549,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int upPoint;
         [ProtoMember(4)]
@@ -580,7 +580,7 @@ namespace ixtador
         [ProtoMember(2)]
         public int id;
         [ProtoMember(3)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(4)]
         public int equipType;
         [ProtoMember(5)]
@@ -588,31 +588,31 @@ namespace ixtador
         [ProtoMember(6)]
         public int modelLevel;
         [ProtoMember(7)]
-        public string leftWeapon;
+        public string leftWeapon = "";
         [ProtoMember(8)]
-        public string rightWeapon;
+        public string rightWeapon = "";
         [ProtoMember(9)]
         public int suitID;
         [ProtoMember(10)]
         public int levelLimit;
         [ProtoMember(11)]
-        public string name;
+        public string name = "";
         [ProtoMember(12)]
-        public TFloat base1;
+        public TFloat base1 = new TFloat();
         [ProtoMember(13)]
-        public TFloat k1;
+        public TFloat k1 = new TFloat();
         [ProtoMember(14)]
-        public TFloat b1;
+        public TFloat b1 = new TFloat();
         [ProtoMember(15)]
-        public TFloat lb1;
+        public TFloat lb1 = new TFloat();
         [ProtoMember(16)]
-        public TFloat base2;
+        public TFloat base2 = new TFloat();
         [ProtoMember(17)]
-        public TFloat k2;
+        public TFloat k2 = new TFloat();
         [ProtoMember(18)]
-        public TFloat b2;
+        public TFloat b2 = new TFloat();
         [ProtoMember(19)]
-        public TFloat lb2;
+        public TFloat lb2 = new TFloat();
     }
 
     [ProtoContract]
@@ -632,9 +632,9 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string des;
+        public string des = "";
         [ProtoMember(3)]
-        public string designDes;
+        public string designDes = "";
     }
 
     [ProtoContract]
@@ -643,7 +643,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int needRmb;
         [ProtoMember(4)]
@@ -655,7 +655,7 @@ namespace ixtador
         [ProtoMember(7)]
         public int maxB;
         [ProtoMember(8)]
-        public TFloat maxP;
+        public TFloat maxP = new TFloat();
     }
 
     [ProtoContract]
@@ -697,9 +697,9 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
-        public TFloat addPercent;
+        public TFloat addPercent = new TFloat();
     }
 
     [ProtoContract]
@@ -717,7 +717,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int needMoney;
     }
@@ -730,13 +730,13 @@ namespace ixtador
         [ProtoMember(2)]
         public int quality;
         [ProtoMember(3)]
-        public string name;
+        public string name = "";
         [ProtoMember(4)]
-        public string des;
+        public string des = "";
         [ProtoMember(5)]
-        public string name_eng;
+        public string name_eng = "";
         [ProtoMember(6)]
-        public string des_eng;
+        public string des_eng = "";
         [ProtoMember(7)]
         public int sceneID;
         [ProtoMember(8)]
@@ -744,7 +744,7 @@ namespace ixtador
         [ProtoMember(9)]
         public int sellPrice;
         [ProtoMember(10)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(11)]
         public Enums.ItemType itemType;
         [ProtoMember(12)]
@@ -754,7 +754,7 @@ namespace ixtador
         [ProtoMember(14)]
         public int levelLimit;
         [ProtoMember(15)]
-        public string costType;
+        public string costType = "";
         [ProtoMember(16)]
         public int mergeItem;
         [ProtoMember(17)]
@@ -820,9 +820,9 @@ namespace ixtador
     public class LoadingTipConfig : ProtoMessage
     {
         [ProtoMember(1)]
-        public string msg;
+        public string msg = "";
         [ProtoMember(2)]
-        public string msg_eng;
+        public string msg_eng = "";
     }
 
     [ProtoContract]
@@ -831,9 +831,9 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
-        public string name_eng;
+        public string name_eng = "";
         [ProtoMember(4)]
         public int money;
         [ProtoMember(5)]
@@ -848,13 +848,13 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string monsterName;
+        public string monsterName = "";
         [ProtoMember(3)]
-        public string modelName;
+        public string modelName = "";
         [ProtoMember(4)]
         public int level;
         [ProtoMember(5)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(6)]
         public int isLong;
         [ProtoMember(7)]
@@ -864,13 +864,13 @@ namespace ixtador
         [ProtoMember(9)]
         public int isElite;
         [ProtoMember(10)]
-        public string normalAttack1;
+        public string normalAttack1 = "";
         [ProtoMember(11)]
-        public string normalAttack2;
+        public string normalAttack2 = "";
         [ProtoMember(12)]
-        public string normalSkill;
+        public string normalSkill = "";
         [ProtoMember(13)]
-        public string specialSkill;
+        public string specialSkill = "";
     }
 
     [ProtoContract]
@@ -879,11 +879,11 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
-        public string headImage;
+        public string headImage = "";
         [ProtoMember(4)]
-        public string talkContent;
+        public string talkContent = "";
         [ProtoMember(5)]
         public Enums.NPCFuncType funcType1;
         [ProtoMember(6)]
@@ -891,23 +891,23 @@ namespace ixtador
         [ProtoMember(7)]
         public int townID;
         [ProtoMember(8)]
-        public string model;
+        public string model = "";
         [ProtoMember(9)]
         public int slot;
         [ProtoMember(10)]
-        public string idle1;
+        public string idle1 = "";
         [ProtoMember(11)]
-        public string idle2;
+        public string idle2 = "";
         [ProtoMember(12)]
-        public string attack1;
+        public string attack1 = "";
         [ProtoMember(13)]
-        public string attack2;
+        public string attack2 = "";
         [ProtoMember(14)]
-        public string skill1;
+        public string skill1 = "";
         [ProtoMember(15)]
-        public string skill2;
+        public string skill2 = "";
         [ProtoMember(16)]
-        public string voice;
+        public string voice = "";
     }
 
     [ProtoContract]
@@ -916,9 +916,9 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string hitEffect;
+        public string hitEffect = "";
         [ProtoMember(3)]
-        public string actionEffect;
+        public string actionEffect = "";
         [ProtoMember(4)]
         public int castDistance;
         [ProtoMember(5)]
@@ -958,13 +958,13 @@ namespace ixtador
         [ProtoMember(2)]
         public int secretShopRefreshRmb;
         [ProtoMember(3)]
-        public TFloat onlineRewardK;
+        public TFloat onlineRewardK = new TFloat();
         [ProtoMember(4)]
-        public TFloat onlineRewardB;
+        public TFloat onlineRewardB = new TFloat();
         [ProtoMember(5)]
-        public TFloat rmbToMoneyK;
+        public TFloat rmbToMoneyK = new TFloat();
         [ProtoMember(6)]
-        public TFloat rmbToMoneyB;
+        public TFloat rmbToMoneyB = new TFloat();
         [ProtoMember(7)]
         public int stoneExtendRmb;
         [ProtoMember(8)]
@@ -1047,17 +1047,17 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(4)]
-        public string modelName;
+        public string modelName = "";
         [ProtoMember(5)]
-        public string normalAttack1;
+        public string normalAttack1 = "";
         [ProtoMember(6)]
-        public string normalAttack2;
+        public string normalAttack2 = "";
         [ProtoMember(7)]
-        public string normalSkill;
+        public string normalSkill = "";
         [ProtoMember(8)]
         public int isLong;
         [ProtoMember(9)]
@@ -1071,55 +1071,55 @@ namespace ixtador
         [ProtoMember(13)]
         public int needFame;
         [ProtoMember(14)]
-        public TFloat patk;
+        public TFloat patk = new TFloat();
         [ProtoMember(15)]
-        public TFloat patkt;
+        public TFloat patkt = new TFloat();
         [ProtoMember(16)]
-        public TFloat matk;
+        public TFloat matk = new TFloat();
         [ProtoMember(17)]
-        public TFloat matkt;
+        public TFloat matkt = new TFloat();
         [ProtoMember(18)]
-        public TFloat hitt;
+        public TFloat hitt = new TFloat();
         [ProtoMember(19)]
-        public TFloat crit;
+        public TFloat crit = new TFloat();
         [ProtoMember(20)]
-        public TFloat pent;
+        public TFloat pent = new TFloat();
         [ProtoMember(21)]
-        public TFloat speedt;
+        public TFloat speedt = new TFloat();
         [ProtoMember(22)]
-        public TFloat norK;
+        public TFloat norK = new TFloat();
         [ProtoMember(23)]
-        public TFloat norB;
+        public TFloat norB = new TFloat();
         [ProtoMember(24)]
-        public TFloat backK;
+        public TFloat backK = new TFloat();
         [ProtoMember(25)]
-        public TFloat backB;
+        public TFloat backB = new TFloat();
         [ProtoMember(26)]
         public int petType;
         [ProtoMember(27)]
-        public TFloat hit;
+        public TFloat hit = new TFloat();
         [ProtoMember(28)]
-        public TFloat cri;
+        public TFloat cri = new TFloat();
         [ProtoMember(29)]
-        public TFloat pen;
+        public TFloat pen = new TFloat();
         [ProtoMember(30)]
-        public TFloat criPer;
+        public TFloat criPer = new TFloat();
         [ProtoMember(31)]
-        public TFloat baseSpd;
+        public TFloat baseSpd = new TFloat();
         [ProtoMember(32)]
-        public TFloat patkk;
+        public TFloat patkk = new TFloat();
         [ProtoMember(33)]
-        public TFloat patkb;
+        public TFloat patkb = new TFloat();
         [ProtoMember(34)]
-        public TFloat matkk;
+        public TFloat matkk = new TFloat();
         [ProtoMember(35)]
-        public TFloat matkb;
+        public TFloat matkb = new TFloat();
         [ProtoMember(36)]
-        public TFloat catk;
+        public TFloat catk = new TFloat();
         [ProtoMember(37)]
-        public TFloat cp1;
+        public TFloat cp1 = new TFloat();
         [ProtoMember(38)]
-        public TFloat cp2;
+        public TFloat cp2 = new TFloat();
     }
 
     [ProtoContract]
@@ -1128,7 +1128,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int needRmb;
         [ProtoMember(4)]
@@ -1140,7 +1140,7 @@ namespace ixtador
         [ProtoMember(7)]
         public int maxB;
         [ProtoMember(8)]
-        public TFloat maxP;
+        public TFloat maxP = new TFloat();
     }
 
     [ProtoContract]
@@ -1178,13 +1178,13 @@ namespace ixtador
     public class PveSettingConfig : ProtoMessage
     {
         [ProtoMember(1)]
-        public string activityName;
+        public string activityName = "";
         [ProtoMember(2)]
-        public TFloat startTime;
+        public TFloat startTime = new TFloat();
         [ProtoMember(3)]
-        public TFloat duration;
+        public TFloat duration = new TFloat();
         [ProtoMember(4)]
-        public string description;
+        public string description = "";
         [ProtoMember(5)]
         public Enums.UILockType lockType;
     }
@@ -1251,7 +1251,7 @@ namespace ixtador
     public class SensitiveWordConfig : ProtoMessage
     {
         [ProtoMember(1)]
-        public string word;
+        public string word = "";
     }
 
     [ProtoContract]
@@ -1261,6 +1261,68 @@ namespace ixtador
         public Enums.NPCFuncType shopType;
         [ProtoMember(2)]
         public int townId;
+
+        // ShopData reads itemID1..itemID30 by reflection, as properties
+        [ProtoMember(3)]
+        public int itemID1 { get; set; }
+        [ProtoMember(4)]
+        public int itemID2 { get; set; }
+        [ProtoMember(5)]
+        public int itemID3 { get; set; }
+        [ProtoMember(6)]
+        public int itemID4 { get; set; }
+        [ProtoMember(7)]
+        public int itemID5 { get; set; }
+        [ProtoMember(8)]
+        public int itemID6 { get; set; }
+        [ProtoMember(9)]
+        public int itemID7 { get; set; }
+        [ProtoMember(10)]
+        public int itemID8 { get; set; }
+        [ProtoMember(11)]
+        public int itemID9 { get; set; }
+        [ProtoMember(12)]
+        public int itemID10 { get; set; }
+        [ProtoMember(13)]
+        public int itemID11 { get; set; }
+        [ProtoMember(14)]
+        public int itemID12 { get; set; }
+        [ProtoMember(15)]
+        public int itemID13 { get; set; }
+        [ProtoMember(16)]
+        public int itemID14 { get; set; }
+        [ProtoMember(17)]
+        public int itemID15 { get; set; }
+        [ProtoMember(18)]
+        public int itemID16 { get; set; }
+        [ProtoMember(19)]
+        public int itemID17 { get; set; }
+        [ProtoMember(20)]
+        public int itemID18 { get; set; }
+        [ProtoMember(21)]
+        public int itemID19 { get; set; }
+        [ProtoMember(22)]
+        public int itemID20 { get; set; }
+        [ProtoMember(23)]
+        public int itemID21 { get; set; }
+        [ProtoMember(24)]
+        public int itemID22 { get; set; }
+        [ProtoMember(25)]
+        public int itemID23 { get; set; }
+        [ProtoMember(26)]
+        public int itemID24 { get; set; }
+        [ProtoMember(27)]
+        public int itemID25 { get; set; }
+        [ProtoMember(28)]
+        public int itemID26 { get; set; }
+        [ProtoMember(29)]
+        public int itemID27 { get; set; }
+        [ProtoMember(30)]
+        public int itemID28 { get; set; }
+        [ProtoMember(31)]
+        public int itemID29 { get; set; }
+        [ProtoMember(32)]
+        public int itemID30 { get; set; }
     }
 
     [ProtoContract]
@@ -1269,23 +1331,23 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(3)]
         public int quality;
         [ProtoMember(4)]
         public Enums.AttrType attrType;
         [ProtoMember(5)]
-        public TFloat minValue;
+        public TFloat minValue = new TFloat();
         [ProtoMember(6)]
-        public TFloat maxValue;
+        public TFloat maxValue = new TFloat();
         [ProtoMember(7)]
         public int digit;
         [ProtoMember(8)]
-        public string des;
+        public string des = "";
         [ProtoMember(9)]
         public int showSeq;
         [ProtoMember(10)]
-        public string name;
+        public string name = "";
     }
 
     [ProtoContract]
@@ -1294,13 +1356,13 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
-        public string hitEffect;
+        public string hitEffect = "";
         [ProtoMember(4)]
-        public string actionEffect;
+        public string actionEffect = "";
         [ProtoMember(5)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(6)]
         public int isSpecial;
         [ProtoMember(7)]
@@ -1314,27 +1376,27 @@ namespace ixtador
         [ProtoMember(11)]
         public int buffid1;
         [ProtoMember(12)]
-        public TFloat bufftime1;
+        public TFloat bufftime1 = new TFloat();
         [ProtoMember(13)]
         public int debuffid1;
         [ProtoMember(14)]
-        public TFloat debufftime1;
+        public TFloat debufftime1 = new TFloat();
         [ProtoMember(15)]
-        public string des;
+        public string des = "";
         [ProtoMember(16)]
-        public TFloat p1;
+        public TFloat p1 = new TFloat();
         [ProtoMember(17)]
-        public TFloat p2;
+        public TFloat p2 = new TFloat();
         [ProtoMember(18)]
-        public TFloat p3;
+        public TFloat p3 = new TFloat();
         [ProtoMember(19)]
-        public TFloat k3;
+        public TFloat k3 = new TFloat();
         [ProtoMember(20)]
-        public TFloat b1;
+        public TFloat b1 = new TFloat();
         [ProtoMember(21)]
-        public TFloat k4;
+        public TFloat k4 = new TFloat();
         [ProtoMember(22)]
-        public TFloat b2;
+        public TFloat b2 = new TFloat();
     }
 
     [ProtoContract]
@@ -1345,11 +1407,11 @@ namespace ixtador
         [ProtoMember(2)]
         public int skillID;
         [ProtoMember(3)]
-        public string action;
+        public string action = "";
         [ProtoMember(4)]
-        public TFloat k;
+        public TFloat k = new TFloat();
         [ProtoMember(5)]
-        public TFloat b;
+        public TFloat b = new TFloat();
         [ProtoMember(6)]
         public int stageID;
     }
@@ -1360,13 +1422,13 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int seqid;
         [ProtoMember(4)]
         public int levelLimit;
         [ProtoMember(5)]
-        public string backTex;
+        public string backTex = "";
         [ProtoMember(6)]
         public int linkTown;
         [ProtoMember(7)]
@@ -1374,7 +1436,7 @@ namespace ixtador
         [ProtoMember(8)]
         public int cutsceneFinish;
         [ProtoMember(9)]
-        public string sceneID;
+        public string sceneID = "";
     }
 
     [ProtoContract]
@@ -1401,9 +1463,9 @@ namespace ixtador
     public class StarConfig : ProtoMessage
     {
         [ProtoMember(1)]
-        public TFloat pvpK;
+        public TFloat pvpK = new TFloat();
         [ProtoMember(2)]
-        public TFloat pvpB;
+        public TFloat pvpB = new TFloat();
         [ProtoMember(3)]
         public int refreshCost;
         [ProtoMember(4)]
@@ -1431,21 +1493,21 @@ namespace ixtador
         [ProtoMember(4)]
         public int isPet;
         [ProtoMember(5)]
-        public TFloat minValueGreen;
+        public TFloat minValueGreen = new TFloat();
         [ProtoMember(6)]
-        public TFloat maxValueGreen;
+        public TFloat maxValueGreen = new TFloat();
         [ProtoMember(7)]
-        public TFloat minValueBlue;
+        public TFloat minValueBlue = new TFloat();
         [ProtoMember(8)]
-        public TFloat maxValueBlue;
+        public TFloat maxValueBlue = new TFloat();
         [ProtoMember(9)]
-        public TFloat minValuePurple;
+        public TFloat minValuePurple = new TFloat();
         [ProtoMember(10)]
-        public TFloat maxValuePurple;
+        public TFloat maxValuePurple = new TFloat();
         [ProtoMember(11)]
-        public TFloat minValueGold;
+        public TFloat minValueGold = new TFloat();
         [ProtoMember(12)]
-        public TFloat maxValueGold;
+        public TFloat maxValueGold = new TFloat();
     }
 
     [ProtoContract]
@@ -1454,25 +1516,25 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int lockLevel;
         [ProtoMember(4)]
         public int starCount;
         [ProtoMember(5)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(6)]
         public Enums.AttrType attrType1;
         [ProtoMember(7)]
-        public TFloat value1;
+        public TFloat value1 = new TFloat();
         [ProtoMember(8)]
         public Enums.AttrType attrType2;
         [ProtoMember(9)]
-        public TFloat value2;
+        public TFloat value2 = new TFloat();
         [ProtoMember(10)]
         public Enums.AttrType attrType3;
         [ProtoMember(11)]
-        public TFloat value3;
+        public TFloat value3 = new TFloat();
         [ProtoMember(12)]
         public int group1;
         [ProtoMember(13)]
@@ -1514,7 +1576,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int quality;
         [ProtoMember(4)]
@@ -1524,23 +1586,23 @@ namespace ixtador
         [ProtoMember(6)]
         public int sellPrice;
         [ProtoMember(7)]
-        public string icon;
+        public string icon = "";
         [ProtoMember(8)]
-        public string des;
+        public string des = "";
         [ProtoMember(9)]
         public Enums.AttrType attrType1;
         [ProtoMember(10)]
         public Enums.AttrType attrType2;
         [ProtoMember(11)]
-        public TFloat attrValue1;
+        public TFloat attrValue1 = new TFloat();
         [ProtoMember(12)]
-        public TFloat attrValue2;
+        public TFloat attrValue2 = new TFloat();
         [ProtoMember(13)]
         public int needClip;
         [ProtoMember(14)]
         public int sellClip;
         [ProtoMember(15)]
-        public string artIcon;
+        public string artIcon = "";
     }
 
     [ProtoContract]
@@ -1549,51 +1611,51 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public TFloat STR;
+        public TFloat STR = new TFloat();
         [ProtoMember(3)]
-        public TFloat INT;
+        public TFloat INT = new TFloat();
         [ProtoMember(4)]
-        public TFloat DEX;
+        public TFloat DEX = new TFloat();
         [ProtoMember(5)]
-        public TFloat HP;
+        public TFloat HP = new TFloat();
         [ProtoMember(6)]
-        public TFloat PATK;
+        public TFloat PATK = new TFloat();
         [ProtoMember(7)]
-        public TFloat PDEF;
+        public TFloat PDEF = new TFloat();
         [ProtoMember(8)]
-        public TFloat MATK;
+        public TFloat MATK = new TFloat();
         [ProtoMember(9)]
-        public TFloat MDEF;
+        public TFloat MDEF = new TFloat();
         [ProtoMember(10)]
-        public TFloat HIT;
+        public TFloat HIT = new TFloat();
         [ProtoMember(11)]
-        public TFloat CRI;
+        public TFloat CRI = new TFloat();
         [ProtoMember(12)]
-        public TFloat PEN;
+        public TFloat PEN = new TFloat();
         [ProtoMember(13)]
-        public TFloat DOD;
+        public TFloat DOD = new TFloat();
         [ProtoMember(14)]
-        public TFloat PAR;
+        public TFloat PAR = new TFloat();
         [ProtoMember(15)]
-        public TFloat RES;
+        public TFloat RES = new TFloat();
         [ProtoMember(16)]
-        public TFloat Speed;
+        public TFloat Speed = new TFloat();
         [ProtoMember(17)]
-        public TFloat STRp;
+        public TFloat STRp = new TFloat();
         [ProtoMember(18)]
-        public TFloat INTp;
+        public TFloat INTp = new TFloat();
         [ProtoMember(19)]
-        public TFloat DEXp;
+        public TFloat DEXp = new TFloat();
         [ProtoMember(20)]
-        public TFloat HPp;
+        public TFloat HPp = new TFloat();
         [ProtoMember(21)]
-        public TFloat PATKp;
+        public TFloat PATKp = new TFloat();
         [ProtoMember(22)]
-        public TFloat PDEFp;
+        public TFloat PDEFp = new TFloat();
         [ProtoMember(23)]
-        public TFloat MATKp;
+        public TFloat MATKp = new TFloat();
         [ProtoMember(24)]
-        public TFloat MDEFp;
+        public TFloat MDEFp = new TFloat();
         [ProtoMember(25)]
         public int suitNum;
     }
@@ -1604,7 +1666,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string des;
+        public string des = "";
         [ProtoMember(3)]
         public int value;
     }
@@ -1615,7 +1677,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public Enums.TalentType talentType;
         [ProtoMember(4)]
@@ -1629,11 +1691,11 @@ namespace ixtador
         [ProtoMember(8)]
         public int preTalentID;
         [ProtoMember(9)]
-        public TFloat value;
+        public TFloat value = new TFloat();
         [ProtoMember(10)]
-        public string des;
+        public string des = "";
         [ProtoMember(11)]
-        public string icon;
+        public string icon = "";
     }
 
     [ProtoContract]
@@ -1646,37 +1708,37 @@ namespace ixtador
         [ProtoMember(3)]
         public int sceneID;
         [ProtoMember(4)]
-        public string name;
+        public string name = "";
         [ProtoMember(5)]
-        public string name_eng;
+        public string name_eng = "";
         [ProtoMember(6)]
         public int lvl;
         [ProtoMember(7)]
         public int getNpc;
         [ProtoMember(8)]
-        public string getStr1;
+        public string getStr1 = "";
         [ProtoMember(9)]
-        public string getNextStr;
+        public string getNextStr = "";
         [ProtoMember(10)]
-        public string getStr2;
+        public string getStr2 = "";
         [ProtoMember(11)]
-        public string getLinkStr;
+        public string getLinkStr = "";
         [ProtoMember(12)]
         public int finNpc;
         [ProtoMember(13)]
-        public string finStr1;
+        public string finStr1 = "";
         [ProtoMember(14)]
-        public string finNextStr;
+        public string finNextStr = "";
         [ProtoMember(15)]
-        public string finStr2;
+        public string finStr2 = "";
         [ProtoMember(16)]
-        public string finAnsStr;
+        public string finAnsStr = "";
         [ProtoMember(17)]
-        public string desStr;
+        public string desStr = "";
         [ProtoMember(18)]
-        public string enqStr;
+        public string enqStr = "";
         [ProtoMember(19)]
-        public string enqAnsStr;
+        public string enqAnsStr = "";
         [ProtoMember(20)]
         public int rewardMoney;
         [ProtoMember(21)]
@@ -1705,9 +1767,9 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
-        public string des;
+        public string des = "";
         [ProtoMember(4)]
         public int quality;
         [ProtoMember(5)]
@@ -1717,23 +1779,23 @@ namespace ixtador
         [ProtoMember(7)]
         public Enums.AttrType attrType1;
         [ProtoMember(8)]
-        public TFloat value1;
+        public TFloat value1 = new TFloat();
         [ProtoMember(9)]
         public Enums.AttrType attrType2;
         [ProtoMember(10)]
-        public TFloat value2;
+        public TFloat value2 = new TFloat();
         [ProtoMember(11)]
         public Enums.AttrType attrType3;
         [ProtoMember(12)]
-        public TFloat value3;
+        public TFloat value3 = new TFloat();
         [ProtoMember(13)]
         public Enums.AttrType attrType4;
         [ProtoMember(14)]
-        public TFloat value4;
+        public TFloat value4 = new TFloat();
         [ProtoMember(15)]
         public Enums.AttrType attrType5;
         [ProtoMember(16)]
-        public TFloat value5;
+        public TFloat value5 = new TFloat();
         [ProtoMember(17)]
         public int achieveCount;
         [ProtoMember(18)]
@@ -1746,7 +1808,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
     }
 
     [ProtoContract]
@@ -1767,11 +1829,11 @@ namespace ixtador
         [ProtoMember(7)]
         public int rmb;
         [ProtoMember(8)]
-        public TFloat rmbRate;
+        public TFloat rmbRate = new TFloat();
         [ProtoMember(9)]
         public int crystal;
         [ProtoMember(10)]
-        public TFloat crystalRate;
+        public TFloat crystalRate = new TFloat();
         [ProtoMember(11)]
         public int FL;
         [ProtoMember(12)]
@@ -1801,11 +1863,11 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
-        public string des;
+        public string des = "";
         [ProtoMember(4)]
-        public string icon;
+        public string icon = "";
     }
 
     [ProtoContract]
@@ -1814,7 +1876,7 @@ namespace ixtador
         [ProtoMember(1)]
         public int id;
         [ProtoMember(2)]
-        public string name;
+        public string name = "";
         [ProtoMember(3)]
         public int questID;
         [ProtoMember(4)]
@@ -1857,7 +1919,7 @@ namespace ixtador
         [ProtoMember(11)]
         public int itemID7;
         [ProtoMember(12)]
-        public string des;
+        public string des = "";
     }
 
     [ProtoContract]
@@ -1870,11 +1932,11 @@ namespace ixtador
         [ProtoMember(3)]
         public int finishQuestID;
         [ProtoMember(4)]
-        public string screenShot;
+        public string screenShot = "";
         [ProtoMember(5)]
-        public string desc;
+        public string desc = "";
         [ProtoMember(6)]
-        public string prompt_desc;
+        public string prompt_desc = "";
         [ProtoMember(7)]
         public int prompt_stageID;
         [ProtoMember(8)]
@@ -1889,7 +1951,7 @@ namespace ixtador
         [ProtoMember(2)]
         public int num;
         [ProtoMember(3)]
-        public string des;
+        public string des = "";
     }
 
     [ProtoContract]

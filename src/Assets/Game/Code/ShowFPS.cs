@@ -22,7 +22,7 @@ public class ShowFPS : MonoBehaviour
 
         if (m_timer > m_updateInterval)
         {
-            GUIText guiText = this.GetComponent(typeof(GUIText)) as GUIText;
+            UnityEngine.GUIText guiText = this.GetComponent(typeof(UnityEngine.GUIText)) as UnityEngine.GUIText;
             if (guiText)
             {
                 guiText.text = (m_frameCounter / m_timer).ToString();

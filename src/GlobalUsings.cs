@@ -1,0 +1,2 @@
+global using static ixtador.Enums;
+global using PetState = ixtador.Pet.PetState;

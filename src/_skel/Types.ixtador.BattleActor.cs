@@ -1,8 +1,0 @@
-// SCAFFOLD: empty declaration, to be replaced by the real type
-namespace ixtador
-{
-    public class BattleActor : ProtoMessage
-    {
-        public enum BattleSide { }
-    }
-}

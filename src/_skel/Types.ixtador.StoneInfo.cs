@@ -1,7 +1,0 @@
-// SCAFFOLD: empty declaration, to be replaced by the real type
-namespace ixtador
-{
-    public class StoneInfo : ProtoMessage
-    {
-    }
-}

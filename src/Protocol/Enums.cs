@@ -330,6 +330,12 @@ namespace ixtador
             DAILY_RESETELITE = 1015,
         }
 
+        public enum eDailyID
+        {
+            // arena challenges (UI_Help reads 1001 for them)
+            DAILY_ID_PVP = 1001,
+        }
+
         // DES_OF_TYPE keys of the pet attributes (PetAttrPrefab).
         public enum EntityAttributeType
         {

@@ -85,6 +85,8 @@ namespace ixtador
     public class ScenePosition : ProtoMessage
     {
         [ProtoMember(1)]
+        public int sceneID;
+        [ProtoMember(2)]
         public Point position;
     }
 
@@ -883,8 +885,10 @@ namespace ixtador
     public class SecretBuyData : ProtoMessage
     {
         [ProtoMember(1)]
-        public string name;
+        public int uid;
         [ProtoMember(2)]
+        public string name;
+        [ProtoMember(3)]
         public int itemID;
     }
 
@@ -1179,6 +1183,12 @@ namespace ixtador
     public class ArmyBattleInfo : ProtoMessage
     {
         [ProtoMember(1)]
+        public int armyID;
+        [ProtoMember(2)]
+        public string armyName;
+        [ProtoMember(3)]
+        public int totalInspireCnt;
+        [ProtoMember(4)]
         public List<ArmyBattleMember> members = new List<ArmyBattleMember>();
     }
 

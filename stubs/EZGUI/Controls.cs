@@ -7,6 +7,9 @@ using UnityEngine;
 
 public delegate void EZValueChangedDelegate(IUIObject obj);
 public delegate void EZInputDelegate(ref POINTER_INFO ptr);
+
+// The game's own addition to the library: an input delegate that can take the input (true) before the control does.
+public delegate bool EZInputDelegate2(ref POINTER_INFO ptr);
 public delegate void EZDragDropDelegate(EZDragDropParams parms);
 public delegate void EZKeyboardCommitDelegate(IKeyFocusable control);
 public delegate string PathFromGUIDDelegate(string guid);
@@ -238,7 +241,7 @@ public class SpriteRoot : MonoBehaviour
     public float height;
     public ANCHOR_METHOD anchor = ANCHOR_METHOD.TEXTURE_OFFSET;
     protected bool m_hidden;
-    Rect m_clippingRect;
+    Rect3D m_clippingRect;
 
     public Transform tf { get { return transform; } }
 
@@ -257,7 +260,7 @@ public class SpriteRoot : MonoBehaviour
         this.height = height;
     }
 
-    public virtual Rect ClippingRect
+    public virtual Rect3D ClippingRect
     {
         get { return m_clippingRect; }
         set { m_clippingRect = value; }
@@ -297,7 +300,7 @@ public class SpriteText : MonoBehaviour
 {
     string m_text = string.Empty;
     bool m_hidden;
-    Rect m_clippingRect;
+    Rect3D m_clippingRect;
 
     public float characterSize = 20f;
     public float maxWidth;
@@ -314,7 +317,7 @@ public class SpriteText : MonoBehaviour
 
     public bool IsHidden() { return m_hidden; }
 
-    public virtual Rect ClippingRect
+    public virtual Rect3D ClippingRect
     {
         get { return m_clippingRect; }
         set { m_clippingRect = value; }
@@ -439,7 +442,7 @@ public class UIButton : AutoSpriteControlBase
 {
     public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
 
-    public EZInputDelegate inputDelegate2;
+    public EZInputDelegate2 inputDelegate2;
     CONTROL_STATE m_state = CONTROL_STATE.NORMAL;
 
     public CONTROL_STATE controlState { get { return m_state; } }
@@ -464,7 +467,7 @@ public class UIButton : AutoSpriteControlBase
 
     public override void OnInput(POINTER_INFO ptr)
     {
-        if (controlIsEnabled && !m_hidden && inputDelegate2 != null) inputDelegate2(ref ptr);
+        if (controlIsEnabled && !m_hidden && inputDelegate2 != null && inputDelegate2(ref ptr)) return;
         base.OnInput(ptr);
     }
 }
@@ -576,7 +579,7 @@ public class UIManager : MonoBehaviour
 {
     static UIManager ms_instance;
 
-    public static float s_ScreenScale = 1f;
+    public static Vector2 s_ScreenScale = Vector2.one;
 
     public float dragThreshold = 8f;
     public float m_touchRadius = 0.5f;

@@ -282,7 +282,13 @@ namespace UnityEngine
             }
         }
 
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
+        float m_aspect;
+
+        public float aspect
+        {
+            get { return m_aspect > 0f ? m_aspect : (float)Screen.width / Screen.height; }
+            set { m_aspect = value; }
+        }
 
         public Matrix4x4 worldToCameraMatrix { get { return transform.worldToLocalMatrix; } }
 
@@ -393,6 +399,8 @@ namespace UnityEngine
         public void CrossFade(string name) { Play(name); }
 
         public void CrossFade(string name, float fadeLength) { Play(name); }
+
+        public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
 
         public void Blend(string name, float targetWeight, float fadeLength)
         {

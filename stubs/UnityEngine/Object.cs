@@ -123,16 +123,36 @@ namespace UnityEngine
         }
 
         // A level: a root named after it holding the MonoBehaviour of that name, if the game has one.
+        // What a level's objects create while it loads is the level's content too.
+        internal static bool ms_loading;
+        static int ms_levelCount;
+
         internal static void LoadLevel(string name, bool additive)
         {
             if (!additive)
                 foreach (GameObject go in Roots())
                     if (!go.m_dontDestroyOnLoad) Object.DestroyNow(go);
-            GameObject root = new GameObject(name);
-            root.m_sceneContent = true;
-            Type t = FindType(name);
-            if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
-                root.AddComponent(t);
+            bool outer = ms_loading;
+            ms_loading = true;
+            try
+            {
+                GameObject root = new GameObject(name);
+                Type t = FindType(name);
+                if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
+                    root.AddComponent(t);
+            }
+            finally
+            {
+                ms_loading = outer;
+            }
+            if (additive) return;
+            ms_levelCount++;
+            foreach (GameObject go in Roots())
+                foreach (Component c in go.GetComponentsInChildren(typeof(MonoBehaviour), false))
+                {
+                    System.Reflection.MethodInfo m = ((MonoBehaviour)c).FindMethod("OnLevelWasLoaded");
+                    if (m != null && m.GetParameters().Length == 1) m.Invoke(c, new object[] { ms_levelCount });
+                }
         }
     }
 
@@ -141,7 +161,8 @@ namespace UnityEngine
         internal readonly List<Component> m_components = new List<Component>();
         internal bool m_activeSelf = true;
         internal bool m_dontDestroyOnLoad;
-        internal bool m_sceneContent;   // made by the level loader or a blank placeholder of scene content
+        internal bool m_sceneContent;   // made by the level loader or while a level loads, or a blank placeholder
+        internal bool m_placeholder;    // a blank placeholder: asked for a component, it adds one
         internal bool m_isAsset;        // a prefab that is not in the scene
         Transform m_transform;
 
@@ -162,6 +183,7 @@ namespace UnityEngine
         {
             this.name = name;
             m_isAsset = asset;
+            m_sceneContent = SceneGraph.ms_loading;
             m_transform = new Transform();
             m_transform.m_gameObject = this;
             m_components.Add(m_transform);
@@ -171,7 +193,7 @@ namespace UnityEngine
         internal static GameObject Placeholder(string name, Transform parent)
         {
             GameObject go = new GameObject(name, parent == null || parent.gameObject.m_isAsset);
-            go.m_sceneContent = true;
+            go.m_sceneContent = go.m_placeholder = true;
             if (parent != null) go.transform.SetParentInternal(parent);
             return go;
         }
@@ -324,7 +346,7 @@ namespace UnityEngine
         {
             Component found = FindComponent(type);
             if (found != null) return found;
-            if (m_sceneContent && !m_destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (m_placeholder && !m_destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                 return AddComponent(type);
             return null;
         }
@@ -388,6 +410,7 @@ namespace UnityEngine
             copy.isStatic = isStatic;
             copy.tag = tag;
             copy.m_sceneContent = m_sceneContent;
+            copy.m_placeholder = m_placeholder;
             if (parent != null) copy.transform.SetParentInternal(parent);
             copy.transform.CopyLocal(m_transform);
             Dictionary<Component, Component> map = new Dictionary<Component, Component>();
@@ -419,6 +442,7 @@ namespace UnityEngine
                 child.isStatic = t.gameObject.isStatic;
                 child.tag = t.gameObject.tag;
                 child.m_sceneContent = t.gameObject.m_sceneContent;
+                child.m_placeholder = t.gameObject.m_placeholder;
                 child.transform.SetParentInternal(copy.m_transform);
                 child.transform.CopyLocal(t);
                 t.gameObject.CloneInto(child, map);

@@ -227,7 +227,7 @@ namespace UnityEngine
         public byte[] bytes { get { return isDone ? m_bytes : null; } }
         public string text { get { return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes); } }
 
-        public AudioClip GetAudioClip(bool threeD) { return new AudioClip { name = url }; }
+        public AudioClip GetAudioClip(bool threeD, bool stream) { return new AudioClip { name = url }; }
     }
 
     public class TextAsset : Object

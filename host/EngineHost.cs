@@ -1,0 +1,148 @@
+// The start: the engine's part and no more. It loads the first scene ("PreStart"), runs the frame loop and takes
+// commands, one a line: show [PATH], tap PATH, type PATH TEXT, wait N, quit.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public class EngineHost
+{
+    const int FRAMES_BETWEEN_COMMANDS = 10;
+
+    readonly TextWriter m_out;
+    readonly Stopwatch m_clock = Stopwatch.StartNew();
+    double m_lastFrame;
+
+    public EngineHost(TextWriter output)
+    {
+        m_out = output;
+    }
+
+    public void Start()
+    {
+        Application.LoadLevel("PreStart");
+        Frames(FRAMES_BETWEEN_COMMANDS);
+    }
+
+    // Runs n frames at about 100 a second; the game's clock follows the real one.
+    public void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            Thread.Sleep(10);
+            double now = m_clock.Elapsed.TotalSeconds;
+            PlayerLoop.RunFrame((float)(now - m_lastFrame));
+            m_lastFrame = now;
+        }
+    }
+
+    // Runs one command line; false when the program should end.
+    public bool Run(string line)
+    {
+        string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
+        switch (parts[0])
+        {
+            case "show":
+                m_out.Write(Show(parts.Length > 1 ? parts[1] : null));
+                break;
+            case "tap":
+                Tap(parts[1]);
+                break;
+            case "type":
+                Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty);
+                break;
+            case "wait":
+                Frames(int.Parse(parts[1]));
+                return !Application.HasQuit;
+            case "quit":
+                return false;
+            default:
+                m_out.WriteLine("unknown command: " + parts[0]);
+                return true;
+        }
+        Frames(FRAMES_BETWEEN_COMMANDS);
+        return !Application.HasQuit;
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path.StartsWith("/") ? path : "/" + path);
+        if (go == null) throw new ArgumentException("no active object at " + path);
+        return go;
+    }
+
+    public void Tap(string path)
+    {
+        GameObject go = Find(path);
+        IUIObject control = go.GetComponent<IUIObject>();
+        if (control == null) throw new ArgumentException("no control at " + path);
+        POINTER_INFO ptr = new POINTER_INFO();
+        ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
+        ptr.targetObj = control;
+        control.OnInput(ptr);
+    }
+
+    public void Type(string path, string text)
+    {
+        GameObject go = Find(path);
+        AutoSpriteControlBase field = go.GetComponent<AutoSpriteControlBase>();
+        if (field != null)
+        {
+            field.Text = text;
+            return;
+        }
+        SpriteText label = go.GetComponent<SpriteText>();
+        if (label == null) throw new ArgumentException("no text field at " + path);
+        label.Text = text;
+    }
+
+    // The active objects under path (all roots when none), with their texts and controls.
+    public string Show(string path)
+    {
+        StringBuilder sb = new StringBuilder();
+        if (path == null)
+        {
+            foreach (GameObject root in SceneGraph.Roots())
+                if (root.activeInHierarchy) Print(root.transform, 0, sb);
+        }
+        else
+        {
+            Print(Find(path).transform, 0, sb);
+        }
+        return sb.ToString();
+    }
+
+    static void Print(Transform t, int depth, StringBuilder sb)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        sb.Append(' ', depth * 2).Append(t.name);
+        foreach (Component c in t.gameObject.GetComponents<Component>())
+        {
+            string d = Describe(c);
+            if (d != null) sb.Append("  ").Append(d);
+        }
+        sb.AppendLine();
+        for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
+    }
+
+    static string Describe(Component c)
+    {
+        string hidden = c is SpriteRoot && ((SpriteRoot)c).IsHidden() || c is SpriteText && ((SpriteText)c).IsHidden() ? " hidden" : string.Empty;
+        if (c is UIRadioBtn) return "[radio" + hidden + (((UIRadioBtn)c).Value ? " on" : " off") + Label((AutoSpriteControlBase)c) + "]";
+        if (c is UIStateToggleBtn) return "[toggle" + hidden + " " + ((UIStateToggleBtn)c).StateName + Label((AutoSpriteControlBase)c) + "]";
+        if (c is UITextField) return "[field" + hidden + " \"" + ((UITextField)c).Text + "\"]";
+        if (c is UIProgressBar) return "[bar" + hidden + " " + ((UIProgressBar)c).Value + "]";
+        if (c is UISlider) return "[slider" + hidden + " " + ((UISlider)c).Value + "]";
+        if (c is UIButton) return "[button" + hidden + (((UIButton)c).controlIsEnabled ? string.Empty : " disabled") + Label((AutoSpriteControlBase)c) + "]";
+        if (c is SpriteText) return string.IsNullOrEmpty(((SpriteText)c).Text) ? null : "\"" + ((SpriteText)c).Text + "\"" + hidden;
+        return null;
+    }
+
+    static string Label(AutoSpriteControlBase c)
+    {
+        return string.IsNullOrEmpty(c.Text) ? string.Empty : " \"" + c.Text + "\"";
+    }
+}

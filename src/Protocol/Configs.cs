@@ -432,6 +432,8 @@ namespace ixtador
         public int slot;
         [ProtoMember(9)]
         public int sceneId;
+        [ProtoMember(10)]
+        public bool dontWait;
 
         public enum CutsceneFunc { CE_Wait = 0, CE_Talk, CE_FadeIn, CE_FadeOut, CE_FadeText, CE_CameraAnimation, CE_CameraShake, CE_PlayAnimation, CE_PlayEffect, CE_PlaySkill, CE_PlayBgm, CE_StopBgm, CE_HideMonsters }
     }

@@ -13,4 +13,10 @@ public class SpriteFont
     }
 
     public float LineHeight { get { return m_lineHeight; } }
+
+    // The emoticons are characters of their own, from U+E000 on; a label draws them from its emoticon sprite.
+    public static char GetEmotChar(int index)
+    {
+        return (char)(0xE000 + index);
+    }
 }

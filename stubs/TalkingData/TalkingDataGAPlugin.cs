@@ -5,6 +5,10 @@ public static class TalkingDataGAPlugin
     {
     }
 
+    public static void OnEvent(string eventId, System.Collections.Generic.Dictionary<string, object> parameters)
+    {
+    }
+
     public static void UpdateLevel(int level)
     {
     }

@@ -126,6 +126,27 @@ namespace UnityEngine
         public static GameObject Placeholder(string name) { return GameObject.Placeholder(name, null); }
 
         // A level: a root named after it holding the MonoBehaviour of that name, if the game has one.
+        static Dictionary<string, string> ms_rootClasses;
+
+        // The class of a level's root script: the level's name, or the one "Levels.txt" beside the program names
+        // (a line "Level Class") where the two differ.
+        static string RootClass(string level)
+        {
+            if (ms_rootClasses == null)
+            {
+                ms_rootClasses = new Dictionary<string, string>();
+                string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Levels.txt");
+                if (System.IO.File.Exists(path))
+                    foreach (string line in System.IO.File.ReadAllLines(path))
+                    {
+                        string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (parts.Length == 2 && !line.StartsWith("#")) ms_rootClasses[parts[0]] = parts[1];
+                    }
+            }
+            string c;
+            return ms_rootClasses.TryGetValue(level, out c) ? c : level;
+        }
+
         // What a level's objects create while it loads is the level's content too.
         internal static bool ms_loading;
         static int ms_levelCount;
@@ -140,7 +161,7 @@ namespace UnityEngine
             try
             {
                 GameObject root = new GameObject(name);
-                Type t = FindType(name);
+                Type t = FindType(RootClass(name));
                 if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
                     root.AddComponent(t);
             }

@@ -191,20 +191,26 @@ namespace UnityEngine
             finally { ms_depth--; }
         }
 
+        // A prefab field (by the game's names for them: "...Prefab", "...Proto", "...Lib", a "UI_" page) holds an asset
+        // that is not in the scene; any other field points at a child of the component's object.
+        static bool IsPrefab(FieldInfo f)
+        {
+            string n = f.Name.ToLowerInvariant();
+            return f.FieldType == typeof(GameObject) || n.Contains("prefab") || n.Contains("proto") || n.EndsWith("lib") || f.FieldType.Name.StartsWith("UI_");
+        }
+
         static void Fill(Component c)
         {
-            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t.Assembly.GetName().Name != "EZGUI"; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.GetValue(c) != null) continue;
                     Type ft = f.FieldType;
-                    if (ft == typeof(GameObject))
-                        f.SetValue(c, GameObject.Placeholder(f.Name, null));
-                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
-                    {
-                        if (ft == typeof(Transform)) f.SetValue(c, GameObject.Placeholder(f.Name, c.transform).transform);
-                        else f.SetValue(c, GameObject.Placeholder(f.Name, c.transform).GetComponent(ft));
-                    }
+                    if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) continue;
+                    GameObject go = GameObject.Placeholder(f.Name, IsPrefab(f) ? null : c.transform);
+                    if (ft == typeof(GameObject)) f.SetValue(c, go);
+                    else if (ft == typeof(Transform)) f.SetValue(c, go.transform);
+                    else f.SetValue(c, go.GetComponent(ft));
                 }
         }
     }

@@ -1,4 +1,0 @@
-// SCAFFOLD: empty declaration, to be replaced by the real type
-public class PreStart : UnityEngine.MonoBehaviour
-{
-}

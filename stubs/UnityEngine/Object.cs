@@ -112,8 +112,20 @@ namespace UnityEngine
 
         public static List<GameObject> Roots() { return new List<GameObject>(ms_roots); }
 
+        static bool ms_assembliesLoaded;
+
+        // The game's scripts are in the assemblies beside the program: load them before looking.
         internal static Type FindType(string name)
         {
+            if (!ms_assembliesLoaded)
+            {
+                ms_assembliesLoaded = true;
+                foreach (string dll in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                {
+                    try { Assembly.LoadFrom(dll); }
+                    catch (BadImageFormatException) { }
+                }
+            }
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type t = a.GetType(name, false);

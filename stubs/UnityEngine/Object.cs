@@ -284,7 +284,11 @@ namespace UnityEngine
         {
             bool now = activeInHierarchy;
             if (before == now) return;
-            if (now) Activate();
+            if (now)
+            {
+                Activate();
+                Placeholders.FillSceneReferences(this);
+            }
             else Deactivate();
         }
 
@@ -348,9 +352,11 @@ namespace UnityEngine
             c.m_gameObject = this;
             c.name = name;
             m_components.Add(c);
-            if (m_sceneContent) Placeholders.FillFields(c);
+            Placeholders.InitSerialized(c);
+            if (m_sceneContent) Placeholders.FillPrefabs(c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && activeInHierarchy) mb.OnBecameActive();
+            if (m_sceneContent && activeInHierarchy) Placeholders.FillSceneReferences(c);
             return c;
         }
 
@@ -452,7 +458,11 @@ namespace UnityEngine
             Dictionary<Component, Component> map = new Dictionary<Component, Component>();
             CloneInto(copy, map);
             copy.RemapReferences(map);
-            if (parent == null) copy.Activate();
+            if (parent == null)
+            {
+                copy.Activate();
+                Placeholders.FillSceneReferences(copy);
+            }
             return copy;
         }
 
@@ -525,6 +535,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject m_gameObject;
+        internal bool m_filled;
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }

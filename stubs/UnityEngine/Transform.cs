@@ -181,14 +181,40 @@ namespace UnityEngine
     // content get blank placeholders, as the scene would have filled them.
     static class Placeholders
     {
+        // As Unity's serialisation leaves a new component: serialised arrays and lists empty, strings "", and
+        // serialisable classes made.
+        internal static void InitSerialized(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t.Assembly.GetName().Name != "EZGUI"; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(c, string.Empty);
+                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                }
+        }
+
         static int ms_depth;
 
-        internal static void FillFields(Component c)
+        // Before Awake the prefab fields are filled; after Awake (of the whole object tree that woke) the scene
+        // references that the component did not fill itself.
+        internal static void FillPrefabs(Component c) { Fill(c, true); }
+
+        internal static void FillSceneReferences(Component c)
         {
-            if (ms_depth > 1) return;
-            ms_depth++;
-            try { Fill(c); }
-            finally { ms_depth--; }
+            if (c.m_filled) return;
+            c.m_filled = true;
+            Fill(c, false);
+        }
+
+        internal static void FillSceneReferences(GameObject go)
+        {
+            foreach (Component c in go.GetComponentsInChildren(typeof(Component), true))
+                if (c.gameObject.m_sceneContent) FillSceneReferences(c);
         }
 
         // A prefab field (by the game's names for them: "...Prefab", "...Proto", "...Lib", a "UI_" page) holds an asset
@@ -199,19 +225,28 @@ namespace UnityEngine
             return f.FieldType == typeof(GameObject) || n.Contains("prefab") || n.Contains("proto") || n.EndsWith("lib") || f.FieldType.Name.StartsWith("UI_");
         }
 
-        static void Fill(Component c)
+        static void Fill(Component c, bool prefabs)
         {
-            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t.Assembly.GetName().Name != "EZGUI"; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.GetValue(c) != null) continue;
-                    Type ft = f.FieldType;
-                    if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) continue;
-                    GameObject go = GameObject.Placeholder(f.Name, IsPrefab(f) ? null : c.transform);
-                    if (ft == typeof(GameObject)) f.SetValue(c, go);
-                    else if (ft == typeof(Transform)) f.SetValue(c, go.transform);
-                    else f.SetValue(c, go.GetComponent(ft));
-                }
+            if (ms_depth > 1) return;
+            ms_depth++;
+            try
+            {
+                for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t.Assembly.GetName().Name != "EZGUI"; t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.GetValue(c) != null) continue;
+                        Type ft = f.FieldType;
+                        if ((ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) || IsPrefab(f) != prefabs) continue;
+                        GameObject go = GameObject.Placeholder(f.Name, prefabs ? null : c.transform);
+                        if (ft == typeof(GameObject)) f.SetValue(c, go);
+                        else if (ft == typeof(Transform)) f.SetValue(c, go.transform);
+                        else f.SetValue(c, go.GetComponent(ft));
+                    }
+            }
+            finally
+            {
+                ms_depth--;
+            }
         }
     }
 }

@@ -68,7 +68,9 @@ public class PreStart : MonoBehaviour
         MWGUIManagerMobile manager = gui.AddComponent<MWGUIManagerMobile>();
         manager.m_xing = (TextAsset)Resources.Load("Names/xing");
         manager.m_ming = (TextAsset)Resources.Load("Names/ming");
-        Child(gui, "broadcast").AddComponent<BroadcastMobile>();
+        GameObject loading = Child(gui, "Loading");
+        loading.AddComponent<UIProgressBar>();
+        loading.AddComponent<LoadingUIMobile>();
 
         Child(go, "Debug").AddComponent<MWDebug>();
 

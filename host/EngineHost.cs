@@ -38,8 +38,21 @@ public class EngineHost
         }
     }
 
-    // Runs one command line; false when the program should end.
+    // Runs one command line; false when the program should end. A command that cannot be done says why.
     public bool Run(string line)
+    {
+        try
+        {
+            return Command(line);
+        }
+        catch (ArgumentException e)
+        {
+            m_out.WriteLine(e.Message);
+            return true;
+        }
+    }
+
+    bool Command(string line)
     {
         string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
@@ -74,20 +87,34 @@ public class EngineHost
         return go;
     }
 
+    // A tap on the object at path: the control that takes it is the object's or its nearest parent's, and the
+    // pointer is on the object (just inside its top-left corner), as a finger on the screen would be.
     public void Tap(string path)
     {
         GameObject go = Find(path);
-        IUIObject control = go.GetComponent<IUIObject>();
+        IUIObject control = null;
+        for (Transform t = go.transform; t != null && control == null; t = t.parent) control = t.GetComponent<IUIObject>();
         if (control == null) throw new ArgumentException("no control at " + path);
+        Vector2 scale = UIManager.s_ScreenScale;
+        Vector3 gui = go.transform.position + new Vector3(1f, -1f, 0f);
         POINTER_INFO ptr = new POINTER_INFO();
         ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
         ptr.targetObj = control;
+        ptr.devicePos = new Vector3((gui.x / scale.x + Screen.width * 0.5f) * scale.x, (gui.y / scale.y + Screen.height * 0.5f) * scale.y, 0f);
+        ptr.origPos = ptr.devicePos;
         control.OnInput(ptr);
     }
 
     public void Type(string path, string text)
     {
         GameObject go = Find(path);
+        IKeyFocusable input = go.GetComponent<IKeyFocusable>();
+        if (input != null)
+        {
+            int insert = text.Length;
+            input.SetInputText(text, ref insert);
+            return;
+        }
         AutoSpriteControlBase field = go.GetComponent<AutoSpriteControlBase>();
         if (field != null)
         {
@@ -137,12 +164,18 @@ public class EngineHost
         if (c is UIProgressBar) return "[bar" + hidden + " " + ((UIProgressBar)c).Value + "]";
         if (c is UISlider) return "[slider" + hidden + " " + ((UISlider)c).Value + "]";
         if (c is UIButton) return "[button" + hidden + (((UIButton)c).controlIsEnabled ? string.Empty : " disabled") + Label((AutoSpriteControlBase)c) + "]";
-        if (c is SpriteText) return string.IsNullOrEmpty(((SpriteText)c).Text) ? null : "\"" + ((SpriteText)c).Text + "\"" + hidden;
+        if (c is SpriteText) return string.IsNullOrEmpty(((SpriteText)c).Text) ? null : "\"" + Plain(((SpriteText)c).Text) + "\"" + hidden;
         return null;
     }
 
     static string Label(AutoSpriteControlBase c)
     {
-        return string.IsNullOrEmpty(c.Text) ? string.Empty : " \"" + c.Text + "\"";
+        return string.IsNullOrEmpty(c.Text) ? string.Empty : " \"" + Plain(c.Text) + "\"";
+    }
+
+    // Text without the colour tags ("[#rrggbb]") the labels draw in.
+    static string Plain(string text)
+    {
+        return System.Text.RegularExpressions.Regex.Replace(text, @"\[#[0-9a-fA-F]{6}\]", string.Empty);
     }
 }

@@ -76,6 +76,11 @@ public partial class GameServer
         t.Start();
     }
 
+    void RegisterHandlers()
+    {
+        RegisterLogin();
+    }
+
     // Handlers: one a request type, reading the request message the client's Packet.Build* method sends.
     void On<T>(Packet.PacketTypeC2S type, Action<Session, T> handler)
     {

@@ -198,13 +198,15 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] ms_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        // Unity's own layers; the project's are named in Scenes.txt.
+        internal static readonly string[] Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 
         public int value;
 
         public static int NameToLayer(string layerName)
         {
-            int i = Array.IndexOf(ms_names, layerName);
+            SceneGraph.ReadScenes();
+            int i = Array.IndexOf(Names, layerName);
             return i >= 0 ? i : -1;
         }
 

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -128,7 +129,7 @@ namespace UnityEngine
             }
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
-                Type t = a.GetType(name, false);
+                Type t = a.GetType(name, false) ?? a.GetType("UnityEngine." + name, false);
                 if (t != null) return t;
             }
             return null;
@@ -139,24 +140,98 @@ namespace UnityEngine
 
         // A level: a root named after it holding the MonoBehaviour of that name, if the game has one.
         static Dictionary<string, string> ms_rootClasses;
+        static List<string[]> ms_objects, ms_prefabs, ms_values;
 
-        // The class of a level's root script: the level's name, or the one "Levels.txt" beside the program names
-        // (a line "Level Class") where the two differ.
+        // What only the Unity scenes held (they are not here), from "Scenes.txt" beside the program, a line each:
+        // "level NAME CLASS": the script on the root object of level NAME, where it is not a class named NAME;
+        // "object LEVEL PATH CLASS...": an object of level LEVEL (at root path PATH) holding these scripts;
+        // "prefab PATH FIELD CLASS[:NAME]...": the prefab(s) in FIELD of a script on the object whose path ends in PATH
+        // hold these scripts (one for a field, one an element for an array);
+        // "value PATH FIELD VALUE": a number or "x,y[,z]" vector in FIELD (for an array of records: how many; "layer":
+        // the object's layer); "layer N NAME": the project's name of layer N.
+        internal static void ReadScenes()
+        {
+            if (ms_rootClasses != null) return;
+            ms_rootClasses = new Dictionary<string, string>();
+            ms_objects = new List<string[]>();
+            ms_prefabs = new List<string[]>();
+            ms_values = new List<string[]>();
+            string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Scenes.txt");
+            if (!System.IO.File.Exists(path)) return;
+            foreach (string line in System.IO.File.ReadAllLines(path))
+            {
+                string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 3 && parts[0] == "level") ms_rootClasses[parts[1]] = parts[2];
+                else if (parts.Length >= 3 && parts[0] == "object") ms_objects.Add(parts);
+                else if (parts.Length >= 4 && parts[0] == "prefab") ms_prefabs.Add(parts);
+                else if (parts.Length == 4 && parts[0] == "value") ms_values.Add(parts);
+                else if (parts.Length == 3 && parts[0] == "layer") LayerMask.Names[int.Parse(parts[1])] = parts[2];
+            }
+        }
+
         static string RootClass(string level)
         {
-            if (ms_rootClasses == null)
-            {
-                ms_rootClasses = new Dictionary<string, string>();
-                string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Levels.txt");
-                if (System.IO.File.Exists(path))
-                    foreach (string line in System.IO.File.ReadAllLines(path))
-                    {
-                        string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (parts.Length == 2 && !line.StartsWith("#")) ms_rootClasses[parts[0]] = parts[1];
-                    }
-            }
+            ReadScenes();
             string c;
             return ms_rootClasses.TryGetValue(level, out c) ? c : level;
+        }
+
+        static void CreateObjects(string level)
+        {
+            foreach (string[] o in ms_objects)
+            {
+                if (o[1] != level) continue;
+                Transform parent = null;
+                foreach (string part in o[2].Split('/'))
+                {
+                    Transform t = parent == null ? null : parent.FindExisting(part);
+                    if (parent == null)
+                        foreach (GameObject r in Roots()) if (r.name == part) t = r.transform;
+                    parent = t != null ? t : GameObject.Placeholder(part, parent).transform;
+                    if (t == null && parent.parent == null)
+                    {
+                        parent.gameObject.m_isAsset = false;
+                        if (!ms_roots.Contains(parent.gameObject)) ms_roots.Add(parent.gameObject);
+                    }
+                }
+                for (int i = 3; i < o.Length; i++) parent.gameObject.AddComponent(FindType(o[i]));
+            }
+        }
+
+        static bool At(string path, string end) { return path == end || path.EndsWith("/" + end); }
+
+        // The scripts of the prefab(s) a field holds, by the rules: "CLASS" or "CLASS:NAME" each.
+        internal static string[] Prefabs(Component owner, string field)
+        {
+            ReadScenes();
+            string path = owner.transform.Path;
+            foreach (string[] p in ms_prefabs)
+                if (p[2] == field && At(path, p[1])) return p.Skip(3).ToArray();
+            return null;
+        }
+
+        internal static void SetValues(Component c)
+        {
+            ReadScenes();
+            string path = c.transform.Path;
+            foreach (string[] v in ms_values)
+            {
+                if (!At(path, v[1])) continue;
+                if (v[2] == "layer") c.gameObject.layer = int.Parse(v[3]);
+                FieldInfo f = c.GetType().GetField(v[2]);
+                if (f == null) continue;
+                if (f.FieldType.IsArray)
+                {
+                    Array a = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(v[3]));
+                    for (int i = 0; i < a.Length; i++) a.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
+                    f.SetValue(c, a);
+                    continue;
+                }
+                float[] n = Array.ConvertAll(v[3].Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
+                if (f.FieldType == typeof(Vector2)) f.SetValue(c, new Vector2(n[0], n[1]));
+                else if (f.FieldType == typeof(Vector3)) f.SetValue(c, new Vector3(n[0], n[1], n[2]));
+                else f.SetValue(c, Convert.ChangeType(n[0], f.FieldType));
+            }
         }
 
         // What a level's objects create while it loads is the level's content too.
@@ -176,6 +251,7 @@ namespace UnityEngine
                 Type t = FindType(RootClass(name));
                 if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
                     root.AddComponent(t);
+                CreateObjects(name);
             }
             finally
             {
@@ -287,7 +363,7 @@ namespace UnityEngine
             if (now)
             {
                 Activate();
-                Placeholders.FillSceneReferences(this);
+                Placeholders.Tidy(this);
             }
             else Deactivate();
         }
@@ -353,10 +429,14 @@ namespace UnityEngine
             c.name = name;
             m_components.Add(c);
             Placeholders.InitSerialized(c);
-            if (m_sceneContent) Placeholders.FillPrefabs(c);
+            if (m_sceneContent)
+            {
+                SceneGraph.SetValues(c);
+                Placeholders.Fill(c);
+            }
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && activeInHierarchy) mb.OnBecameActive();
-            if (m_sceneContent && activeInHierarchy) Placeholders.FillSceneReferences(c);
+            if (activeInHierarchy) Placeholders.Tidy(c);
             return c;
         }
 
@@ -461,7 +541,7 @@ namespace UnityEngine
             if (parent == null)
             {
                 copy.Activate();
-                Placeholders.FillSceneReferences(copy);
+                Placeholders.Tidy(copy);
             }
             return copy;
         }
@@ -535,7 +615,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject m_gameObject;
-        internal bool m_filled;
+        internal List<KeyValuePair<System.Reflection.FieldInfo, GameObject>> m_placed;
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }
@@ -761,7 +841,19 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> ms_behaviours = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, float>> ms_destroys = new List<KeyValuePair<Object, float>>();
 
+        static readonly List<AsyncOperation> ms_operations = new List<AsyncOperation>();
+
         internal static void Register(MonoBehaviour mb) { ms_behaviours.Add(mb); }
+
+        // Loading takes a few frames: the work is done at the end of the third frame from now.
+        internal static AsyncOperation AfterLoading(Action work)
+        {
+            AsyncOperation op = new AsyncOperation();
+            op.m_work = work;
+            op.m_frame = FrameCount + 3;
+            ms_operations.Add(op);
+            return op;
+        }
 
         internal static void ScheduleDestroy(Object obj, float at) { ms_destroys.Add(new KeyValuePair<Object, float>(obj, at)); }
 
@@ -792,6 +884,14 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in list)
                 if (mb.IsRunning && mb.m_started) mb.Call("LateUpdate");
+            foreach (AsyncOperation op in ms_operations.ToArray())
+            {
+                if (op.m_frame > FrameCount) continue;
+                ms_operations.Remove(op);
+                Action work = op.m_work;
+                op.m_work = null;
+                work();
+            }
             foreach (KeyValuePair<Object, float> kv in ms_destroys.ToArray())
                 if (kv.Value <= Time.time)
                 {

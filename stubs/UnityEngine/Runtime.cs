@@ -162,23 +162,25 @@ namespace UnityEngine
             SceneGraph.LoadLevel(name, false);
         }
 
+        // An asynchronous load takes effect after a few frames.
         public static AsyncOperation LoadLevelAsync(string name)
         {
-            LoadLevel(name);
-            return new AsyncOperation();
+            return PlayerLoop.AfterLoading(() => LoadLevel(name));
         }
 
         public static AsyncOperation LoadLevelAdditiveAsync(string name)
         {
-            SceneGraph.LoadLevel(name, true);
-            return new AsyncOperation();
+            return PlayerLoop.AfterLoading(() => SceneGraph.LoadLevel(name, true));
         }
     }
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
+        internal Action m_work;
+        internal int m_frame;
+
+        public bool isDone { get { return m_work == null; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public static class SystemInfo

@@ -61,6 +61,8 @@ namespace UnityEngine
 
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 
+        internal string Path { get { return m_parent == null ? name : m_parent.Path + "/" + name; } }
+
         public int childCount { get { return m_children.Count; } }
 
         public Transform GetChild(int index) { return m_children[index]; }
@@ -200,21 +202,23 @@ namespace UnityEngine
 
         static int ms_depth;
 
-        // Before Awake the prefab fields are filled; after Awake (of the whole object tree that woke) the scene
-        // references that the component did not fill itself.
-        internal static void FillPrefabs(Component c) { Fill(c, true); }
-
-        internal static void FillSceneReferences(Component c)
+        // Before Awake every field is filled; after Awake (of the whole object tree that woke) a placeholder whose
+        // field the component set itself is taken away again.
+        internal static void Tidy(Component c)
         {
-            if (c.m_filled) return;
-            c.m_filled = true;
-            Fill(c, false);
+            if (c.m_placed == null) return;
+            foreach (KeyValuePair<FieldInfo, GameObject> p in c.m_placed)
+            {
+                object v = p.Key.GetValue(c);
+                GameObject now = v is GameObject ? (GameObject)v : v is Component ? ((Component)v).gameObject : null;
+                if (now != p.Value) Object.DestroyNow(p.Value);
+            }
+            c.m_placed = null;
         }
 
-        internal static void FillSceneReferences(GameObject go)
+        internal static void Tidy(GameObject go)
         {
-            foreach (Component c in go.GetComponentsInChildren(typeof(Component), true))
-                if (c.gameObject.m_sceneContent) FillSceneReferences(c);
+            foreach (Component c in go.GetComponentsInChildren(typeof(Component), true)) Tidy(c);
         }
 
         // A prefab field (by the game's names for them: "...Prefab", "...Proto", "...Lib", a "UI_" page) holds an asset
@@ -225,7 +229,29 @@ namespace UnityEngine
             return f.FieldType == typeof(GameObject) || n.Contains("prefab") || n.Contains("proto") || n.EndsWith("lib") || f.FieldType.Name.StartsWith("UI_");
         }
 
-        static void Fill(Component c, bool prefabs)
+        static bool IsSceneObject(Type t)
+        {
+            return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+        }
+
+        // A blank placeholder holding a t (a prefab when parent is null).
+        static object Make(Type t, string name, Transform parent)
+        {
+            GameObject go = GameObject.Placeholder(name, parent);
+            if (t == typeof(GameObject)) return go;
+            if (t == typeof(Transform)) return go.transform;
+            return go.GetComponent(t);
+        }
+
+        // A prefab holding the script the scene rule names ("CLASS" or "CLASS:NAME").
+        static object MakeHeld(Type t, string rule, string name)
+        {
+            string[] parts = rule.Split(':');
+            Type held = SceneGraph.FindType(parts[0]);
+            return Make(held != null && t.IsAssignableFrom(held) ? held : t, parts.Length > 1 ? parts[1] : name, null);
+        }
+
+        internal static void Fill(Component c)
         {
             if (ms_depth > 1) return;
             ms_depth++;
@@ -234,13 +260,30 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t.Assembly.GetName().Name != "EZGUI"; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false) || f.GetValue(c) != null) continue;
+                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false)) continue;
+                        bool prefab = IsPrefab(f);
+                        string[] held = prefab ? SceneGraph.Prefabs(c, f.Name) : null;
+                        if (f.FieldType.IsArray && IsSceneObject(f.FieldType.GetElementType()))
+                        {
+                            if (held != null)
+                            {
+                                Array list = Array.CreateInstance(f.FieldType.GetElementType(), held.Length);
+                                for (int i = 0; i < held.Length; i++) list.SetValue(MakeHeld(f.FieldType.GetElementType(), held[i], f.Name + i), i);
+                                f.SetValue(c, list);
+                                continue;
+                            }
+                            Array items = (Array)f.GetValue(c);
+                            for (int i = 0; items != null && i < items.Length; i++)
+                                if (items.GetValue(i) == null) items.SetValue(Make(f.FieldType.GetElementType(), f.Name + i, prefab ? null : c.transform), i);
+                            continue;
+                        }
                         Type ft = f.FieldType;
-                        if ((ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) || IsPrefab(f) != prefabs) continue;
-                        GameObject go = GameObject.Placeholder(f.Name, prefabs ? null : c.transform);
-                        if (ft == typeof(GameObject)) f.SetValue(c, go);
-                        else if (ft == typeof(Transform)) f.SetValue(c, go.transform);
-                        else f.SetValue(c, go.GetComponent(ft));
+                        if (!IsSceneObject(ft) || f.GetValue(c) != null) continue;
+                        object made = held != null ? MakeHeld(ft, held[0], f.Name) : Make(ft, f.Name, prefab ? null : c.transform);
+                        f.SetValue(c, made);
+                        if (prefab) continue;
+                        if (c.m_placed == null) c.m_placed = new List<KeyValuePair<FieldInfo, GameObject>>();
+                        c.m_placed.Add(new KeyValuePair<FieldInfo, GameObject>(f, made is GameObject ? (GameObject)made : ((Component)made).gameObject));
                     }
             }
             finally

@@ -153,7 +153,7 @@ public class HttpServerList : MonoBehaviour
     System.Collections.IEnumerator doGetServerList()
     {
         Debug.Log("----------------------doGetServerList");
-        string url = "https://serverlist.example/api/getServerList";
+        string url = WebComm.m_serverListUrl;
         
         HttpHelper.Instance.GET(url, RequestDone);
 

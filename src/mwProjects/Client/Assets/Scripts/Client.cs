@@ -59,7 +59,7 @@ namespace ixtador
 		public IEnumerator StartConnect(string host, int port) {
 			m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			m_socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.NoDelay, true);
-			m_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+			m_socket.LingerState = new LingerOption(false, 0);
 
 			IAsyncResult ar = m_socket.BeginConnect(host, port, OnEndConnect, null);
 
@@ -110,7 +110,7 @@ namespace ixtador
 					}
 				}
 
-				if (ms.Length - ms.Position > 5) {
+				if (ms.Length - ms.Position >= 4) {
 					long pos = ms.Position;
 					int size = (int)br.ReadUInt16();
 					if (size < 2) {

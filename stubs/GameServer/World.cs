@@ -1,0 +1,80 @@
+// Stand-in for the game's servers: the one in-memory world they keep (accounts, characters and what they own).
+using System.Collections.Generic;
+using ixtador;
+
+public class Account
+{
+    public string Name;
+    public string Password;
+    public Character Character;
+}
+
+public class Character
+{
+    public int Uid;
+    public string Name;
+    public int Job;
+    public int Level = 1;
+    public int Exp;
+    public int Stamina = 100;
+    public int Money = 1000;
+    public int Rmb;
+    public int SceneID = World.FIRST_TOWN;
+    public Point Position = new Point { x = 0, y = 0 };
+}
+
+public class World
+{
+    public const int FIRST_TOWN = 10001;
+
+    // Login answers (LoginReturn.errCode).
+    public const int HAS_CHARACTER = 1;
+    public const int NEW_ACCOUNT = 2;
+    public const int WRONG_PASSWORD = -3;
+
+    // Common errors (S2C_CommErrorReturn.errorCode).
+    public const int NAME_TAKEN = -1201;
+
+    readonly Dictionary<string, Account> m_accounts = new Dictionary<string, Account>();
+    readonly Dictionary<int, Character> m_characters = new Dictionary<int, Character>();
+    int m_nextUid = 1;
+    int m_nextSession = 1;
+
+    public int NewSessionID() { return m_nextSession++; }
+
+    public IEnumerable<Character> Characters { get { return m_characters.Values; } }
+
+    // An account by its name: a new one is made with this password; a known one must have it.
+    public Account Login(string name, string password, out int errCode)
+    {
+        Account a;
+        if (!m_accounts.TryGetValue(name, out a))
+        {
+            a = new Account { Name = name, Password = password ?? string.Empty };
+            m_accounts[name] = a;
+        }
+        else if (a.Password != (password ?? string.Empty))
+        {
+            errCode = WRONG_PASSWORD;
+            return null;
+        }
+        errCode = a.Character == null ? NEW_ACCOUNT : HAS_CHARACTER;
+        return a;
+    }
+
+    public Character CreateCharacter(Account a, string name, int job, out int errCode)
+    {
+        foreach (Character c in m_characters.Values)
+        {
+            if (c.Name == name)
+            {
+                errCode = NAME_TAKEN;
+                return null;
+            }
+        }
+        a.Character = new Character { Uid = m_nextUid++, Name = name, Job = job };
+        m_characters[a.Character.Uid] = a.Character;
+        errCode = 0;
+        return a.Character;
+    }
+}

@@ -55,17 +55,22 @@ namespace UnityEngine
         Material m_material;
         public bool enabled = true;
 
+        // No art: a renderer has no material until the game gives it one; asked for its own, it makes one.
         public Material sharedMaterial
+        {
+            get { return m_material; }
+            set { m_material = value; }
+        }
+
+        public Material material
         {
             get { return m_material ?? (m_material = new Material(Shader.Find("Diffuse"))); }
             set { m_material = value; }
         }
 
-        public Material material { get { return sharedMaterial; } set { m_material = value; } }
-
         public Material[] materials
         {
-            get { return new Material[] { sharedMaterial }; }
+            get { return new Material[] { material }; }
             set { m_material = value.Length > 0 ? value[0] : null; }
         }
 

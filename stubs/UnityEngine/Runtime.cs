@@ -140,7 +140,8 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
-        public static string DataRoot = Path.Combine(Path.GetTempPath(), "game-data");
+        // Where the player's files are kept: GAME_DATA_ROOT, else a folder in the temporary folder.
+        public static string DataRoot = Environment.GetEnvironmentVariable("GAME_DATA_ROOT") ?? Path.Combine(Path.GetTempPath(), "game-data");
 
         public static string persistentDataPath { get { return Path.Combine(DataRoot, "persistent"); } }
         public static string temporaryCachePath { get { return Path.Combine(DataRoot, "cache"); } }

@@ -5,7 +5,7 @@ using System.IO;
 // and the name the player logged in with.
 public static class WebComm
 {
-    // The server list's address: "ServerListUrl" in settings.txt beside the program, else the game's own.
+    // The server list's address: the setting "ServerListUrl", else the game's own.
     public static string m_serverListUrl = Setting("ServerListUrl", "https://serverlist.example/api/getServerList");
 
     public static string m_gameServer = string.Empty;
@@ -20,9 +20,13 @@ public static class WebComm
         m_gameServerPort = port;
     }
 
-    // A line "key=value" of settings.txt beside the program.
+    // The environment variable of that name, else a line "key=value" of settings.txt beside the program.
     static string Setting(string key, string defaultValue)
     {
+        if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable(key)))
+        {
+            return Environment.GetEnvironmentVariable(key);
+        }
         string path = Path.Combine(AppContext.BaseDirectory, "settings.txt");
         if (File.Exists(path))
         {

@@ -76,6 +76,8 @@ public partial class GameServer
         t.Start();
     }
 
+    readonly List<Action<Session>> m_enterGame = new List<Action<Session>>();
+
     void RegisterHandlers()
     {
         RegisterLogin();
@@ -85,6 +87,12 @@ public partial class GameServer
     void On<T>(Packet.PacketTypeC2S type, Action<Session, T> handler)
     {
         m_handlers[(int)type] = new KeyValuePair<Type, Action<Session, object>>(typeof(T), (s, o) => handler(s, (T)o));
+    }
+
+    // What a job pushes to a character entering the game, before the login end.
+    void OnEnterGame(Action<Session> push)
+    {
+        m_enterGame.Add(push);
     }
 
     // The server list, as the JSON that ServerDataListFromWeb reads, listing this game server.

@@ -1,15 +1,16 @@
 // Stand-in for the game's servers: the one in-memory world they keep (accounts, characters and what they own).
+// Each job's handlers (Handlers/*.cs) add what they keep to these partial classes.
 using System.Collections.Generic;
 using ixtador;
 
-public class Account
+public partial class Account
 {
     public string Name;
     public string Password;
     public Character Character;
 }
 
-public class Character
+public partial class Character
 {
     public int Uid;
     public string Name;
@@ -23,7 +24,7 @@ public class Character
     public Point Position = new Point { x = 0, y = 0 };
 }
 
-public class World
+public partial class World
 {
     public const int FIRST_TOWN = 10001;
 

@@ -203,7 +203,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        // Unity's own layers; the project's are named in Scenes.txt.
+        // Unity's own layers; the project's are named in Scenes/*.txt.
         internal static readonly string[] Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 
         public int value;

@@ -142,7 +142,7 @@ namespace UnityEngine
         static Dictionary<string, string> ms_rootClasses;
         static List<string[]> ms_objects, ms_prefabs, ms_values;
 
-        // What only the Unity scenes held (they are not here), from "Scenes.txt" beside the program, a line each:
+        // What only the Unity scenes held (they are not here), from the files Scenes/*.txt beside the program, a line each:
         // "level NAME CLASS": the script on the root object of level NAME, where it is not a class named NAME;
         // "object LEVEL PATH CLASS...": an object of level LEVEL (at root path PATH) holding these scripts;
         // "prefab PATH FIELD CLASS[:NAME]...": the prefab(s) in FIELD of a script on the object whose path ends in PATH
@@ -156,9 +156,10 @@ namespace UnityEngine
             ms_objects = new List<string[]>();
             ms_prefabs = new List<string[]>();
             ms_values = new List<string[]>();
-            string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Scenes.txt");
-            if (!System.IO.File.Exists(path)) return;
-            foreach (string line in System.IO.File.ReadAllLines(path))
+            string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "Scenes");
+            if (!System.IO.Directory.Exists(dir)) return;
+            foreach (string file in System.IO.Directory.GetFiles(dir, "*.txt"))
+            foreach (string line in System.IO.File.ReadAllLines(file))
             {
                 string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length == 3 && parts[0] == "level") ms_rootClasses[parts[1]] = parts[2];

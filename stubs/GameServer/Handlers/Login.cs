@@ -65,6 +65,7 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_LOGIN_CHAR_INFO, new S2C_LoginChar { charInfo = info });
         s.Send(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, new S2C_PlayerLocation { location = new ScenePosition { sceneID = c.SceneID, position = c.Position } });
         SendWallet(s);
+        foreach (Action<Session> push in m_enterGame) push(s);
         s.Send(Packet.PacketTypeS2C.GS2C_LOGIN_END, new S2C_LoginEnd());
     }
 

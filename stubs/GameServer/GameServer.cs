@@ -81,6 +81,12 @@ public partial class GameServer
     void RegisterHandlers()
     {
         RegisterLogin();
+        RegisterTown();
+        RegisterItems();
+        RegisterGrowth();
+        RegisterSocial();
+        RegisterBattle();
+        RegisterArmy();
     }
 
     // Handlers: one a request type, reading the request message the client's Packet.Build* method sends.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -37,6 +38,30 @@ public sealed class GameRun : IDisposable
             Assert.True(p.WaitForExit(120000), "the program did not end");
             return output;
         }
+    }
+
+    // The script that logs an account in on the listed server; then, for a new account, makes the character.
+    public static string[] Login(string account, params string[] then)
+    {
+        List<string> script = new List<string>
+        {
+            "wait 30",
+            "tap UI_Login/ServerList/ChoiceServerPrefab/list/m_itemPrefab(Clone)",
+            "type UI_Login/contents/txtUsername " + account,
+            "type UI_Login/contents/txtPassword secret",
+            "tap UI_Login/contents/btnLogin",
+            "wait 150",
+        };
+        script.AddRange(then);
+        return script.ToArray();
+    }
+
+    // The script that takes a new account to the town with a character of this name, then goes on.
+    public static string[] ToTown(string account, string name, params string[] then)
+    {
+        List<string> script = new List<string>(Login(account, "type UI_BuildChar/m_input " + name, "tap UI_BuildChar/m_btnOk", "wait 150"));
+        script.AddRange(then);
+        return script.ToArray();
     }
 
     public void Dispose()

@@ -2,24 +2,6 @@ using Xunit;
 
 public class LoginTests
 {
-    static readonly string[] LOGIN =
-    {
-        "wait 30",
-        "tap UI_Login/ServerList/ChoiceServerPrefab/list/m_itemPrefab(Clone)",
-        "type UI_Login/contents/txtUsername alice",
-        "type UI_Login/contents/txtPassword secret",
-        "tap UI_Login/contents/btnLogin",
-        "wait 150",
-    };
-
-    static string[] Then(string[] first, params string[] more)
-    {
-        string[] all = new string[first.Length + more.Length];
-        first.CopyTo(all, 0);
-        more.CopyTo(all, first.Length);
-        return all;
-    }
-
     [Fact]
     public void NewAccountCreatesACharacterAndEntersTheTown()
     {
@@ -28,12 +10,7 @@ public class LoginTests
             string login = run.Play("wait 30", "show UI_Login/ServerList");
             Assert.Contains("text  \"Local\"", login);
 
-            string town = run.Play(Then(LOGIN,
-                "type UI_BuildChar/m_input 林风",
-                "tap UI_BuildChar/m_btnOk",
-                "wait 100",
-                "show Globals/UI_Main/characterInfo",
-                "show 3DUIParent"));
+            string town = run.Play(GameRun.ToTown("alice", "林风", "show Globals/UI_Main/characterInfo", "show 3DUIParent"));
             Assert.Contains("textMoney  \"1000\"", town);
             Assert.Contains("lv  \"1\"", town);
             Assert.Contains("\"林风\"", town);
@@ -45,7 +22,7 @@ public class LoginTests
     {
         using (GameRun run = new GameRun())
         {
-            string refused = run.Play(Then(LOGIN,
+            string refused = run.Play(GameRun.Login("alice",
                 "type UI_BuildChar/m_input",
                 "tap UI_BuildChar/m_btnOk",
                 "type UI_BuildChar/m_input 外挂",
@@ -55,8 +32,8 @@ public class LoginTests
             Assert.Contains("无效的用户名", refused);
             Assert.DoesNotContain("UI_Main", refused);
 
-            run.Play(Then(LOGIN, "type UI_BuildChar/m_input 林风", "tap UI_BuildChar/m_btnOk", "wait 100"));
-            string again = run.Play(Then(LOGIN, "wait 100", "show"));
+            run.Play(GameRun.ToTown("alice", "林风"));
+            string again = run.Play(GameRun.Login("alice", "wait 100", "show"));
             Assert.DoesNotContain("UI_BuildChar", again);
             Assert.Contains("\"林风\"", again);
             Assert.Contains("textMoney  \"1000\"", again);

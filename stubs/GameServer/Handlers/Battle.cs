@@ -1,0 +1,9 @@
+// Stand-in for the game's servers: the requests of the battle jobs (see RegisterHandlers in GameServer.cs).
+using ixtador;
+
+public partial class GameServer
+{
+    void RegisterBattle()
+    {
+    }
+}

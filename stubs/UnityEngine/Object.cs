@@ -585,6 +585,8 @@ namespace UnityEngine
             foreach (Component cc in map.Values)
             {
                 if (cc is Transform) continue;
+                if (cc.m_placed != null)
+                    cc.m_placed = cc.m_placed.Where(p => goMap.ContainsKey(p.Value)).Select(p => new KeyValuePair<FieldInfo, GameObject>(p.Key, goMap[p.Value])).ToList();
                 for (Type t = cc.GetType(); t != null && t != typeof(Component); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {

@@ -278,7 +278,7 @@ namespace UnityEngine
                             continue;
                         }
                         Type ft = f.FieldType;
-                        if (!IsSceneObject(ft) || f.GetValue(c) != null) continue;
+                        if ((!IsSceneObject(ft) && held == null) || f.GetValue(c) != null) continue;
                         object made = held != null ? MakeHeld(ft, held[0], f.Name) : Make(ft, f.Name, prefab ? null : c.transform);
                         f.SetValue(c, made);
                         if (prefab) continue;

@@ -21,6 +21,8 @@ public class MainUIDock : MonoBehaviour
         SetPage("KeYing", () => Globals.Instance.GUIManagerMobile.Create_Sign());
         SetPage("JiNeng", () => Globals.Instance.GUIManagerMobile.Create_Skill());
         SetPage("BaoShi", () => Globals.Instance.GUIManagerMobile.Create_BaoShi());
+        SetPage("SheJiao", () => Globals.Instance.GUIManagerMobile.Create_Social());
+        SetPage("XiTong", () => Globals.Instance.GUIManagerMobile.Create_System());
         m_buttons.gameObject.SetActiveRecursively(false);
     }
 

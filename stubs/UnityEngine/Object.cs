@@ -224,7 +224,9 @@ namespace UnityEngine
                 if (f.FieldType.IsArray)
                 {
                     Array a = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(v[3]));
-                    for (int i = 0; i < a.Length; i++) a.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
+                    Type e = f.FieldType.GetElementType();
+                    if (e != typeof(GameObject) && !typeof(Component).IsAssignableFrom(e))
+                        for (int i = 0; i < a.Length; i++) a.SetValue(Activator.CreateInstance(e), i);
                     f.SetValue(c, a);
                     continue;
                 }
@@ -599,8 +601,20 @@ namespace UnityEngine
                         object v = f.GetValue(cc);
                         Component comp = v as Component;
                         GameObject go = v as GameObject;
+                        Array items = v as Array;
                         if (comp != null && map.ContainsKey(comp)) f.SetValue(cc, map[comp]);
                         else if (go != null && goMap.ContainsKey(go)) f.SetValue(cc, goMap[go]);
+                        else if (items != null && !items.GetType().GetElementType().IsValueType)
+                        {
+                            items = (Array)items.Clone();
+                            for (int i = 0; i < items.Length; i++)
+                            {
+                                object e = items.GetValue(i);
+                                if (e is Component && map.ContainsKey((Component)e)) items.SetValue(map[(Component)e], i);
+                                else if (e is GameObject && goMap.ContainsKey((GameObject)e)) items.SetValue(goMap[(GameObject)e], i);
+                            }
+                            f.SetValue(cc, items);
+                        }
                     }
             }
         }

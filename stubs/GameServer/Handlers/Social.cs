@@ -30,7 +30,6 @@ public class GMReport
 public partial class World
 {
     // Social errors (S2C_SocialReturn.errcode, FailTip ids).
-    public const int NOT_ENOUGH_MONEY = 1;
     public const int NOT_ENOUGH_RMB = 2;
     public const int NO_SUCH_PLAYER = -1401;
     public const int NOT_YOURSELF = -1402;
@@ -82,9 +81,9 @@ public partial class World
 
 public partial class GameServer
 {
-    // Flower kinds 1..3 (C2S_GiveDiamond.type): flowers given, cost in money (kind 1) or rmb.
+    // Flower kinds 1..3 (C2S_GiveDiamond.type): flowers given, cost in rmb (kind 1 is free).
     static readonly int[] FLOWER_COUNT = { 1, 9, 99 };
-    static readonly int[] FLOWER_COST = { 1000, 9, 99 };
+    static readonly int[] FLOWER_COST = { 0, 9, 99 };
     const int BROADCAST_DURATION = 300;
     const int BROADCAST_REPEAT = 60;
 
@@ -302,11 +301,10 @@ public partial class GameServer
         if (c == null || m.type < 1 || m.type > FLOWER_COUNT.Length) return;
         Character t = World.FindCharacter(m.targetUid);
         int cost = FLOWER_COST[m.type - 1];
-        bool byMoney = m.type == 1;
         int err = t == null ? World.NO_SUCH_PLAYER
             : t == c ? World.NOT_YOURSELF
             : World.FlowersLeft(c) <= 0 ? World.NO_FLOWERS_LEFT
-            : (byMoney ? c.Money : c.Rmb) < cost ? (byMoney ? World.NOT_ENOUGH_MONEY : World.NOT_ENOUGH_RMB)
+            : c.Rmb < cost ? World.NOT_ENOUGH_RMB
             : 0;
         if (err != 0)
         {
@@ -314,8 +312,7 @@ public partial class GameServer
             SendFlowersLeft(s);
             return;
         }
-        if (byMoney) c.Money -= cost;
-        else c.Rmb -= cost;
+        c.Rmb -= cost;
         if (c.FlowerDay != DateTime.Today)
         {
             c.FlowerDay = DateTime.Today;

@@ -57,6 +57,12 @@ public static class EventManager
         // a handler may subscribe or unsubscribe while the event is delivered
         foreach (Subscription sub in subs.ToArray())
         {
+            // the handler of a behaviour that was destroyed is gone with it
+            UnityEngine.Object owner = sub.m_handler == null ? null : sub.m_handler.Target as UnityEngine.Object;
+            if (!ReferenceEquals(owner, null) && owner == null)
+            {
+                continue;
+            }
             if (sub.m_subscribed && sub.m_handler != null)
             {
                 sub.m_handler(args);

@@ -224,7 +224,9 @@ namespace UnityEngine
                 if (f.FieldType.IsArray)
                 {
                     Array a = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(v[3]));
-                    for (int i = 0; i < a.Length; i++) a.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
+                    Type e = f.FieldType.GetElementType();
+                    if (e != typeof(GameObject) && !typeof(Component).IsAssignableFrom(e))
+                        for (int i = 0; i < a.Length; i++) a.SetValue(Activator.CreateInstance(e), i);
                     f.SetValue(c, a);
                     continue;
                 }
@@ -541,6 +543,12 @@ namespace UnityEngine
             copy.RemapReferences(map);
             if (parent == null)
             {
+                foreach (Component c in copy.GetComponentsInChildren(typeof(Component), true))
+                {
+                    if (!c.m_unfilled) continue;
+                    c.m_unfilled = false;
+                    Placeholders.Fill(c);
+                }
                 copy.Activate();
                 Placeholders.Tidy(copy);
             }
@@ -585,14 +593,28 @@ namespace UnityEngine
             foreach (Component cc in map.Values)
             {
                 if (cc is Transform) continue;
+                if (cc.m_placed != null)
+                    cc.m_placed = cc.m_placed.Where(p => goMap.ContainsKey(p.Value)).Select(p => new KeyValuePair<FieldInfo, GameObject>(p.Key, goMap[p.Value])).ToList();
                 for (Type t = cc.GetType(); t != null && t != typeof(Component); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         object v = f.GetValue(cc);
                         Component comp = v as Component;
                         GameObject go = v as GameObject;
+                        Array items = v as Array;
                         if (comp != null && map.ContainsKey(comp)) f.SetValue(cc, map[comp]);
                         else if (go != null && goMap.ContainsKey(go)) f.SetValue(cc, goMap[go]);
+                        else if (items != null && !items.GetType().GetElementType().IsValueType)
+                        {
+                            items = (Array)items.Clone();
+                            for (int i = 0; i < items.Length; i++)
+                            {
+                                object e = items.GetValue(i);
+                                if (e is Component && map.ContainsKey((Component)e)) items.SetValue(map[(Component)e], i);
+                                else if (e is GameObject && goMap.ContainsKey((GameObject)e)) items.SetValue(goMap[(GameObject)e], i);
+                            }
+                            f.SetValue(cc, items);
+                        }
                     }
             }
         }
@@ -617,6 +639,7 @@ namespace UnityEngine
     {
         internal GameObject m_gameObject;
         internal List<KeyValuePair<System.Reflection.FieldInfo, GameObject>> m_placed;
+        internal bool m_unfilled;   // its fields were left for a copy to fill (placeholders nested too deep)
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }

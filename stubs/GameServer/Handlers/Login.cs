@@ -62,6 +62,7 @@ public partial class GameServer
             masterRecordPort = HttpPort.ToString(),
             rmbToGold = new RmbToGold(),
         };
+        foreach (System.Collections.Generic.KeyValuePair<int, int> kv in c.Settings) info.settings.Add(new Setting { key = kv.Key, value = kv.Value });
         s.Send(Packet.PacketTypeS2C.GS2C_LOGIN_CHAR_INFO, new S2C_LoginChar { charInfo = info });
         s.Send(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, new S2C_PlayerLocation { location = new ScenePosition { sceneID = c.SceneID, position = c.Position } });
         SendWallet(s);

@@ -124,7 +124,7 @@ namespace ixtador
             CONSUMABLE = ItemType_Consum,
             IT_Life = ItemType_Consum,
             e_item_medicine = ItemType_Consum,
-            e_item_scroll = ItemType_Special,
+            e_item_scroll = EQUIP_FRAGMENTS,
             TREASURE = ItemType_Specail1,
             IT_Gift = ItemType_Specail1,
             IT_DuihuanQuan = ItemType_Specail3,

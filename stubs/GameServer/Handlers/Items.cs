@@ -19,6 +19,9 @@ public partial class Character
     public List<SecretItem> SecretShop = new List<SecretItem>();
     public int SecretShopStocked;                                       // when the secret shop was last stocked
     public int VipPoint;                                                // gold topped up
+    // Kept by the town jobs (job-town): at the merge these two and SendItemUnlocks go, the town's UNLOCK_INFO stays.
+    public List<int> ClearedStages = new List<int>();
+    public List<int> Unlocks = new List<int>();
 }
 
 public partial class World
@@ -115,6 +118,7 @@ public partial class GameServer
 
     void RegisterItems()
     {
+        OnEnterGame(SendItemUnlocks);
         OnEnterGame(s =>
         {
             SendEquips(s, true);
@@ -141,6 +145,14 @@ public partial class GameServer
         On<C2S_SecretShopBuy>(Packet.PacketTypeC2S.C2GS_SECRET_SHOP_BUY, SecretShopBuy);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_SECRET_SHOP_REFRESH, SecretShopRefresh);
         On<C2S_ExchangeTicket>(Packet.PacketTypeC2S.C2GS_EXCHANGE_TICKET, ExchangeTicket);
+    }
+
+    void SendItemUnlocks(Session s)
+    {
+        Character c = s.Character;
+        S2C_Get_Unlock_Info info = new S2C_Get_Unlock_Info { stage = c.ClearedStages.Count == 0 ? 0 : c.ClearedStages[c.ClearedStages.Count - 1] };
+        info.unlocks.AddRange(c.Unlocks);
+        s.Send(Packet.PacketTypeS2C.GS2C_UNLOCK_INFO, info);
     }
 
     // What taking a drug does to the character (the training jobs keep the drugs taken).
@@ -698,16 +710,20 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_VIP_INFO, new S2C_VipInfo { bInit = init, point = s.Character.VipPoint, addRmb = added, chargePoint = added });
     }
 
-    // The VIP rights and the gold each VIP level needs, as this server holds them.
+    // The VIP rights, the gold each VIP level needs and the VIP levels that may restock the secret shop, as this
+    // server holds them (VIPRightConfig, VIPUpgradeConfig).
     static S2C_VipFixInfo VipFixInfo()
     {
         S2C_VipFixInfo info = new S2C_VipFixInfo();
         foreach (VIPRightConfig r in ItemTables.Rows<VIPRightConfig>("VIPRightConfig.protodata"))
             info.rightInfos.Add(new VipRightInfo { level = r.level, num = r.num, des = r.des });
-        VipUpgradeInfo rmb = new VipUpgradeInfo { key = "rmb" };
-        foreach (VIPUpgradeConfig r in ItemTables.Rows<VIPUpgradeConfig>("VIPUpgradeConfig.protodata").OrderBy(r => r.level))
-            rmb.value.Add(new VipUpgradeLevel { level = r.level, value = r.rmb });
-        info.upInfos.Add(rmb);
+        foreach (string key in new[] { "rmb", "secretShopRefresh" })
+        {
+            VipUpgradeInfo up = new VipUpgradeInfo { key = key };
+            foreach (VIPUpgradeConfig r in ItemTables.Rows<VIPUpgradeConfig>("VIPUpgradeConfig.protodata").OrderBy(r => r.level))
+                up.value.Add(new VipUpgradeLevel { level = r.level, value = (int)typeof(VIPUpgradeConfig).GetField(key).GetValue(r) });
+            info.upInfos.Add(up);
+        }
         return info;
     }
 

@@ -77,4 +77,90 @@ public class ItemsTests
             Assert.Equal(1, Count(c, 1002));
         }
     }
+
+    [Fact]
+    public void AnEquipmentIsPutOnAndStrengthenedForSilverWithACooldown()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = Make(run, "alice", "林风");
+            GameServer.GiveItem(c, 2001, 1);
+            c.Level = 10;
+            c.Unlocks.Add((int)Enums.UILockType.DIANHUA);
+            string shown = run.Play(GameRun.Login("alice", OpenBag(
+                "tap " + BAG + "/tab2", FIRST_ITEM, "tap UI_BeiBao/contents/btn2", "wait 100",
+                "tap UI_BeiBao/m_playerInfoPrefab(Clone)/btn0", "show UI_BeiBao/contents", "show UI_BeiBao/m_itmMessPrefab(Clone)",
+                "tap UI_BeiBao/closeBtn", DOCK, "tap Globals/UI_Main/dock/buttons/JueSe", "wait 100", "tap UI_JBPMQ/tabs/tab5", "wait 10",
+                "show " + STRENGTHEN, "tap " + STRENGTHEN + "/btn", "wait 100", "show " + STRENGTHEN)));
+            string worn = shown.Substring(0, shown.IndexOf("mess"));
+            Assert.Contains("btn3  [button]", worn);
+            Assert.Contains("name  \"新手剑\"", shown);
+            Assert.Contains("需消耗银币    25", shown);
+            Assert.Contains("当前可进行强化", shown);
+            string after = shown.Substring(shown.LastIndexOf("mess"));
+            Assert.Contains("lv  \"青铜 2级\"", after);
+            Assert.Contains("需消耗银币    100", after);
+            Assert.Contains("冷却中 4分", after);
+            int index = c.EquipSlots[(int)EquipType.PANTS];
+            Assert.Equal(1, c.Equips[index].equipID);
+            Assert.Equal(2, c.Equips[index].equipLv);
+            Assert.Equal(975, c.Money);
+            Assert.Equal(0, Count(c, 2001));
+        }
+    }
+
+    // The secret merchant is reached as a person reaches it: by the hint that its stock is new ("前往").
+    [Fact]
+    public void TheSecretShopSellsForSilverRefusesWhatCannotBePaidAndIsRestockedForGoldAtVip3()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = Make(run, "alice", "林风");
+            c.ClearedStages.Add(20041);
+            c.VipPoint = 300;
+            c.Rmb = 10;
+            int[] stock = { 2005, 1001, 1001, 1001, 1001, 1001 };
+            for (int i = 0; i < stock.Length; i++) c.SecretShop.Add(new SecretItem { slot = i, itemID = stock[i] });
+            c.SecretShopStocked = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            const string SHOP = "UI_ShopSecret/contents/content/items";
+            string shown = run.Play(GameRun.Login("alice", "wait 700", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnQianWang(Clone)", "wait 400",
+                "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn", "wait 100", "show " + SHOP,
+                "tap " + SHOP + "/item0/btn", "wait 100", "show " + SHOP + "/item0", "show UI_ShopSecret/m_moneyPrefab(Clone)",
+                "tap " + SHOP + "/item1/btn", "wait 100", "show m_messageBoxPrefab(Clone)", OK,
+                "tap " + SHOP + "/time/vip/btn", "wait 10", OK, "wait 100"));
+            Assert.Contains("name  \"布甲\"", shown);
+            Assert.Contains("name  \"小型生命药水 x99\"", shown);
+            Assert.Contains("price  \"银币：4950\"", shown);
+            Assert.Contains("did  \"已购买\"", shown);
+            Assert.Contains("\"600\"", shown);
+            Assert.Contains("not enough money", shown);
+            Assert.Equal(1, Count(c, 2005));
+            Assert.Equal(600, c.Money);
+            Assert.Equal(0, c.Rmb);
+            Assert.True(c.SecretShop.All(i => !i.bBuyed));
+            Assert.Contains(run.Server.World.SecretBuys, b => b.name == "林风" && b.itemID == 2005);
+        }
+    }
+
+    [Fact]
+    public void TheVipPageShowsTheLevelAndARealMoneyTopUpComesBackUnpaid()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = Make(run, "alice", "林风");
+            c.VipPoint = 150;
+            string shown = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/characterInfo/btnChongZhi", "wait 100", "show UI_VIP",
+                "tap UI_VIP/contents/btn", "wait 20", "show m_topUpPrefab(Clone)/contents/item0", "tap m_topUpPrefab(Clone)/contents/item0/btn",
+                "wait 100", "show"));
+            Assert.Contains("您当前的等级：VIP2", shown);
+            Assert.Contains("再充值150金币，您可以升级为VIP3", shown);
+            Assert.Contains("可重置精英副本1次", shown);
+            Assert.Contains("60金币", shown);
+            string after = shown.Substring(shown.LastIndexOf("PreStart"));
+            Assert.DoesNotContain("m_topUpPrefab(Clone)", after);
+            Assert.Contains("textRmb  \"0\"", after);
+            Assert.Equal(0, c.Rmb);
+            Assert.Equal(150, c.VipPoint);
+        }
+    }
 }

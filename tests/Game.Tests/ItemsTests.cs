@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using ixtador;
+using ProtoBuf;
 using Xunit;
 
 public class ItemsTests
@@ -35,7 +36,7 @@ public class ItemsTests
     }
 
     [Fact]
-    public void TheBagShowsWhatIsCarriedUsesADrugAndIsExtendedForGold()
+    public void TheBagShowsWhatIsCarriedUsesADrugIsExtendedForGoldAndDiscards()
     {
         using (GameRun run = new GameRun())
         {
@@ -44,12 +45,15 @@ public class ItemsTests
             c.Rmb = 10;
             string shown = run.Play(GameRun.Login("alice", OpenBag(
                 "tap " + BAG + "/tab0", FIRST_ITEM, "show UI_BeiBao/m_itmMessPrefab(Clone)", "tap UI_BeiBao/contents/btn6", "wait 100",
-                "tap " + BAG + "/add", "wait 10", "show m_messageBoxPrefab(Clone)", OK, "wait 100", "show " + BAG)));
+                "tap " + BAG + "/add", "wait 10", "show m_messageBoxPrefab(Clone)", OK, "wait 100", "show " + BAG,
+                FIRST_ITEM, "tap UI_BeiBao/contents/btn1", "wait 10", "show m_messageBoxPrefab(Clone)", OK, "wait 100", "show " + BAG)));
             Assert.Contains("\"力量药剂\"", shown);
             Assert.Contains("花费2金币扩充背包", shown);
-            Assert.Contains("count  \"2\"", shown);
-            Assert.Contains("count  \"1/61\"", shown);
-            Assert.Equal(2, Count(c, 3001));
+            string used = shown.Substring(0, shown.IndexOf("确定丢弃"));
+            Assert.Contains("count  \"2\"", used);
+            Assert.Contains("count  \"1/61\"", used);
+            Assert.Contains("count  \"0/61\"", shown.Substring(shown.IndexOf("确定丢弃")));
+            Assert.Equal(0, Count(c, 3001));
             Assert.Equal(61, c.BagNum);
             Assert.Equal(8, c.Rmb);
         }
@@ -162,5 +166,179 @@ public class ItemsTests
             Assert.Equal(0, c.Rmb);
             Assert.Equal(150, c.VipPoint);
         }
+    }
+
+    [Fact]
+    public void ALockedStrengthenCooldownIsClearedForGoldAMinuteAtTheDiscountOfTheDay()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = Make(run, "alice", "林风");
+            GameServer.GiveItem(c, 2001, 1);
+            c.Level = 10;
+            c.Unlocks.Add((int)Enums.UILockType.DIANHUA);
+            c.Rmb = 30;
+            int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            c.EnhanceCoolEnd = now + 1319;
+            c.EnhanceLocked = true;
+            S2C_DiscountStateInfo discount = new S2C_DiscountStateInfo { startTime = now - 60, duration = 3600, percent = 50 };
+            discount.types.Add(2);
+            run.Server.World.Discount = discount;
+            string shown = run.Play(GameRun.Login("alice", "wait 50", DOCK, "tap Globals/UI_Main/dock/buttons/JueSe", "wait 100",
+                "tap UI_JBPMQ/tabs/tab5", "wait 10", "show " + STRENGTHEN, "tap " + STRENGTHEN + "/btn2", "wait 10",
+                "show m_messageBoxPrefab(Clone)", OK, "wait 100", "show " + STRENGTHEN));
+            string before = shown.Substring(0, shown.IndexOf("m_messageBoxPrefab"));
+            Assert.Contains("btn  [button hidden]", before);
+            Assert.Contains("btn2  [button]", before);
+            Assert.Contains("冷却中 21分", before);
+            Assert.Contains("现在为折扣时间，花费11金币消除冷却", shown);
+            string after = shown.Substring(shown.LastIndexOf("mess"));
+            Assert.Contains("当前可进行强化", after);
+            Assert.Contains("btn  [button]", after);
+            Assert.Equal(19, c.Rmb);
+        }
+    }
+
+    // Requests as the pages send them, on a connection of the test's own.
+    [Fact]
+    public void TheShopTakesThePriceAndBuysBackWhatWasSoldAndRefusesWhatCannotBePaid()
+    {
+        using (GameRun run = new GameRun())
+        using (ItemsClient me = new ItemsClient(run.Server, "alice", Make(run, "alice", "林风")))
+        {
+            Character c = me.Character;
+            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUY, new C2S_ShopBuy { npcType = (int)Enums.NPCFuncType.NFT_SHOP, townID = 10001, itemID = 1001, bagSlot = -1 });
+            Assert.Equal(0, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
+            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUY, new C2S_ShopBuy { npcType = (int)Enums.NPCFuncType.NFT_SHOP, townID = 10001, itemID = 3001, bagSlot = -1 });
+            Assert.Equal(GameServer.ITEM_NO_MONEY, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
+            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUY, new C2S_ShopBuy { npcType = (int)Enums.NPCFuncType.NFT_SHOP, townID = 10001, itemID = 2001, bagSlot = -1 });
+            Assert.Equal(GameServer.ITEM_NOT_SOLD, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
+            Assert.Equal(950, c.Money);
+            Assert.Equal(1, Count(c, 1001));
+
+            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_SELL, new C2S_ShopSell { npcType = (int)Enums.NPCFuncType.NFT_SHOP, townID = 10001, bagSlot = 0 });
+            Assert.Equal(0, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
+            Assert.Equal(960, c.Money);
+            Assert.Equal(0, Count(c, 1001));
+            me.Send(Packet.PacketTypeC2S.C2GS_GET_BUYBACK_DATA, new C2S_BlankInfo());
+            Item sold = me.Next<S2C_BuyBackInfo>(Packet.PacketTypeS2C.GS2C_BUY_BACK_INFO).items.Single();
+            Assert.Equal(1001, sold.itemID);
+            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUYBACK, new C2S_ShopBuyBack { index = sold.pos });
+            Assert.Equal(0, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
+            Assert.Equal(950, c.Money);
+            Assert.Equal(1, Count(c, 1001));
+            Assert.Empty(c.BuyBack);
+        }
+    }
+
+    [Fact]
+    public void AnActivationCodeGivesItsRewardOnceAndUnknownOrUsedCodesAreRefused()
+    {
+        using (GameRun run = new GameRun())
+        using (ItemsClient me = new ItemsClient(run.Server, "alice", Make(run, "alice", "林风")))
+        {
+            run.Server.World.Tickets["GIFT-1"] = new List<Reward> { new Reward { type = Reward.RewardType.MONEY, count = 500 }, new Reward { type = Reward.RewardType.ITEM, id = 1001, count = 5 } };
+            me.Send(Packet.PacketTypeC2S.C2GS_EXCHANGE_TICKET, new C2S_ExchangeTicket { ticket = "GIFT-1" });
+            S2C_TicketReward got = me.Next<S2C_TicketReward>(Packet.PacketTypeS2C.GS2C_EXCHANGE_TICKET);
+            Assert.Equal(0, got.errCode);
+            Assert.Equal(2, got.rewards.Count);
+            Assert.Equal(1500, me.Character.Money);
+            Assert.Equal(5, Count(me.Character, 1001));
+            me.Send(Packet.PacketTypeC2S.C2GS_EXCHANGE_TICKET, new C2S_ExchangeTicket { ticket = "GIFT-1" });
+            Assert.Equal(GameServer.TICKET_USED, me.Next<S2C_TicketReward>(Packet.PacketTypeS2C.GS2C_EXCHANGE_TICKET).errCode);
+            me.Send(Packet.PacketTypeC2S.C2GS_EXCHANGE_TICKET, new C2S_ExchangeTicket { ticket = "NO-SUCH-CODE" });
+            Assert.Equal(GameServer.TICKET_UNKNOWN, me.Next<S2C_TicketReward>(Packet.PacketTypeS2C.GS2C_EXCHANGE_TICKET).errCode);
+            Assert.Equal(1500, me.Character.Money);
+            Assert.Equal(5, Count(me.Character, 1001));
+        }
+    }
+}
+
+// A client of the game server logged in as a character, reading what the server sends in order.
+sealed class ItemsClient : IDisposable
+{
+    readonly TcpClient m_tcp;
+    readonly List<KeyValuePair<int, byte[]>> m_got = new List<KeyValuePair<int, byte[]>>();
+    int m_read;
+    public readonly Character Character;
+
+    public ItemsClient(GameServer server, string account, Character c)
+    {
+        Character = c;
+        m_tcp = new TcpClient("127.0.0.1", server.GamePort);
+        new Thread(Read) { IsBackground = true }.Start();
+        Send(Packet.PacketTypeC2S.C2LS_LOGIN, new User { username = account, password = "secret" });
+        Next<S2C_LoginEnd>(Packet.PacketTypeS2C.GS2C_LOGIN_END);
+    }
+
+    public void Send(Packet.PacketTypeC2S type, IExtensible msg)
+    {
+        MemoryStream ms = new MemoryStream();
+        Packet.m_serializer.Serialize(ms, msg);
+        byte[] payload = ms.ToArray();
+        byte[] buf = new byte[payload.Length + 4];
+        buf[0] = (byte)((payload.Length + 2) & 0xff);
+        buf[1] = (byte)((payload.Length + 2) >> 8);
+        buf[2] = (byte)type;
+        Array.Copy(payload, 0, buf, 4, payload.Length);
+        m_tcp.GetStream().Write(buf, 0, buf.Length);
+    }
+
+    // The next message of this type after the last one read, waiting for it up to 10 s.
+    public T Next<T>(Packet.PacketTypeS2C type)
+    {
+        for (int wait = 0; wait < 1000; wait++)
+        {
+            lock (m_got)
+                for (int i = m_read; i < m_got.Count; i++)
+                    if (m_got[i].Key == (int)type)
+                    {
+                        m_read = i + 1;
+                        return (T)Packet.m_serializer.Deserialize(new MemoryStream(m_got[i].Value), null, typeof(T));
+                    }
+            Thread.Sleep(10);
+        }
+        throw new TimeoutException("no " + type);
+    }
+
+    void Read()
+    {
+        try
+        {
+            Stream s = m_tcp.GetStream();
+            while (true)
+            {
+                byte[] head = ReadBytes(s, 4);
+                byte[] payload = ReadBytes(s, (head[0] | (head[1] << 8)) - 2);
+                if ((head[3] & 2) != 0)
+                {
+                    MemoryStream inflated = new MemoryStream();
+                    new InflaterInputStream(new MemoryStream(payload)).CopyTo(inflated);
+                    payload = inflated.ToArray();
+                }
+                lock (m_got) m_got.Add(new KeyValuePair<int, byte[]>(head[2], payload));
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    static byte[] ReadBytes(Stream s, int count)
+    {
+        byte[] buf = new byte[count];
+        int got = 0;
+        while (got < count)
+        {
+            int n = s.Read(buf, got, count - got);
+            if (n == 0) throw new EndOfStreamException();
+            got += n;
+        }
+        return buf;
+    }
+
+    public void Dispose()
+    {
+        m_tcp.Close();
     }
 }

@@ -671,6 +671,7 @@ namespace UnityEngine
         internal Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal object m_wait;
         internal bool m_done;
+        internal int m_yieldFrame = -1;     // the frame of its last "yield return null": it goes on in a later frame
     }
 
     public class YieldInstruction { }
@@ -924,7 +925,7 @@ namespace UnityEngine
         // Runs a coroutine until its next yield that has to wait.
         internal static void Step(Coroutine co)
         {
-            if (co.m_done || Waiting(co.m_wait)) return;
+            if (co.m_done || Waiting(co.m_wait) || co.m_yieldFrame == FrameCount) return;
             co.m_wait = null;
             while (co.m_stack.Count > 0)
             {
@@ -954,6 +955,7 @@ namespace UnityEngine
                     continue;
                 }
                 if (y is WaitForSeconds) y = new WaitForSeconds(Time.time + ((WaitForSeconds)y).m_seconds);
+                if (y == null) co.m_yieldFrame = FrameCount;
                 co.m_wait = y;
                 return;
             }

@@ -575,14 +575,14 @@ public partial class GameServer
         Character c = s.Character;
         ItemConfig row = ItemTables.Item(m.itemID);
         int err = row == null || !ItemTables.ShopItems(m.townID, m.npcType).Contains(m.itemID) ? ITEM_NOT_SOLD : 0;
-        if (err == 0 && GiveItem(Clone(c), m.itemID, 1) == null) err = ITEM_BAG_FULL;
+        if (err == 0 && GiveItem(BagCopy(c), m.itemID, 1) == null) err = ITEM_BAG_FULL;
         if (err == 0) err = PayFor(s, row, 1);
         if (err == 0) SendBought(s, GiveItem(c, m.itemID, 1));
         s.Send(Packet.PacketTypeS2C.GS2C_SHOP_RETURN, new S2C_ShopReturn { errCode = err });
     }
 
     // A bag to try a gift on without changing the character's.
-    static Character Clone(Character c)
+    static Character BagCopy(Character c)
     {
         return new Character { Bag = c.Bag.ToDictionary(kv => kv.Key, kv => new Item { itemID = kv.Value.itemID, itemNum = kv.Value.itemNum, pos = kv.Value.pos }), BagNum = c.BagNum, NextEquipIndex = c.NextEquipIndex };
     }
@@ -629,7 +629,7 @@ public partial class GameServer
         bool equip = item != null && IsEquip(item.itemID);
         int count = item == null ? 0 : equip ? 1 : item.itemNum;
         int price = item == null ? 0 : ItemTables.Item(item.itemID).sellPrice * count;
-        if (err == 0 && GiveItem(Clone(c), item.itemID, count, equip ? item.itemNum : -1) == null) err = ITEM_BAG_FULL;
+        if (err == 0 && GiveItem(BagCopy(c), item.itemID, count, equip ? item.itemNum : -1) == null) err = ITEM_BAG_FULL;
         if (err == 0 && c.Money < price) err = ITEM_NO_MONEY;
         if (err == 0)
         {
@@ -669,7 +669,7 @@ public partial class GameServer
         SecretItem item = c.SecretShop.FirstOrDefault(i => i.itemID == m.itemID && !i.bBuyed);
         ItemConfig row = ItemTables.Item(m.itemID);
         int count = row == null ? 0 : Math.Max(1, row.maxCount);
-        int err = item == null ? SECRET_BOUGHT : GiveItem(Clone(c), m.itemID, count) == null ? ITEM_BAG_FULL : c.Money < row.buyPrice * count ? ITEM_NO_MONEY : 0;
+        int err = item == null ? SECRET_BOUGHT : GiveItem(BagCopy(c), m.itemID, count) == null ? ITEM_BAG_FULL : c.Money < row.buyPrice * count ? ITEM_NO_MONEY : 0;
         if (err != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_SECRET_SHOP_ERROR, new S2C_SecretShopError { errCode = err });
@@ -737,7 +737,7 @@ public partial class GameServer
             s.Send(Packet.PacketTypeS2C.GS2C_EXCHANGE_TICKET, new S2C_TicketReward { errCode = World.UsedTickets.Contains(code) ? TICKET_USED : TICKET_UNKNOWN });
             return;
         }
-        Character room = Clone(c);
+        Character room = BagCopy(c);
         if (rewards.Any(r => r.type == Reward.RewardType.ITEM && GiveItem(room, r.id, r.count) == null))
         {
             s.Send(Packet.PacketTypeS2C.GS2C_EXCHANGE_TICKET, new S2C_TicketReward { errCode = ITEM_BAG_FULL });

@@ -487,7 +487,7 @@ public class UIRadioBtn : AutoSpriteControlBase
             m_value = value;
             if (value)
                 foreach (UIRadioBtn other in Group())
-                    if (other != this) other.Value = false;
+                    if (other != this && other.m_value) other.Value = false;
             if (prev != value && changeDelegate != null) changeDelegate(this);
         }
     }
@@ -514,13 +514,7 @@ public class UIRadioBtn : AutoSpriteControlBase
 public class UIStateToggleBtn : AutoSpriteControlBase
 {
     public string[] states = { "0", "1" };
-    public int defaultState;
     int m_state;
-
-    void Awake()
-    {
-        m_state = defaultState;
-    }
 
     public int StateNum { get { return m_state; } }
 

@@ -1,6 +1,8 @@
 // The start: the engine's part and no more. It loads the first scene ("PreStart"), runs the frame loop and takes
-// commands, one a line: show [PATH], tap PATH, type PATH TEXT, wait N, quit.
+// commands, one a line: show [PATH], tap PATH, type PATH TEXT, wait N, quit (a PATH names objects from a root down,
+// "name#N" the Nth of that name).
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -80,11 +82,33 @@ public class EngineHost
         return !Application.HasQuit;
     }
 
+    // The active object at path; "name#N" in a path is the Nth active object of that name there (from 1).
     static GameObject Find(string path)
     {
-        GameObject go = GameObject.Find(path.StartsWith("/") ? path : "/" + path);
-        if (go == null) throw new ArgumentException("no active object at " + path);
-        return go;
+        Transform t = null;
+        foreach (string part in path.Trim('/').Split('/'))
+        {
+            int hash = part.LastIndexOf('#');
+            string name = hash > 0 ? part.Substring(0, hash) : part;
+            int n = hash > 0 ? int.Parse(part.Substring(hash + 1)) : 1;
+            Transform found = null;
+            IEnumerable<Transform> candidates = t == null ? RootTransforms() : Children(t);
+            foreach (Transform c in candidates)
+                if (c.name == name && c.gameObject.activeInHierarchy && --n == 0) { found = c; break; }
+            if (found == null) throw new ArgumentException("no active object at " + path);
+            t = found;
+        }
+        return t.gameObject;
+    }
+
+    static IEnumerable<Transform> RootTransforms()
+    {
+        foreach (GameObject root in SceneGraph.Roots()) yield return root.transform;
+    }
+
+    static IEnumerable<Transform> Children(Transform t)
+    {
+        for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
     }
 
     // A tap on the object at path: the control that takes it is the object's or its nearest parent's, and the

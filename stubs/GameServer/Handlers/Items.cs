@@ -705,6 +705,17 @@ public partial class GameServer
 
     // ---- VIP, top-up, activation codes
 
+    // The top-up offers, four numbers a TopUp row: price in yuan, gold, first top-up bonus, offer bonus.
+    static RmbToGold TopUpOffers(Character c)
+    {
+        RmbToGold offers = new RmbToGold { bFirstDeposit = c.VipPoint == 0 };
+        foreach (int rmb in new int[] { 6, 30, 98, 198, 328, 648 })
+        {
+            offers.golds.AddRange(new int[] { rmb, rmb * 10, rmb * 10, 0 });
+        }
+        return offers;
+    }
+
     void SendVip(Session s, bool init, int added)
     {
         s.Send(Packet.PacketTypeS2C.GS2C_VIP_INFO, new S2C_VipInfo { bInit = init, point = s.Character.VipPoint, addRmb = added, chargePoint = added });

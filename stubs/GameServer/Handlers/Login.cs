@@ -60,7 +60,7 @@ public partial class GameServer
             pet = -1,
             masterRecordUrl = m_settings.Address,
             masterRecordPort = HttpPort.ToString(),
-            rmbToGold = new RmbToGold(),
+            rmbToGold = TopUpOffers(c),
         };
         foreach (System.Collections.Generic.KeyValuePair<int, int> kv in c.Settings) info.settings.Add(new Setting { key = kv.Key, value = kv.Value });
         s.Send(Packet.PacketTypeS2C.GS2C_LOGIN_CHAR_INFO, new S2C_LoginChar { charInfo = info });

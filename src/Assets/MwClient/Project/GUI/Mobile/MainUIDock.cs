@@ -21,6 +21,7 @@ public class MainUIDock : MonoBehaviour
         SetPage("KeYing", () => Globals.Instance.GUIManagerMobile.Create_Sign());
         SetPage("JiNeng", () => Globals.Instance.GUIManagerMobile.Create_Skill());
         SetPage("BaoShi", () => Globals.Instance.GUIManagerMobile.Create_BaoShi());
+        SetPage("JunTuan", () => { if (Globals.PPM.m_armyID > 0) Globals.Instance.GUIManagerMobile.Open_MyArmy(); else Globals.Instance.GUIManagerMobile.Create_JunTuan(); });
         m_buttons.gameObject.SetActiveRecursively(false);
     }
 

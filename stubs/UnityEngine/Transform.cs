@@ -129,19 +129,20 @@ namespace UnityEngine
 
         public void LookAt(Transform target) { LookAt(target.position); }
 
+        // As Unity: a child of the first name that holds the rest of the path (each child of that name is tried).
         internal Transform FindExisting(string path)
         {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
+            path = path.TrimStart('/');
+            if (path.Length == 0) return this;
+            int slash = path.IndexOf('/');
+            string part = slash < 0 ? path : path.Substring(0, slash);
+            foreach (Transform c in m_children)
             {
-                if (part.Length == 0) continue;
-                Transform next = null;
-                foreach (Transform c in t.m_children)
-                    if (!c.m_destroyed && c.gameObject.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
+                if (c.m_destroyed || c.gameObject.name != part) continue;
+                Transform t = slash < 0 ? c : c.FindExisting(path.Substring(slash + 1));
+                if (t != null) return t;
             }
-            return t;
+            return null;
         }
 
         internal Transform FindDeep(string name)

@@ -29,7 +29,25 @@ public partial class Character
     public int ArmyWeekPoint;
     public int ArmyTotalPoint;
     public int ArmyLoginTime;
-    public readonly List<int> ArmyItems = new List<int>();
+
+    // Items these jobs hand out (id -> count), for the bag.
+    public readonly Dictionary<int, int> Granted = new Dictionary<int, int>();
+
+    // Daily counts (GetDailyInfo): used today and, from yesterday, left to get back, by daily type.
+    public int DailyDay;
+    public readonly Dictionary<int, int> DailyUsed = new Dictionary<int, int>();
+    public readonly Dictionary<int, int> DailyBack = new Dictionary<int, int>();
+
+    // Registration sign-in (UI_QianDao): days signed in a row, and the day of the last.
+    public int SignInDays;
+    public int SignInDay = -1;
+
+    public void Grant(int itemID, int count)
+    {
+        int n;
+        Granted.TryGetValue(itemID, out n);
+        Granted[itemID] = n + count;
+    }
 }
 
 public partial class World
@@ -96,22 +114,25 @@ public partial class World
 
 public partial class GameServer
 {
-    static readonly Dictionary<Type, object> ms_armyTables = new Dictionary<Type, object>();
+    static readonly Dictionary<Type, object> ms_tables = new Dictionary<Type, object>();
 
     // The rows of a table file the game ships (Data/ClientProto/NAME.protodata beside the program).
-    static ProtoData<T> Table<T>(string name)
+    static List<T> Table<T>(string name)
     {
         object t;
-        if (!ms_armyTables.TryGetValue(typeof(T), out t))
+        if (!ms_tables.TryGetValue(typeof(T), out t))
         {
-            t = new ProtoData<T>(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", name + ".protodata")));
-            ms_armyTables[typeof(T)] = t;
+            ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", name + ".protodata")));
+            List<T> rows = new List<T>();
+            for (int i = 0; i < data.Count; i++) rows.Add(data[i]);
+            ms_tables[typeof(T)] = t = rows;
         }
-        return (ProtoData<T>)t;
+        return (List<T>)t;
     }
 
     void RegisterArmy()
     {
+        RegisterDaily();
         On<C2S_GetArmyList>(Packet.PacketTypeC2S.C2GS_GET_ARMY_LIST, GetArmyList);
         On<C2S_ArmyCreate>(Packet.PacketTypeC2S.C2GS_CREATE_ARMY, CreateArmy);
         On<C2S_ArmyJoin>(Packet.PacketTypeC2S.C2GS_JOIN_ARMY, JoinArmy);
@@ -482,7 +503,7 @@ public partial class GameServer
             return;
         }
         a.Rewards[m.itemID] = count - 1;
-        p.ArmyItems.Add(m.itemID);
+        p.Grant(m.itemID, 1);
         a.Logs.Insert(0, new ixtador.ArmyLog { uid = p.Uid, name = p.Name, logType = ixtador.ArmyLog.ArmyLogType.ALT_USE_INCENSE, num = m.itemID, time = Now() });
         S2C_ArmyReward rewards = new S2C_ArmyReward();
         foreach (KeyValuePair<int, int> r in a.Rewards)
@@ -492,5 +513,235 @@ public partial class GameServer
 
     void GetArmyActivityList(Session s, Army a, C2S_GetArmyList m)
     {
+    }
+}
+
+// Daily counts (每日): what a character may do a number of times a day, and the daily rewards.
+public partial class World
+{
+    public const int DAILY_MONEY_TREE = 1007;
+    public const int DAILY_LOGIN_REWARD = 1008;
+    public const int DAILY_SIGN_IN = 1020;
+    public const int DAILY_SIGN_IN_VIP = 1021;
+    public const int DAILY_LOTTERY = 1025;
+    public const int SIGN_IN_DAYS = 5;
+    public const int SIGN_IN_VIP_LEVEL = 3;
+
+    // Daily errors (S2C_CommErrorReturn.errorCode, rows of FailTipConfig).
+    public const int NOT_ENOUGH_RMB = 2;
+    public const int DAILY_USED_UP = -4201;
+
+    public static int Today()
+    {
+        return (int)(DateTime.UtcNow - DateTime.UnixEpoch).TotalDays;
+    }
+}
+
+public partial class GameServer
+{
+    // The daily types these jobs count, with how many a day (VIP level 0: top-up never comes back paid).
+    static readonly int[] ms_dailyTypes = { World.DAILY_MONEY_TREE, World.DAILY_LOGIN_REWARD, World.DAILY_SIGN_IN, World.DAILY_LOTTERY };
+
+    static int DailyMax(Character c, int type)
+    {
+        switch (type)
+        {
+            case World.DAILY_MONEY_TREE: return Table<VIPUpgradeConfig>("VIPUpgradeConfig")[0].rmbToMoneyCount;
+            case World.DAILY_LOGIN_REWARD: return 1;
+            case World.DAILY_SIGN_IN: return 1;
+            case World.DAILY_LOTTERY: return 1;
+        }
+        return 0;
+    }
+
+    // A new day: yesterday's unused daily reward can be got back; the counts start again.
+    static void NewDay(Character c)
+    {
+        int today = World.Today();
+        if (c.DailyDay == today) return;
+        c.DailyBack.Clear();
+        if (c.DailyDay == today - 1) c.DailyBack[World.DAILY_LOGIN_REWARD] = DailyLeft(c, World.DAILY_LOGIN_REWARD);
+        c.DailyUsed.Clear();
+        c.DailyDay = today;
+    }
+
+    static int DailyUsed(Character c, int type)
+    {
+        int n;
+        c.DailyUsed.TryGetValue(type, out n);
+        return n;
+    }
+
+    static int DailyLeft(Character c, int type)
+    {
+        return Math.Max(0, DailyMax(c, type) - DailyUsed(c, type));
+    }
+
+    static GetDailyInfo DailyInfo(Character c, int type)
+    {
+        int back;
+        c.DailyBack.TryGetValue(type, out back);
+        GetDailyInfo info = new GetDailyInfo { type = type, cnt = DailyLeft(c, type), useCnt = DailyUsed(c, type), back = back };
+        if (type == World.DAILY_SIGN_IN)
+        {
+            // cnt: days of the row still to come; useCnt: whether today's is still to take.
+            info.cnt = World.SIGN_IN_DAYS - Math.Min(SignInRow(c), World.SIGN_IN_DAYS - 1);
+            info.useCnt = c.SignInDay == World.Today() ? 0 : 1;
+        }
+        if (type == World.DAILY_LOTTERY) info.useCnt = -1;
+        return info;
+    }
+
+    // Days signed in a row before today (the row breaks when a day is missed).
+    static int SignInRow(Character c)
+    {
+        int today = World.Today();
+        if (c.SignInDay == today) return c.SignInDays - 1;
+        return c.SignInDay == today - 1 ? c.SignInDays : 0;
+    }
+
+    void SendDaily(Session s, bool start, params int[] types)
+    {
+        NewDay(s.Character);
+        S2C_Get_Daily_Info msg = new S2C_Get_Daily_Info { bStart = start };
+        foreach (int type in types) msg.infos.Add(DailyInfo(s.Character, type));
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, msg);
+    }
+
+    void DailyError(Session s, int code)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_ACTIVITY_ERROR, new S2C_CommErrorReturn { errorCode = code });
+    }
+
+    void DailyReward(Session s, int type, int value, params Reward[] rewards)
+    {
+        S2C_Daily_Reward_Return msg = new S2C_Daily_Reward_Return { dailyType = type, value = value, name = s.Character.Name };
+        msg.rewards.AddRange(rewards);
+        s.Send(Packet.PacketTypeS2C.GS2C_DAILY_REWARD_RETURN, msg);
+    }
+
+    void RegisterDaily()
+    {
+        On<C2S_UseDailyType>(Packet.PacketTypeC2S.C2GS_USE_DAILY, UseDaily);
+        On<C2S_UseDailyType>(Packet.PacketTypeC2S.C2GS_GETBACK_DAILY, GetBackDaily);
+        OnEnterGame(s =>
+        {
+            S2C_New_UnLock unlocks = new S2C_New_UnLock();
+            foreach (UILockConfig row in Table<UILockConfig>("UILockConfig"))
+                if (row.stageID == 0 && row.finishQuestID == 0) unlocks.newUnlocks.Add((int)row.lockType);
+            s.Send(Packet.PacketTypeS2C.GS2C_NEW_UNLOCK, unlocks);
+            SendDaily(s, true, ms_dailyTypes);
+        });
+    }
+
+    void UseDaily(Session s, C2S_UseDailyType m)
+    {
+        Character c = s.Character;
+        NewDay(c);
+        if (m.dailyType == World.DAILY_SIGN_IN ? c.SignInDay == World.Today() : DailyLeft(c, m.dailyType) <= 0)
+        {
+            DailyError(s, World.DAILY_USED_UP);
+            return;
+        }
+        switch (m.dailyType)
+        {
+            case World.DAILY_LOGIN_REWARD:
+                LoginReward(s);
+                break;
+            case World.DAILY_MONEY_TREE:
+                if (!MoneyTree(s)) return;
+                break;
+            case World.DAILY_SIGN_IN:
+                SignIn(s);
+                break;
+            case World.DAILY_LOTTERY:
+                if (!Lottery(s)) return;
+                break;
+        }
+        c.DailyUsed[m.dailyType] = DailyUsed(c, m.dailyType) + 1;
+        SendWallet(s);
+        SendDaily(s, false, m.dailyType);
+    }
+
+    // Yesterday's unused daily reward, for gold.
+    void GetBackDaily(Session s, C2S_UseDailyType m)
+    {
+        Character c = s.Character;
+        NewDay(c);
+        int back, cost = Table<PayConfig>("PayConfig")[0].getBackDailyReward;
+        if (m.dailyType != World.DAILY_LOGIN_REWARD || !c.DailyBack.TryGetValue(m.dailyType, out back) || back <= 0)
+        {
+            DailyError(s, World.DAILY_USED_UP);
+            return;
+        }
+        if (c.Rmb < cost)
+        {
+            DailyError(s, World.NOT_ENOUGH_RMB);
+            return;
+        }
+        c.Rmb -= cost;
+        c.DailyBack[m.dailyType] = back - 1;
+        LoginReward(s);
+        SendWallet(s);
+        SendDaily(s, false, m.dailyType);
+    }
+
+    // The daily reward for coming online: silver by level (PayTable.GetDailyRewardMoneyByLv).
+    void LoginReward(Session s)
+    {
+        Character c = s.Character;
+        PayConfig pay = Table<PayConfig>("PayConfig")[0];
+        int money = Math.Max(1, (int)(pay.onlineRewardK.ToFloat() * (pay.onlineRewardB.ToFloat() + c.Level)));
+        c.Money += money;
+        DailyReward(s, World.DAILY_LOGIN_REWARD, c.Level, new Reward { type = Reward.RewardType.MONEY, count = money });
+    }
+
+    // The money tree (摇钱树): gold for silver, the gold by how many times today (ActivityTable.GetRmbToMoneyCost).
+    bool MoneyTree(Session s)
+    {
+        Character c = s.Character;
+        PayConfig pay = Table<PayConfig>("PayConfig")[0];
+        int used = DailyUsed(c, World.DAILY_MONEY_TREE), last = 0, lastRmb = 0, cost = -1;
+        foreach (RmbToMoneyConfig row in Table<RmbToMoneyConfig>("RmbToMoneyConfig"))
+        {
+            if (used > last && used < row.count) cost = lastRmb;
+            if (used == row.count) cost = row.rmb;
+            last = row.count;
+            lastRmb = row.rmb;
+        }
+        if (cost < 0) cost = lastRmb;
+        if (c.Rmb < cost)
+        {
+            DailyError(s, World.NOT_ENOUGH_RMB);
+            return false;
+        }
+        c.Rmb -= cost;
+        c.Money += (int)(pay.rmbToMoneyK.ToFloat() * (c.Level + pay.rmbToMoneyB.ToFloat()));
+        return true;
+    }
+
+    // A sign-in of the registration row (UI_QianDao): the reward of the day in the row (RegisterRewardTable).
+    void SignIn(Session s)
+    {
+        Character c = s.Character;
+        int day = Math.Min(SignInRow(c), World.SIGN_IN_DAYS - 1) + 1;
+        c.SignInDays = SignInRow(c) + 1;
+        c.SignInDay = World.Today();
+        foreach (RegisterRewardConfig row in Table<RegisterRewardConfig>("RegisterRewardConfig"))
+        {
+            if (row.id != day) continue;
+            c.Money += row.money;
+            c.Rmb += row.rmb;
+            c.Stamina += row.stamina;
+            if (row.item1 > 0) c.Grant(row.item1, row.item1Count);
+            if (row.item2 > 0) c.Grant(row.item2, row.item2Count);
+            if (row.item3 > 0) c.Grant(row.item3, row.item3Count);
+        }
+        DailyReward(s, World.DAILY_SIGN_IN, day);
+    }
+
+    bool Lottery(Session s)
+    {
+        return false;
     }
 }

@@ -539,6 +539,8 @@ namespace UnityEngine
             Dictionary<Component, Component> map = new Dictionary<Component, Component>();
             CloneInto(copy, map);
             copy.RemapReferences(map);
+            foreach (KeyValuePair<Component, Component> kv in map)
+                if (kv.Key.m_fillOnCopy) Placeholders.Fill(kv.Value);
             if (parent == null)
             {
                 copy.Activate();
@@ -555,6 +557,7 @@ namespace UnityEngine
                 if (c is Transform) continue;
                 Component cc = (Component)c.CloneComponent();
                 cc.m_gameObject = copy;
+                cc.m_fillOnCopy = false;
                 cc.m_destroyed = false;
                 cc.m_instanceID = new Object().m_instanceID;
                 copy.m_components.Add(cc);
@@ -617,6 +620,7 @@ namespace UnityEngine
     {
         internal GameObject m_gameObject;
         internal List<KeyValuePair<System.Reflection.FieldInfo, GameObject>> m_placed;
+        internal bool m_fillOnCopy;     // a prefab's component left unfilled (too deep): filled in each copy
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }
@@ -693,6 +697,18 @@ namespace UnityEngine
             copy.m_awoken = copy.m_started = copy.m_onEnableCalled = false;
             copy.m_coroutines = new List<Coroutine>();
             copy.m_invokes = new List<KeyValuePair<string, float>>();
+            // As Unity: a copy has the serialised fields of the original; a game script's other fields start as a new one's.
+            MonoBehaviour fresh = null;
+            for (Type t = GetType(); t.Assembly != typeof(MonoBehaviour).Assembly && t.Assembly.GetName().Name != "EZGUI"; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false)
+                        && !typeof(Delegate).IsAssignableFrom(ft) && !ft.IsInterface && !(ft.IsGenericType && ft.GetGenericTypeDefinition() != typeof(List<>));
+                    if (serialized) continue;
+                    if (fresh == null) fresh = (MonoBehaviour)Activator.CreateInstance(GetType(), true);
+                    f.SetValue(copy, f.GetValue(fresh));
+                }
             return copy;
         }
 

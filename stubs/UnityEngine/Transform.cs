@@ -249,12 +249,18 @@ namespace UnityEngine
         {
             string[] parts = rule.Split(':');
             Type held = SceneGraph.FindType(parts[0]);
+            if (t == typeof(GameObject) && held != null && typeof(Component).IsAssignableFrom(held))
+                return ((Component)Make(held, parts.Length > 1 ? parts[1] : name, null)).gameObject;
             return Make(held != null && t.IsAssignableFrom(held) ? held : t, parts.Length > 1 ? parts[1] : name, null);
         }
 
         internal static void Fill(Component c)
         {
-            if (ms_depth > 1) return;
+            if (ms_depth > 1)
+            {
+                c.m_fillOnCopy = true;
+                return;
+            }
             ms_depth++;
             try
             {

@@ -122,4 +122,137 @@ public class ArmyTests
             Assert.Equal(0, Named(run, "林风").ArmyID);
         }
     }
+
+    const string HELP_LIST = "UI_Help(Clone)/contents/list/m_itemPrefab(Clone)/";
+    const string MESSAGE_OK = "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)";
+
+    [Fact]
+    public void TheHelperListsTheDailyRewardAndHandsItOutOnce()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string town = run.Play(GameRun.ToTown("alice", "林风",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "show UI_Help(Clone)",
+                "tap " + HELP_LIST + "m_LingQuBtnPrefab(Clone)",
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)",
+                MESSAGE_OK,
+                "show UI_Help(Clone)",
+                "show Globals/UI_Main/characterInfo"));
+            Assert.Contains("今日还可领取奖励银币1100", town);
+            Assert.Contains("每日上线获得奖励1100银币", town);
+            Assert.Contains("今日奖励已领取", town);
+            Assert.Contains("textMoney  \"2100\"", town);
+            Assert.Equal(1, Named(run, "林风").DailyUsed[World.DAILY_LOGIN_REWARD]);
+        }
+    }
+
+    [Fact]
+    public void YesterdaysUnusedRewardCanBeGotBackForGold()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.DailyDay = World.Today() - 1;
+            c.DailyUsed.Clear();
+            c.DailyUsed[World.DAILY_LOGIN_REWARD] = 0;
+            c.Rmb = 10;
+            string back = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_LingQuBtnPrefab(Clone)",
+                "wait 50",
+                MESSAGE_OK,
+                "show UI_Help(Clone)",
+                "tap " + HELP_LIST + "m_ZhaoHuiBtnPrefab(Clone)",
+                "wait 50",
+                "show UI_Help(Clone)"));
+            Assert.Contains("今日奖励已领取(花费10金币，找回昨日的在线奖励)", back);
+            Assert.Equal(1000 + 1100 * 2, c.Money);
+            Assert.Equal(0, c.Rmb);
+            Assert.Equal(0, c.DailyBack[World.DAILY_LOGIN_REWARD]);
+        }
+    }
+
+    [Fact]
+    public void SigningInOpensTheDaysBoxAndHandsOutItsReward()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string signed = run.Play(GameRun.ToTown("alice", "林风",
+                "tap Globals/UI_Main/topbar/JiangLi(Clone)",
+                "wait 20",
+                "tap UI_JiangLi(Clone)/m_list/m_itemPrefab(Clone)/btn_MeiRiQianDao(Clone)",
+                "wait 20",
+                "show m_qianDaoPrefab(Clone)/contents/day0",
+                "tap m_qianDaoPrefab(Clone)/contents/day0/btnSmall",
+                MESSAGE_OK,
+                "wait 50",
+                "show m_qianDaoPrefab(Clone)/contents/day0",
+                "show Globals/UI_Main/characterInfo"));
+            Assert.Contains("btnSmall  [button]", signed);
+            Assert.Contains("btnSmall  [button hidden", signed);
+            Assert.Contains("textMoney  \"2000\"", signed);
+            Character c = Named(run, "林风");
+            Assert.Equal(5, c.Granted[1001]);
+            Assert.Equal(1, c.SignInDays);
+        }
+    }
+
+    [Fact]
+    public void TheMoneyTreeAndTheLotteryTakeGoldForSilver()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.Rmb = 60;
+            string used = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
+                "wait 20",
+                "tap UI_MeiRiRenWu(Clone)/m_list/m_itemPrefab(Clone)/m_btn",
+                "wait 20",
+                "tap UI_ZhaoCaiShenFu(Clone)/contents/btn",
+                "wait 100",
+                "show UI_ZhaoCaiShenFu(Clone)",
+                "tap UI_ZhaoCaiShenFu(Clone)/closeBtn",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_QianWangPrefab(Clone)",
+                "wait 50",
+                "show m_athleticsDraw(Clone)",
+                "tap m_athleticsDraw(Clone)/contents/drawBtn",
+                MESSAGE_OK,
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)"));
+            Assert.Contains("今天还可以使用4次", used);
+            Assert.Contains("特等奖剩余量：1名(总1名)", used);
+            Assert.Contains("恭喜你，你抽中", used);
+            Assert.Equal(0, c.Rmb);
+            ixtador.LotteryRecord won = run.Server.World.LotteryRecords.Single();
+            Assert.Equal("林风", won.name);
+            Assert.True(c.Money >= 1000 + 5500 + 10000);
+        }
+    }
+
+    [Fact]
+    public void TheMoneyTreeWantsGold()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string poor = run.Play(GameRun.ToTown("alice", "林风",
+                "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
+                "wait 20",
+                "tap UI_MeiRiRenWu(Clone)/m_list/m_itemPrefab(Clone)/m_btn",
+                "wait 20",
+                "tap UI_ZhaoCaiShenFu(Clone)/contents/btn",
+                "wait 100",
+                "show m_messageBoxPrefab(Clone)"));
+            Assert.Contains("not enough rmb", poor);
+            Assert.Equal(1000, Named(run, "林风").Money);
+        }
+    }
 }

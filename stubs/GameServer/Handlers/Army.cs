@@ -531,6 +531,12 @@ public partial class World
     public const int NOT_ENOUGH_RMB = 2;
     public const int DAILY_USED_UP = -4201;
 
+    public const int LOTTERY_OTHERS = 100;     // chances of the last grade against the prizes left
+
+    public int LotteryDay = -1;
+    public readonly List<int> LotteryRemain = new List<int>();
+    public readonly List<LotteryRecord> LotteryRecords = new List<LotteryRecord>();
+
     public static int Today()
     {
         return (int)(DateTime.UtcNow - DateTime.UnixEpoch).TotalDays;
@@ -584,9 +590,10 @@ public partial class GameServer
         GetDailyInfo info = new GetDailyInfo { type = type, cnt = DailyLeft(c, type), useCnt = DailyUsed(c, type), back = back };
         if (type == World.DAILY_SIGN_IN)
         {
-            // cnt: days of the row still to come; useCnt: whether today's is still to take.
-            info.cnt = World.SIGN_IN_DAYS - Math.Min(SignInRow(c), World.SIGN_IN_DAYS - 1);
-            info.useCnt = c.SignInDay == World.Today() ? 0 : 1;
+            // cnt: days of the row still to come (after the fifth, the fifth again); useCnt: whether today's is still to take.
+            bool signed = c.SignInDay == World.Today();
+            info.cnt = World.SIGN_IN_DAYS - (signed ? Math.Min(c.SignInDays, World.SIGN_IN_DAYS) : Math.Min(SignInRow(c), World.SIGN_IN_DAYS - 1));
+            info.useCnt = signed ? 0 : 1;
         }
         if (type == World.DAILY_LOTTERY) info.useCnt = -1;
         return info;
@@ -624,6 +631,7 @@ public partial class GameServer
     {
         On<C2S_UseDailyType>(Packet.PacketTypeC2S.C2GS_USE_DAILY, UseDaily);
         On<C2S_UseDailyType>(Packet.PacketTypeC2S.C2GS_GETBACK_DAILY, GetBackDaily);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_LOTTERY_INFO, GetLotteryInfo);
         OnEnterGame(s =>
         {
             S2C_New_UnLock unlocks = new S2C_New_UnLock();
@@ -740,8 +748,57 @@ public partial class GameServer
         DailyReward(s, World.DAILY_SIGN_IN, day);
     }
 
+    static readonly Random ms_dailyRandom = new Random();
+
+    // The day's lottery (抽奖): prizes left of each grade today, and who won what.
+    void LotteryDay()
+    {
+        if (World.LotteryDay == World.Today()) return;
+        World.LotteryDay = World.Today();
+        World.LotteryRemain.Clear();
+        foreach (LotteryConfig row in Table<LotteryConfig>("LotteryConfig")) World.LotteryRemain.Add(row.count);
+        World.LotteryRecords.Clear();
+    }
+
+    void GetLotteryInfo(Session s, C2S_BlankInfo m)
+    {
+        LotteryDay();
+        S2C_LotteryInfo info = new S2C_LotteryInfo();
+        info.remainCounts.AddRange(World.LotteryRemain);
+        info.rewards.AddRange(World.LotteryRecords);
+        s.Send(Packet.PacketTypeS2C.GS2C_LOTTERY_INFO, info);
+    }
+
+    // A draw for gold: a grade with prizes left, by how many are left (the last grade has no limit), for its silver.
     bool Lottery(Session s)
     {
-        return false;
+        Character c = s.Character;
+        int cost = Table<PayConfig>("PayConfig")[0].lotteryRmb;
+        if (c.Rmb < cost)
+        {
+            DailyError(s, World.NOT_ENOUGH_RMB);
+            return false;
+        }
+        LotteryDay();
+        List<LotteryConfig> rows = Table<LotteryConfig>("LotteryConfig");
+        int last = rows.Count - 1, total = World.LOTTERY_OTHERS, grade = last;
+        for (int i = 0; i < last; i++) total += World.LotteryRemain[i];
+        int roll = ms_dailyRandom.Next(total);
+        for (int i = 0; i < last; i++)
+        {
+            if (roll < World.LotteryRemain[i])
+            {
+                grade = i;
+                World.LotteryRemain[i]--;
+                break;
+            }
+            roll -= World.LotteryRemain[i];
+        }
+        int money = rows[grade].money * 10000;
+        c.Rmb -= cost;
+        c.Money += money;
+        World.LotteryRecords.Add(new LotteryRecord { time = Now(), name = c.Name, reward = grade });
+        DailyReward(s, World.DAILY_LOTTERY, grade, new Reward { type = Reward.RewardType.MONEY, count = money });
+        return true;
     }
 }

@@ -223,8 +223,11 @@ namespace UnityEngine
                 if (f == null) continue;
                 if (f.FieldType.IsArray)
                 {
-                    Array a = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(v[3]));
-                    for (int i = 0; i < a.Length; i++) a.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
+                    Type et = f.FieldType.GetElementType();
+                    Array a = Array.CreateInstance(et, int.Parse(v[3]));
+                    // scene objects are filled with placeholders (Placeholders.Fill); records are made
+                    if (et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et))
+                        for (int i = 0; i < a.Length; i++) a.SetValue(Activator.CreateInstance(et), i);
                     f.SetValue(c, a);
                     continue;
                 }
@@ -596,6 +599,17 @@ namespace UnityEngine
                         GameObject go = v as GameObject;
                         if (comp != null && map.ContainsKey(comp)) f.SetValue(cc, map[comp]);
                         else if (go != null && goMap.ContainsKey(go)) f.SetValue(cc, goMap[go]);
+                        else if (v is Array && (v is Component[] || v is GameObject[]))
+                        {
+                            Array a = (Array)((Array)v).Clone();
+                            for (int i = 0; i < a.Length; i++)
+                            {
+                                object e = a.GetValue(i);
+                                if (e is Component && map.ContainsKey((Component)e)) a.SetValue(map[(Component)e], i);
+                                else if (e is GameObject && goMap.ContainsKey((GameObject)e)) a.SetValue(goMap[(GameObject)e], i);
+                            }
+                            f.SetValue(cc, a);
+                        }
                     }
             }
         }

@@ -280,8 +280,11 @@ namespace UnityEngine
                                 continue;
                             }
                             Array items = (Array)f.GetValue(c);
-                            for (int i = 0; items != null && i < items.Length; i++)
+                            if (items == null || Array.IndexOf(items, null) < 0) continue;
+                            items = (Array)items.Clone();
+                            for (int i = 0; i < items.Length; i++)
                                 if (items.GetValue(i) == null) items.SetValue(Make(f.FieldType.GetElementType(), f.Name + i, prefab ? null : c.transform), i);
+                            f.SetValue(c, items);
                             continue;
                         }
                         Type ft = f.FieldType;

@@ -255,4 +255,42 @@ public class ArmyTests
             Assert.Equal(1000, Named(run, "林风").Money);
         }
     }
+
+    [Fact]
+    public void AnEscortedCaravanPaysSilverAndAMaterialThenCoolsDown()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.DailyDay = World.Today();
+            c.DailyUsed[World.DAILY_LOTTERY] = 1;
+            c.Rmb = 10;
+            string escorted = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_QianWangPrefab(Clone)",
+                "wait 50",
+                "tap UI_Caravan(Clone)/m_escortBtn",
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)",
+                MESSAGE_OK,
+                "show UI_Caravan(Clone)",
+                "tap UI_Caravan(Clone)/m_refreshChoiceBtn",
+                MESSAGE_OK,
+                "wait 50",
+                "tap UI_Caravan(Clone)/m_clearTimeBtn",
+                MESSAGE_OK,
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)"));
+            Assert.Contains("您成功的护送了商队,获得了", escorted);
+            Assert.Contains("今日还可护送次数 3", escorted);
+            Assert.Contains("冷却时间：9时59分", escorted);
+            Assert.Contains("not enough rmb", escorted);
+            Assert.Equal(1100, c.Money);
+            Assert.Equal(5, c.Rmb);
+            Assert.Single(c.Granted);
+            Assert.True(c.GuardReadyTime > 0);
+        }
+    }
 }

@@ -133,6 +133,7 @@ public partial class GameServer
     void RegisterArmy()
     {
         RegisterDaily();
+        RegisterGuard();
         On<C2S_GetArmyList>(Packet.PacketTypeC2S.C2GS_GET_ARMY_LIST, GetArmyList);
         On<C2S_ArmyCreate>(Packet.PacketTypeC2S.C2GS_CREATE_ARMY, CreateArmy);
         On<C2S_ArmyJoin>(Packet.PacketTypeC2S.C2GS_JOIN_ARMY, JoinArmy);
@@ -546,16 +547,17 @@ public partial class World
 public partial class GameServer
 {
     // The daily types these jobs count, with how many a day (VIP level 0: top-up never comes back paid).
-    static readonly int[] ms_dailyTypes = { World.DAILY_MONEY_TREE, World.DAILY_LOGIN_REWARD, World.DAILY_SIGN_IN, World.DAILY_LOTTERY };
+    static readonly int[] ms_dailyTypes = { World.DAILY_MONEY_TREE, World.DAILY_LOGIN_REWARD, World.DAILY_SIGN_IN, World.DAILY_LOTTERY, World.DAILY_GUARD };
 
     static int DailyMax(Character c, int type)
     {
         switch (type)
         {
-            case World.DAILY_MONEY_TREE: return Table<VIPUpgradeConfig>("VIPUpgradeConfig")[0].rmbToMoneyCount;
+            case World.DAILY_MONEY_TREE: return Table<VIPUpgradeConfig>("VIPUpgradeConfig").Find(r => r.level == VipLevel(c)).rmbToMoneyCount;
             case World.DAILY_LOGIN_REWARD: return 1;
             case World.DAILY_SIGN_IN: return 1;
             case World.DAILY_LOTTERY: return 1;
+            case World.DAILY_GUARD: return Table<GuardCountConfig>("GuardCountConfig").Count;
         }
         return 0;
     }
@@ -800,5 +802,195 @@ public partial class GameServer
         World.LotteryRecords.Add(new LotteryRecord { time = Now(), name = c.Name, reward = grade });
         DailyReward(s, World.DAILY_LOTTERY, grade, new Reward { type = Reward.RewardType.MONEY, count = money });
         return true;
+    }
+}
+
+// Caravan escort (商队护送): the merchant to escort, the materials it may give, the cooldown between escorts.
+public partial class Character
+{
+    public int GuardMerchant = 1;
+    public int GuardRefreshes;
+    public readonly List<int> GuardItems = new List<int>();
+    public readonly List<int> GuardCounts = new List<int>();
+    public int GuardLockSlot = -1;
+    public int GuardReadyTime;
+}
+
+public partial class World
+{
+    public const int DAILY_GUARD = 1029;
+    public const int GUARD_CHOICES = 3;
+    public const int GUARD_COOLING = -4301;
+    public const int GUARD_TOP_MERCHANT = -4302;
+    public const int GUARD_VIP_ONLY = -4303;
+    public const int GUARD_VIP_LEVEL = 3;
+    public static readonly int[] GUARD_ITEM_COUNTS = { 5, 10, 20 };
+}
+
+public partial class GameServer
+{
+    void RegisterGuard()
+    {
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_GUARD_INFO, (s, m) => SendGuardInfo(s));
+        On<C2S_GuardMerchant>(Packet.PacketTypeC2S.C2GS_GUARD_MERCHANT_UPGRADE, GuardMerchantUpgrade);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GUARD_REFRESH_ITEM, GuardRefreshItem);
+        On<C2S_GuardLockItem>(Packet.PacketTypeC2S.C2GS_GUARD_LOCK_ITEM, GuardLockItem);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GUARD_CLEAR_COOLDOWN, GuardClearCoolDown);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GUARD_USE_DAILY, GuardUseDaily);
+    }
+
+    void GuardError(Session s, int code)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_GUARD_ERROR, new S2C_ErrorCode { errCode = code });
+    }
+
+    // New materials to choose from: each a material of GuardItemTable, in one of the counts it prices.
+    static void GuardNewItems(Character c)
+    {
+        List<GuardItemConfig> items = Table<GuardItemConfig>("GuardItemConfig");
+        c.GuardItems.Clear();
+        c.GuardCounts.Clear();
+        for (int i = 0; i < World.GUARD_CHOICES; i++)
+        {
+            c.GuardItems.Add(items[ms_dailyRandom.Next(items.Count)].id);
+            c.GuardCounts.Add(World.GUARD_ITEM_COUNTS[ms_dailyRandom.Next(World.GUARD_ITEM_COUNTS.Length)]);
+        }
+        c.GuardLockSlot = -1;
+    }
+
+    void SendGuardInfo(Session s)
+    {
+        Character c = s.Character;
+        if (c.GuardItems.Count == 0) GuardNewItems(c);
+        S2C_GuardInfo info = new S2C_GuardInfo
+        {
+            merchantLevel = c.GuardMerchant,
+            merchantCount = c.GuardRefreshes,
+            coolDown = Math.Max(0, c.GuardReadyTime - Now()),
+            lockSlot = c.GuardLockSlot,
+        };
+        info.itemIDs.AddRange(c.GuardItems);
+        info.itemCounts.AddRange(c.GuardCounts);
+        s.Send(Packet.PacketTypeS2C.GS2C_GUARD_INFO, info);
+    }
+
+    // Gold for a guard action; an error reply when there is not enough.
+    bool GuardPay(Session s, int cost)
+    {
+        if (s.Character.Rmb < cost)
+        {
+            GuardError(s, World.NOT_ENOUGH_RMB);
+            return false;
+        }
+        s.Character.Rmb -= cost;
+        SendWallet(s);
+        return true;
+    }
+
+    // The VIP level: by gold topped up, and a top-up never comes back paid.
+    static int VipLevel(Character c)
+    {
+        return 0;
+    }
+
+    // A refresh of the merchant (GuardRefreshTable by refreshes made, the last price after): a chance of a higher one;
+    // to the top merchant at once for the VIPs that may.
+    void GuardMerchantUpgrade(Session s, C2S_GuardMerchant m)
+    {
+        Character c = s.Character;
+        int top = Table<GuardMerchantConfig>("GuardMerchantConfig").Count;
+        if (m.bToMax && VipLevel(c) < World.GUARD_VIP_LEVEL)
+        {
+            GuardError(s, World.GUARD_VIP_ONLY);
+            return;
+        }
+        if (c.GuardMerchant >= top)
+        {
+            GuardError(s, World.GUARD_TOP_MERCHANT);
+            return;
+        }
+        int cost = m.bToMax ? Table<PayConfig>("PayConfig")[0].guardFullCost : 0;
+        if (!m.bToMax)
+        {
+            foreach (GuardRefreshConfig row in Table<GuardRefreshConfig>("GuardRefreshConfig")) cost = Math.Max(cost, row.cost);
+            GuardRefreshConfig priced = Table<GuardRefreshConfig>("GuardRefreshConfig").Find(r => r.id == c.GuardRefreshes);
+            if (priced != null) cost = priced.cost;
+        }
+        if (!GuardPay(s, cost)) return;
+        c.GuardRefreshes++;
+        if (m.bToMax) c.GuardMerchant = top;
+        else if (ms_dailyRandom.Next(2) == 0) c.GuardMerchant++;
+        SendGuardInfo(s);
+    }
+
+    void GuardRefreshItem(Session s, C2S_BlankInfo m)
+    {
+        if (!GuardPay(s, Table<PayConfig>("PayConfig")[0].guardItemRefresh)) return;
+        GuardNewItems(s.Character);
+        SendGuardInfo(s);
+    }
+
+    // A material locked is the one the next escort gives (GuardItemTable's price for its count); VIPs only.
+    void GuardLockItem(Session s, C2S_GuardLockItem m)
+    {
+        Character c = s.Character;
+        if (VipLevel(c) < World.GUARD_VIP_LEVEL)
+        {
+            GuardError(s, World.GUARD_VIP_ONLY);
+            return;
+        }
+        if (m.itemSlot < 0 || m.itemSlot >= c.GuardItems.Count) return;
+        GuardItemConfig item = Table<GuardItemConfig>("GuardItemConfig").Find(r => r.id == c.GuardItems[m.itemSlot]);
+        int count = c.GuardCounts[m.itemSlot];
+        if (!GuardPay(s, count == 5 ? item.lockCost5 : count == 10 ? item.lockCost10 : item.lockCost20)) return;
+        c.GuardLockSlot = m.itemSlot;
+        SendGuardInfo(s);
+    }
+
+    // A gold a minute of cooldown left.
+    void GuardClearCoolDown(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        int left = c.GuardReadyTime - Now();
+        if (left <= 0 || !GuardPay(s, (left + 59) / 60)) return;
+        c.GuardReadyTime = 0;
+        SendGuardInfo(s);
+    }
+
+    // An escort: silver by level and merchant, the locked (else a chosen) material; then the cooldown of the
+    // day's escort count (GuardCountTable, minutes) and a new merchant.
+    void GuardUseDaily(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        NewDay(c);
+        int used = DailyUsed(c, World.DAILY_GUARD);
+        if (DailyLeft(c, World.DAILY_GUARD) <= 0)
+        {
+            GuardError(s, World.DAILY_USED_UP);
+            return;
+        }
+        if (c.GuardReadyTime > Now())
+        {
+            GuardError(s, World.GUARD_COOLING);
+            return;
+        }
+        GuardCountConfig count = Table<GuardCountConfig>("GuardCountConfig").Find(r => r.id == used);
+        if (!GuardPay(s, count.costRmb)) return;
+        if (c.GuardItems.Count == 0) GuardNewItems(c);
+        GuardMerchantConfig merchant = Table<GuardMerchantConfig>("GuardMerchantConfig").Find(r => r.id == c.GuardMerchant);
+        int money = (int)(c.Level * Table<PayConfig>("PayConfig")[0].guardMoneyK * (1 + merchant.addPercent.ToFloat()));
+        int slot = c.GuardLockSlot >= 0 ? c.GuardLockSlot : ms_dailyRandom.Next(c.GuardItems.Count);
+        S2C_GuardReturn ret = new S2C_GuardReturn { itemID = c.GuardItems[slot], itemCount = c.GuardCounts[slot], addMoney = money };
+        c.Money += money;
+        c.Grant(ret.itemID, ret.itemCount);
+        c.DailyUsed[World.DAILY_GUARD] = used + 1;
+        c.GuardReadyTime = Now() + count.coolDown * 60;
+        c.GuardMerchant = 1;
+        c.GuardRefreshes = 0;
+        GuardNewItems(c);
+        SendWallet(s);
+        SendDaily(s, false, World.DAILY_GUARD);
+        s.Send(Packet.PacketTypeS2C.GS2C_GUARD_RETURN, ret);
+        SendGuardInfo(s);
     }
 }

@@ -293,4 +293,37 @@ public class ArmyTests
             Assert.True(c.GuardReadyTime > 0);
         }
     }
+
+    [Fact]
+    public void AHuntingPointCanBeBoughtOnTheAdventureMap()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.DailyDay = World.Today();
+            c.DailyUsed[World.DAILY_LOTTERY] = 1;
+            c.Rmb = 10;
+            c.AdventurePoint = 5;
+            string bought = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_QianWangPrefab(Clone)",
+                "wait 50",
+                "show UI_AdventureMap/contents/base",
+                "tap UI_AdventureMap/contents/pointAdd",
+                MESSAGE_OK,
+                "wait 50",
+                "show UI_AdventureMap/contents/pointText",
+                "tap UI_AdventureMap/contents/base/btnMoney",
+                "show m_messageBoxPrefab(Clone)"));
+            Assert.Contains("狩猎地点：林间空地", bought);
+            Assert.Contains("狩猎奖励：1100", bought);
+            Assert.Contains("狩猎点：6", bought);
+            Assert.Contains("没有可以狩猎的伙伴", bought);
+            Assert.Equal(6, c.AdventurePoint);
+            Assert.Equal(0, c.Rmb);
+            Assert.Equal(1, c.DailyUsed[World.DAILY_ADVENTURE_POINT]);
+        }
+    }
 }

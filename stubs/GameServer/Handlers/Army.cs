@@ -134,6 +134,7 @@ public partial class GameServer
     {
         RegisterDaily();
         RegisterGuard();
+        RegisterAdventure();
         On<C2S_GetArmyList>(Packet.PacketTypeC2S.C2GS_GET_ARMY_LIST, GetArmyList);
         On<C2S_ArmyCreate>(Packet.PacketTypeC2S.C2GS_CREATE_ARMY, CreateArmy);
         On<C2S_ArmyJoin>(Packet.PacketTypeC2S.C2GS_JOIN_ARMY, JoinArmy);
@@ -547,7 +548,7 @@ public partial class World
 public partial class GameServer
 {
     // The daily types these jobs count, with how many a day (VIP level 0: top-up never comes back paid).
-    static readonly int[] ms_dailyTypes = { World.DAILY_MONEY_TREE, World.DAILY_LOGIN_REWARD, World.DAILY_SIGN_IN, World.DAILY_LOTTERY, World.DAILY_GUARD };
+    static readonly int[] ms_dailyTypes = { World.DAILY_MONEY_TREE, World.DAILY_LOGIN_REWARD, World.DAILY_SIGN_IN, World.DAILY_LOTTERY, World.DAILY_GUARD, World.DAILY_ADVENTURE_POINT };
 
     static int DailyMax(Character c, int type)
     {
@@ -558,6 +559,7 @@ public partial class GameServer
             case World.DAILY_SIGN_IN: return 1;
             case World.DAILY_LOTTERY: return 1;
             case World.DAILY_GUARD: return Table<GuardCountConfig>("GuardCountConfig").Count;
+            case World.DAILY_ADVENTURE_POINT: return World.ADVENTURE_POINT_BUYS;
         }
         return 0;
     }
@@ -992,5 +994,252 @@ public partial class GameServer
         SendDaily(s, false, World.DAILY_GUARD);
         s.Send(Packet.PacketTypeS2C.GS2C_GUARD_RETURN, ret);
         SendGuardInfo(s);
+    }
+}
+
+// Adventure map (冒险地图): hunting maps (id 100 and up, for silver, spending hunting points) and wild maps (below 100,
+// experience for the pet sent); on each map the blocks in turn, the tool level, the cooldown.
+public class AdventureMap
+{
+    public int MaxBlockID;      // the last block done (0: none yet)
+    public int ToolLevel = 1;
+    public int ReadyTime;
+}
+
+public partial class Character
+{
+    public readonly Dictionary<int, AdventureMap> Adventures = new Dictionary<int, AdventureMap>();
+    public int AdventurePoint = World.ADVENTURE_MAX_POINT;
+    public int AdventurePointTime;
+    public int AdventureRefreshes;
+    public readonly Dictionary<int, int> AdventurePetExp = new Dictionary<int, int>();   // pet id -> experience won, for the pets
+}
+
+public partial class World
+{
+    public const int DAILY_ADVENTURE_POINT = 1023;
+    public const int ADVENTURE_MAX_POINT = 8;
+    public const int ADVENTURE_POINT_SECONDS = 3 * 3600;
+    public const int ADVENTURE_POINT_BUYS = 5;
+    public const int ADVENTURE_POINT_RMB = 10;
+    public const int ADVENTURE_TO_MAX_RMB = 100;
+    public const int ADVENTURE_HUNT_MAP = 100;
+    public const int ADVENTURE_NOT_READY = -4401;
+    public const int ADVENTURE_NO_POINT = -4402;
+    public const int ADVENTURE_FULL_POINT = -4403;
+}
+
+public partial class GameServer
+{
+    void RegisterAdventure()
+    {
+        On<C2S_Adventure>(Packet.PacketTypeC2S.C2GS_ADVENTURE, Adventure);
+        On<C2S_AdventureCoolDown>(Packet.PacketTypeC2S.C2GS_ADVENTURE_COOLDOWN, AdventureCooldown);
+        On<C2S_AdventureUpgrade>(Packet.PacketTypeC2S.C2GS_ADVENTURE_UPGRADE, AdventureUpgrade);
+        On<C2S_AdventureVIPMap>(Packet.PacketTypeC2S.C2GS_VIP_ADVENTURE_MAP, VipAdventureMap);
+        On<C2S_Null>(Packet.PacketTypeC2S.C2GS_BUY_ADVENTURE_POINT, BuyAdventurePoint);
+        OnEnterGame(SendAdventureInfo);
+    }
+
+    static List<AdventureBlock> AdventureBlocks(int mapID)
+    {
+        List<AdventureBlock> blocks = Table<AdventureBlock>("AdventureBlock").FindAll(b => b.mapID == mapID);
+        blocks.Sort((x, y) => x.blockID.CompareTo(y.blockID));
+        return blocks;
+    }
+
+    // The maps a character has: the first of each kind from the start; hunting points come back with time.
+    static void AdventureUpdate(Character c)
+    {
+        foreach (bool hunt in new[] { false, true })
+        {
+            int first = int.MaxValue;
+            foreach (AdventureBlock b in Table<AdventureBlock>("AdventureBlock"))
+                if ((b.mapID >= World.ADVENTURE_HUNT_MAP) == hunt) first = Math.Min(first, b.mapID);
+            if (first != int.MaxValue && !new List<int>(c.Adventures.Keys).Exists(id => (id >= World.ADVENTURE_HUNT_MAP) == hunt))
+                c.Adventures[first] = new AdventureMap();
+        }
+        int now = Now();
+        if (c.AdventurePoint >= World.ADVENTURE_MAX_POINT || c.AdventurePointTime == 0)
+            c.AdventurePointTime = now;
+        int gained = (now - c.AdventurePointTime) / World.ADVENTURE_POINT_SECONDS;
+        c.AdventurePoint = Math.Min(World.ADVENTURE_MAX_POINT, c.AdventurePoint + gained);
+        c.AdventurePointTime += gained * World.ADVENTURE_POINT_SECONDS;
+    }
+
+    void SendAdventureInfo(Session s)
+    {
+        Character c = s.Character;
+        AdventureUpdate(c);
+        S2C_AdventureInfo info = new S2C_AdventureInfo { point = c.AdventurePoint, refreshCount = c.AdventureRefreshes };
+        foreach (KeyValuePair<int, AdventureMap> m in c.Adventures)
+        {
+            int left = m.Value.ReadyTime - Now();
+            info.infos.Add(new ixtador.AdventureInfo { mapID = m.Key, maxBlockID = m.Value.MaxBlockID, adventureLv = m.Value.ToolLevel, cooldown = left > 0 ? left : -1 });
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_ADVENTURE_INFO, info);
+    }
+
+    void AdventureError(Session s, int code)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_ADVENTURE_RETURN, new S2C_AdventureReturn { errCode = code });
+    }
+
+    bool AdventurePay(Session s, int cost)
+    {
+        if (s.Character.Rmb < cost)
+        {
+            AdventureError(s, World.NOT_ENOUGH_RMB);
+            return false;
+        }
+        s.Character.Rmb -= cost;
+        SendWallet(s);
+        return true;
+    }
+
+    // A pet sent to the next block of a map: silver on a hunting map (block and tool), else experience for the pet.
+    void Adventure(Session s, C2S_Adventure m)
+    {
+        Character c = s.Character;
+        AdventureUpdate(c);
+        AdventureMap map;
+        List<AdventureBlock> blocks = AdventureBlocks(m.mapID);
+        if (!c.Adventures.TryGetValue(m.mapID, out map))
+        {
+            AdventureError(s, World.ADVENTURE_NOT_READY);
+            return;
+        }
+        int next = blocks.FindIndex(b => b.blockID > map.MaxBlockID);
+        AdventureBlock block = next < 0 ? blocks[0] : blocks[next];
+        bool hunt = m.mapID >= World.ADVENTURE_HUNT_MAP;
+        if (block.blockID != m.blockID || map.ReadyTime > Now())
+        {
+            AdventureError(s, World.ADVENTURE_NOT_READY);
+            return;
+        }
+        if (hunt && c.AdventurePoint < block.point)
+        {
+            AdventureError(s, World.ADVENTURE_NO_POINT);
+            return;
+        }
+        S2C_AdventureReturn ret = new S2C_AdventureReturn { mapID = m.mapID, petID = m.petID };
+        if (hunt)
+        {
+            if (c.AdventurePoint >= World.ADVENTURE_MAX_POINT) c.AdventurePointTime = Now();
+            c.AdventurePoint -= block.point;
+            AdventureExtra extra = Table<AdventureExtra>("AdventureExtra").Find(e => e.adventureLv == map.ToolLevel);
+            int money = (int)(block.moneyK.ToFloat() + c.Level * block.moneyB.ToFloat()) + (extra == null ? 0 : extra.extraMoney);
+            c.Money += money;
+            ret.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = money });
+        }
+        else
+        {
+            int exp = (int)(block.expK.ToFloat() + c.Level * block.expB.ToFloat());
+            int had;
+            c.AdventurePetExp.TryGetValue(m.petID, out had);
+            c.AdventurePetExp[m.petID] = had + exp;
+            ret.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = exp });
+        }
+        map.MaxBlockID = block.blockID == blocks[blocks.Count - 1].blockID ? 0 : block.blockID;
+        map.ReadyTime = Now() + block.cooldown;
+        map.ToolLevel = 1;
+        SendWallet(s);
+        s.Send(Packet.PacketTypeS2C.GS2C_ADVENTURE_RETURN, ret);
+        SendAdventureInfo(s);
+    }
+
+    // Five gold for each ten minutes of cooldown left (UI_AdventureMap's price).
+    void AdventureCooldown(Session s, C2S_AdventureCoolDown m)
+    {
+        AdventureMap map;
+        if (!s.Character.Adventures.TryGetValue(m.mapID, out map) || map.ReadyTime <= Now())
+        {
+            AdventureError(s, World.ADVENTURE_NOT_READY);
+            return;
+        }
+        if (!AdventurePay(s, 5 * ((map.ReadyTime - Now() - 1) / 600 + 1))) return;
+        map.ReadyTime = 0;
+        SendAdventureInfo(s);
+    }
+
+    // A better tool (the prey refreshed): one level up for AdventureRefreshTable's price, or the top for a fixed price.
+    void AdventureUpgrade(Session s, C2S_AdventureUpgrade m)
+    {
+        Character c = s.Character;
+        AdventureMap map;
+        int top = Table<AdventureExtra>("AdventureExtra").Count;
+        if (!c.Adventures.TryGetValue(m.mapID, out map) || map.ToolLevel >= top)
+        {
+            AdventureError(s, World.ADVENTURE_NOT_READY);
+            return;
+        }
+        int cost = 200, count = c.AdventureRefreshes + 1;
+        List<AdventureRefresh> prices = Table<AdventureRefresh>("AdventureRefresh");
+        for (int i = 0; i < prices.Count; i++)
+        {
+            if (prices[i].count > count)
+            {
+                cost = prices[Math.Max(0, i - 1)].rmb;
+                break;
+            }
+        }
+        if (!AdventurePay(s, m.isToMax ? World.ADVENTURE_TO_MAX_RMB : cost)) return;
+        c.AdventureRefreshes++;
+        map.ToolLevel = m.isToMax ? top : map.ToolLevel + 1;
+        SendAdventureInfo(s);
+    }
+
+    // The next map of a kind (AdventureUpgradeTable's price by maps held), for the VIPs that may.
+    void VipAdventureMap(Session s, C2S_AdventureVIPMap m)
+    {
+        Character c = s.Character;
+        if (VipLevel(c) < World.GUARD_VIP_LEVEL)
+        {
+            AdventureError(s, World.GUARD_VIP_ONLY);
+            return;
+        }
+        bool hunt = m.type == AdventureType.ADVENTURE_HUNT;
+        List<int> held = new List<int>(c.Adventures.Keys).FindAll(id => (id >= World.ADVENTURE_HUNT_MAP) == hunt);
+        int next = int.MaxValue;
+        foreach (AdventureBlock b in Table<AdventureBlock>("AdventureBlock"))
+            if ((b.mapID >= World.ADVENTURE_HUNT_MAP) == hunt && !held.Contains(b.mapID)) next = Math.Min(next, b.mapID);
+        AdventureUpgrade price = Table<AdventureUpgrade>("AdventureUpgrade").Find(u => u.adventureUpgradeLv == held.Count);
+        if (next == int.MaxValue || price == null)
+        {
+            AdventureError(s, World.ADVENTURE_NOT_READY);
+            return;
+        }
+        if (!AdventurePay(s, price.costRMB)) return;
+        c.Adventures[next] = new AdventureMap();
+        SendAdventureInfo(s);
+    }
+
+    // A hunting point for gold, a few times a day.
+    void BuyAdventurePoint(Session s, C2S_Null m)
+    {
+        Character c = s.Character;
+        NewDay(c);
+        AdventureUpdate(c);
+        if (DailyLeft(c, World.DAILY_ADVENTURE_POINT) <= 0)
+        {
+            DailyError(s, World.DAILY_USED_UP);
+            return;
+        }
+        if (c.AdventurePoint >= World.ADVENTURE_MAX_POINT)
+        {
+            DailyError(s, World.ADVENTURE_FULL_POINT);
+            return;
+        }
+        if (c.Rmb < World.ADVENTURE_POINT_RMB)
+        {
+            DailyError(s, World.NOT_ENOUGH_RMB);
+            return;
+        }
+        c.Rmb -= World.ADVENTURE_POINT_RMB;
+        c.AdventurePoint++;
+        c.DailyUsed[World.DAILY_ADVENTURE_POINT] = DailyUsed(c, World.DAILY_ADVENTURE_POINT) + 1;
+        SendWallet(s);
+        SendDaily(s, false, World.DAILY_ADVENTURE_POINT);
+        SendAdventureInfo(s);
     }
 }

@@ -185,7 +185,7 @@ public class ArmyTests
             string signed = run.Play(GameRun.ToTown("alice", "林风",
                 "tap Globals/UI_Main/topbar/JiangLi(Clone)",
                 "wait 20",
-                "tap UI_JiangLi(Clone)/m_list/m_itemPrefab(Clone)/btn_MeiRiQianDao(Clone)",
+                "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)/btn_MeiRiQianDao(Clone)",
                 "wait 20",
                 "show m_qianDaoPrefab(Clone)/contents/day0",
                 "tap m_qianDaoPrefab(Clone)/contents/day0/btnSmall",
@@ -213,7 +213,7 @@ public class ArmyTests
             string used = run.Play(GameRun.Login("alice",
                 "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
                 "wait 20",
-                "tap UI_MeiRiRenWu(Clone)/m_list/m_itemPrefab(Clone)/m_btn",
+                "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)/m_btn",
                 "wait 20",
                 "tap UI_ZhaoCaiShenFu(Clone)/contents/btn",
                 "wait 100",
@@ -246,7 +246,7 @@ public class ArmyTests
             string poor = run.Play(GameRun.ToTown("alice", "林风",
                 "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
                 "wait 20",
-                "tap UI_MeiRiRenWu(Clone)/m_list/m_itemPrefab(Clone)/m_btn",
+                "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)/m_btn",
                 "wait 20",
                 "tap UI_ZhaoCaiShenFu(Clone)/contents/btn",
                 "wait 100",
@@ -265,6 +265,7 @@ public class ArmyTests
             Character c = Named(run, "林风");
             c.DailyDay = World.Today();
             c.DailyUsed[World.DAILY_LOTTERY] = 1;
+            c.DailyUsed[World.DAILY_ADVENTURE_POINT] = World.ADVENTURE_POINT_BUYS;
             c.Rmb = 10;
             string escorted = run.Play(GameRun.Login("alice",
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
@@ -324,6 +325,59 @@ public class ArmyTests
             Assert.Equal(6, c.AdventurePoint);
             Assert.Equal(0, c.Rmb);
             Assert.Equal(1, c.DailyUsed[World.DAILY_ADVENTURE_POINT]);
+        }
+    }
+
+    [Fact]
+    public void AMemberDonatesFeedsTheCakeAndTheLeaderSignsUpForTheWar()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            Army army = run.Server.World.CreateArmy(c, "青龙会");
+            army.Level = World.ARMY_FOOD_LEVEL;
+            c.Money = 100000;
+            const string WAR = "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_CanYu(Clone)";
+            string done = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "show UI_Help(Clone)",
+                "tap " + HELP_LIST + "m_JuanZengBtnPrefab(Clone)",
+                "wait 50",
+                "tap UI_ArmyActivityDonation/contents/innerFrame/d2/btn",
+                "wait 50",
+                "show UI_ArmyActivityDonation/contents/innerFrame/d2",
+                "tap UI_ArmyActivityDonation/closeBtn",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_JiaLiaoBtnPrefab(Clone)",
+                "wait 50",
+                "tap UI_ArmyFood/contents/innerFrame/d1/btn",
+                "wait 50",
+                "show UI_ArmyFood/contents/innerFrame/f",
+                "tap UI_ArmyFood/closeBtn",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                WAR,
+                "tap m_warRulePrefab(Clone)/contents/btn1",
+                "wait 50",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                WAR,
+                "tap m_warRulePrefab(Clone)/contents/btn2",
+                "wait 50",
+                "show UI_LookArmyApply(Clone)"));
+            Assert.Contains("今日还可领取宝箱2次", done);
+            Assert.Contains("今日还可为食神加料1次", done);
+            Assert.Contains("btn  [button disabled]", done);
+            Assert.Contains("目前烹饪点    10", done);
+            Assert.Contains("text0  \"青龙会\"", done);
+            Assert.Equal(200, army.Exp);
+            Assert.Equal(10, army.CakePoints);
+            Assert.True(army.WarRegistered);
+            Assert.Equal(100000 - 30000 + 3000 - 5000 + 2000, c.Money);
+            Assert.Equal(200, c.ArmyWeekPoint);
         }
     }
 }

@@ -5,7 +5,7 @@ using System.IO;
 using ixtador;
 
 // An army (公会): its members by uid, the applications to join it, its log and the rewards its leader hands out.
-public class Army
+public partial class Army
 {
     public int ID;
     public string Name;
@@ -135,6 +135,7 @@ public partial class GameServer
         RegisterDaily();
         RegisterGuard();
         RegisterAdventure();
+        RegisterArmyActivities();
         On<C2S_GetArmyList>(Packet.PacketTypeC2S.C2GS_GET_ARMY_LIST, GetArmyList);
         On<C2S_ArmyCreate>(Packet.PacketTypeC2S.C2GS_CREATE_ARMY, CreateArmy);
         On<C2S_ArmyJoin>(Packet.PacketTypeC2S.C2GS_JOIN_ARMY, JoinArmy);
@@ -190,6 +191,7 @@ public partial class GameServer
             armyTitle = c.ArmyTitle,
             pointRemain = c.ArmyTotalPoint,
         });
+        SendArmyActivityInfo(s);
     }
 
     S2C_ArmyBase ArmyBase(Army a)
@@ -513,9 +515,6 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_ARMY_REWARD_INFO, rewards);
     }
 
-    void GetArmyActivityList(Session s, Army a, C2S_GetArmyList m)
-    {
-    }
 }
 
 // Daily counts (每日): what a character may do a number of times a day, and the daily rewards.
@@ -1241,5 +1240,309 @@ public partial class GameServer
         SendWallet(s);
         SendDaily(s, false, World.DAILY_ADVENTURE_POINT);
         SendAdventureInfo(s);
+    }
+}
+
+// Army activities: donations (公会捐献), the feast (食神: members add food to the army's cake), the army boss day,
+// the army war's sign-up and its inspiring.
+public partial class Army
+{
+    public int ActivityDay = -1;
+    public int CakePoints;
+    public readonly List<ixtador.CakeLog> CakeLogs = new List<ixtador.CakeLog>();
+    public int BossWeekDay;
+    public bool WarRegistered;
+    public int InspireCount;
+}
+
+public partial class Character
+{
+    public int ArmyActivityDay = -1;
+    public readonly int[] ArmyDonations = new int[World.ARMY_DONATION_TIERS];
+    public int ArmyFoodLevel;
+    public int ArmyInspireCount;
+}
+
+public partial class World
+{
+    public const int ARMY_DONATION_TIERS = 5;
+    public const int ARMY_FOOD_LEVEL = 3;
+    public const int ARMY_BOSS_LEVEL = 4;
+    public const int ARMY_INSPIRE_RMB = 100;
+    public const int ARMY_WAR_ARMIES = 16;
+    public const int ARMY_DONE_TODAY = -4106;
+    public const int ARMY_LEVEL_LOW = -4107;
+
+    // Army war (PVPState): sign-up all week; the war on Sunday from 21:00 for an hour (China time).
+    public static int ArmyWarState()
+    {
+        DateTime now = DateTime.UtcNow.AddHours(8);
+        return now.DayOfWeek == DayOfWeek.Sunday && now.Hour == 21 ? (int)PVPState.PVPState_Fanbisaizhong : (int)PVPState.PVPState_SignIn;
+    }
+
+    // Experience makes the army's level (SD.ARMY_EXP: what each level needs to rise).
+    public static void ArmyGainExp(Army a, int exp)
+    {
+        a.Exp += exp;
+        while (a.Level < SD.ARMY_MAX_LEVEL && a.Exp >= SD.ARMY_EXP[a.Level])
+        {
+            a.Exp -= SD.ARMY_EXP[a.Level];
+            a.Level++;
+        }
+    }
+}
+
+public partial class GameServer
+{
+    void RegisterArmyActivities()
+    {
+        On<C2S_EnterArmyActivity>(Packet.PacketTypeC2S.C2GS_ENTER_ARMY_ACTIVITY, EnterArmyActivity);
+        On<C2S_ArmyBossSetDay>(Packet.PacketTypeC2S.C2GS_SET_ARMY_BOSS1_SET_DAY, ArmyBossSetDay);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_INSPIRE_ARMY_BATTLE, InspireArmyBattle);
+        On<C2S_EnterArmyScene>(Packet.PacketTypeC2S.C2GS_ENTER_ARMY_BATTLE_SCECE, EnterArmyBattle);
+        OnEnterGame(s =>
+        {
+            // the VIP levels' top-up and donation tiers, which the client's VIP table has from the server
+            VipUpgradeInfo rmb = new VipUpgradeInfo { key = "rmb" }, donation = new VipUpgradeInfo { key = "armyDonation" };
+            foreach (VIPUpgradeConfig row in Table<VIPUpgradeConfig>("VIPUpgradeConfig"))
+            {
+                rmb.value.Add(new VipUpgradeLevel { level = row.level, value = row.rmb });
+                donation.value.Add(new VipUpgradeLevel { level = row.level, value = row.armyDonation });
+            }
+            S2C_VipFixInfo fix = new S2C_VipFixInfo();
+            fix.upInfos.Add(rmb);
+            fix.upInfos.Add(donation);
+            s.Send(Packet.PacketTypeS2C.GS2C_VIP_FIX_INFO, fix);
+        });
+    }
+
+    // Today's counts of the army and of the character start again each day.
+    static void ArmyActivityDay(Army a, Character c)
+    {
+        int today = World.Today();
+        if (a.ActivityDay != today)
+        {
+            a.ActivityDay = today;
+            a.CakePoints = 0;
+            a.CakeLogs.Clear();
+        }
+        if (c.ArmyActivityDay != today)
+        {
+            c.ArmyActivityDay = today;
+            Array.Clear(c.ArmyDonations, 0, c.ArmyDonations.Length);
+            c.ArmyFoodLevel = 0;
+        }
+    }
+
+    void SendArmyActivityInfo(Session s)
+    {
+        Character c = s.Character;
+        Army a = World.FindArmy(c.ArmyID);
+        if (a == null) return;
+        ArmyActivityDay(a, c);
+        s.Send(Packet.PacketTypeS2C.GS2C_ARMY_ACTIVITY_INFO, new S2C_ArmyActivityInfo
+        {
+            armyLevel = a.Level,
+            donation1 = c.ArmyDonations[0],
+            donation2 = c.ArmyDonations[1],
+            donation3 = c.ArmyDonations[2],
+            donation4 = c.ArmyDonations[3],
+            donation5 = c.ArmyDonations[4],
+            foodLevel = c.ArmyFoodLevel,
+            foodCount = a.CakePoints,
+            bossWeekDay = a.BossWeekDay,
+            pvpState = World.ArmyWarState(),
+            pvpPlayerReg = a.WarRegistered,
+        });
+    }
+
+    // Silver and gold that an activity asks; an army error when there is not enough.
+    bool ArmyPay(Session s, int money, int rmb)
+    {
+        Character c = s.Character;
+        if (c.Money < money || c.Rmb < rmb)
+        {
+            ArmyError(s, c.Money < money ? World.NOT_ENOUGH_MONEY : World.NOT_ENOUGH_RMB);
+            return false;
+        }
+        c.Money -= money;
+        c.Rmb -= rmb;
+        return true;
+    }
+
+    void EnterArmyActivity(Session s, C2S_EnterArmyActivity m)
+    {
+        Character c = s.Character;
+        Army a = World.FindArmy(c.ArmyID);
+        if (a == null)
+        {
+            ArmyError(s, World.ARMY_NOT_FOUND);
+            return;
+        }
+        ArmyActivityDay(a, c);
+        if (m.actType == (int)ArmyActivityType.ARMY_DONATION) ArmyDonate(s, a, m.var1);
+        else if (m.actType == (int)ArmyActivityType.ARMY_FOOD) ArmyFood(s, a, m.var1);
+        else ArmyWarSignUp(s, a);
+    }
+
+    // A donation of a tier the VIP level opens, once a tier a day: army experience (the giver's contribution),
+    // silver back.
+    void ArmyDonate(Session s, Army a, int tier)
+    {
+        Character c = s.Character;
+        ArmyDonationConfig row = Table<ArmyDonationConfig>("ArmyDonationConfig").Find(r => r.id == tier);
+        int tiers = Table<VIPUpgradeConfig>("VIPUpgradeConfig").Find(r => r.level == VipLevel(c)).armyDonation;
+        if (row == null || tier > tiers || c.ArmyDonations[tier - 1] > 0)
+        {
+            ArmyError(s, World.ARMY_DONE_TODAY);
+            return;
+        }
+        if (!ArmyPay(s, row.needMoney, row.needRmb)) return;
+        c.ArmyDonations[tier - 1]++;
+        c.Money += row.money;
+        c.ArmyWeekPoint += row.exp;
+        c.ArmyTotalPoint += row.exp;
+        World.ArmyGainExp(a, row.exp);
+        a.Logs.Insert(0, new ixtador.ArmyLog { uid = c.Uid, name = c.Name, logType = ixtador.ArmyLog.ArmyLogType.ALT_GET_REPUATION, num = row.fame, exp = row.exp, time = Now() });
+        SendWallet(s);
+        SendArmyActivityInfo(s);
+    }
+
+    // Food for the army's cake, once a day, from an army of the feast's level.
+    void ArmyFood(Session s, Army a, int id)
+    {
+        Character c = s.Character;
+        ArmyFoodConfig row = Table<ArmyFoodConfig>("ArmyFoodConfig").Find(r => r.id == id);
+        if (a.Level < World.ARMY_FOOD_LEVEL)
+        {
+            ArmyError(s, World.ARMY_LEVEL_LOW);
+            return;
+        }
+        if (row == null || c.ArmyFoodLevel != 0)
+        {
+            ArmyError(s, World.ARMY_DONE_TODAY);
+            return;
+        }
+        if (!ArmyPay(s, row.needMoney, row.needRmb)) return;
+        c.ArmyFoodLevel = id;
+        c.Money += row.money;
+        a.CakePoints += row.point;
+        a.CakeLogs.Add(new ixtador.CakeLog { uid = c.Uid, name = c.Name, cakeLevel = id });
+        SendWallet(s);
+        SendArmyActivityInfo(s);
+    }
+
+    // The leader or vice signs the army up for this week's war.
+    void ArmyWarSignUp(Session s, Army a)
+    {
+        if (LedArmy(s, true) == null) return;
+        if (World.ArmyWarState() != (int)PVPState.PVPState_SignIn || World.Armies.FindAll(x => x.WarRegistered).Count >= World.ARMY_WAR_ARMIES)
+        {
+            ArmyError(s, World.ARMY_DONE_TODAY);
+            return;
+        }
+        a.WarRegistered = true;
+        SendArmyActivityInfo(s);
+    }
+
+    // The weekday (1 Monday .. 7 Sunday) of this week's army boss, set by the leader of an army of the boss's level.
+    void ArmyBossSetDay(Session s, C2S_ArmyBossSetDay m)
+    {
+        Army a = LedArmy(s, false);
+        if (a == null) return;
+        if (a.Level < World.ARMY_BOSS_LEVEL || m.day < 1 || m.day > 7)
+        {
+            ArmyError(s, World.ARMY_LEVEL_LOW);
+            return;
+        }
+        a.BossWeekDay = m.day;
+        SendArmyActivityInfo(s);
+    }
+
+    // Inspiring the army in its war, for gold (JunTuanZhan's price).
+    void InspireArmyBattle(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        Army a = World.FindArmy(c.ArmyID);
+        if (a == null || !a.WarRegistered || World.ArmyWarState() != (int)PVPState.PVPState_Fanbisaizhong)
+        {
+            ArmyError(s, World.ARMY_NOT_ALLOWED);
+            return;
+        }
+        if (!ArmyPay(s, 0, World.ARMY_INSPIRE_RMB)) return;
+        a.InspireCount++;
+        c.ArmyInspireCount++;
+        SendWallet(s);
+        s.Send(Packet.PacketTypeS2C.GS2C_ARMY_INSPIRE_RETURN, new S2C_ArmyInspireReturn { armyID = a.ID, selfUid = c.Uid, totalInspireCnt = a.InspireCount, selfInspireCnt = c.ArmyInspireCount });
+    }
+
+    ArmyBattleInfo ArmyBattleSide(Army a)
+    {
+        ArmyBattleInfo side = new ArmyBattleInfo { armyID = a.ID, armyName = a.Name, totalInspireCnt = a.InspireCount };
+        for (int i = 0; i < a.Members.Count; i++)
+        {
+            Character m = World.FindCharacter(a.Members[i]);
+            side.members.Add(new ArmyBattleMember { uid = m.Uid, name = m.Name, jobID = m.Job, level = m.Level, state = ArmyBattleState.WAITING, seqID = i });
+        }
+        return side;
+    }
+
+    // Into the war's field during the war: the army and the one it meets (the next signed up in the bracket).
+    void EnterArmyBattle(Session s, C2S_EnterArmyScene m)
+    {
+        Character c = s.Character;
+        Army a = World.FindArmy(c.ArmyID);
+        List<Army> bracket = World.Armies.FindAll(x => x.WarRegistered);
+        int slot = a == null ? -1 : bracket.IndexOf(a);
+        if (slot < 0 || World.ArmyWarState() != (int)PVPState.PVPState_Fanbisaizhong || (slot ^ 1) >= bracket.Count)
+        {
+            ArmyError(s, World.ARMY_NOT_ALLOWED);
+            return;
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_ARMY_BATTLE_INFO, new S2C_ArmyBattleInfo
+        {
+            leftArmy = ArmyBattleSide(a),
+            rightArmy = ArmyBattleSide(bracket[slot ^ 1]),
+            selfInspireCnt = c.ArmyInspireCount,
+        });
+    }
+
+    // The lists of the activity pages: the feast's log, the war's sign-ups and its bracket.
+    void GetArmyActivityList(Session s, Army a, C2S_GetArmyList m)
+    {
+        ArmyActivityDay(a, s.Character);
+        List<Army> bracket = World.Armies.FindAll(x => x.WarRegistered);
+        switch (m.type)
+        {
+            case GetArmyType.COOK_LIST:
+            {
+                S2C_CakeLogInfo logs = new S2C_CakeLogInfo();
+                logs.logs.AddRange(a.CakeLogs);
+                s.Send(Packet.PacketTypeS2C.GS2C_ARMY_CAKE_LOG_INFO, logs);
+                break;
+            }
+            case GetArmyType.ARMYREG:
+            {
+                S2C_ArmyRegInfo reg = new S2C_ArmyRegInfo();
+                foreach (Army r in bracket)
+                {
+                    int week = 0;
+                    foreach (int uid in r.Members) week += World.FindCharacter(uid).ArmyWeekPoint;
+                    ixtador.ArmyRegInfo info = new ixtador.ArmyRegInfo { armyID = r.ID, armyName = r.Name, level = r.Level, weekPoint = week };
+                    reg.armys.Add(info);
+                    if (r == a) reg.selfArmy = info;
+                }
+                s.Send(Packet.PacketTypeS2C.GS2C_ARMY_REG_INFO, reg);
+                break;
+            }
+            case GetArmyType.MATCH_RESULT:
+            {
+                S2C_ArmyBattleResult16 result = new S2C_ArmyBattleResult16 { lastSunday = string.Empty };
+                for (int i = 0; i < bracket.Count; i++)
+                    result.armys.Add(new ixtador.ArmyBattleResultInfo { armyID = bracket[i].ID, armyName = bracket[i].Name, slot = i });
+                s.Send(Packet.PacketTypeS2C.GS2C_ARMY_BATTLE_TOTAL_RESULT, result);
+                break;
+            }
+        }
     }
 }

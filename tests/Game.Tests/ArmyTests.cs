@@ -36,9 +36,15 @@ public class ArmyTests
                 "tap UI_JunTuan/contents/ArmyList(Clone)/List/m_itemPrefab(Clone)",
                 "tap UI_JunTuan/contents/ArmyList(Clone)/applyBtn",
                 "wait 50",
-                "show UI_JunTuan")));
+                "show UI_JunTuan",
+                "tap UI_JunTuan/contents/ArmyList(Clone)/checkBtn",
+                "wait 50",
+                "show m_lookWindowPrefab(Clone)")));
             Assert.Contains("text2  \"青龙会\"", applied);
             Assert.Contains("applyBtn  [button disabled]", applied);
+            Assert.Contains("value3  \"1/20\"", applied);
+            Assert.Contains("text1  \"林风\"", applied);
+            Assert.Contains("text3  \"会长\"", applied);
 
             string accepted = run.Play(GameRun.Login("alice", Then(OPEN_ARMY,
                 "tap " + MY_ARMY + "/tabs/tab4",

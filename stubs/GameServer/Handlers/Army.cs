@@ -630,10 +630,22 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_DAILY_REWARD_RETURN, msg);
     }
 
+    // A daily request: the types these jobs count here, any other to the handler another job registered before.
+    void OnDaily(Packet.PacketTypeC2S type, Action<Session, C2S_UseDailyType> handler)
+    {
+        KeyValuePair<Type, Action<Session, object>> other;
+        bool hasOther = m_handlers.TryGetValue((int)type, out other);
+        On<C2S_UseDailyType>(type, (s, m) =>
+        {
+            if (hasOther && Array.IndexOf(ms_dailyTypes, m.dailyType) < 0) other.Value(s, m);
+            else handler(s, m);
+        });
+    }
+
     void RegisterDaily()
     {
-        On<C2S_UseDailyType>(Packet.PacketTypeC2S.C2GS_USE_DAILY, UseDaily);
-        On<C2S_UseDailyType>(Packet.PacketTypeC2S.C2GS_GETBACK_DAILY, GetBackDaily);
+        OnDaily(Packet.PacketTypeC2S.C2GS_USE_DAILY, UseDaily);
+        OnDaily(Packet.PacketTypeC2S.C2GS_GETBACK_DAILY, GetBackDaily);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_LOTTERY_INFO, GetLotteryInfo);
         OnEnterGame(s =>
         {
@@ -668,6 +680,9 @@ public partial class GameServer
             case World.DAILY_LOTTERY:
                 if (!Lottery(s)) return;
                 break;
+            default:
+                DailyError(s, World.DAILY_USED_UP);
+                return;
         }
         c.DailyUsed[m.dailyType] = DailyUsed(c, m.dailyType) + 1;
         SendWallet(s);

@@ -163,6 +163,11 @@ public partial class GameServer
         }
     }
 
+    public Session SessionOf(Character c)
+    {
+        lock (m_sessions) return m_sessions.Find(x => x.Character == c);
+    }
+
     internal void Remove(Session s)
     {
         lock (m_sessions) m_sessions.Remove(s);

@@ -35,6 +35,7 @@ public partial class World
 
     // Common errors (S2C_CommErrorReturn.errorCode).
     public const int NAME_TAKEN = -1201;
+    public const int NOT_ENOUGH_RMB = 2;
 
     readonly Dictionary<string, Account> m_accounts = new Dictionary<string, Account>();
     readonly Dictionary<int, Character> m_characters = new Dictionary<int, Character>();
@@ -42,6 +43,19 @@ public partial class World
     int m_nextSession = 1;
 
     public int NewSessionID() { return m_nextSession++; }
+
+    public Character FindCharacter(int uid)
+    {
+        Character c;
+        return m_characters.TryGetValue(uid, out c) ? c : null;
+    }
+
+    public Character FindCharacter(string name)
+    {
+        foreach (Character c in m_characters.Values)
+            if (c.Name == name) return c;
+        return null;
+    }
 
     public IEnumerable<Character> Characters { get { return m_characters.Values; } }
 

@@ -717,6 +717,18 @@ namespace UnityEngine
             copy.m_awoken = copy.m_started = copy.m_onEnableCalled = false;
             copy.m_coroutines = new List<Coroutine>();
             copy.m_invokes = new List<KeyValuePair<string, float>>();
+            // As Unity: a copy has the serialised fields of the original; a game script's other fields start as a new one's.
+            MonoBehaviour fresh = null;
+            for (Type t = GetType(); t.Assembly != typeof(MonoBehaviour).Assembly && t.Assembly.GetName().Name != "EZGUI"; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false)
+                        && !typeof(Delegate).IsAssignableFrom(ft) && !ft.IsInterface && !(ft.IsGenericType && ft.GetGenericTypeDefinition() != typeof(List<>));
+                    if (serialized) continue;
+                    if (fresh == null) fresh = (MonoBehaviour)Activator.CreateInstance(GetType(), true);
+                    f.SetValue(copy, f.GetValue(fresh));
+                }
             return copy;
         }
 

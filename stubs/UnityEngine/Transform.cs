@@ -129,19 +129,20 @@ namespace UnityEngine
 
         public void LookAt(Transform target) { LookAt(target.position); }
 
+        // As Unity: a child of the first name that holds the rest of the path (each child of that name is tried).
         internal Transform FindExisting(string path)
         {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
+            path = path.TrimStart('/');
+            if (path.Length == 0) return this;
+            int slash = path.IndexOf('/');
+            string part = slash < 0 ? path : path.Substring(0, slash);
+            foreach (Transform c in m_children)
             {
-                if (part.Length == 0) continue;
-                Transform next = null;
-                foreach (Transform c in t.m_children)
-                    if (!c.m_destroyed && c.gameObject.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
+                if (c.m_destroyed || c.gameObject.name != part) continue;
+                Transform t = slash < 0 ? c : c.FindExisting(path.Substring(slash + 1));
+                if (t != null) return t;
             }
-            return t;
+            return null;
         }
 
         internal Transform FindDeep(string name)
@@ -248,6 +249,8 @@ namespace UnityEngine
         {
             string[] parts = rule.Split(':');
             Type held = SceneGraph.FindType(parts[0]);
+            if (t == typeof(GameObject) && held != null && typeof(Component).IsAssignableFrom(held))
+                return ((Component)Make(held, parts.Length > 1 ? parts[1] : name, null)).gameObject;
             return Make(held != null && t.IsAssignableFrom(held) ? held : t, parts.Length > 1 ? parts[1] : name, null);
         }
 
@@ -277,8 +280,11 @@ namespace UnityEngine
                                 continue;
                             }
                             Array items = (Array)f.GetValue(c);
-                            for (int i = 0; items != null && i < items.Length; i++)
+                            if (items == null || Array.IndexOf(items, null) < 0) continue;
+                            items = (Array)items.Clone();
+                            for (int i = 0; i < items.Length; i++)
                                 if (items.GetValue(i) == null) items.SetValue(Make(f.FieldType.GetElementType(), f.Name + i, prefab ? null : c.transform), i);
+                            f.SetValue(c, items);
                             continue;
                         }
                         Type ft = f.FieldType;

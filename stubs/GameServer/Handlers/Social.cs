@@ -30,7 +30,6 @@ public class GMReport
 public partial class World
 {
     // Social errors (S2C_SocialReturn.errcode, FailTip ids).
-    public const int NOT_ENOUGH_RMB = 2;
     public const int NO_SUCH_PLAYER = -1401;
     public const int NOT_YOURSELF = -1402;
     public const int NO_FLOWERS_LEFT = -1403;
@@ -46,17 +45,6 @@ public partial class World
     public readonly List<ixtador.BroadCastMsg> Broadcasts = new List<ixtador.BroadCastMsg>();
     public readonly List<GMReport> GMReports = new List<GMReport>();
     readonly Dictionary<long, List<ChatMsg>> m_privateChats = new Dictionary<long, List<ChatMsg>>();
-
-    public Character FindCharacter(int uid)
-    {
-        Character c;
-        return m_characters.TryGetValue(uid, out c) ? c : null;
-    }
-
-    public Character FindCharacter(string name)
-    {
-        return m_characters.Values.FirstOrDefault(c => c.Name == name);
-    }
 
     // The private messages between two characters, oldest first.
     public List<ChatMsg> PrivateChat(int uid1, int uid2)
@@ -109,11 +97,6 @@ public partial class GameServer
     {
         lock (m_sessions)
             return m_sessions.Where(o => o.Character != null).ToArray();
-    }
-
-    Session SessionOf(Character c)
-    {
-        return InGame().FirstOrDefault(o => o.Character == c);
     }
 
     void EnterSocial(Session s)

@@ -23,6 +23,7 @@ public class MainUIDock : MonoBehaviour
         SetPage("BaoShi", () => Globals.Instance.GUIManagerMobile.Create_BaoShi());
         SetPage("SheJiao", () => Globals.Instance.GUIManagerMobile.Create_Social());
         SetPage("XiTong", () => Globals.Instance.GUIManagerMobile.Create_System());
+        SetPage("JunTuan", () => { if (Globals.PPM.m_armyID > 0) Globals.Instance.GUIManagerMobile.Open_MyArmy(); else Globals.Instance.GUIManagerMobile.Create_JunTuan(); });
         m_buttons.gameObject.SetActiveRecursively(false);
     }
 

@@ -1,0 +1,389 @@
+using System.Linq;
+using Xunit;
+
+public class ArmyTests
+{
+    const string MY_ARMY = "UI_MyArmy/contents/MyArmy(Clone)";
+
+    static readonly string[] OPEN_ARMY = { "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/JunTuan", "wait 80" };
+
+    static string[] Then(string[] first, params string[] then)
+    {
+        return first.Concat(then).ToArray();
+    }
+
+    static Character Named(GameRun run, string name)
+    {
+        return run.Server.World.Characters.First(c => c.Name == name);
+    }
+
+    [Fact]
+    public void OneAccountCreatesAnArmyAnotherAppliesAndIsAccepted()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Named(run, "林风").Money = 150000;
+            string created = run.Play(GameRun.Login("alice", Then(OPEN_ARMY,
+                "tap UI_JunTuan/tabs/tab2",
+                "type UI_JunTuan/contents/CreateArmy(Clone)/value 青龙会",
+                "tap UI_JunTuan/contents/CreateArmy(Clone)/okBtn",
+                "wait 80",
+                "show Globals/UI_Main/characterInfo")));
+            Assert.Contains("textMoney  \"5万\"", created);
+
+            string applied = run.Play(GameRun.ToTown("bob", "石头", Then(OPEN_ARMY,
+                "tap UI_JunTuan/contents/ArmyList(Clone)/List/m_itemPrefab(Clone)",
+                "tap UI_JunTuan/contents/ArmyList(Clone)/applyBtn",
+                "wait 50",
+                "show UI_JunTuan",
+                "tap UI_JunTuan/contents/ArmyList(Clone)/checkBtn",
+                "wait 50",
+                "show m_lookWindowPrefab(Clone)")));
+            Assert.Contains("text2  \"青龙会\"", applied);
+            Assert.Contains("applyBtn  [button disabled]", applied);
+            Assert.Contains("value3  \"1/20\"", applied);
+            Assert.Contains("text1  \"林风\"", applied);
+            Assert.Contains("text3  \"会长\"", applied);
+
+            string accepted = run.Play(GameRun.Login("alice", Then(OPEN_ARMY,
+                "tap " + MY_ARMY + "/tabs/tab4",
+                "wait 50",
+                "tap " + MY_ARMY + "/contents/Audit(Clone)/agreeBtn",
+                "wait 50",
+                "tap " + MY_ARMY + "/tabs/tab1",
+                "wait 50",
+                "show " + MY_ARMY)));
+            Assert.Contains("value3  \"2/20\"", accepted);
+            Assert.Contains("text1  \"石头\"", accepted);
+            Assert.Contains("text3  \"成员\"", accepted);
+            Army army = run.Server.World.Armies.Single();
+            Assert.Equal("青龙会", army.Name);
+            Assert.Equal(army.ID, Named(run, "石头").ArmyID);
+        }
+    }
+
+    [Fact]
+    public void AnArmyNeedsAValidFreeNameAndTheMoney()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string CREATE = "UI_JunTuan/contents/CreateArmy(Clone)";
+            string poor = run.Play(GameRun.ToTown("alice", "林风", Then(OPEN_ARMY,
+                "tap UI_JunTuan/tabs/tab2",
+                "type " + CREATE + "/value 外挂",
+                "tap " + CREATE + "/okBtn",
+                "show m_messageBoxPrefab(Clone)",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)",
+                "type " + CREATE + "/value 青龙会",
+                "tap " + CREATE + "/okBtn",
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)")));
+            Assert.Contains("无效的公会名", poor);
+            Assert.Contains("not enough money", poor);
+            Assert.Empty(run.Server.World.Armies);
+
+            int err;
+            Account carol = run.Server.World.Login("carol", "secret", out err);
+            run.Server.World.CreateArmy(run.Server.World.CreateCharacter(carol, "石头", 1, out err), "青龙会");
+            Named(run, "林风").Money = 150000;
+            string taken = run.Play(GameRun.Login("alice", Then(OPEN_ARMY,
+                "tap UI_JunTuan/tabs/tab2",
+                "type " + CREATE + "/value 青龙会",
+                "tap " + CREATE + "/okBtn",
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)")));
+            Assert.Contains("公会名已存在", taken);
+            Assert.Equal(150000, Named(run, "林风").Money);
+            Assert.Equal(0, Named(run, "林风").ArmyID);
+        }
+    }
+
+    [Fact]
+    public void AMemberLeavesAndTheLeaderDissolvesTheArmy()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            run.Play(GameRun.ToTown("bob", "石头"));
+            World world = run.Server.World;
+            Army army = world.CreateArmy(Named(run, "林风"), "青龙会");
+            world.JoinArmy(army, Named(run, "石头"), ixtador.ArmyTitle.MEMBER);
+
+            string left = run.Play(GameRun.Login("bob", Then(OPEN_ARMY,
+                "show " + MY_ARMY,
+                "tap " + MY_ARMY + "/tuiChuBtn",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)",
+                "wait 50")));
+            Assert.Contains("value3  \"2/20\"", left);
+            Assert.Contains("dissolutionBtn  [button hidden]", left);
+            Assert.Equal(0, Named(run, "石头").ArmyID);
+            Assert.Equal(new[] { Named(run, "林风").Uid }, army.Members);
+
+            run.Play(GameRun.Login("alice", Then(OPEN_ARMY,
+                "tap " + MY_ARMY + "/dissolutionBtn",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)",
+                "wait 50")));
+            Assert.Empty(world.Armies);
+            Assert.Equal(0, Named(run, "林风").ArmyID);
+        }
+    }
+
+    const string HELP_LIST = "UI_Help(Clone)/contents/list/m_itemPrefab(Clone)/";
+    const string MESSAGE_OK = "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)";
+
+    [Fact]
+    public void TheHelperListsTheDailyRewardAndHandsItOutOnce()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string town = run.Play(GameRun.ToTown("alice", "林风",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "show UI_Help(Clone)",
+                "tap " + HELP_LIST + "m_LingQuBtnPrefab(Clone)",
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)",
+                MESSAGE_OK,
+                "show UI_Help(Clone)",
+                "show Globals/UI_Main/characterInfo"));
+            Assert.Contains("今日还可领取奖励银币1100", town);
+            Assert.Contains("每日上线获得奖励1100银币", town);
+            Assert.Contains("今日奖励已领取", town);
+            Assert.Contains("textMoney  \"2100\"", town);
+            Assert.Equal(1, Named(run, "林风").DailyUsed[World.DAILY_LOGIN_REWARD]);
+        }
+    }
+
+    [Fact]
+    public void YesterdaysUnusedRewardCanBeGotBackForGold()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.DailyDay = World.Today() - 1;
+            c.DailyUsed.Clear();
+            c.DailyUsed[World.DAILY_LOGIN_REWARD] = 0;
+            c.Rmb = 10;
+            string back = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_LingQuBtnPrefab(Clone)",
+                "wait 50",
+                MESSAGE_OK,
+                "show UI_Help(Clone)",
+                "tap " + HELP_LIST + "m_ZhaoHuiBtnPrefab(Clone)",
+                "wait 50",
+                "show UI_Help(Clone)"));
+            Assert.Contains("今日奖励已领取(花费10金币，找回昨日的在线奖励)", back);
+            Assert.Equal(1000 + 1100 * 2, c.Money);
+            Assert.Equal(0, c.Rmb);
+            Assert.Equal(0, c.DailyBack[World.DAILY_LOGIN_REWARD]);
+        }
+    }
+
+    [Fact]
+    public void SigningInOpensTheDaysBoxAndHandsOutItsReward()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string signed = run.Play(GameRun.ToTown("alice", "林风",
+                "tap Globals/UI_Main/topbar/JiangLi(Clone)",
+                "wait 20",
+                "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)/btn_MeiRiQianDao(Clone)",
+                "wait 20",
+                "show m_qianDaoPrefab(Clone)/contents/day0",
+                "tap m_qianDaoPrefab(Clone)/contents/day0/btnSmall",
+                MESSAGE_OK,
+                "wait 50",
+                "show m_qianDaoPrefab(Clone)/contents/day0",
+                "show Globals/UI_Main/characterInfo"));
+            Assert.Contains("btnSmall  [button]", signed);
+            Assert.Contains("btnSmall  [button hidden", signed);
+            Assert.Contains("textMoney  \"2000\"", signed);
+            Character c = Named(run, "林风");
+            Assert.Equal(5, c.Granted[1001]);
+            Assert.Equal(1, c.SignInDays);
+        }
+    }
+
+    [Fact]
+    public void TheMoneyTreeAndTheLotteryTakeGoldForSilver()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.Rmb = 60;
+            string used = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
+                "wait 20",
+                "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)/m_btn",
+                "wait 20",
+                "tap UI_ZhaoCaiShenFu(Clone)/contents/btn",
+                "wait 100",
+                "show UI_ZhaoCaiShenFu(Clone)",
+                "tap UI_ZhaoCaiShenFu(Clone)/closeBtn",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_QianWangPrefab(Clone)",
+                "wait 50",
+                "show m_athleticsDraw(Clone)",
+                "tap m_athleticsDraw(Clone)/contents/drawBtn",
+                MESSAGE_OK,
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)"));
+            Assert.Contains("今天还可以使用4次", used);
+            Assert.Contains("特等奖剩余量：1名(总1名)", used);
+            Assert.Contains("恭喜你，你抽中", used);
+            Assert.Equal(0, c.Rmb);
+            ixtador.LotteryRecord won = run.Server.World.LotteryRecords.Single();
+            Assert.Equal("林风", won.name);
+            Assert.True(c.Money >= 1000 + 5500 + 10000);
+        }
+    }
+
+    [Fact]
+    public void TheMoneyTreeWantsGold()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string poor = run.Play(GameRun.ToTown("alice", "林风",
+                "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
+                "wait 20",
+                "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)/m_btn",
+                "wait 20",
+                "tap UI_ZhaoCaiShenFu(Clone)/contents/btn",
+                "wait 100",
+                "show m_messageBoxPrefab(Clone)"));
+            Assert.Contains("not enough rmb", poor);
+            Assert.Equal(1000, Named(run, "林风").Money);
+        }
+    }
+
+    [Fact]
+    public void AnEscortedCaravanPaysSilverAndAMaterialThenCoolsDown()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.DailyDay = World.Today();
+            c.DailyUsed[World.DAILY_LOTTERY] = 1;
+            c.DailyUsed[World.DAILY_ADVENTURE_POINT] = World.ADVENTURE_POINT_BUYS;
+            c.Rmb = 10;
+            string escorted = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_QianWangPrefab(Clone)",
+                "wait 50",
+                "tap UI_Caravan(Clone)/m_escortBtn",
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)",
+                MESSAGE_OK,
+                "show UI_Caravan(Clone)",
+                "tap UI_Caravan(Clone)/m_refreshChoiceBtn",
+                MESSAGE_OK,
+                "wait 50",
+                "tap UI_Caravan(Clone)/m_clearTimeBtn",
+                MESSAGE_OK,
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)"));
+            Assert.Contains("您成功的护送了商队,获得了", escorted);
+            Assert.Contains("今日还可护送次数 3", escorted);
+            Assert.Contains("冷却时间：9时59分", escorted);
+            Assert.Contains("not enough rmb", escorted);
+            Assert.Equal(1100, c.Money);
+            Assert.Equal(5, c.Rmb);
+            Assert.Single(c.Granted);
+            Assert.True(c.GuardReadyTime > 0);
+        }
+    }
+
+    [Fact]
+    public void AHuntingPointCanBeBoughtOnTheAdventureMap()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.DailyDay = World.Today();
+            c.DailyUsed[World.DAILY_LOTTERY] = 1;
+            c.Rmb = 10;
+            c.AdventurePoint = 5;
+            string bought = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_QianWangPrefab(Clone)",
+                "wait 50",
+                "show UI_AdventureMap/contents/base",
+                "tap UI_AdventureMap/contents/pointAdd",
+                MESSAGE_OK,
+                "wait 50",
+                "show UI_AdventureMap/contents/pointText",
+                "tap UI_AdventureMap/contents/base/btnMoney",
+                "show m_messageBoxPrefab(Clone)"));
+            Assert.Contains("狩猎地点：林间空地", bought);
+            Assert.Contains("狩猎奖励：1100", bought);
+            Assert.Contains("狩猎点：6", bought);
+            Assert.Contains("没有可以狩猎的伙伴", bought);
+            Assert.Equal(6, c.AdventurePoint);
+            Assert.Equal(0, c.Rmb);
+            Assert.Equal(1, c.DailyUsed[World.DAILY_ADVENTURE_POINT]);
+        }
+    }
+
+    [Fact]
+    public void AMemberDonatesFeedsTheCakeAndTheLeaderSignsUpForTheWar()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            Army army = run.Server.World.CreateArmy(c, "青龙会");
+            army.Level = World.ARMY_FOOD_LEVEL;
+            c.Money = 100000;
+            const string WAR = "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_CanYu(Clone)";
+            string done = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "show UI_Help(Clone)",
+                "tap " + HELP_LIST + "m_JuanZengBtnPrefab(Clone)",
+                "wait 50",
+                "tap UI_ArmyActivityDonation/contents/innerFrame/d2/btn",
+                "wait 50",
+                "show UI_ArmyActivityDonation/contents/innerFrame/d2",
+                "tap UI_ArmyActivityDonation/closeBtn",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "tap " + HELP_LIST + "m_JiaLiaoBtnPrefab(Clone)",
+                "wait 50",
+                "tap UI_ArmyFood/contents/innerFrame/d1/btn",
+                "wait 50",
+                "show UI_ArmyFood/contents/innerFrame/f",
+                "tap UI_ArmyFood/closeBtn",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                WAR,
+                "tap m_warRulePrefab(Clone)/contents/btn1",
+                "wait 50",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                WAR,
+                "tap m_warRulePrefab(Clone)/contents/btn2",
+                "wait 50",
+                "show UI_LookArmyApply(Clone)"));
+            Assert.Contains("今日还可领取宝箱2次", done);
+            Assert.Contains("今日还可为食神加料1次", done);
+            Assert.Contains("btn  [button disabled]", done);
+            Assert.Contains("目前烹饪点    10", done);
+            Assert.Contains("text0  \"青龙会\"", done);
+            Assert.Equal(200, army.Exp);
+            Assert.Equal(10, army.CakePoints);
+            Assert.True(army.WarRegistered);
+            Assert.Equal(100000 - 30000 + 3000 - 5000 + 2000, c.Money);
+            Assert.Equal(200, c.ArmyWeekPoint);
+        }
+    }
+}

@@ -1,9 +1,376 @@
-// Stand-in for the game's servers: the requests of the town jobs (see RegisterHandlers in GameServer.cs).
+// Stand-in for the game's servers: the town jobs: moving, changing scene and the other players of a town; quests;
+// stages and elite stages; unlocks and lessons; cutscene ids; town buffs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using ixtador;
+
+public partial class Character
+{
+    public const int NO_POSITION = -999999;
+
+    public int TownID = World.FIRST_TOWN;                               // the town a stage returns to
+    public Dictionary<int, int> Quests = new Dictionary<int, int>();    // quest -> SD.QuestState (not done)
+    public List<int> DoneQuests = new List<int>();
+    public List<int> ClearedStages = new List<int>();
+    public List<int> EliteCleared = new List<int>();                    // elite stages cleared since the last reset
+    public int EliteResets;
+    public bool StageWon;                                               // the battles of the current stage are won
+    public List<int> Unlocks = new List<int>();
+    public Dictionary<int, int> Lessons = new Dictionary<int, int>();
+    public int CGID;
+}
 
 public partial class GameServer
 {
+    // Common errors (S2C_CommErrorReturn.errorCode) and quest errors (S2C_QuestReturn.result).
+    public const int SCENE_LOCKED = -1001;
+    public const int QUEST_CANNOT_ACCEPT = -1701;
+    public const int QUEST_NOT_COMPLETE = -1702;
+    public const int NO_NEXT_STAGE = 29999;
+    public const int NO_CHARACTER = -1101;
+
+    // The game's tables, read from the table files the game ships.
+    static class TownTables
+    {
+        static readonly Dictionary<string, object> ms_rows = new Dictionary<string, object>();
+
+        public static List<T> Rows<T>(string file)
+        {
+            lock (ms_rows)
+            {
+                object rows;
+                if (!ms_rows.TryGetValue(file, out rows))
+                {
+                    ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", file)));
+                    List<T> list = new List<T>();
+                    for (int i = 0; i < data.Count; i++) list.Add(data[i]);
+                    ms_rows[file] = rows = list;
+                }
+                return (List<T>)rows;
+            }
+        }
+
+        public static List<TaskConfig> Quests { get { return Rows<TaskConfig>("TaskConfig.protodata"); } }
+        public static List<StageConfig> Stages { get { return Rows<StageConfig>("StageConfig.protodata"); } }
+
+        public static TaskConfig Quest(int id) { return Quests.FirstOrDefault(q => q.id == id); }
+        public static StageConfig Stage(int id) { return Stages.FirstOrDefault(q => q.id == id); }
+
+        public static bool IsElite(int stageID) { return stageID > 27000 && stageID < 28000; }
+
+        // The main stages in the order they are played: by town, then by their place in it (as StageTable orders them).
+        public static List<StageConfig> MainStages
+        {
+            get { return Stages.Where(s => !IsElite(s.id) && s.linkTown != 0).OrderBy(s => s.linkTown).ThenBy(s => s.seqid).ToList(); }
+        }
+
+        public static List<StageConfig> EliteStages
+        {
+            get { return Stages.Where(s => IsElite(s.id) && s.linkTown != 0).OrderBy(s => s.linkTown).ThenBy(s => s.seqid).ToList(); }
+        }
+    }
+
     void RegisterTown()
+    {
+        On<C2S_Walk>(Packet.PacketTypeC2S.C2GS_MOVE, Walk);
+        On<C2S_MoveToScene>(Packet.PacketTypeC2S.C2GS_MOVE_TO_SCENE, MoveToScene);
+        On<C2S_FinishScene>(Packet.PacketTypeC2S.C2GS_FINISH_SCENE, (s, m) => FinishScene(s));
+        On<C2S_GetPlayerDetailInfo>(Packet.PacketTypeC2S.C2GS_GET_DETAIL_CHAR_INFO, GetDetailCharInfo);
+        On<C2S_AcceptQuest>(Packet.PacketTypeC2S.C2GS_ACCEPT_QUEST, AcceptQuest);
+        On<C2S_FinishQuest>(Packet.PacketTypeC2S.C2GS_FINISH_QUEST, FinishQuest);
+        On<C2S_DropQuest>(Packet.PacketTypeC2S.C2GS_DROP_QUEST, DropQuest);
+        OnEnterGame(s =>
+        {
+            OfferQuests(s.Character);
+            s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, QuestList(s.Character));
+            EnterScene(s);
+        });
+    }
+
+    // ---- the town and the other players in it
+
+    IEnumerable<Session> OthersInTown(Session me, int sceneID)
+    {
+        List<Session> all;
+        lock (m_sessions) all = m_sessions.ToList();
+        return all.Where(o => o != me && o.Character != null && o.Character.SceneID == sceneID && SceneManager.isTown(sceneID));
+    }
+
+    static ScenePlayerInfo SceneInfoOf(Character c)
+    {
+        return new ScenePlayerInfo
+        {
+            uid = c.Uid,
+            name = c.Name,
+            jobid = c.Job,
+            lv = c.Level,
+            maxHp = 100 * c.Level,
+            armyName = string.Empty,
+            titleID = -1,
+            pet = -1,
+            scenePos = new ScenePosition { sceneID = c.SceneID, position = c.Position },
+        };
+    }
+
+    // The character is in its scene: it is told who else is there, and they are told of it.
+    void EnterScene(Session s)
+    {
+        S2C_SceneInfo info = new S2C_SceneInfo();
+        foreach (Session o in OthersInTown(s, s.Character.SceneID))
+        {
+            info.playerInfos.Add(SceneInfoOf(o.Character));
+            o.Send(Packet.PacketTypeS2C.GS2C_ENTER_SCENE, new S2C_EnterSceneInfo { player = SceneInfoOf(s.Character) });
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_SCENE_INFO, info);
+    }
+
+    void ChangeScene(Session s, int sceneID)
+    {
+        Character c = s.Character;
+        foreach (Session o in OthersInTown(s, c.SceneID))
+            o.Send(Packet.PacketTypeS2C.GS2C_EXIT_SCENE, new S2C_ExitSceneInfo { uid = c.Uid });
+        if (SceneManager.isTown(c.SceneID)) c.TownID = c.SceneID;
+        c.SceneID = sceneID;
+        c.Position = new Point { x = Character.NO_POSITION, y = Character.NO_POSITION };
+        c.StageWon = false;
+        s.Send(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, new S2C_PlayerLocation { location = new ScenePosition { sceneID = c.SceneID, position = c.Position } });
+        EnterScene(s);
+    }
+
+    void Walk(Session s, C2S_Walk m)
+    {
+        Character c = s.Character;
+        if (c == null || m.point == null) return;
+        c.Position = m.point;
+        foreach (Session o in OthersInTown(s, c.SceneID))
+            o.Send(Packet.PacketTypeS2C.GS2C_MOVE, new S2C_Walk { uid = c.Uid, point = m.point, type = S2C_Walk.WalkType.WALKTYPEMOVE });
+    }
+
+    // A town is open once the quest it names is accepted; a stage once the stages before it are cleared.
+    bool CanEnter(Character c, int sceneID)
+    {
+        if (SceneManager.isTown(sceneID))
+        {
+            TownConfig town = TownTables.Rows<TownConfig>("TownConfig.protodata").FirstOrDefault(t => t.id == sceneID);
+            return town != null && (town.questID == 0 || c.DoneQuests.Contains(town.questID) || c.Quests.ContainsKey(town.questID) && c.Quests[town.questID] >= (int)SD.QuestState.QUEST_ACCEPT);
+        }
+        StageConfig stage = TownTables.Stage(sceneID);
+        if (stage == null || c.Level < stage.levelLimit) return false;
+        if (TownTables.IsElite(sceneID)) return EliteOpen(c).Contains(sceneID) && !c.EliteCleared.Contains(sceneID);
+        List<StageConfig> main = TownTables.MainStages;
+        int next = NextStage(c);
+        return next == NO_NEXT_STAGE || main.FindIndex(x => x.id == sceneID) <= main.FindIndex(x => x.id == next);
+    }
+
+    void MoveToScene(Session s, C2S_MoveToScene m)
+    {
+        Character c = s.Character;
+        if (c == null) return;
+        if (m.sceneID == c.SceneID || !CanEnter(c, m.sceneID))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = SCENE_LOCKED });
+            return;
+        }
+        ChangeScene(s, m.sceneID);
+    }
+
+    // Leaving a stage (or another scene that is not a town) for the town it belongs to; a won stage is cleared.
+    void FinishScene(Session s)
+    {
+        Character c = s.Character;
+        if (c == null || SceneManager.isTown(c.SceneID)) return;
+        if (c.StageWon) ClearStage(s, c.SceneID);
+        StageConfig stage = TownTables.Stage(c.SceneID);
+        ChangeScene(s, stage != null && stage.linkTown != 0 ? stage.linkTown : c.TownID);
+    }
+
+    void GetDetailCharInfo(Session s, C2S_GetPlayerDetailInfo m)
+    {
+        Character o = World.Characters.FirstOrDefault(x => x.Uid == m.uid);
+        if (o == null)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = NO_CHARACTER });
+            return;
+        }
+        CharacterConfig job = TownTables.Rows<CharacterConfig>("CharacterConfig.protodata").FirstOrDefault(j => j.id == o.Job) ?? new CharacterConfig();
+        CharInfo info = new CharInfo
+        {
+            uid = o.Uid,
+            level = o.Level,
+            maxHP = 100 * o.Level,
+            STR = job.strBase,
+            DEX = job.dexBase,
+            INT = job.intBase,
+            PATK = job.ATK.v / 1000,
+            PDEF = job.DEF.v / 1000,
+            MATK = job.MATK.v / 1000,
+            MDEF = job.MDEF.v / 1000,
+            HIT = job.hit.v,
+            CRI = job.cri.v,
+            PAR = job.par.v,
+            DOD = job.dod.v,
+            RES = job.res.v,
+            PEN = job.pen.v,
+            CRIX = job.criPer.v,
+            PARX = job.parPer.v,
+            attackSpeed = job.baseSpd.v,
+        };
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_MORE_CHAR_INFO, new S2C_MoreCharInfo { charInfo = info, otherCharInfo = new OtherCharInfo { name = o.Name, jobid = o.Job } });
+    }
+
+    // ---- quests: each line (main 1xxxxx, branch 2xxxxx, elite 25xxxx+) is offered one quest at a time, in id order
+
+    static int QuestLine(int id)
+    {
+        return id < 200000 ? 0 : id <= 250000 ? 1 : 2;
+    }
+
+    // Offers the next quest of each line whose quests are all done; the quests newly offered.
+    static List<int> OfferQuests(Character c)
+    {
+        List<int> offered = new List<int>();
+        foreach (IGrouping<int, TaskConfig> line in TownTables.Quests.OrderBy(q => q.id).GroupBy(q => QuestLine(q.id)))
+        {
+            TaskConfig next = line.FirstOrDefault(q => !c.DoneQuests.Contains(q.id));
+            if (next == null || c.Quests.ContainsKey(next.id) || c.Level < next.lvl) continue;
+            c.Quests[next.id] = (int)SD.QuestState.QUEST_CAN_ACCEPT;
+            offered.Add(next.id);
+        }
+        return offered;
+    }
+
+    static S2C_QuestList QuestList(Character c)
+    {
+        S2C_QuestList list = new S2C_QuestList();
+        foreach (KeyValuePair<int, int> q in c.Quests) list.quests.Add(new Quest { questID = q.Key, state = q.Value });
+        list.doneQuestList.AddRange(c.DoneQuests);
+        return list;
+    }
+
+    static Quest QuestOf(Character c, int id)
+    {
+        return new Quest { questID = id, state = c.Quests[id] };
+    }
+
+    void QuestReturn(Session s, int result, int questID)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_QUEST_RETURN, new S2C_QuestReturn { result = result, questID = questID });
+    }
+
+    int QuestState(Character c, int id)
+    {
+        int state;
+        return c.Quests.TryGetValue(id, out state) ? state : int.MinValue;
+    }
+
+    void AcceptQuest(Session s, C2S_AcceptQuest m)
+    {
+        Character c = s.Character;
+        TaskConfig q = TownTables.Quest(m.questID);
+        if (c == null || q == null || QuestState(c, q.id) != (int)SD.QuestState.QUEST_CAN_ACCEPT || q.getNpc != m.npcID || c.Level < q.lvl)
+        {
+            QuestReturn(s, QUEST_CANNOT_ACCEPT, m.questID);
+            return;
+        }
+        // a talk is done by going to the NPC that ends it; a stage cleared before counts
+        bool done = q.taskType == SD.TaskType.TALK || q.taskType == SD.TaskType.TASK_LEVEL && c.ClearedStages.Contains(q.sceneID) && !TownTables.IsElite(q.sceneID);
+        c.Quests[q.id] = (int)(done ? SD.QuestState.QUEST_COMPLETE : SD.QuestState.QUEST_ACCEPT);
+        S2C_QuestList list = new S2C_QuestList();
+        list.quests.Add(QuestOf(c, q.id));
+        s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
+        QuestReturn(s, 0, q.id);
+    }
+
+    void FinishQuest(Session s, C2S_FinishQuest m)
+    {
+        Character c = s.Character;
+        TaskConfig q = TownTables.Quest(m.questID);
+        if (c == null || q == null || QuestState(c, q.id) != (int)SD.QuestState.QUEST_COMPLETE || q.finNpc != m.npcID)
+        {
+            QuestReturn(s, QUEST_NOT_COMPLETE, m.questID);
+            return;
+        }
+        c.Quests.Remove(q.id);
+        c.DoneQuests.Add(q.id);
+        c.Money += q.rewardMoney;
+        S2C_QuestReward reward = new S2C_QuestReward { reward = new BattleReward() };
+        reward.reward.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = q.rewardMoney, bSucc = true });
+        reward.reward.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = q.rewardExp, bSucc = true });
+        if (q.rewardItemID1 > 0) reward.reward.rewards.Add(new Reward { type = Reward.RewardType.ITEM, id = q.rewardItemID1, count = q.rewardItemNum1, bSucc = true });
+        if (q.rewardItemID2 > 0) reward.reward.rewards.Add(new Reward { type = Reward.RewardType.ITEM, id = q.rewardItemID2, count = q.rewardItemNum2, bSucc = true });
+        s.Send(Packet.PacketTypeS2C.GS2C_QUEST_REWARD, reward);
+        SendWallet(s);
+        TownGainExp(s, q.rewardExp);
+        S2C_QuestList list = new S2C_QuestList();
+        list.doneQuestList.Add(q.id);
+        foreach (int id in OfferQuests(c)) list.quests.Add(QuestOf(c, id));
+        s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
+        QuestReturn(s, 0, q.id);
+    }
+
+    void DropQuest(Session s, C2S_DropQuest m)
+    {
+        Character c = s.Character;
+        int state = c == null ? int.MinValue : QuestState(c, m.questID);
+        if (state != (int)SD.QuestState.QUEST_ACCEPT && state != (int)SD.QuestState.QUEST_COMPLETE)
+        {
+            QuestReturn(s, QUEST_CANNOT_ACCEPT, m.questID);
+            return;
+        }
+        c.Quests[m.questID] = (int)SD.QuestState.QUEST_CAN_ACCEPT;
+        S2C_QuestList list = new S2C_QuestList();
+        list.quests.Add(QuestOf(c, m.questID));
+        s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
+    }
+
+    // Experience: a level is reached with the experience its row names (ExpConfig); what is left over stays.
+    void TownGainExp(Session s, int exp)
+    {
+        Character c = s.Character;
+        bool up = false;
+        c.Exp += exp;
+        List<ExpConfig> levels = TownTables.Rows<ExpConfig>("ExpConfig.protodata");
+        ExpConfig row;
+        while ((row = levels.FirstOrDefault(l => l.level == c.Level)) != null && row.needExp > 0 && c.Exp >= row.needExp && levels.Any(l => l.level == c.Level + 1))
+        {
+            c.Exp -= row.needExp;
+            c.Level++;
+            up = true;
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_EXP_UP, new S2C_LevelUp { levelup = new LevelUpInfo { lv = c.Level, exp = c.Exp, bLevelUp = up } });
+        if (up)
+        {
+            S2C_QuestList list = new S2C_QuestList();
+            foreach (int id in OfferQuests(c)) list.quests.Add(QuestOf(c, id));
+            if (list.quests.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
+        }
+    }
+
+    // ---- stages
+
+    // The next main stage to play: the first not cleared, in play order.
+    static int NextStage(Character c)
+    {
+        StageConfig next = TownTables.MainStages.FirstOrDefault(st => !c.ClearedStages.Contains(st.id));
+        return next == null ? NO_NEXT_STAGE : next.id;
+    }
+
+    // The elite stages open: those of the towns whose main stages are all cleared.
+    static List<int> EliteOpen(Character c)
+    {
+        List<StageConfig> main = TownTables.MainStages;
+        return TownTables.EliteStages.Where(e => main.Where(st => st.linkTown == e.linkTown).All(st => c.ClearedStages.Contains(st.id))).Select(e => e.id).ToList();
+    }
+
+    // The battles of the stage the character is in are won (the battle requests call this): leaving it clears it.
+    public void WinStage(Session s)
+    {
+        s.Character.StageWon = true;
+    }
+
+    void ClearStage(Session s, int stageID)
     {
     }
 }

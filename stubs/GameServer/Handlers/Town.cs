@@ -15,6 +15,7 @@ public partial class Character
     public List<int> DoneQuests = new List<int>();
     public List<int> ClearedStages = new List<int>();
     public List<int> EliteCleared = new List<int>();                    // elite stages cleared since the last reset
+    public int EliteStage;                                              // the last elite stage cleared, in play order
     public int EliteResets;
     public bool StageWon;                                               // the battles of the current stage are won
     public List<int> Unlocks = new List<int>();
@@ -81,10 +82,12 @@ public partial class GameServer
         On<C2S_AcceptQuest>(Packet.PacketTypeC2S.C2GS_ACCEPT_QUEST, AcceptQuest);
         On<C2S_FinishQuest>(Packet.PacketTypeC2S.C2GS_FINISH_QUEST, FinishQuest);
         On<C2S_DropQuest>(Packet.PacketTypeC2S.C2GS_DROP_QUEST, DropQuest);
+        On<C2S_SetLesson>(Packet.PacketTypeC2S.C2GS_SET_LESSON, (s, m) => { if (s.Character != null) s.Character.Lessons[m.id] = m.value; });
         OnEnterGame(s =>
         {
             OfferQuests(s.Character);
             s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, QuestList(s.Character));
+            s.Send(Packet.PacketTypeS2C.GS2C_UNLOCK_INFO, UnlockInfo(s.Character));
             EnterScene(s);
         });
     }
@@ -294,6 +297,7 @@ public partial class GameServer
         }
         c.Quests.Remove(q.id);
         c.DoneQuests.Add(q.id);
+        Unlock(s, l => l.finishQuestID == q.id);
         c.Money += q.rewardMoney;
         S2C_QuestReward reward = new S2C_QuestReward { reward = new BattleReward() };
         reward.reward.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = q.rewardMoney, bSucc = true });
@@ -364,6 +368,44 @@ public partial class GameServer
         return TownTables.EliteStages.Where(e => main.Where(st => st.linkTown == e.linkTown).All(st => c.ClearedStages.Contains(st.id))).Select(e => e.id).ToList();
     }
 
+    // The next elite stage: the first open one after the last cleared; -1 while none is open.
+    static int NextElite(Character c)
+    {
+        List<StageConfig> elite = TownTables.EliteStages;
+        int last = elite.FindIndex(e => e.id == c.EliteStage);
+        StageConfig next = elite.Skip(last + 1).FirstOrDefault();
+        if (next == null) return NO_NEXT_STAGE;
+        return EliteOpen(c).Contains(next.id) ? next.id : -1;
+    }
+
+    static S2C_Get_Unlock_Info UnlockInfo(Character c)
+    {
+        S2C_Get_Unlock_Info info = new S2C_Get_Unlock_Info
+        {
+            stage = c.ClearedStages.Count == 0 ? 0 : c.ClearedStages[c.ClearedStages.Count - 1],
+            nextStage = NextStage(c),
+            eliteStage = c.EliteStage,
+            nextEliteStage = NextElite(c),
+        };
+        foreach (KeyValuePair<int, int> l in c.Lessons) info.lessons.Add(new KeyValueInt { key = l.Key, value = l.Value });
+        info.unlocks.AddRange(c.Unlocks);
+        return info;
+    }
+
+    // What a cleared stage or a finished quest unlocks (UILock table), told to the player.
+    void Unlock(Session s, Func<UILockConfig, bool> by)
+    {
+        Character c = s.Character;
+        S2C_New_UnLock news = new S2C_New_UnLock();
+        foreach (UILockConfig l in TownTables.Rows<UILockConfig>("UILockConfig.protodata"))
+        {
+            if (!by(l) || c.Unlocks.Contains((int)l.lockType)) continue;
+            c.Unlocks.Add((int)l.lockType);
+            news.newUnlocks.Add((int)l.lockType);
+        }
+        if (news.newUnlocks.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_NEW_UNLOCK, news);
+    }
+
     // The battles of the stage the character is in are won (the battle requests call this): leaving it clears it.
     public void WinStage(Session s)
     {
@@ -372,5 +414,31 @@ public partial class GameServer
 
     void ClearStage(Session s, int stageID)
     {
+        Character c = s.Character;
+        if (TownTables.IsElite(stageID))
+        {
+            List<StageConfig> elite = TownTables.EliteStages;
+            if (!c.EliteCleared.Contains(stageID)) c.EliteCleared.Add(stageID);
+            if (elite.FindIndex(e => e.id == stageID) > elite.FindIndex(e => e.id == c.EliteStage)) c.EliteStage = stageID;
+            s.Send(Packet.PacketTypeS2C.GS2C_ELITE_STAGE_CLEAR, new S2C_Stage_Clear { stage = c.EliteStage, nextStage = NextElite(c) });
+            S2C_EliteInfo info = new S2C_EliteInfo();
+            info.clearStages.AddRange(c.EliteCleared);
+            s.Send(Packet.PacketTypeS2C.GS2C_ELITE_INFO, info);
+        }
+        else
+        {
+            if (!c.ClearedStages.Contains(stageID)) c.ClearedStages.Add(stageID);
+            s.Send(Packet.PacketTypeS2C.GS2C_STAGE_CLEAR, new S2C_Stage_Clear { stage = stageID, nextStage = NextStage(c) });
+        }
+        S2C_QuestList list = new S2C_QuestList();
+        foreach (int id in c.Quests.Keys.ToList())
+        {
+            TaskConfig q = TownTables.Quest(id);
+            if (q.taskType != SD.TaskType.TASK_LEVEL || q.sceneID != stageID || c.Quests[id] != (int)SD.QuestState.QUEST_ACCEPT) continue;
+            c.Quests[id] = (int)SD.QuestState.QUEST_COMPLETE;
+            list.quests.Add(QuestOf(c, id));
+        }
+        if (list.quests.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
+        Unlock(s, l => l.stageID == stageID);
     }
 }

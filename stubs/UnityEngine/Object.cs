@@ -147,7 +147,7 @@ namespace UnityEngine
         // "object LEVEL PATH CLASS...": an object of level LEVEL (at root path PATH) holding these scripts;
         // "prefab PATH FIELD CLASS[:NAME]...": the prefab(s) in FIELD of a script on the object whose path ends in PATH
         // hold these scripts (one for a field, one an element for an array);
-        // "value PATH FIELD VALUE": a number or "x,y[,z]" vector in FIELD (for an array of records: how many; "layer":
+        // "value PATH FIELD VALUE": a number or "x,y[,z]" vector in FIELD (for an array of records or scene objects: how many; "layer":
         // the object's layer); "layer N NAME": the project's name of layer N.
         internal static void ReadScenes()
         {
@@ -224,7 +224,7 @@ namespace UnityEngine
                 if (f.FieldType.IsArray)
                 {
                     Array a = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(v[3]));
-                    for (int i = 0; i < a.Length; i++) a.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
+                    for (int i = 0; i < a.Length && !typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()); i++) a.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
                     f.SetValue(c, a);
                     continue;
                 }

@@ -230,14 +230,14 @@ public partial class GameServer
         return id < 200000 ? 0 : id <= 250000 ? 1 : 2;
     }
 
-    // Offers the next quest of each line whose quests are all done; the quests newly offered.
+    // Offers the next quest of each line (the level it needs is checked when it is accepted); the quests newly offered.
     static List<int> OfferQuests(Character c)
     {
         List<int> offered = new List<int>();
         foreach (IGrouping<int, TaskConfig> line in TownTables.Quests.OrderBy(q => q.id).GroupBy(q => QuestLine(q.id)))
         {
             TaskConfig next = line.FirstOrDefault(q => !c.DoneQuests.Contains(q.id));
-            if (next == null || c.Quests.ContainsKey(next.id) || c.Level < next.lvl) continue;
+            if (next == null || c.Quests.ContainsKey(next.id)) continue;
             c.Quests[next.id] = (int)SD.QuestState.QUEST_CAN_ACCEPT;
             offered.Add(next.id);
         }

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
+using ixtador;
+using ProtoBuf;
+using Xunit;
+
+public class TownTests
+{
+    const string TRACE = "tap Globals/UI_Main/btnTrace";
+    const string TALK_LINK = "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn";
+
+    static Character Find(GameRun run, string name)
+    {
+        return run.Server.World.Characters.First(c => c.Name == name);
+    }
+
+    [Fact]
+    public void PlayersInATownSeeEachOtherWalkAndChangeTownByTheWorldMap()
+    {
+        using (GameRun run = new GameRun())
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
+        {
+            string town = run.Play(GameRun.ToTown("alice", "林风", TRACE, "wait 300", "show 3DUIParent", "show m_npcTalkPrefab(Clone)"));
+            int alice = Find(run, "林风").Uid;
+            Assert.Contains("\"Bob\"", town);
+            Assert.Contains("年轻人，北边的森林里最近不太平。", town);
+            Assert.Equal(alice, bob.Wait<S2C_EnterSceneInfo>(Packet.PacketTypeS2C.GS2C_ENTER_SCENE, m => true).player.uid);
+            Assert.NotNull(bob.Wait<S2C_Walk>(Packet.PacketTypeS2C.GS2C_MOVE, m => m.uid == alice));
+
+            // the letter for the guard of the second town: the quest's NPC is in another town, so the world map opens
+            Character c = Find(run, "林风");
+            c.Level = 3;
+            c.DoneQuests.AddRange(new[] { 100001, 100002, 100003 });
+            c.Quests.Clear();
+            c.Quests[100004] = (int)SD.QuestState.QUEST_COMPLETE;
+            string map = run.Play(GameRun.Login("alice", "wait 50", TRACE, "wait 30", "show UI_WorldMap", "wait 400", "show m_npcTalkPrefab(Clone)"));
+            Assert.Contains("m_btns1  [button]", map);
+            Assert.Contains("m_btns6  [button disabled]", map);
+            Assert.Contains("落日城的来信 (已完成)", map);
+            Assert.Equal(10002, c.SceneID);
+            Assert.Equal(alice, bob.Wait<S2C_ExitSceneInfo>(Packet.PacketTypeS2C.GS2C_EXIT_SCENE, m => true).uid);
+        }
+    }
+}
+
+// Another player: a plain connection speaking the game's framing that logs in, makes a character (and so enters the
+// first town) and keeps what the server sends it.
+sealed class OtherPlayer : IDisposable
+{
+    readonly TcpClient m_tcp;
+    readonly List<KeyValuePair<int, object>> m_got = new List<KeyValuePair<int, object>>();
+
+    public OtherPlayer(GameServer server, string account, string name)
+    {
+        m_tcp = new TcpClient("127.0.0.1", server.GamePort);
+        new Thread(Read) { IsBackground = true }.Start();
+        Send(Packet.PacketTypeC2S.C2LS_LOGIN, new User { username = account, password = "secret" });
+        Wait<LoginReturn>(Packet.PacketTypeS2C.LS2C_LOGIN, m => true);
+        Send(Packet.PacketTypeC2S.C2GS_CREATE_CHARACTER, new C2S_CreateCharacter { job = JobType.TANK, username = name });
+        Wait<S2C_LoginEnd>(Packet.PacketTypeS2C.GS2C_LOGIN_END, m => true);
+    }
+
+    public void Send(Packet.PacketTypeC2S type, IExtensible msg)
+    {
+        MemoryStream ms = new MemoryStream();
+        Packet.m_serializer.Serialize(ms, msg);
+        byte[] payload = ms.ToArray();
+        byte[] buf = new byte[payload.Length + 4];
+        buf[0] = (byte)((payload.Length + 2) & 0xff);
+        buf[1] = (byte)((payload.Length + 2) >> 8);
+        buf[2] = (byte)type;
+        Array.Copy(payload, 0, buf, 4, payload.Length);
+        m_tcp.GetStream().Write(buf, 0, buf.Length);
+    }
+
+    // The first message of this type the server sent that matches (waiting for it up to 10 s).
+    public T Wait<T>(Packet.PacketTypeS2C type, Func<T, bool> match)
+    {
+        for (int i = 0; i < 1000; i++)
+        {
+            lock (m_got)
+                foreach (KeyValuePair<int, object> m in m_got)
+                    if (m.Key == (int)type && match((T)m.Value)) return (T)m.Value;
+            Thread.Sleep(10);
+        }
+        throw new TimeoutException("no " + type);
+    }
+
+    void Read()
+    {
+        try
+        {
+            Stream s = m_tcp.GetStream();
+            while (true)
+            {
+                byte[] head = ReadBytes(s, 4);
+                byte[] payload = ReadBytes(s, (head[0] | (head[1] << 8)) - 2);
+                Stream body = new MemoryStream(payload);
+                if ((head[3] & 2) != 0) body = new InflaterInputStream(body);
+                object msg = Deserialize(head[2], body);
+                lock (m_got) m_got.Add(new KeyValuePair<int, object>(head[2], msg));
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    static readonly Dictionary<int, Type> ms_types = new Dictionary<int, Type>
+    {
+        { (int)Packet.PacketTypeS2C.LS2C_LOGIN, typeof(LoginReturn) },
+        { (int)Packet.PacketTypeS2C.GS2C_LOGIN_END, typeof(S2C_LoginEnd) },
+        { (int)Packet.PacketTypeS2C.GS2C_ENTER_SCENE, typeof(S2C_EnterSceneInfo) },
+        { (int)Packet.PacketTypeS2C.GS2C_EXIT_SCENE, typeof(S2C_ExitSceneInfo) },
+        { (int)Packet.PacketTypeS2C.GS2C_MOVE, typeof(S2C_Walk) },
+        { (int)Packet.PacketTypeS2C.GS2C_GET_MORE_CHAR_INFO, typeof(S2C_MoreCharInfo) },
+        { (int)Packet.PacketTypeS2C.GS2C_QUEST_LIST, typeof(S2C_QuestList) },
+        { (int)Packet.PacketTypeS2C.GS2C_QUEST_RETURN, typeof(S2C_QuestReturn) },
+        { (int)Packet.PacketTypeS2C.GS2C_COMM_ERROR, typeof(S2C_CommErrorReturn) },
+        { (int)Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, typeof(S2C_PlayerLocation) },
+    };
+
+    static object Deserialize(int type, Stream body)
+    {
+        Type t;
+        return ms_types.TryGetValue(type, out t) ? Packet.m_serializer.Deserialize(body, null, t) : null;
+    }
+
+    static byte[] ReadBytes(Stream s, int count)
+    {
+        byte[] buf = new byte[count];
+        int got = 0;
+        while (got < count)
+        {
+            int n = s.Read(buf, got, count - got);
+            if (n == 0) throw new EndOfStreamException();
+            got += n;
+        }
+        return buf;
+    }
+
+    public void Dispose()
+    {
+        m_tcp.Close();
+    }
+}

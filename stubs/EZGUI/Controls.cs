@@ -478,16 +478,24 @@ public class UIRadioBtn : AutoSpriteControlBase
     bool m_value;
     object m_group;
 
+    // Setting the value calls the value-changed delegate when it changes, as EZ GUI does.
     public bool Value
     {
         get { return m_value; }
         set
         {
-            m_value = value;
-            if (value)
-                foreach (UIRadioBtn other in Group())
-                    if (other != this) other.m_value = false;
+            bool changed = m_value != value;
+            Set(value);
+            if (changed && changeDelegate != null) changeDelegate(this);
         }
+    }
+
+    void Set(bool value)
+    {
+        m_value = value;
+        if (value)
+            foreach (UIRadioBtn other in Group())
+                if (other != this) other.m_value = false;
     }
 
     public void SetGroup(int groupID) { m_group = groupID; }
@@ -504,7 +512,7 @@ public class UIRadioBtn : AutoSpriteControlBase
 
     protected override void OnTap()
     {
-        Value = true;
+        Set(true);
         base.OnTap();
     }
 }

@@ -46,6 +46,29 @@ public class TownTests
             Assert.Equal(alice, bob.Wait<S2C_ExitSceneInfo>(Packet.PacketTypeS2C.GS2C_EXIT_SCENE, m => true).uid);
         }
     }
+
+    [Fact]
+    public void ANpcGivesAQuestAndRewardsItWhenDone()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string accepted = run.Play(GameRun.ToTown("alice", "林风", TRACE, "wait 300", "show m_npcTalkPrefab(Clone)",
+                TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", "show Actors"));
+            Assert.Contains("初入村庄 (可接)", accepted);
+            Assert.Contains("NFTask", accepted);
+            Character c = Find(run, "林风");
+            Assert.Equal((int)SD.QuestState.QUEST_ACCEPT, c.Quests[100001]);
+
+            c.Quests[100001] = (int)SD.QuestState.QUEST_COMPLETE;
+            string done = run.Play(GameRun.Login("alice", "wait 50", TRACE, "wait 300", "show m_npcTalkPrefab(Clone)",
+                TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", "show Globals/UI_Main/characterInfo", TRACE, "wait 50", "show UI_Quest"));
+            Assert.Contains("初入村庄 (已完成)", done);
+            Assert.Contains("textMoney  \"1100\"", done);
+            Assert.Contains("驱逐野狼(2级可接)", done);
+            Assert.Contains(100001, c.DoneQuests);
+            Assert.Equal(50, c.Exp);
+        }
+    }
 }
 
 // Another player: a plain connection speaking the game's framing that logs in, makes a character (and so enters the

@@ -69,6 +69,64 @@ public class TownTests
             Assert.Equal(50, c.Exp);
         }
     }
+
+    [Fact]
+    public void TheQuestsStageIsEnteredFromTheInstancePageAndClearedWhenItsBattlesAreWon()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string stage = run.Play(GameRun.ToTown("alice", "林风", TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
+                "tap Globals/UI_Main/btnTrace2", "wait 300", "show UI_Instance", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 300", "show"));
+            Assert.Contains("text  \"森林小径\"", stage);
+            Assert.Contains("btnLeave  [button]", stage);
+            Character c = Find(run, "林风");
+            Assert.Equal(20010, c.SceneID);
+
+            c.StageWon = true;
+            string back = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 300", "show"));
+            Assert.Contains("Town001", back);
+            Assert.Contains("ReTask", back);
+            Assert.Equal(10001, c.SceneID);
+            Assert.Contains(20010, c.ClearedStages);
+            Assert.Equal((int)SD.QuestState.QUEST_COMPLETE, c.Quests[100001]);
+        }
+    }
+
+    [Fact]
+    public void ClosedScenesUnofferedOrUnfinishedQuestsAndUnknownPlayersAreRefused()
+    {
+        using (GameRun run = new GameRun())
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Find(run, "Bob");
+            bob.Send(Packet.PacketTypeC2S.C2GS_MOVE_TO_SCENE, new C2S_MoveToScene { sceneID = 10002 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_MOVE_TO_SCENE, new C2S_MoveToScene { sceneID = 20020 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_ACCEPT_QUEST, new C2S_AcceptQuest { npcID = 30002, questID = 100001 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_ACCEPT_QUEST, new C2S_AcceptQuest { npcID = 30002, questID = 200001 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_FINISH_QUEST, new C2S_FinishQuest { npcID = 30001, questID = 100001 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_GET_DETAIL_CHAR_INFO, new C2S_GetPlayerDetailInfo { uid = 99 });
+            Assert.Equal(2, bob.All<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_COMM_ERROR, m => m.errorCode == GameServer.SCENE_LOCKED, 2).Count);
+            Assert.NotNull(bob.Wait<S2C_QuestReturn>(Packet.PacketTypeS2C.GS2C_QUEST_RETURN, m => m.questID == 200001 && m.result == GameServer.QUEST_CANNOT_ACCEPT));
+            Assert.NotNull(bob.Wait<S2C_QuestReturn>(Packet.PacketTypeS2C.GS2C_QUEST_RETURN, m => m.questID == 100001 && m.result == GameServer.QUEST_NOT_COMPLETE));
+            Assert.NotNull(bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_COMM_ERROR, m => m.errorCode == GameServer.NO_CHARACTER));
+            Assert.Equal(10001, c.SceneID);
+            Assert.Equal((int)SD.QuestState.QUEST_CAN_ACCEPT, c.Quests[200001]);
+
+            // accepted from the right NPC, dropped, accepted again; a stage left before its battles are won is not cleared
+            bob.Send(Packet.PacketTypeC2S.C2GS_ACCEPT_QUEST, new C2S_AcceptQuest { npcID = 30001, questID = 100001 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_DROP_QUEST, new C2S_DropQuest { questID = 100001 });
+            bob.Wait<S2C_QuestList>(Packet.PacketTypeS2C.GS2C_QUEST_LIST, m => m.quests.Any(q => q.questID == 100001 && q.state == (int)SD.QuestState.QUEST_CAN_ACCEPT));
+            bob.Send(Packet.PacketTypeC2S.C2GS_MOVE_TO_SCENE, new C2S_MoveToScene { sceneID = 20010 });
+            bob.Wait<S2C_PlayerLocation>(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, m => m.location.sceneID == 20010);
+            bob.Send(Packet.PacketTypeC2S.C2GS_FINISH_SCENE, new C2S_FinishScene());
+            bob.Wait<S2C_PlayerLocation>(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, m => m.location.sceneID == 10001);
+            Assert.Empty(c.ClearedStages);
+
+            run.Play(GameRun.ToTown("alice", "林风"));
+            bob.Send(Packet.PacketTypeC2S.C2GS_GET_DETAIL_CHAR_INFO, new C2S_GetPlayerDetailInfo { uid = Find(run, "林风").Uid });
+            Assert.Equal("林风", bob.Wait<S2C_MoreCharInfo>(Packet.PacketTypeS2C.GS2C_GET_MORE_CHAR_INFO, m => true).otherCharInfo.name);
+        }
+    }
 }
 
 // Another player: a plain connection speaking the game's framing that logs in, makes a character (and so enters the
@@ -104,11 +162,17 @@ sealed class OtherPlayer : IDisposable
     // The first message of this type the server sent that matches (waiting for it up to 10 s).
     public T Wait<T>(Packet.PacketTypeS2C type, Func<T, bool> match)
     {
+        return All(type, match, 1)[0];
+    }
+
+    // The messages of this type that match, once there are at least count of them (waiting up to 10 s).
+    public List<T> All<T>(Packet.PacketTypeS2C type, Func<T, bool> match, int count)
+    {
         for (int i = 0; i < 1000; i++)
         {
-            lock (m_got)
-                foreach (KeyValuePair<int, object> m in m_got)
-                    if (m.Key == (int)type && match((T)m.Value)) return (T)m.Value;
+            List<T> found;
+            lock (m_got) found = m_got.Where(m => m.Key == (int)type && match((T)m.Value)).Select(m => (T)m.Value).ToList();
+            if (found.Count >= count) return found;
             Thread.Sleep(10);
         }
         throw new TimeoutException("no " + type);

@@ -17,7 +17,7 @@ public partial class Character
     public List<int> EliteCleared = new List<int>();                    // elite stages cleared since the last reset
     public int EliteStage;                                              // the last elite stage cleared, in play order
     public int EliteResets;
-    public bool StageWon;                                               // the battles of the current stage are won
+    public bool StageWon;                                               // the battles of the current stage are won (set by the battle requests)
     public List<int> Unlocks = new List<int>();
     public Dictionary<int, int> Lessons = new Dictionary<int, int>();
     public int CGID;
@@ -404,12 +404,6 @@ public partial class GameServer
             news.newUnlocks.Add((int)l.lockType);
         }
         if (news.newUnlocks.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_NEW_UNLOCK, news);
-    }
-
-    // The battles of the stage the character is in are won (the battle requests call this): leaving it clears it.
-    public void WinStage(Session s)
-    {
-        s.Character.StageWon = true;
     }
 
     void ClearStage(Session s, int stageID)

@@ -127,6 +127,31 @@ public class TownTests
             Assert.Equal("林风", bob.Wait<S2C_MoreCharInfo>(Packet.PacketTypeS2C.GS2C_GET_MORE_CHAR_INFO, m => true).otherCharInfo.name);
         }
     }
+
+    [Fact]
+    public void AClearedStageUnlocksFeaturesAndAFinishedQuestClosesItsLesson()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Find(run, "林风");
+            c.Quests.Clear();
+            c.DoneQuests.AddRange(new[] { 100001, 100002 });
+            c.Quests[100003] = (int)SD.QuestState.QUEST_COMPLETE;
+            c.SceneID = 20010;
+            c.StageWon = true;
+            const string OK = "tap m_unlockPrefab(Clone)/contents/btnOk";
+            string played = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)",
+                "wait 300", "show m_unlockPrefab(Clone)", OK, "wait 300", "show m_unlockPrefab(Clone)", OK, "wait 100",
+                TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100"));
+            Assert.Contains("技能", played);
+            Assert.Contains("装备强化", played);
+            Assert.Contains((int)Enums.UILockType.Enhance, c.Unlocks);
+            Assert.Contains((int)Enums.UILockType.com_skill_puton, c.Unlocks);
+            Assert.Contains(100003, c.DoneQuests);
+            Assert.Equal(-1, c.Lessons[(int)Enums.LessonType.QIANGHUA]);
+        }
+    }
 }
 
 // Another player: a plain connection speaking the game's framing that logs in, makes a character (and so enters the

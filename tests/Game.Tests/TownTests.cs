@@ -71,16 +71,19 @@ public class TownTests
     }
 
     [Fact]
-    public void TheQuestsStageIsEnteredFromTheInstancePageAndClearedWhenItsBattlesAreWon()
+    public void TheQuestsStageIsEnteredFromTheInstancePagePlaysItsCutsceneAndIsClearedWhenItsBattlesAreWon()
     {
         using (GameRun run = new GameRun())
         {
             string stage = run.Play(GameRun.ToTown("alice", "林风", TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
-                "tap Globals/UI_Main/btnTrace2", "wait 300", "show UI_Instance", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 300", "show"));
+                "tap Globals/UI_Main/btnTrace2", "wait 300", "show UI_Instance", "tap UI_Instance/contents/list/m_itemPrefab(Clone)",
+                "wait 150", "show Globals/GUI/Fader", "wait 300", "show"));
             Assert.Contains("text  \"森林小径\"", stage);
+            Assert.Contains("很久以前，魔物从北方的森林中涌来……", stage);
             Assert.Contains("btnLeave  [button]", stage);
             Character c = Find(run, "林风");
             Assert.Equal(20010, c.SceneID);
+            Assert.Equal(1, c.CGID);
 
             c.StageWon = true;
             string back = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 300", "show"));

@@ -51,6 +51,7 @@ public class LocalLogic : MonoBehaviour
     ISubscriber m_subSocialInfo;
     ISubscriber m_subDiamondInfo;
     ISubscriber m_subDiamondBoard;
+    ISubscriber m_subSceneChanged;
 
     void Awake()
     {
@@ -80,6 +81,8 @@ public class LocalLogic : MonoBehaviour
         m_subDiamondInfo.Handler = OnDiamondInfo;
         m_subDiamondBoard = EventManager.Subscribe("net:social_diamond_board");
         m_subDiamondBoard.Handler = OnDiamondBoard;
+        m_subSceneChanged = EventManager.Subscribe("scene:changed");
+        m_subSceneChanged.Handler = OnSceneChanged;
     }
 
     void Update()
@@ -101,7 +104,25 @@ public class LocalLogic : MonoBehaviour
         m_subSocialInfo.Unsubscribe();
         m_subDiamondInfo.Unsubscribe();
         m_subDiamondBoard.Unsubscribe();
+        m_subSceneChanged.Unsubscribe();
         m_bossBattle.Unsubscribe();
+    }
+
+    // 进入副本: 播放它的开场过场动画, 看过的(cg id)不再播
+    void OnSceneChanged(object[] args)
+    {
+        int sceneID = Globals.Instance.SceneManager.SceneID;
+        if (!SceneManager.isStage(sceneID))
+        {
+            return;
+        }
+        int cutscene = Globals.Instance.StageTable.GetStage(sceneID).m_cutsceneEnter;
+        if (cutscene > 0 && cutscene > Globals.PPM.m_cgID)
+        {
+            Globals.PPM.m_cgID = cutscene;
+            NetSender.Instance.SendCGID(cutscene);
+            Cutscene.RunCutscene(cutscene);
+        }
     }
 
     #region 游戏状态

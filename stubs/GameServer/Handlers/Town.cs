@@ -20,7 +20,7 @@ public partial class Character
     public bool StageWon;                                               // the battles of the current stage are won (set by the battle requests)
     public List<int> Unlocks = new List<int>();
     public Dictionary<int, int> Lessons = new Dictionary<int, int>();
-    public int CGID;
+    public int CGID;                                                    // the last cutscene seen
 }
 
 public partial class GameServer
@@ -82,6 +82,7 @@ public partial class GameServer
         On<C2S_AcceptQuest>(Packet.PacketTypeC2S.C2GS_ACCEPT_QUEST, AcceptQuest);
         On<C2S_FinishQuest>(Packet.PacketTypeC2S.C2GS_FINISH_QUEST, FinishQuest);
         On<C2S_DropQuest>(Packet.PacketTypeC2S.C2GS_DROP_QUEST, DropQuest);
+        On<C2S_SetCGID>(Packet.PacketTypeC2S.C2GS_SET_CG_ID, (s, m) => { if (s.Character != null) s.Character.CGID = m.cg_id; });
         On<C2S_SetLesson>(Packet.PacketTypeC2S.C2GS_SET_LESSON, (s, m) => { if (s.Character != null) s.Character.Lessons[m.id] = m.value; });
         OnEnterGame(s =>
         {

@@ -155,6 +155,20 @@ public class TownTests
             Assert.Equal(-1, c.Lessons[(int)Enums.LessonType.QIANGHUA]);
         }
     }
+
+    [Fact]
+    public void TheTownBuffsRunningAreShownInTheTownsBuffBar()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Server.World.TownBuffs.Add(new TownBuffOn { ID = 1, Type = TownBuff.TownBuffType.AUTO_DEL_TIME, End = DateTime.Today.AddDays(1) });
+            run.Server.World.TownBuffs.Add(new TownBuffOn { ID = 51, Value = 1001, Type = TownBuff.TownBuffType.TIME, End = DateTime.Now.AddHours(1) });
+            run.Server.World.TownBuffs.Add(new TownBuffOn { ID = 51, Value = 1002, Type = TownBuff.TownBuffType.TIME, End = DateTime.Now.AddHours(-1) });
+            string town = run.Play(GameRun.ToTown("alice", "林风", "show Globals/UI_Main/townBuffs"));
+            Assert.Equal(2, town.Split("m_buffPrefab(Clone)").Length - 1);
+            Assert.Equal(2, run.Server.World.TownBuffs.Count);
+        }
+    }
 }
 
 // Another player: a plain connection speaking the game's framing that logs in, makes a character (and so enters the

@@ -23,6 +23,21 @@ public partial class Character
     public int CGID;                                                    // the last cutscene seen
 }
 
+public partial class World
+{
+    // The town buffs the game runs now (events: richer rewards, a bounty on a monster), for every player.
+    public readonly List<TownBuffOn> TownBuffs = new List<TownBuffOn>();
+}
+
+// A town buff: its id (TownBuff table), value (for a bounty: the monster) and end (for a buff of a day: the day's end).
+public class TownBuffOn
+{
+    public int ID;
+    public int Value;
+    public TownBuff.TownBuffType Type;
+    public DateTime End;
+}
+
 public partial class GameServer
 {
     // Common errors (S2C_CommErrorReturn.errorCode) and quest errors (S2C_QuestReturn.result).
@@ -89,8 +104,20 @@ public partial class GameServer
             OfferQuests(s.Character);
             s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, QuestList(s.Character));
             s.Send(Packet.PacketTypeS2C.GS2C_UNLOCK_INFO, UnlockInfo(s.Character));
+            s.Send(Packet.PacketTypeS2C.GS2C_TOWN_BUFF_INFO, TownBuffInfo());
             EnterScene(s);
         });
+    }
+
+    // The town buffs still running.
+    S2C_TownBuffInfo TownBuffInfo()
+    {
+        DateTime now = DateTime.Now;
+        World.TownBuffs.RemoveAll(b => b.End <= now);
+        S2C_TownBuffInfo info = new S2C_TownBuffInfo { bInit = true };
+        foreach (TownBuffOn b in World.TownBuffs)
+            info.buffs.Add(new TownBuff { buffID = b.ID, value = b.Value, buffType = b.Type, remainSeconds = (int)(b.End - now).TotalSeconds });
+        return info;
     }
 
     // ---- the town and the other players in it
@@ -390,6 +417,9 @@ public partial class GameServer
         };
         foreach (KeyValuePair<int, int> l in c.Lessons) info.lessons.Add(new KeyValueInt { key = l.Key, value = l.Value });
         info.unlocks.AddRange(c.Unlocks);
+        // what the UILock table does not lock is open from the start
+        List<int> locked = TownTables.Rows<UILockConfig>("UILockConfig.protodata").Select(l => (int)l.lockType).ToList();
+        info.unlocks.AddRange(Enum.GetValues(typeof(Enums.UILockType)).Cast<int>().Distinct().Where(t => !locked.Contains(t)));
         return info;
     }
 

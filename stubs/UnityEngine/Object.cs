@@ -148,7 +148,7 @@ namespace UnityEngine
         // "prefab PATH FIELD CLASS[:NAME]...": the prefab(s) in FIELD of a script on the object whose path ends in PATH
         // hold these scripts (one for a field, one an element for an array);
         // "value PATH FIELD VALUE": a number or "x,y[,z]" vector in FIELD (for an array of records or scene objects: how many; "layer":
-        // the object's layer); "layer N NAME": the project's name of layer N.
+        // the object's layer; "position": its place); "layer N NAME": the project's name of layer N.
         internal static void ReadScenes()
         {
             if (ms_rootClasses != null) return;
@@ -219,6 +219,8 @@ namespace UnityEngine
             {
                 if (!At(path, v[1])) continue;
                 if (v[2] == "layer") c.gameObject.layer = int.Parse(v[3]);
+                float[] n = Array.ConvertAll(v[3].Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
+                if (v[2] == "position") c.transform.position = new Vector3(n[0], n[1], n[2]);
                 FieldInfo f = c.GetType().GetField(v[2]);
                 if (f == null) continue;
                 if (f.FieldType.IsArray)
@@ -228,7 +230,6 @@ namespace UnityEngine
                     f.SetValue(c, a);
                     continue;
                 }
-                float[] n = Array.ConvertAll(v[3].Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
                 if (f.FieldType == typeof(Vector2)) f.SetValue(c, new Vector2(n[0], n[1]));
                 else if (f.FieldType == typeof(Vector3)) f.SetValue(c, new Vector3(n[0], n[1], n[2]));
                 else f.SetValue(c, Convert.ChangeType(n[0], f.FieldType));
@@ -557,6 +558,7 @@ namespace UnityEngine
                 cc.m_gameObject = copy;
                 cc.m_destroyed = false;
                 cc.m_instanceID = new Object().m_instanceID;
+                cc.m_placed = null;     // the original's placeholders are not the copy's to take away
                 copy.m_components.Add(cc);
                 map[c] = cc;
             }

@@ -251,9 +251,11 @@ namespace UnityEngine
             return Make(held != null && t.IsAssignableFrom(held) ? held : t, parts.Length > 1 ? parts[1] : name, null);
         }
 
+        // A placeholder's own script gets its prefabs (assets outside the scene), not more scene placeholders.
         internal static void Fill(Component c)
         {
-            if (ms_depth > 1) return;
+            if (ms_depth > 2) return;
+            bool nested = ms_depth > 1;
             ms_depth++;
             try
             {
@@ -262,6 +264,7 @@ namespace UnityEngine
                     {
                         if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false)) continue;
                         bool prefab = IsPrefab(f);
+                        if (nested && !prefab) continue;
                         string[] held = prefab ? SceneGraph.Prefabs(c, f.Name) : null;
                         if (f.FieldType.IsArray && IsSceneObject(f.FieldType.GetElementType()))
                         {

@@ -96,7 +96,7 @@ public class TownTests
     }
 
     [Fact]
-    public void ClosedScenesUnofferedOrUnfinishedQuestsAndUnknownPlayersAreRefused()
+    public void ClosedScenesQuestsNotOpenToThePlayerAndUnknownPlayersAreRefused()
     {
         using (GameRun run = new GameRun())
         using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
@@ -124,6 +124,20 @@ public class TownTests
             bob.Send(Packet.PacketTypeC2S.C2GS_FINISH_SCENE, new C2S_FinishScene());
             bob.Wait<S2C_PlayerLocation>(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, m => m.location.sceneID == 10001);
             Assert.Empty(c.ClearedStages);
+
+            // an elite stage cleared today opens again after a reset, which costs gold
+            c.Level = 5;
+            c.EliteCleared.Add(27030);
+            bob.Send(Packet.PacketTypeC2S.C2GS_MOVE_TO_SCENE, new C2S_MoveToScene { sceneID = 27030 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_RESET_ELITE, new C2S_BlankInfo());
+            Assert.Equal(3, bob.All<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_COMM_ERROR, m => m.errorCode == GameServer.SCENE_LOCKED, 3).Count);
+            Assert.NotNull(bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_COMM_ERROR, m => m.errorCode == GameServer.NOT_ENOUGH_GOLD));
+            c.Rmb = 50;
+            bob.Send(Packet.PacketTypeC2S.C2GS_RESET_ELITE, new C2S_BlankInfo());
+            bob.Wait<S2C_EliteInfo>(Packet.PacketTypeS2C.GS2C_ELITE_INFO, m => m.clearStages.Count == 0);
+            Assert.Equal(30, c.Rmb);
+            bob.Send(Packet.PacketTypeC2S.C2GS_MOVE_TO_SCENE, new C2S_MoveToScene { sceneID = 27030 });
+            bob.Wait<S2C_PlayerLocation>(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, m => m.location.sceneID == 27030);
 
             run.Play(GameRun.ToTown("alice", "林风"));
             bob.Send(Packet.PacketTypeC2S.C2GS_GET_DETAIL_CHAR_INFO, new C2S_GetPlayerDetailInfo { uid = Find(run, "林风").Uid });
@@ -167,6 +181,33 @@ public class TownTests
             string town = run.Play(GameRun.ToTown("alice", "林风", "show Globals/UI_Main/townBuffs"));
             Assert.Equal(2, town.Split("m_buffPrefab(Clone)").Length - 1);
             Assert.Equal(2, run.Server.World.TownBuffs.Count);
+        }
+    }
+
+    [Fact]
+    public void TheEliteQuestOpensTheElitePageWhoseStageIsClearedOnceADay()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Find(run, "林风");
+            c.Level = 5;
+            c.Quests.Clear();
+            c.DoneQuests.AddRange(new[] { 100001, 100002, 100003, 100004, 200001 });
+            c.Quests[250001] = (int)SD.QuestState.QUEST_ACCEPT;
+            string elite = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnTrace2", "wait 100", "show m_jingYingFuBenPrefab(Clone)",
+                "tap m_jingYingFuBenPrefab(Clone)/contents/list/m_itemPrefab(Clone)", "wait 300", "show Globals/UI_Main"));
+            Assert.Contains("m_townName  \"寒风堡\"", elite);
+            Assert.Contains("text  \"精英·寒风要塞\"", elite);
+            Assert.Contains("btnLeave  [button]", elite);
+            Assert.Equal(27030, c.SceneID);
+
+            c.StageWon = true;
+            run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 200"));
+            Assert.Equal(10001, c.SceneID);
+            Assert.Equal(new[] { 27030 }, c.EliteCleared);
+            Assert.Equal(27030, c.EliteStage);
+            Assert.Equal((int)SD.QuestState.QUEST_COMPLETE, c.Quests[250001]);
         }
     }
 }
@@ -252,6 +293,7 @@ sealed class OtherPlayer : IDisposable
         { (int)Packet.PacketTypeS2C.GS2C_QUEST_RETURN, typeof(S2C_QuestReturn) },
         { (int)Packet.PacketTypeS2C.GS2C_COMM_ERROR, typeof(S2C_CommErrorReturn) },
         { (int)Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, typeof(S2C_PlayerLocation) },
+        { (int)Packet.PacketTypeS2C.GS2C_ELITE_INFO, typeof(S2C_EliteInfo) },
     };
 
     static object Deserialize(int type, Stream body)

@@ -10,13 +10,12 @@ public partial class Character
 {
     public const int NO_POSITION = -999999;
 
-    public int TownID = World.FIRST_TOWN;                               // the town a stage returns to
+    public int TownID = World.FIRST_TOWN;                               // the town the character was last in
     public Dictionary<int, int> Quests = new Dictionary<int, int>();    // quest -> SD.QuestState (not done)
     public List<int> DoneQuests = new List<int>();
     public List<int> ClearedStages = new List<int>();
     public List<int> EliteCleared = new List<int>();                    // elite stages cleared since the last reset
     public int EliteStage;                                              // the last elite stage cleared, in play order
-    public int EliteResets;
     public bool StageWon;                                               // the battles of the current stage are won (set by the battle requests)
     public List<int> Unlocks = new List<int>();
     public Dictionary<int, int> Lessons = new Dictionary<int, int>();
@@ -46,6 +45,7 @@ public partial class GameServer
     public const int QUEST_NOT_COMPLETE = -1702;
     public const int NO_NEXT_STAGE = 29999;
     public const int NO_CHARACTER = -1101;
+    public const int NOT_ENOUGH_GOLD = -1002;
 
     // The game's tables, read from the table files the game ships.
     static class TownTables
@@ -82,9 +82,10 @@ public partial class GameServer
             get { return Stages.Where(s => !IsElite(s.id) && s.linkTown != 0).OrderBy(s => s.linkTown).ThenBy(s => s.seqid).ToList(); }
         }
 
+        // The elite stages, by town from the first town that has them (as the elite page shows them).
         public static List<StageConfig> EliteStages
         {
-            get { return Stages.Where(s => IsElite(s.id) && s.linkTown != 0).OrderBy(s => s.linkTown).ThenBy(s => s.seqid).ToList(); }
+            get { return Stages.Where(s => IsElite(s.id) && s.linkTown >= SD.ELITE_START_TOWN_ID).OrderBy(s => s.linkTown).ThenBy(s => s.seqid).ToList(); }
         }
     }
 
@@ -97,6 +98,8 @@ public partial class GameServer
         On<C2S_AcceptQuest>(Packet.PacketTypeC2S.C2GS_ACCEPT_QUEST, AcceptQuest);
         On<C2S_FinishQuest>(Packet.PacketTypeC2S.C2GS_FINISH_QUEST, FinishQuest);
         On<C2S_DropQuest>(Packet.PacketTypeC2S.C2GS_DROP_QUEST, DropQuest);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_ELITE_INFO, (s, m) => { if (s.Character != null) s.Send(Packet.PacketTypeS2C.GS2C_ELITE_INFO, EliteInfo(s.Character)); });
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_RESET_ELITE, (s, m) => { if (s.Character != null) ResetElite(s); });
         On<C2S_SetCGID>(Packet.PacketTypeC2S.C2GS_SET_CG_ID, (s, m) => { if (s.Character != null) s.Character.CGID = m.cg_id; });
         On<C2S_SetLesson>(Packet.PacketTypeC2S.C2GS_SET_LESSON, (s, m) => { if (s.Character != null) s.Character.Lessons[m.id] = m.value; });
         OnEnterGame(s =>
@@ -207,14 +210,13 @@ public partial class GameServer
         ChangeScene(s, m.sceneID);
     }
 
-    // Leaving a stage (or another scene that is not a town) for the town it belongs to; a won stage is cleared.
+    // Leaving a stage (or another scene that is not a town) for the town it was entered from; a won stage is cleared.
     void FinishScene(Session s)
     {
         Character c = s.Character;
         if (c == null || SceneManager.isTown(c.SceneID)) return;
         if (c.StageWon) ClearStage(s, c.SceneID);
-        StageConfig stage = TownTables.Stage(c.SceneID);
-        ChangeScene(s, stage != null && stage.linkTown != 0 ? stage.linkTown : c.TownID);
+        ChangeScene(s, c.TownID);
     }
 
     void GetDetailCharInfo(Session s, C2S_GetPlayerDetailInfo m)
@@ -389,11 +391,33 @@ public partial class GameServer
         return next == null ? NO_NEXT_STAGE : next.id;
     }
 
-    // The elite stages open: those of the towns whose main stages are all cleared.
+    // The elite stages open: those of the character's level.
     static List<int> EliteOpen(Character c)
     {
-        List<StageConfig> main = TownTables.MainStages;
-        return TownTables.EliteStages.Where(e => main.Where(st => st.linkTown == e.linkTown).All(st => c.ClearedStages.Contains(st.id))).Select(e => e.id).ToList();
+        return TownTables.EliteStages.Where(e => e.levelLimit <= c.Level).Select(e => e.id).ToList();
+    }
+
+    static S2C_EliteInfo EliteInfo(Character c)
+    {
+        S2C_EliteInfo info = new S2C_EliteInfo();
+        info.clearStages.AddRange(c.EliteCleared);
+        return info;
+    }
+
+    // A reset opens again the elite stages cleared, for gold.
+    void ResetElite(Session s)
+    {
+        Character c = s.Character;
+        int cost = TownTables.Rows<PayConfig>("PayConfig.protodata").First(p => p.id == 1).resetEliteCost;
+        if (c.Rmb < cost)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = NOT_ENOUGH_GOLD });
+            return;
+        }
+        c.Rmb -= cost;
+        c.EliteCleared.Clear();
+        SendWallet(s);
+        s.Send(Packet.PacketTypeS2C.GS2C_ELITE_INFO, EliteInfo(c));
     }
 
     // The next elite stage: the first open one after the last cleared; -1 while none is open.
@@ -446,9 +470,7 @@ public partial class GameServer
             if (!c.EliteCleared.Contains(stageID)) c.EliteCleared.Add(stageID);
             if (elite.FindIndex(e => e.id == stageID) > elite.FindIndex(e => e.id == c.EliteStage)) c.EliteStage = stageID;
             s.Send(Packet.PacketTypeS2C.GS2C_ELITE_STAGE_CLEAR, new S2C_Stage_Clear { stage = c.EliteStage, nextStage = NextElite(c) });
-            S2C_EliteInfo info = new S2C_EliteInfo();
-            info.clearStages.AddRange(c.EliteCleared);
-            s.Send(Packet.PacketTypeS2C.GS2C_ELITE_INFO, info);
+            s.Send(Packet.PacketTypeS2C.GS2C_ELITE_INFO, EliteInfo(c));
         }
         else
         {

@@ -92,6 +92,7 @@ public partial class GameServer
     void RegisterTown()
     {
         On<C2S_Walk>(Packet.PacketTypeC2S.C2GS_MOVE, Walk);
+        On<C2S_Walk>(Packet.PacketTypeC2S.C2GS_REACH_DEST, (s, m) => { if (s.Character != null && m.point != null) s.Character.Position = m.point; });
         On<C2S_MoveToScene>(Packet.PacketTypeC2S.C2GS_MOVE_TO_SCENE, MoveToScene);
         On<C2S_FinishScene>(Packet.PacketTypeC2S.C2GS_FINISH_SCENE, (s, m) => FinishScene(s));
         On<C2S_GetPlayerDetailInfo>(Packet.PacketTypeC2S.C2GS_GET_DETAIL_CHAR_INFO, GetDetailCharInfo);
@@ -129,7 +130,7 @@ public partial class GameServer
     {
         List<Session> all;
         lock (m_sessions) all = m_sessions.ToList();
-        return all.Where(o => o != me && o.Character != null && o.Character.SceneID == sceneID && SceneManager.isTown(sceneID));
+        return all.Where(o => o != me && o.Character != null && o.Character != me.Character && o.Character.SceneID == sceneID && SceneManager.isTown(sceneID));
     }
 
     static ScenePlayerInfo SceneInfoOf(Character c)
@@ -292,7 +293,7 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_QUEST_RETURN, new S2C_QuestReturn { result = result, questID = questID });
     }
 
-    int QuestState(Character c, int id)
+    int QuestStateOf(Character c, int id)
     {
         int state;
         return c.Quests.TryGetValue(id, out state) ? state : int.MinValue;
@@ -302,7 +303,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         TaskConfig q = TownTables.Quest(m.questID);
-        if (c == null || q == null || QuestState(c, q.id) != (int)SD.QuestState.QUEST_CAN_ACCEPT || q.getNpc != m.npcID || c.Level < q.lvl)
+        if (c == null || q == null || QuestStateOf(c, q.id) != (int)SD.QuestState.QUEST_CAN_ACCEPT || q.getNpc != m.npcID || c.Level < q.lvl)
         {
             QuestReturn(s, QUEST_CANNOT_ACCEPT, m.questID);
             return;
@@ -320,7 +321,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         TaskConfig q = TownTables.Quest(m.questID);
-        if (c == null || q == null || QuestState(c, q.id) != (int)SD.QuestState.QUEST_COMPLETE || q.finNpc != m.npcID)
+        if (c == null || q == null || QuestStateOf(c, q.id) != (int)SD.QuestState.QUEST_COMPLETE || q.finNpc != m.npcID)
         {
             QuestReturn(s, QUEST_NOT_COMPLETE, m.questID);
             return;
@@ -347,7 +348,7 @@ public partial class GameServer
     void DropQuest(Session s, C2S_DropQuest m)
     {
         Character c = s.Character;
-        int state = c == null ? int.MinValue : QuestState(c, m.questID);
+        int state = c == null ? int.MinValue : QuestStateOf(c, m.questID);
         if (state != (int)SD.QuestState.QUEST_ACCEPT && state != (int)SD.QuestState.QUEST_COMPLETE)
         {
             QuestReturn(s, QUEST_CANNOT_ACCEPT, m.questID);
@@ -374,12 +375,6 @@ public partial class GameServer
             up = true;
         }
         s.Send(Packet.PacketTypeS2C.GS2C_EXP_UP, new S2C_LevelUp { levelup = new LevelUpInfo { lv = c.Level, exp = c.Exp, bLevelUp = up } });
-        if (up)
-        {
-            S2C_QuestList list = new S2C_QuestList();
-            foreach (int id in OfferQuests(c)) list.quests.Add(QuestOf(c, id));
-            if (list.quests.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
-        }
     }
 
     // ---- stages

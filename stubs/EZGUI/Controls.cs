@@ -478,6 +478,7 @@ public class UIRadioBtn : AutoSpriteControlBase
     bool m_value;
     object m_group;
 
+    // Setting the value calls the value-changed delegate when it changes, as EZ GUI does.
     public bool Value
     {
         get { return m_value; }

@@ -254,13 +254,17 @@ namespace UnityEngine
             return Make(held != null && t.IsAssignableFrom(held) ? held : t, parts.Length > 1 ? parts[1] : name, null);
         }
 
+        // A placeholder's own script gets its prefabs (assets outside the scene) at once; its scene references are
+        // filled in each copy made of it.
         internal static void Fill(Component c)
         {
-            if (ms_depth > 1)
+            if (ms_depth > 2)
             {
                 c.m_unfilled = true;
                 return;
             }
+            bool nested = ms_depth > 1;
+            if (nested) c.m_unfilled = true;
             ms_depth++;
             try
             {
@@ -269,6 +273,7 @@ namespace UnityEngine
                     {
                         if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false)) continue;
                         bool prefab = IsPrefab(f);
+                        if (nested && !prefab) continue;
                         string[] held = prefab ? SceneGraph.Prefabs(c, f.Name) : null;
                         if (f.FieldType.IsArray && IsSceneObject(f.FieldType.GetElementType()))
                         {

@@ -19,9 +19,6 @@ public partial class Character
     public List<SecretItem> SecretShop = new List<SecretItem>();
     public int SecretShopStocked;                                       // when the secret shop was last stocked
     public int VipPoint;                                                // gold topped up
-    // Kept by the town jobs (job-town): at the merge these two and SendItemUnlocks go, the town's UNLOCK_INFO stays.
-    public List<int> ClearedStages = new List<int>();
-    public List<int> Unlocks = new List<int>();
 }
 
 public partial class World
@@ -118,7 +115,6 @@ public partial class GameServer
 
     void RegisterItems()
     {
-        OnEnterGame(SendItemUnlocks);
         OnEnterGame(s =>
         {
             SendEquips(s, true);
@@ -147,13 +143,6 @@ public partial class GameServer
         On<C2S_ExchangeTicket>(Packet.PacketTypeC2S.C2GS_EXCHANGE_TICKET, ExchangeTicket);
     }
 
-    void SendItemUnlocks(Session s)
-    {
-        Character c = s.Character;
-        S2C_Get_Unlock_Info info = new S2C_Get_Unlock_Info { stage = c.ClearedStages.Count == 0 ? 0 : c.ClearedStages[c.ClearedStages.Count - 1] };
-        info.unlocks.AddRange(c.Unlocks);
-        s.Send(Packet.PacketTypeS2C.GS2C_UNLOCK_INFO, info);
-    }
 
     // What taking a drug does to the character (the training jobs keep the drugs taken).
     partial void TakeDrug(Session s, int drugID, int num);

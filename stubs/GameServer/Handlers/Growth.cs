@@ -1,9 +1,162 @@
 // Stand-in for the game's servers: the requests of the growth jobs (see RegisterHandlers in GameServer.cs).
+using System;
+using System.Collections.Generic;
+using System.IO;
 using ixtador;
+
+public partial class Character
+{
+    public int ClearedStage;                        // the last stage cleared (unlocks by UILockConfig.stageID)
+    public int[] Foster = new int[3];               // trained STR, DEX, INT (FosterType)
+    public int[] FosterOffer;                       // the last training's values, until accepted
+    public int FosterOfferLevel;
+    public Dictionary<int, int> Drugs = new Dictionary<int, int>();   // drug id -> times taken
+}
 
 public partial class GameServer
 {
+    // Error codes (FailTipConfig ids).
+    public const int ERR_MONEY = 1;
+    public const int ERR_RMB = 2;
+    public const int ERR_LEVEL = 4;
+
+    static readonly Random ms_random = new Random();
+
+    // The rows of a table file beside the program (the client's own tables).
+    static List<T> Rows<T>(string name)
+    {
+        List<T> rows = new List<T>();
+        ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", name + ".protodata")));
+        for (int i = 0; i < data.Count; i++) rows.Add(data[i]);
+        return rows;
+    }
+
+    // Takes money (silver) or rmb (gold) if the character has it; sends the wallet.
+    bool Pay(Session s, int money, int rmb)
+    {
+        Character c = s.Character;
+        if (c.Money < money || c.Rmb < rmb) return false;
+        c.Money -= money;
+        c.Rmb -= rmb;
+        SendWallet(s);
+        return true;
+    }
+
     void RegisterGrowth()
     {
+        OnEnterGame(SendUnlocks);
+        OnEnterGame(s => SendVipFix(s, "fosterLevel", "drugRmb"));
+        OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_INFO, FosterInfo(s.Character)));
+        OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_DRUG_INFO, DrugInfo(s.Character, null)));
+        On<C2S_GetFoster>(Packet.PacketTypeC2S.C2GS_GET_FOSTER, GetFoster);
+        On<C2S_AcceptFoster>(Packet.PacketTypeC2S.C2GS_ACCEPT_FOSTER, AcceptFoster);
+        On<C2S_UseRmbDrug>(Packet.PacketTypeC2S.C2GS_USE_RMBDRUG, UseRmbDrug);
+    }
+
+    // The features open to the character: UILockConfig rows of a stage it has cleared.
+    void SendUnlocks(Session s)
+    {
+        S2C_Get_Unlock_Info info = new S2C_Get_Unlock_Info { stage = s.Character.ClearedStage };
+        foreach (UILockConfig row in Rows<UILockConfig>("UILockConfig"))
+            if (row.finishQuestID == 0 && row.stageID <= s.Character.ClearedStage) info.unlocks.Add((int)row.lockType);
+        s.Send(Packet.PacketTypeS2C.GS2C_UNLOCK_INFO, info);
+    }
+
+    // What each VIP level allows, for the keys the growth pages read (the client's VIP table holds only what is sent).
+    static void SendVipFix(Session s, params string[] keys)
+    {
+        S2C_VipFixInfo info = new S2C_VipFixInfo();
+        List<VIPUpgradeConfig> rows = Rows<VIPUpgradeConfig>("VIPUpgradeConfig");
+        foreach (string key in keys)
+        {
+            VipUpgradeInfo up = new VipUpgradeInfo { key = key };
+            foreach (VIPUpgradeConfig row in rows)
+                up.value.Add(new VipUpgradeLevel { level = row.level, value = (int)typeof(VIPUpgradeConfig).GetField(key).GetValue(row) });
+            info.upInfos.Add(up);
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_VIP_FIX_INFO, info);
+    }
+
+    // Training (培养): a paid random change of the three attributes, kept only when accepted.
+    static S2C_FosterInfo FosterInfo(Character c)
+    {
+        return new S2C_FosterInfo { attrStr = c.Foster[(int)FosterType.STR], attrDex = c.Foster[(int)FosterType.DEX], attrInt = c.Foster[(int)FosterType.INT] };
+    }
+
+    void GetFoster(Session s, C2S_GetFoster m)
+    {
+        Character c = s.Character;
+        FosterConfig row = Rows<FosterConfig>("FosterConfig").Find(r => r.id == m.fosterLevel);
+        if (row == null)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_ERROR, new S2C_CommErrorReturn { errorCode = ERR_LEVEL });
+            return;
+        }
+        int money = row.needMoneyByLevel * c.Level;
+        if (!Pay(s, money, row.needRmb))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_ERROR, new S2C_CommErrorReturn { errorCode = money > 0 ? ERR_MONEY : ERR_RMB });
+            return;
+        }
+        int max = (int)((c.Level * row.maxK + row.maxB) * row.maxP.ToFloat());
+        c.FosterOffer = new int[3];
+        for (int i = 0; i < 3; i++)
+            c.FosterOffer[i] = Math.Max(0, Math.Min(max, c.Foster[i] + ms_random.Next(row.minVal, row.minVal + 5)));
+        c.FosterOfferLevel = row.id;
+        s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_RANDOM, new S2C_FosterReturn
+        {
+            attrStr = c.FosterOffer[(int)FosterType.STR],
+            attrDex = c.FosterOffer[(int)FosterType.DEX],
+            attrInt = c.FosterOffer[(int)FosterType.INT],
+            fosterLevel = row.id,
+        });
+    }
+
+    void AcceptFoster(Session s, C2S_AcceptFoster m)
+    {
+        Character c = s.Character;
+        if (c.FosterOffer == null)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_ERROR, new S2C_CommErrorReturn());
+            return;
+        }
+        c.Foster = c.FosterOffer;
+        c.FosterOffer = null;
+        s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_INFO, FosterInfo(c));
+    }
+
+    // Drugs (魔药): each taken raises an attribute; bought with gold, up to eatCount times each.
+    static S2C_DrugInfo DrugInfo(Character c, drugConfig only)
+    {
+        S2C_DrugInfo info = new S2C_DrugInfo { bInit = only == null };
+        foreach (drugConfig row in Rows<drugConfig>("DrugConfig"))
+        {
+            if (only != null && row.id != only.id) continue;
+            int cnt;
+            c.Drugs.TryGetValue(row.id, out cnt);
+            info.drugs.Add(new ixtador.DrugData { attrType = (int)row.attrType, level = row.level, cnt = cnt });
+        }
+        return info;
+    }
+
+    void UseRmbDrug(Session s, C2S_UseRmbDrug m)
+    {
+        Character c = s.Character;
+        drugConfig row = Rows<drugConfig>("DrugConfig").Find(r => r.id == m.drugID);
+        int cnt = 0;
+        if (row != null) c.Drugs.TryGetValue(row.id, out cnt);
+        if (row == null || row.canBuy == 0 || cnt >= row.eatCount)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_DRUG_ERROR_RETURN, new S2C_CommErrorReturn { errorCode = ERR_LEVEL });
+            return;
+        }
+        PayConfig pay = Rows<PayConfig>("PayConfig")[0];
+        if (!Pay(s, 0, pay.drugRmbK * (row.level + pay.drugRmbB)))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_DRUG_ERROR_RETURN, new S2C_CommErrorReturn { errorCode = ERR_RMB });
+            return;
+        }
+        c.Drugs[row.id] = cnt + 1;
+        s.Send(Packet.PacketTypeS2C.GS2C_DRUG_INFO, DrugInfo(c, row));
     }
 }

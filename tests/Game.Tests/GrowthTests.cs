@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+public class GrowthTests
+{
+    const string Panel = "UI_JBPMQ/contents/";
+    const string Foster = Panel + "m_tabPrefabs2(Clone)/";
+    const string Drug = Panel + "m_tabPrefabs3(Clone)/drug/";
+    const string MsgOk = "m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)";
+
+    static readonly string[] OpenPanel = { "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/JueSe", "wait 100" };
+
+    static string[] Then(params IEnumerable<string>[] parts)
+    {
+        return parts.SelectMany(p => p).ToArray();
+    }
+
+    static Character Hero(GameRun run)
+    {
+        return run.Server.World.Characters.Single();
+    }
+
+    [Fact]
+    public void TrainingIsPaidInSilverAndKeptWhenSaved()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = run.Play(GameRun.ToTown("alice", "林风", Then(OpenPanel, new[]
+            {
+                "tap UI_JBPMQ/tabs/tab3",
+                "wait 20",
+                "tap " + Foster + "content/fosterBtn",
+                "wait 80",
+                "tap " + Foster + "content/saveBtn",
+                "wait 80",
+                "show " + Foster,
+            })));
+            Character c = Hero(run);
+            Assert.Equal(900, c.Money);
+            Assert.Null(c.FosterOffer);
+            Assert.Contains("value  \"1000\"  \"900\"", shown);
+            Assert.Contains("力量    " + (c.Foster[0] > 0 ? "12+" + c.Foster[0] : "12") + "\"", shown);
+            Assert.Contains("普通培养100银币", shown);
+        }
+    }
+
+    [Fact]
+    public void ADrugBoughtWithGoldRaisesItsCount()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Hero(run).Rmb = 20;
+            string shown = run.Play(GameRun.Login("alice", Then(OpenPanel, new[]
+            {
+                "tap UI_JBPMQ/tabs/tab4",
+                "wait 20",
+                "tap " + Drug + "list/m_itemPrefab(Clone)/add",
+                "wait 10",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Drug,
+            })));
+            Assert.Equal(8, Hero(run).Rmb);
+            Assert.Equal(1, Hero(run).Drugs[3001]);
+            Assert.Contains("力量药剂  1/10", shown);
+            Assert.Contains("力量 +10", shown);
+        }
+    }
+}

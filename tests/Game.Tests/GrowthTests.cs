@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ixtador;
 using Xunit;
 
 public class GrowthTests
@@ -21,12 +22,20 @@ public class GrowthTests
         return run.Server.World.Characters.Single();
     }
 
+    // A new character is made, given what the test needs (stages cleared, features open, money), then logs in again.
+    static string Play(GameRun run, System.Action<Character> given, params IEnumerable<string>[] script)
+    {
+        run.Play(GameRun.ToTown("alice", "林风"));
+        given(Hero(run));
+        return run.Play(GameRun.Login("alice", Then(script)));
+    }
+
     [Fact]
     public void TrainingIsPaidInSilverAndKeptWhenSaved()
     {
         using (GameRun run = new GameRun())
         {
-            string shown = run.Play(GameRun.ToTown("alice", "林风", Then(OpenPanel, new[]
+            string shown = Play(run, c => c.Unlocks.Add((int)Enums.UILockType.ZHUANJIU), OpenPanel, new[]
             {
                 "tap UI_JBPMQ/tabs/tab3",
                 "wait 20",
@@ -35,7 +44,7 @@ public class GrowthTests
                 "tap " + Foster + "content/saveBtn",
                 "wait 80",
                 "show " + Foster,
-            })));
+            });
             Character c = Hero(run);
             Assert.Equal(900, c.Money);
             Assert.Null(c.FosterOffer);
@@ -50,18 +59,16 @@ public class GrowthTests
     {
         using (GameRun run = new GameRun())
         {
-            run.Play(GameRun.ToTown("alice", "林风"));
-            Hero(run).Rmb = 20;
-            string shown = run.Play(GameRun.Login("alice", Then(OpenPanel, new[]
+            string shown = Play(run, c => { c.Unlocks.Add((int)Enums.UILockType.SHIDE); c.Rmb = 20; }, OpenPanel, new[]
             {
                 "tap UI_JBPMQ/tabs/tab4",
                 "wait 20",
                 "tap " + Drug + "list/m_itemPrefab(Clone)/add",
-                "wait 10",
+                "wait 20",
                 "tap " + MsgOk,
                 "wait 80",
                 "show " + Drug,
-            })));
+            });
             Assert.Equal(8, Hero(run).Rmb);
             Assert.Equal(1, Hero(run).Drugs[3001]);
             Assert.Contains("力量药剂  1/10", shown);

@@ -6,11 +6,17 @@ using ixtador;
 
 public partial class Character
 {
-    public int ClearedStage;                        // the last stage cleared (unlocks by UILockConfig.stageID)
+    // Kept by the town jobs too (job-town): at the merge these two and SendUnlocks go, the town's UNLOCK_INFO stays.
+    public List<int> ClearedStages = new List<int>();
+    public List<int> Unlocks = new List<int>();
     public int[] Foster = new int[3];               // trained STR, DEX, INT (FosterType)
     public int[] FosterOffer;                       // the last training's values, until accepted
     public int FosterOfferLevel;
     public Dictionary<int, int> Drugs = new Dictionary<int, int>();   // drug id -> times taken
+    public int Honor;
+    public Dictionary<int, int> Skills = new Dictionary<int, int>();  // skill id -> level learned
+    public int NorSkill = -1;
+    public int SpeSkill = -1;
 }
 
 public partial class GameServer
@@ -19,6 +25,8 @@ public partial class GameServer
     public const int ERR_MONEY = 1;
     public const int ERR_RMB = 2;
     public const int ERR_LEVEL = 4;
+    public const int ERR_HONOR = -9101;
+    public const int ERR_NOT_OPEN = -9102;
 
     static readonly Random ms_random = new Random();
 
@@ -29,6 +37,13 @@ public partial class GameServer
         ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", name + ".protodata")));
         for (int i = 0; i < data.Count; i++) rows.Add(data[i]);
         return rows;
+    }
+
+    // The wallet with what the growth jobs spend besides money and rmb (honor).
+    void SendGrowthWallet(Session s)
+    {
+        Character c = s.Character;
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, honor = c.Honor } });
     }
 
     // Takes money (silver) or rmb (gold) if the character has it; sends the wallet.
@@ -51,14 +66,19 @@ public partial class GameServer
         On<C2S_GetFoster>(Packet.PacketTypeC2S.C2GS_GET_FOSTER, GetFoster);
         On<C2S_AcceptFoster>(Packet.PacketTypeC2S.C2GS_ACCEPT_FOSTER, AcceptFoster);
         On<C2S_UseRmbDrug>(Packet.PacketTypeC2S.C2GS_USE_RMBDRUG, UseRmbDrug);
+        OnEnterGame(SendGrowthWallet);
+        OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_SKILL_PLATE_INFO, SkillPlates(s.Character)));
+        On<C2S_BuySkill>(Packet.PacketTypeC2S.C2GS_BUY_SKILL, BuySkill);
+        On<C2S_EnhanceSkill>(Packet.PacketTypeC2S.C2GS_ENHANCE_SKILL, EnhanceSkill);
+        On<C2S_SelectSkill>(Packet.PacketTypeC2S.C2GS_SELECT_SKILL, SelectSkill);
     }
 
-    // The features open to the character: UILockConfig rows of a stage it has cleared.
+    // The features open to the character (UILockConfig rows of the stages cleared and quests finished).
     void SendUnlocks(Session s)
     {
-        S2C_Get_Unlock_Info info = new S2C_Get_Unlock_Info { stage = s.Character.ClearedStage };
-        foreach (UILockConfig row in Rows<UILockConfig>("UILockConfig"))
-            if (row.finishQuestID == 0 && row.stageID <= s.Character.ClearedStage) info.unlocks.Add((int)row.lockType);
+        Character c = s.Character;
+        S2C_Get_Unlock_Info info = new S2C_Get_Unlock_Info { stage = c.ClearedStages.Count == 0 ? 0 : c.ClearedStages[c.ClearedStages.Count - 1] };
+        info.unlocks.AddRange(c.Unlocks);
         s.Send(Packet.PacketTypeS2C.GS2C_UNLOCK_INFO, info);
     }
 
@@ -158,5 +178,83 @@ public partial class GameServer
         }
         c.Drugs[row.id] = cnt + 1;
         s.Send(Packet.PacketTypeS2C.GS2C_DRUG_INFO, DrugInfo(c, row));
+    }
+
+    // Skills: the job's plates open with their stage; learned (bought) at level 1, raised with honor up to the
+    // character's level, one normal and one special chosen for battle.
+    static int SkillLevel(Character c, SkillPlateConfig plate)
+    {
+        int lv;
+        if (c.Skills.TryGetValue(plate.skillID, out lv)) return lv;
+        return c.ClearedStages.Contains(plate.stageID) ? 0 : -1;
+    }
+
+    static S2C_SkillPlateList SkillPlates(Character c)
+    {
+        S2C_SkillPlateList list = new S2C_SkillPlateList { norSkill = c.NorSkill, speSkill = c.SpeSkill };
+        foreach (SkillPlateConfig plate in Rows<SkillPlateConfig>("SkillPlateConfig"))
+            if (plate.jobid == c.Job) list.skills.Add(new ixtador.SkillPlateData { skillID = plate.skillID, skillLevel = SkillLevel(c, plate) });
+        return list;
+    }
+
+    static SkillPlateConfig Plate(Character c, int skillID)
+    {
+        return Rows<SkillPlateConfig>("SkillPlateConfig").Find(p => p.jobid == c.Job && p.skillID == skillID);
+    }
+
+    void SendSkill(Session s, int result, int skillID)
+    {
+        S2C_EnhanceSkillReturn ret = new S2C_EnhanceSkillReturn { result = result };
+        if (result == 0) ret.skill.Add(new ixtador.SkillPlateData { skillID = skillID, skillLevel = s.Character.Skills[skillID] });
+        s.Send(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, ret);
+    }
+
+    void BuySkill(Session s, C2S_BuySkill m)
+    {
+        Character c = s.Character;
+        SkillPlateConfig plate = Plate(c, m.skillID);
+        if (plate == null || SkillLevel(c, plate) != 0)
+        {
+            SendSkill(s, ERR_NOT_OPEN, m.skillID);
+            return;
+        }
+        c.Skills[m.skillID] = 1;
+        SendSkill(s, 0, m.skillID);
+    }
+
+    void EnhanceSkill(Session s, C2S_EnhanceSkill m)
+    {
+        Character c = s.Character;
+        SkillPlateConfig plate = Plate(c, m.skillID);
+        int lv = plate == null ? -1 : SkillLevel(c, plate);
+        if (lv <= 0 || lv >= c.Level)
+        {
+            SendSkill(s, lv <= 0 ? ERR_NOT_OPEN : ERR_LEVEL, m.skillID);
+            return;
+        }
+        int honor = (int)(plate.k.ToFloat() * (lv + 1) * (lv + 1 + plate.b.ToFloat()));
+        if (c.Honor < honor)
+        {
+            SendSkill(s, ERR_HONOR, m.skillID);
+            return;
+        }
+        c.Honor -= honor;
+        c.Skills[m.skillID] = lv + 1;
+        SendGrowthWallet(s);
+        SendSkill(s, 0, m.skillID);
+    }
+
+    void SelectSkill(Session s, C2S_SelectSkill m)
+    {
+        Character c = s.Character;
+        SkillConfig skill = Rows<SkillConfig>("SkillConfig").Find(r => r.id == m.skillID);
+        if (skill == null || !c.Skills.ContainsKey(m.skillID))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_SELECT_SKILL_RETURN, new S2C_SelectSkillReturn { result = ERR_NOT_OPEN, skillID = m.skillID });
+            return;
+        }
+        if (skill.isSpecial != 0) c.SpeSkill = m.skillID;
+        else c.NorSkill = m.skillID;
+        s.Send(Packet.PacketTypeS2C.GS2C_SELECT_SKILL_RETURN, new S2C_SelectSkillReturn { skillID = m.skillID });
     }
 }

@@ -124,6 +124,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
 
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
@@ -187,10 +188,25 @@ namespace UnityEngine
         public float radius = 0.5f;
         public Vector3 center;
 
+        // A move down stops where the bottom of the capsule meets the first solid collider below it.
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position += motion;
-            return CollisionFlags.None;
+            Vector3 to = transform.position + motion;
+            float bottom = center.y - height * 0.5f;
+            Ray down = new Ray(new Vector3(to.x, transform.position.y + bottom, to.z), Vector3.down);
+            RaycastHit h;
+            float ground = float.NegativeInfinity;
+            if (motion.y < 0f)
+                foreach (GameObject root in SceneGraph.Roots())
+                    foreach (Component c in root.GetComponentsInChildren(typeof(Collider), false))
+                        if (c != this && ((Collider)c).enabled && !((Collider)c).isTrigger && ((Collider)c).Raycast(down, out h, -motion.y) && h.point.y > ground) ground = h.point.y;
+            if (float.IsNegativeInfinity(ground))
+            {
+                transform.position = to;
+                return CollisionFlags.None;
+            }
+            transform.position = new Vector3(to.x, ground - bottom, to.z);
+            return CollisionFlags.Below;
         }
     }
 

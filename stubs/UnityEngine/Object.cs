@@ -541,6 +541,12 @@ namespace UnityEngine
             copy.RemapReferences(map);
             if (parent == null)
             {
+                foreach (Component c in copy.GetComponentsInChildren(typeof(Component), true))
+                {
+                    if (!c.m_unfilled) continue;
+                    c.m_unfilled = false;
+                    Placeholders.Fill(c);
+                }
                 copy.Activate();
                 Placeholders.Tidy(copy);
             }
@@ -617,6 +623,7 @@ namespace UnityEngine
     {
         internal GameObject m_gameObject;
         internal List<KeyValuePair<System.Reflection.FieldInfo, GameObject>> m_placed;
+        internal bool m_unfilled;   // its fields were left for a copy to fill (placeholders nested too deep)
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }

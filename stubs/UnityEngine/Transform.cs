@@ -253,7 +253,11 @@ namespace UnityEngine
 
         internal static void Fill(Component c)
         {
-            if (ms_depth > 1) return;
+            if (ms_depth > 1)
+            {
+                c.m_unfilled = true;
+                return;
+            }
             ms_depth++;
             try
             {

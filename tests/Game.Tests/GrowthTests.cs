@@ -1,6 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using ixtador;
+using ProtoBuf;
 using Xunit;
 
 public class GrowthTests
@@ -10,7 +16,12 @@ public class GrowthTests
     const string Drug = Panel + "m_tabPrefabs3(Clone)/drug/";
     const string MsgOk = "m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)";
 
-    static readonly string[] OpenPanel = { "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/JueSe", "wait 100" };
+    static readonly string[] OpenPanel = OpenDock("JueSe");
+
+    static string[] OpenDock(string button)
+    {
+        return new[] { "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/" + button, "wait 100" };
+    }
 
     static string[] Then(params IEnumerable<string>[] parts)
     {
@@ -74,5 +85,163 @@ public class GrowthTests
             Assert.Contains("力量药剂  1/10", shown);
             Assert.Contains("力量 +10", shown);
         }
+    }
+
+    [Fact]
+    public void SkillsAreLearnedFromTheMasterRaisedWithHonorAndChosen()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c =>
+            {
+                c.ClearedStages.AddRange(new[] { 20010, 20020 });
+                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.com_skill_puton, (int)Enums.UILockType.Skill });
+                c.Level = 5;
+                c.Honor = 100;
+            }, new[]
+            {
+                "wait 600",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnQianWang(Clone)",
+                "wait 400",
+                "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn",
+                "wait 100",
+                "tap UI_SkillGet/contents/base/btn",
+                "wait 80",
+                "tap UI_SkillGet/contents/base/btn",
+                "wait 80",
+                "show UI_SkillGet/contents",
+                "tap UI_SkillGet/closeBtn",
+            }, OpenDock("JiNeng"), new[]
+            {
+                "tap UI_Skill/contents/base/UpBtn",
+                "wait 80",
+                "tap UI_Skill/contents/list/tab1",
+                "wait 20",
+                "tap UI_Skill/contents/base/ChoseSkillBtn",
+                "wait 80",
+                "show UI_Skill",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("恭喜您已经学完了所有技能", shown);
+            Assert.Contains("SkillName  \"战吼\"", shown);
+            Assert.Contains("ChoseSkillBtn  [button disabled]", shown);
+            Assert.Contains("value  \"100\"  \"40\"", shown);
+            Assert.Equal(new Dictionary<int, int> { { 101, 2 }, { 102, 1 } }, hero.Skills);
+            Assert.Equal(101, hero.NorSkill);
+            Assert.Equal(102, hero.SpeSkill);
+        }
+    }
+
+    [Fact]
+    public void SkillsOfStagesNotClearedOrWithoutHonorOrAboveTheLevelAreRefused()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            c.ClearedStages.Add(20010);
+            bob.Send(Packet.PacketTypeC2S.C2GS_BUY_SKILL, new C2S_BuySkill { skillID = 102 });
+            Assert.Equal(GameServer.ERR_NOT_OPEN, bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => true).result);
+            bob.Send(Packet.PacketTypeC2S.C2GS_BUY_SKILL, new C2S_BuySkill { skillID = 101 });
+            bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => m.result == 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_ENHANCE_SKILL, new C2S_EnhanceSkill { skillID = 101 });
+            bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => m.result == GameServer.ERR_LEVEL);
+            c.Level = 3;
+            bob.Send(Packet.PacketTypeC2S.C2GS_ENHANCE_SKILL, new C2S_EnhanceSkill { skillID = 101 });
+            bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => m.result == GameServer.ERR_HONOR);
+            bob.Send(Packet.PacketTypeC2S.C2GS_SELECT_SKILL, new C2S_SelectSkill { skillID = 102 });
+            bob.Wait<S2C_SelectSkillReturn>(Packet.PacketTypeS2C.GS2C_SELECT_SKILL_RETURN, m => m.result == GameServer.ERR_NOT_OPEN);
+            Assert.Equal(1, c.Skills[101]);
+            Assert.Equal(-1, c.SpeSkill);
+        }
+    }
+}
+
+// A plain connection speaking the game's framing: logs in, makes a character (entering the first town), sends
+// requests and finds the replies among what the server sent it.
+sealed class GrowthPlayer : IDisposable
+{
+    readonly TcpClient m_tcp;
+    readonly List<KeyValuePair<int, byte[]>> m_got = new List<KeyValuePair<int, byte[]>>();
+
+    public GrowthPlayer(GameServer server, string account, string name)
+    {
+        m_tcp = new TcpClient("127.0.0.1", server.GamePort);
+        new Thread(Read) { IsBackground = true }.Start();
+        Send(Packet.PacketTypeC2S.C2LS_LOGIN, new User { username = account, password = "secret" });
+        Wait<LoginReturn>(Packet.PacketTypeS2C.LS2C_LOGIN, m => true);
+        Send(Packet.PacketTypeC2S.C2GS_CREATE_CHARACTER, new C2S_CreateCharacter { job = JobType.TANK, username = name });
+        Wait<S2C_LoginEnd>(Packet.PacketTypeS2C.GS2C_LOGIN_END, m => true);
+    }
+
+    public void Send(Packet.PacketTypeC2S type, IExtensible msg)
+    {
+        MemoryStream ms = new MemoryStream();
+        Packet.m_serializer.Serialize(ms, msg);
+        byte[] payload = ms.ToArray();
+        byte[] buf = new byte[payload.Length + 4];
+        buf[0] = (byte)((payload.Length + 2) & 0xff);
+        buf[1] = (byte)((payload.Length + 2) >> 8);
+        buf[2] = (byte)type;
+        Array.Copy(payload, 0, buf, 4, payload.Length);
+        m_tcp.GetStream().Write(buf, 0, buf.Length);
+    }
+
+    // The first message of this type that matches (waiting up to 10 s).
+    public T Wait<T>(Packet.PacketTypeS2C type, Func<T, bool> match)
+    {
+        for (int i = 0; i < 1000; i++)
+        {
+            List<byte[]> got;
+            lock (m_got) got = m_got.Where(m => m.Key == (int)type).Select(m => m.Value).ToList();
+            foreach (byte[] payload in got)
+            {
+                T msg = (T)Packet.m_serializer.Deserialize(new MemoryStream(payload), null, typeof(T));
+                if (match(msg)) return msg;
+            }
+            Thread.Sleep(10);
+        }
+        throw new TimeoutException("no " + type);
+    }
+
+    void Read()
+    {
+        try
+        {
+            Stream s = m_tcp.GetStream();
+            while (true)
+            {
+                byte[] head = ReadBytes(s, 4);
+                byte[] payload = ReadBytes(s, (head[0] | (head[1] << 8)) - 2);
+                if ((head[3] & 2) != 0)
+                {
+                    MemoryStream plain = new MemoryStream();
+                    new InflaterInputStream(new MemoryStream(payload)).CopyTo(plain);
+                    payload = plain.ToArray();
+                }
+                lock (m_got) m_got.Add(new KeyValuePair<int, byte[]>(head[2], payload));
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    static byte[] ReadBytes(Stream s, int count)
+    {
+        byte[] buf = new byte[count];
+        int got = 0;
+        while (got < count)
+        {
+            int n = s.Read(buf, got, count - got);
+            if (n == 0) throw new EndOfStreamException();
+            got += n;
+        }
+        return buf;
+    }
+
+    public void Dispose()
+    {
+        m_tcp.Close();
     }
 }

@@ -155,6 +155,65 @@ public class GrowthTests
             Assert.Equal(-1, c.SpeSkill);
         }
     }
+
+    [Fact]
+    public void TalentPointsArePutInAndClearedTheFirstTimeFree()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Talent = Panel + "m_tabPrefabs1(Clone)/";
+            string shown = Play(run, c => { c.Unlocks.Add((int)Enums.UILockType.WAIHUAN); c.Level = 22; }, OpenPanel, new[]
+            {
+                "tap UI_JBPMQ/tabs/tab2",
+                "wait 30",
+                "tap " + Talent + "contentDes/btnAdd",
+                "wait 80",
+                "show " + Talent + "contentDes",
+                "show " + Talent + "point",
+                "tap " + Talent + "btnClear",
+                "wait 20",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Talent + "point",
+            });
+            Assert.Contains("lv  \"等级：1/5\"", shown);
+            Assert.Contains("每级提升2点力量。", shown);
+            Assert.Contains("point  \"剩余神装点    1\"", shown);
+            Assert.Contains("point  \"剩余神装点    2\"", shown);
+            Assert.Empty(Hero(run).Talents);
+            Assert.Equal(1, Hero(run).TalentClears);
+        }
+    }
+
+    [Fact]
+    public void TrainingDrugsAndTalentsThatCannotBePaidOrAreNotOpenAreRefused()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            bob.Send(Packet.PacketTypeC2S.C2GS_GET_FOSTER, new C2S_GetFoster { fosterLevel = 2 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_FOSTER_ERROR, m => m.errorCode == GameServer.ERR_RMB);
+            bob.Send(Packet.PacketTypeC2S.C2GS_ACCEPT_FOSTER, new C2S_AcceptFoster());
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_FOSTER_ERROR, m => m.errorCode == 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_USE_RMBDRUG, new C2S_UseRmbDrug { drugID = 3001 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DRUG_ERROR_RETURN, m => m.errorCode == GameServer.ERR_RMB);
+            bob.Send(Packet.PacketTypeC2S.C2GS_LEARN_TALENT, new C2S_LearnTalent { talentID = 1 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_TALENT_ERROR, m => m.errorCode == GameServer.ERR_LEVEL);
+            Assert.Equal(1000, c.Money);
+            Assert.Empty(c.Drugs);
+            Assert.Empty(c.Talents);
+
+            // the second clear of the talents costs gold
+            c.Level = 20;
+            c.TalentClears = 1;
+            bob.Send(Packet.PacketTypeC2S.C2GS_LEARN_TALENT, new C2S_LearnTalent { talentID = 1 });
+            bob.Wait<S2C_TalentInfo>(Packet.PacketTypeS2C.GS2C_TALENT_INFO, m => m.talents.Any(t => t.talentID == 1 && t.talentLevel == 1));
+            bob.Send(Packet.PacketTypeC2S.C2GS_CLEAR_TALENT, new C2S_BlankInfo());
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_TALENT_ERROR, m => m.errorCode == GameServer.ERR_RMB);
+            Assert.Equal(1, c.Talents[1]);
+        }
+    }
 }
 
 // A plain connection speaking the game's framing: logs in, makes a character (entering the first town), sends

@@ -17,6 +17,8 @@ public partial class Character
     public Dictionary<int, int> Skills = new Dictionary<int, int>();  // skill id -> level learned
     public int NorSkill = -1;
     public int SpeSkill = -1;
+    public Dictionary<int, int> Talents = new Dictionary<int, int>();   // talent id -> points put in
+    public int TalentClears;
 }
 
 public partial class GameServer
@@ -71,6 +73,9 @@ public partial class GameServer
         On<C2S_BuySkill>(Packet.PacketTypeC2S.C2GS_BUY_SKILL, BuySkill);
         On<C2S_EnhanceSkill>(Packet.PacketTypeC2S.C2GS_ENHANCE_SKILL, EnhanceSkill);
         On<C2S_SelectSkill>(Packet.PacketTypeC2S.C2GS_SELECT_SKILL, SelectSkill);
+        OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_TALENT_INFO, TalentInfo(s.Character, true)));
+        On<C2S_LearnTalent>(Packet.PacketTypeC2S.C2GS_LEARN_TALENT, LearnTalent);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_CLEAR_TALENT, (s, m) => ClearTalent(s));
     }
 
     // The features open to the character (UILockConfig rows of the stages cleared and quests finished).
@@ -256,5 +261,64 @@ public partial class GameServer
         if (skill.isSpecial != 0) c.SpeSkill = m.skillID;
         else c.NorSkill = m.skillID;
         s.Send(Packet.PacketTypeS2C.GS2C_SELECT_SKILL_RETURN, new S2C_SelectSkillReturn { skillID = m.skillID });
+    }
+
+    // Talent (神装): points from level 20 on, put into talents of a line once the lines before hold enough points of
+    // the same kind and the talent before is full; cleared for gold (PayTalent), the first time free.
+    public const int TALENT_BASE_COUNT = 5;
+
+    static S2C_TalentInfo TalentInfo(Character c, bool all)
+    {
+        S2C_TalentInfo info = new S2C_TalentInfo { bInit = all, clearCnt = c.TalentClears };
+        foreach (KeyValuePair<int, int> t in c.Talents) info.talents.Add(new ixtador.TalentInfo { talentID = t.Key, talentLevel = t.Value });
+        return info;
+    }
+
+    static int TalentPoints(Character c)
+    {
+        int used = 0;
+        foreach (int lv in c.Talents.Values) used += lv;
+        return (c.Level >= 20 ? (c.Level - 18) / 2 : 0) - used;
+    }
+
+    void LearnTalent(Session s, C2S_LearnTalent m)
+    {
+        Character c = s.Character;
+        List<TalentConfig> all = Rows<TalentConfig>("TalentConfig");
+        TalentConfig row = all.Find(t => t.id == m.talentID);
+        int lv = 0, pre = 0, below = 0;
+        if (row != null)
+        {
+            c.Talents.TryGetValue(row.id, out lv);
+            c.Talents.TryGetValue(row.preTalentID, out pre);
+            foreach (TalentConfig t in all)
+                if (t.talentType == row.talentType && t.line < row.line && c.Talents.ContainsKey(t.id)) below += c.Talents[t.id];
+        }
+        TalentConfig preRow = row == null ? null : all.Find(t => t.id == row.preTalentID);
+        if (row == null || row.skillID != 0 || lv >= row.maxPoint || below < TALENT_BASE_COUNT * (row.line - 1)
+            || (preRow != null && pre < preRow.maxPoint) || TalentPoints(c) <= 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_TALENT_ERROR, new S2C_CommErrorReturn { errorCode = row != null && TalentPoints(c) <= 0 ? ERR_LEVEL : ERR_NOT_OPEN });
+            return;
+        }
+        c.Talents[row.id] = lv + 1;
+        S2C_TalentInfo info = new S2C_TalentInfo { clearCnt = c.TalentClears };
+        info.talents.Add(new ixtador.TalentInfo { talentID = row.id, talentLevel = lv + 1 });
+        s.Send(Packet.PacketTypeS2C.GS2C_TALENT_INFO, info);
+    }
+
+    void ClearTalent(Session s)
+    {
+        Character c = s.Character;
+        List<PayTalentConfig> pays = Rows<PayTalentConfig>("PayTalentConfig");
+        PayTalentConfig pay = pays.Find(p => p.count == c.TalentClears + 1) ?? pays.Find(p => p.count == -1);
+        if (!Pay(s, 0, pay.rmb))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_TALENT_ERROR, new S2C_CommErrorReturn { errorCode = ERR_RMB });
+            return;
+        }
+        c.Talents.Clear();
+        c.TalentClears++;
+        s.Send(Packet.PacketTypeS2C.GS2C_TALENT_INFO, TalentInfo(c, true));
     }
 }

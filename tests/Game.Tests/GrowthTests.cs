@@ -214,6 +214,112 @@ public class GrowthTests
             Assert.Equal(1, c.Talents[1]);
         }
     }
+
+    [Fact]
+    public void APartnerIsRecruitedAtTheRecruiterForMoneyAndFame()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c =>
+            {
+                c.ClearedStages.Add(20020);
+                c.Unlocks.Add((int)Enums.UILockType.com_pet);
+                c.Fame = 100;
+                c.Money = 6000;
+            }, new[]
+            {
+                "wait 600",
+                "show m_messageBoxPrefab(Clone)/info",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnQianWang(Clone)",
+                "wait 400",
+                "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn",
+                "wait 100",
+                "show UI_PetRecruit/contents/m_petMessPrefab(Clone)/name",
+                "tap UI_PetRecruit/contents/m_petMessPrefab(Clone)/btn",
+                "wait 80",
+                "show UI_PetRecruit",
+            });
+            Assert.Contains("你有新的伙伴可以召唤", shown);
+            Assert.Contains("name  \"火精灵\"", shown);
+            Assert.Contains("petCount  \"伙伴数    1/9\"", shown);
+            Assert.Contains("value  \"6000\"  \"1000\"", shown);
+            Assert.Equal(Pet.PetState.REST, Hero(run).Pets[2].State);
+        }
+    }
+
+    [Fact]
+    public void APartnersSkillIsRaisedWithHonorItIsTrainedAndSentToBattle()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Page = "UI_Pet/";
+            string shown = Play(run, c =>
+            {
+                c.Unlocks.Add((int)Enums.UILockType.com_pet);
+                c.Honor = 100;
+                c.Pets[2] = new GrowthPet { Id = 2, Level = 3 };
+            }, OpenDock("HuanShen"), new[]
+            {
+                "tap " + Page + "m_petSkillPrefab(Clone)/upBtn",
+                "wait 80",
+                "show " + Page + "m_petSkillPrefab(Clone)",
+                "tap " + Page + "contents/tab1",
+                "wait 20",
+                "tap " + Page + "m_petFosterPrefab(Clone)/content/fosterBtn",
+                "wait 80",
+                "tap " + Page + "m_petFosterPrefab(Clone)/content/saveBtn",
+                "wait 80",
+                "show " + Page + "m_petFosterPrefab(Clone)",
+                "tap " + Page + "contents/tab0",
+                "wait 20",
+                "tap " + Page + "m_petAttrPrefab(Clone)/message/btn1",
+                "wait 80",
+                "show " + Page + "m_petAttrPrefab(Clone)/message",
+            });
+            GrowthPet pet = Hero(run).Pets[2];
+            Assert.Contains("lv  \"LV 2级\"", shown);
+            Assert.Contains("value  \"100\"  \"28\"", shown);
+            Assert.Contains("value  \"1000\"  \"700\"", shown);
+            Assert.Contains("物攻资质    " + (pet.Foster[0] > 0 ? "0 +" + pet.Foster[0] : "0") + "\"", shown);
+            Assert.Contains("btn3  [button]", shown);
+            Assert.Equal(2, pet.NorSkillLevel);
+            Assert.Equal(Pet.PetState.BATTLE, pet.State);
+        }
+    }
+
+    [Fact]
+    public void PartnersWithoutFameOrMoneyInBattleOrAtTheirLevelAreRefusedAndAReleasedOneComesBackFree()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 2 });
+            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_FAME);
+            c.Money = 999;
+            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 1 });
+            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_MONEY);
+            Assert.Empty(c.Pets);
+
+            c.Money = 1000;
+            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 1 });
+            bob.Wait<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_NEW_INFO, m => m.pets.Any(x => x.petID == 1));
+            bob.Send(Packet.PacketTypeC2S.C2GS_UPGRADE_PET_SKILL, new C2S_UpgradePetSkill { petID = 1 });
+            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_LEVEL);
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_BATTLE_PET, new C2S_PetInfo { petID = 1 });
+            bob.Wait<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_INFO, m => m.pets.Count == 1 && m.pets[0].state == Pet.PetState.BATTLE);
+            bob.Send(Packet.PacketTypeC2S.C2GS_DISMISS_PET, new C2S_PetInfo { petID = 1 });
+            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_NOT_OPEN);
+
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_BATTLE_PET, new C2S_PetInfo { petID = -1 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_DISMISS_PET, new C2S_PetInfo { petID = 1 });
+            bob.Wait<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_INFO, m => m.pets.Any(x => x.state == Pet.PetState.CALL_BACK));
+            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 1 });
+            bob.All<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_NEW_INFO, m => m.pets.Any(x => x.petID == 1), 2);
+            Assert.Equal(Pet.PetState.REST, c.Pets[1].State);
+            Assert.Equal(0, c.Money);
+        }
+    }
 }
 
 // A plain connection speaking the game's framing: logs in, makes a character (entering the first town), sends
@@ -249,15 +355,18 @@ sealed class GrowthPlayer : IDisposable
     // The first message of this type that matches (waiting up to 10 s).
     public T Wait<T>(Packet.PacketTypeS2C type, Func<T, bool> match)
     {
+        return All(type, match, 1)[0];
+    }
+
+    // The messages of this type that match, once there are at least count of them (waiting up to 10 s).
+    public List<T> All<T>(Packet.PacketTypeS2C type, Func<T, bool> match, int count)
+    {
         for (int i = 0; i < 1000; i++)
         {
             List<byte[]> got;
             lock (m_got) got = m_got.Where(m => m.Key == (int)type).Select(m => m.Value).ToList();
-            foreach (byte[] payload in got)
-            {
-                T msg = (T)Packet.m_serializer.Deserialize(new MemoryStream(payload), null, typeof(T));
-                if (match(msg)) return msg;
-            }
+            List<T> found = got.Select(p => (T)Packet.m_serializer.Deserialize(new MemoryStream(p), null, typeof(T))).Where(match).ToList();
+            if (found.Count >= count) return found;
             Thread.Sleep(10);
         }
         throw new TimeoutException("no " + type);

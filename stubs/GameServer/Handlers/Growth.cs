@@ -19,6 +19,21 @@ public partial class Character
     public int SpeSkill = -1;
     public Dictionary<int, int> Talents = new Dictionary<int, int>();   // talent id -> points put in
     public int TalentClears;
+    public int Fame;
+    public Dictionary<int, GrowthPet> Pets = new Dictionary<int, GrowthPet>();   // the partners recruited (and released)
+}
+
+// A partner: its level, state (Pet.PetState), skill levels and trained attributes (PATK, MATK, HIT, CRI, PEN, SPEED).
+public class GrowthPet
+{
+    public int Id;
+    public int Level = 1;
+    public int Exp;
+    public Pet.PetState State = Pet.PetState.REST;
+    public int NorSkillLevel = 1;
+    public int BackSkillLevel = 1;
+    public int[] Foster = new int[6];
+    public int[] FosterOffer;
 }
 
 public partial class GameServer
@@ -29,6 +44,7 @@ public partial class GameServer
     public const int ERR_LEVEL = 4;
     public const int ERR_HONOR = -9101;
     public const int ERR_NOT_OPEN = -9102;
+    public const int ERR_FAME = -9103;
 
     static readonly Random ms_random = new Random();
 
@@ -41,11 +57,11 @@ public partial class GameServer
         return rows;
     }
 
-    // The wallet with what the growth jobs spend besides money and rmb (honor).
+    // The wallet with what the growth jobs spend besides money and rmb (honor, fame).
     void SendGrowthWallet(Session s)
     {
         Character c = s.Character;
-        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, honor = c.Honor } });
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, honor = c.Honor, fame = c.Fame } });
     }
 
     // Takes money (silver) or rmb (gold) if the character has it; sends the wallet.
@@ -55,7 +71,7 @@ public partial class GameServer
         if (c.Money < money || c.Rmb < rmb) return false;
         c.Money -= money;
         c.Rmb -= rmb;
-        SendWallet(s);
+        SendGrowthWallet(s);
         return true;
     }
 
@@ -76,6 +92,14 @@ public partial class GameServer
         OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_TALENT_INFO, TalentInfo(s.Character, true)));
         On<C2S_LearnTalent>(Packet.PacketTypeC2S.C2GS_LEARN_TALENT, LearnTalent);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_CLEAR_TALENT, (s, m) => ClearTalent(s));
+        OnEnterGame(SendPets);
+        On<C2S_GetCanRecruitInfo>(Packet.PacketTypeC2S.C2GS_GET_CAN_RECRUIT_PET, (s, m) => s.Send(Packet.PacketTypeS2C.GS2C_CAN_RECRUIT_PET_INFO, Recruitable(s.Character)));
+        On<C2S_RecruitPet>(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, RecruitPet);
+        On<C2S_PetInfo>(Packet.PacketTypeC2S.C2GS_SET_BATTLE_PET, SetBattlePet);
+        On<C2S_PetInfo>(Packet.PacketTypeC2S.C2GS_DISMISS_PET, DismissPet);
+        On<C2S_UpgradePetSkill>(Packet.PacketTypeC2S.C2GS_UPGRADE_PET_SKILL, UpgradePetSkill);
+        On<C2S_GetPetFoster>(Packet.PacketTypeC2S.C2GS_PET_GET_FOSTER, GetPetFoster);
+        On<C2S_AcceptPetFoster>(Packet.PacketTypeC2S.C2GS_PET_ACCEPT_FOSTER, AcceptPetFoster);
     }
 
     // The features open to the character (UILockConfig rows of the stages cleared and quests finished).
@@ -320,5 +344,202 @@ public partial class GameServer
         c.Talents.Clear();
         c.TalentClears++;
         s.Send(Packet.PacketTypeS2C.GS2C_TALENT_INFO, TalentInfo(c, true));
+    }
+
+    // Partners (伙伴): recruited from the recruiter for money once the fame is there (a released one comes back free),
+    // one fights beside the player; their skills rise with honor up to their level; trained like the player.
+    public const int PET_MAX_COUNT = 9;
+
+    static Pet PetOf(GrowthPet p)
+    {
+        return new Pet
+        {
+            petID = p.Id, lv = p.Level, exp = p.Exp, state = p.State, norSkillLv = p.NorSkillLevel, backSkillLv = p.BackSkillLevel,
+            attrPATK = p.Foster[0], attrMATK = p.Foster[1], attrHIT = p.Foster[2], attrCRI = p.Foster[3], attrPEN = p.Foster[4], attrSpeed = p.Foster[5],
+        };
+    }
+
+    static S2C_PetInfo PetInfo(params GrowthPet[] pets)
+    {
+        S2C_PetInfo info = new S2C_PetInfo();
+        foreach (GrowthPet p in pets) info.pets.Add(PetOf(p));
+        return info;
+    }
+
+    // The partners not recruited: recruitable when the fame is there; released ones can be called back.
+    static S2C_PetInfo Recruitable(Character c)
+    {
+        S2C_PetInfo info = new S2C_PetInfo();
+        foreach (PetConfig row in Rows<PetConfig>("PetConfig"))
+        {
+            GrowthPet p;
+            if (c.Pets.TryGetValue(row.id, out p))
+            {
+                if (p.State == Pet.PetState.CALL_BACK) info.pets.Add(PetOf(p));
+                continue;
+            }
+            info.pets.Add(PetOf(new GrowthPet { Id = row.id, State = c.Fame >= row.needFame ? Pet.PetState.NEW : Pet.PetState.CannotRecruit }));
+        }
+        return info;
+    }
+
+    // On entering: the partners owned; once partners are open, those that can be recruited are new to the player.
+    void SendPets(Session s)
+    {
+        Character c = s.Character;
+        s.Send(Packet.PacketTypeS2C.GS2C_PET_INFO, PetInfo(new List<GrowthPet>(c.Pets.Values).ToArray()));
+        if (!c.Unlocks.Contains((int)Enums.UILockType.com_pet)) return;
+        S2C_PetInfo news = Recruitable(c);
+        news.pets.RemoveAll(p => p.state != Pet.PetState.NEW);
+        if (news.pets.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_PET_NEW_INFO, news);
+    }
+
+    void PetError(Session s, int code)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, new S2C_PetErrReturn { errCode = code });
+    }
+
+    GrowthPet OwnedPet(Character c, int petID)
+    {
+        GrowthPet p;
+        return c.Pets.TryGetValue(petID, out p) && (p.State == Pet.PetState.REST || p.State == Pet.PetState.BATTLE) ? p : null;
+    }
+
+    void RecruitPet(Session s, C2S_RecruitPet m)
+    {
+        Character c = s.Character;
+        PetConfig row = Rows<PetConfig>("PetConfig").Find(r => r.id == m.petID);
+        GrowthPet p;
+        c.Pets.TryGetValue(m.petID, out p);
+        int owned = 0;
+        foreach (GrowthPet o in c.Pets.Values) if (o.State == Pet.PetState.REST || o.State == Pet.PetState.BATTLE) owned++;
+        if (row == null || (p != null && p.State != Pet.PetState.CALL_BACK) || owned >= PET_MAX_COUNT)
+        {
+            PetError(s, ERR_NOT_OPEN);
+            return;
+        }
+        if (p == null)
+        {
+            if (c.Fame < row.needFame)
+            {
+                PetError(s, ERR_FAME);
+                return;
+            }
+            if (!Pay(s, row.needMoney, 0))
+            {
+                PetError(s, ERR_MONEY);
+                return;
+            }
+            p = new GrowthPet { Id = row.id };
+            c.Pets[row.id] = p;
+        }
+        p.State = Pet.PetState.REST;
+        s.Send(Packet.PacketTypeS2C.GS2C_PET_NEW_INFO, PetInfo(p));
+    }
+
+    void SetBattlePet(Session s, C2S_PetInfo m)
+    {
+        Character c = s.Character;
+        GrowthPet p = OwnedPet(c, m.petID);
+        if (p == null && m.petID != -1)
+        {
+            PetError(s, ERR_NOT_OPEN);
+            return;
+        }
+        List<GrowthPet> changed = new List<GrowthPet>();
+        foreach (GrowthPet o in c.Pets.Values)
+        {
+            if (o.State != Pet.PetState.BATTLE || o == p) continue;
+            o.State = Pet.PetState.REST;
+            changed.Add(o);
+        }
+        if (p != null)
+        {
+            p.State = Pet.PetState.BATTLE;
+            changed.Add(p);
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_PET_INFO, PetInfo(changed.ToArray()));
+    }
+
+    void DismissPet(Session s, C2S_PetInfo m)
+    {
+        GrowthPet p = OwnedPet(s.Character, m.petID);
+        if (p == null || p.State == Pet.PetState.BATTLE)
+        {
+            PetError(s, ERR_NOT_OPEN);
+            return;
+        }
+        p.State = Pet.PetState.CALL_BACK;
+        s.Send(Packet.PacketTypeS2C.GS2C_PET_INFO, PetInfo(p));
+    }
+
+    void UpgradePetSkill(Session s, C2S_UpgradePetSkill m)
+    {
+        Character c = s.Character;
+        GrowthPet p = OwnedPet(c, m.petID);
+        if (p == null)
+        {
+            PetError(s, ERR_NOT_OPEN);
+            return;
+        }
+        PetConfig row = Rows<PetConfig>("PetConfig").Find(r => r.id == p.Id);
+        bool nor = m.skillType == C2S_UpgradePetSkill.SkillType.SkillType_Nor;
+        int lv = nor ? p.NorSkillLevel : p.BackSkillLevel;
+        float k = (nor ? row.norK : row.backK).ToFloat(), b = (nor ? row.norB : row.backB).ToFloat();
+        int honor = (int)(k * (lv + 1) * (lv + 1 + b));
+        if (lv >= p.Level)
+        {
+            PetError(s, ERR_LEVEL);
+            return;
+        }
+        if (c.Honor < honor)
+        {
+            PetError(s, ERR_HONOR);
+            return;
+        }
+        c.Honor -= honor;
+        if (nor) p.NorSkillLevel++;
+        else p.BackSkillLevel++;
+        SendGrowthWallet(s);
+        s.Send(Packet.PacketTypeS2C.GS2C_PET_INFO, PetInfo(p));
+    }
+
+    void GetPetFoster(Session s, C2S_GetPetFoster m)
+    {
+        GrowthPet p = OwnedPet(s.Character, m.petID);
+        PetFosterConfig row = Rows<PetFosterConfig>("PetFosterConfig").Find(r => r.id == m.fosterLevel);
+        if (p == null || row == null)
+        {
+            PetError(s, ERR_NOT_OPEN);
+            return;
+        }
+        int money = row.needMoneyByLevel * p.Level;
+        if (!Pay(s, money, row.needRmb))
+        {
+            PetError(s, money > 0 ? ERR_MONEY : ERR_RMB);
+            return;
+        }
+        int max = (int)((p.Level * row.maxK + row.maxB) * row.maxP.ToFloat());
+        p.FosterOffer = new int[6];
+        for (int i = 0; i < 6; i++)
+            p.FosterOffer[i] = m.locks.Contains(i) ? p.Foster[i] : Math.Max(0, Math.Min(max, p.Foster[i] + ms_random.Next(row.minVal, row.minVal + 5)));
+        s.Send(Packet.PacketTypeS2C.GS2C_PET_FOSTER_RANDOM, new S2C_PetFosterReturn
+        {
+            petID = p.Id, fosterLevel = row.id,
+            attrPATK = p.FosterOffer[0], attrMATK = p.FosterOffer[1], attrHIT = p.FosterOffer[2], attrCRI = p.FosterOffer[3], attrPEN = p.FosterOffer[4], attrSpeed = p.FosterOffer[5],
+        });
+    }
+
+    void AcceptPetFoster(Session s, C2S_AcceptPetFoster m)
+    {
+        GrowthPet p = OwnedPet(s.Character, m.petID);
+        if (p == null || p.FosterOffer == null)
+        {
+            PetError(s, ERR_NOT_OPEN);
+            return;
+        }
+        p.Foster = p.FosterOffer;
+        p.FosterOffer = null;
+        s.Send(Packet.PacketTypeS2C.GS2C_PET_INFO, PetInfo(p));
     }
 }

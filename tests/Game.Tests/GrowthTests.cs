@@ -320,6 +320,83 @@ public class GrowthTests
             Assert.Equal(0, c.Money);
         }
     }
+
+    [Fact]
+    public void StonesAreDugInTheMinePickedIntoTheBagAndBrokenIntoClips()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Hole = "m_stoneHoleWindow(Clone)/content/";
+            string shown = Play(run, c => c.HoleStones[0] = 91002, OpenDock("BaoShi"), new[]
+            {
+                "tap UI_StoneBag/contents/btnGo",
+                "wait 80",
+                "tap " + Hole + "grid/stone0/btn",
+                "wait 80",
+                "tap " + Hole + "holes/btn0",
+                "wait 80",
+                "show " + Hole + "count",
+                "tap " + Hole + "enterBag",
+                "wait 30",
+                "tap UI_StoneBag/contents/m_bagPrefab(Clone)/m_rBtnPrefab(Clone)",
+                "wait 20",
+                "show UI_StoneBag/contents/m_stoneMessPrefab(Clone)/name",
+                "tap UI_StoneBag/contents/m_stoneMessPrefab(Clone)/btnCJ",
+                "wait 80",
+                "show UI_StoneBag/contents/clip",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("今日你还可以免费狩猎 2 次", shown);
+            Assert.Contains("name  \"蓝宝石 LV1\"", shown);
+            Assert.Contains("clip  \"宝石碎片  4\"", shown);
+            Assert.Single(hero.HoleStones);
+            Assert.Empty(hero.StoneBag);
+            Assert.Equal(4, hero.Clips);
+            Assert.Equal(1200, hero.Money);
+        }
+    }
+
+    [Fact]
+    public void DiggingWithoutMoneyClosedHolesAndAFullBagAreRefusedEatenStonesLevelUpAndTheBagIsExtendedForGold()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            c.FreeDigs = 0;
+            c.Money = 999;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STONE_DIG, new C2S_DigStone { holeLevel = 1 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_MONEY);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STONE_DIG, new C2S_DigStone { holeLevel = 3 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_NOT_OPEN);
+            Assert.Empty(c.HoleStones);
+
+            c.StoneBagSize = 2;
+            c.HoleStones[0] = 91002;
+            c.HoleStones[1] = 91998;
+            c.HoleStones[2] = 91002;
+            c.Stones[1] = new ixtador.StoneInfo { index = 1, id = 91002, level = 1, exp = 190 };
+            c.StoneBag[0] = 1;
+            c.NextStone = 2;
+            bob.Send(Packet.PacketTypeC2S.C2GS_PICK_STONE, new C2S_StoneHoleIndex { index = 1 });
+            bob.Wait<S2C_StoneInfo>(Packet.PacketTypeS2C.GS2C_STONE_INFO, m => m.bags.Any(b => b.slot == 1));
+            bob.Send(Packet.PacketTypeC2S.C2GS_PICK_STONE, new C2S_StoneHoleIndex { index = 2 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_BAG_FULL);
+            bob.Send(Packet.PacketTypeC2S.C2GS_EAT_STONE, new C2S_EatStone { eaterSlot = 0, targetSlot = 1 });
+            ixtador.StoneInfo eater = bob.Wait<S2C_StoneInfo>(Packet.PacketTypeS2C.GS2C_STONE_INFO, m => m.stones.Any(x => x.index == 1)).stones[0];
+            Assert.Equal(2, eater.level);
+            Assert.Equal(40, eater.exp);
+            Assert.Single(c.StoneBag);
+
+            c.StoneBagSize = 8;
+            bob.Send(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, new C2S_ExtendStoneBag { slot = 9 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_RMB);
+            c.Rmb = 100;
+            bob.Send(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, new C2S_ExtendStoneBag { slot = 9 });
+            Assert.Equal(10, bob.Wait<S2C_StoneBagExtend>(Packet.PacketTypeS2C.GS2C_STONE_BAG_EXTEND, m => true).totalBagCount);
+            Assert.Equal(100 - 5 - 10, c.Rmb);
+        }
+    }
 }
 
 // A plain connection speaking the game's framing: logs in, makes a character (entering the first town), sends

@@ -21,6 +21,14 @@ public partial class Character
     public int TalentClears;
     public int Fame;
     public Dictionary<int, GrowthPet> Pets = new Dictionary<int, GrowthPet>();   // the partners recruited (and released)
+    public int HoleLevel = 1;                                           // the deepest mine hole open
+    public int FreeDigs = 3;
+    public Dictionary<int, int> HoleStones = new Dictionary<int, int>();  // place in the mine -> stone id
+    public Dictionary<int, ixtador.StoneInfo> Stones = new Dictionary<int, ixtador.StoneInfo>();   // stone index -> stone
+    public Dictionary<int, int> StoneBag = new Dictionary<int, int>();    // bag slot -> stone index
+    public int StoneBagSize = 8;
+    public int Clips;
+    public int NextStone = 1;
 }
 
 // A partner: its level, state (Pet.PetState), skill levels and trained attributes (PATK, MATK, HIT, CRI, PEN, SPEED).
@@ -45,6 +53,7 @@ public partial class GameServer
     public const int ERR_HONOR = -9101;
     public const int ERR_NOT_OPEN = -9102;
     public const int ERR_FAME = -9103;
+    public const int ERR_BAG_FULL = 3;
 
     static readonly Random ms_random = new Random();
 
@@ -100,6 +109,14 @@ public partial class GameServer
         On<C2S_UpgradePetSkill>(Packet.PacketTypeC2S.C2GS_UPGRADE_PET_SKILL, UpgradePetSkill);
         On<C2S_GetPetFoster>(Packet.PacketTypeC2S.C2GS_PET_GET_FOSTER, GetPetFoster);
         On<C2S_AcceptPetFoster>(Packet.PacketTypeC2S.C2GS_PET_ACCEPT_FOSTER, AcceptPetFoster);
+        OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_STONE_TOTAL_INFO, StoneTotal(s.Character)));
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_HOLE_INFO, (s, m) => SendHole(s));
+        On<C2S_DigStone>(Packet.PacketTypeC2S.C2GS_STONE_DIG, DigStone);
+        On<C2S_StoneHoleIndex>(Packet.PacketTypeC2S.C2GS_PICK_STONE, PickStone);
+        On<C2S_StoneHoleIndex>(Packet.PacketTypeC2S.C2GS_SELL_HOLE, SellHoleStone);
+        On<C2S_SellStone>(Packet.PacketTypeC2S.C2GS_SELL_STONE, SellStone);
+        On<C2S_EatStone>(Packet.PacketTypeC2S.C2GS_EAT_STONE, EatStone);
+        On<C2S_ExtendStoneBag>(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, ExtendStoneBag);
     }
 
     // The features open to the character (UILockConfig rows of the stages cleared and quests finished).
@@ -541,5 +558,195 @@ public partial class GameServer
         p.Foster = p.FosterOffer;
         p.FosterOffer = null;
         s.Send(Packet.PacketTypeS2C.GS2C_PET_INFO, PetInfo(p));
+    }
+
+    // Stones (宝石): dug in the mine holes (free a few times, else for money; a dig may open the next hole), the
+    // common ones sold there, the others picked into the stone bag, where one eats another for experience or is
+    // broken into clips; the bag is extended for gold.
+    public const int HOLE_MAX_STONES = 20;
+    public const int STONE_MAX_LEVEL = 10;
+
+    static S2C_StoneTotalInfo StoneTotal(Character c)
+    {
+        S2C_StoneTotalInfo info = new S2C_StoneTotalInfo { clipCnt = c.Clips, totalBagCount = c.StoneBagSize };
+        foreach (KeyValuePair<int, int> b in c.StoneBag)
+        {
+            info.stones.Add(c.Stones[b.Value]);
+            info.bags.Add(new StoneSlotInfo { slot = b.Key, stoneIndex = b.Value });
+        }
+        return info;
+    }
+
+    void SendHole(Session s)
+    {
+        Character c = s.Character;
+        S2C_StoneHoleInfo info = new S2C_StoneHoleInfo { holeLevel = c.HoleLevel, freeCnt = c.FreeDigs };
+        foreach (KeyValuePair<int, int> h in c.HoleStones) info.stones.Add(new HoleStoneInfo { index = h.Key, stoneID = h.Value });
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_HOLE_INFO, info);
+    }
+
+    void StoneError(Session s, int code)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_ERROR, new S2C_CommErrorReturn { errorCode = code });
+    }
+
+    void DigStone(Session s, C2S_DigStone m)
+    {
+        Character c = s.Character;
+        HoleConfig hole = Rows<HoleConfig>("HoleConfig").Find(h => h.id == m.holeLevel);
+        if (hole == null || (m.holeLevel != 1 && m.holeLevel != c.HoleLevel) || c.HoleStones.Count >= HOLE_MAX_STONES)
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
+        if (c.FreeDigs > 0) c.FreeDigs--;
+        else if (!Pay(s, hole.needMoney, 0))
+        {
+            StoneError(s, ERR_MONEY);
+            return;
+        }
+        // deeper holes give the better stones more often; the next hole opens half the time
+        List<StoneConfig> stones = Rows<StoneConfig>("StoneConfig");
+        List<StoneConfig> good = stones.FindAll(r => r.quality > 1);
+        List<StoneConfig> common = stones.FindAll(r => r.quality == 1);
+        List<StoneConfig> from = good.Count > 0 && ms_random.Next(10) < 2 * m.holeLevel ? good : common;
+        int place = 0;
+        while (c.HoleStones.ContainsKey(place)) place++;
+        c.HoleStones[place] = from[ms_random.Next(from.Count)].id;
+        c.HoleLevel = ms_random.Next(2) == 0 ? Math.Min(m.holeLevel + 1, Rows<HoleConfig>("HoleConfig").Count) : 1;
+        SendHole(s);
+    }
+
+    // The stone at this place of the mine (-1: every stone but the common ones) into the free slots of the bag.
+    void PickStone(Session s, C2S_StoneHoleIndex m)
+    {
+        Character c = s.Character;
+        List<StoneConfig> stones = Rows<StoneConfig>("StoneConfig");
+        List<int> places = new List<int>();
+        foreach (KeyValuePair<int, int> h in c.HoleStones)
+            if (h.Key == m.index || (m.index == -1 && stones.Find(r => r.id == h.Value).quality > 1)) places.Add(h.Key);
+        if (places.Count == 0)
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
+        S2C_StoneInfo info = new S2C_StoneInfo();
+        foreach (int place in places)
+        {
+            int slot = 0;
+            while (slot < c.StoneBagSize && c.StoneBag.ContainsKey(slot)) slot++;
+            if (slot >= c.StoneBagSize) break;
+            ixtador.StoneInfo stone = new ixtador.StoneInfo { index = c.NextStone++, id = c.HoleStones[place], level = 1 };
+            c.Stones[stone.index] = stone;
+            c.StoneBag[slot] = stone.index;
+            c.HoleStones.Remove(place);
+            info.stones.Add(stone);
+            info.bags.Add(new StoneSlotInfo { slot = slot, stoneIndex = stone.index });
+        }
+        if (info.stones.Count == 0)
+        {
+            StoneError(s, ERR_BAG_FULL);
+            return;
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+        SendHole(s);
+    }
+
+    // The stone at this place of the mine (-1: every common one) sold for its price.
+    void SellHoleStone(Session s, C2S_StoneHoleIndex m)
+    {
+        Character c = s.Character;
+        List<StoneConfig> stones = Rows<StoneConfig>("StoneConfig");
+        int money = 0;
+        foreach (KeyValuePair<int, int> h in new List<KeyValuePair<int, int>>(c.HoleStones))
+        {
+            StoneConfig row = stones.Find(r => r.id == h.Value);
+            if (h.Key != m.index && (m.index != -1 || row.quality != 1)) continue;
+            money += row.sellPrice;
+            c.HoleStones.Remove(h.Key);
+        }
+        if (money == 0)
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
+        c.Money += money;
+        SendGrowthWallet(s);
+        SendHole(s);
+    }
+
+    // A stone of the bag (equipIndex 0) broken into clips and money.
+    void SellStone(Session s, C2S_SellStone m)
+    {
+        Character c = s.Character;
+        int index;
+        if (m.equipIndex != 0 || !c.StoneBag.TryGetValue(m.equipSlot, out index))
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
+        StoneConfig row = Rows<StoneConfig>("StoneConfig").Find(r => r.id == c.Stones[index].id);
+        c.StoneBag.Remove(m.equipSlot);
+        c.Stones.Remove(index);
+        c.Clips += row.sellClip;
+        c.Money += row.sellPrice;
+        S2C_StoneInfo info = new S2C_StoneInfo();
+        info.bags.Add(new StoneSlotInfo { slot = m.equipSlot, stoneIndex = 0 });
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_CLIP_INFO, new S2C_StoneClipInfo { count = c.Clips });
+        SendGrowthWallet(s);
+    }
+
+    // A stone of the bag eats another: their experience and the eaten one's worth; levels up as it fills.
+    void EatStone(Session s, C2S_EatStone m)
+    {
+        Character c = s.Character;
+        int eater, target;
+        if (m.eaterIndex != 0 || m.targetIndex != 0 || m.eaterSlot == m.targetSlot
+            || !c.StoneBag.TryGetValue(m.eaterSlot, out eater) || !c.StoneBag.TryGetValue(m.targetSlot, out target))
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
+        List<StoneConfig> rows = Rows<StoneConfig>("StoneConfig");
+        ixtador.StoneInfo main = c.Stones[eater], food = c.Stones[target];
+        StoneConfig mainRow = rows.Find(r => r.id == main.id);
+        if (mainRow.needExp == 0 || main.level >= STONE_MAX_LEVEL)
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
+        main.exp += food.exp + rows.Find(r => r.id == food.id).eatExp;
+        while (main.level < STONE_MAX_LEVEL && main.exp >= (1 << (main.level - 1)) * mainRow.needExp)
+        {
+            main.exp -= (1 << (main.level - 1)) * mainRow.needExp;
+            main.level++;
+        }
+        c.StoneBag.Remove(m.targetSlot);
+        c.Stones.Remove(target);
+        S2C_StoneInfo info = new S2C_StoneInfo();
+        info.stones.Add(main);
+        info.bags.Add(new StoneSlotInfo { slot = m.targetSlot, stoneIndex = 0 });
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+    }
+
+    // The bag opened up to this slot, each new slot dearer (PayConfig.stoneExtendRmb).
+    void ExtendStoneBag(Session s, C2S_ExtendStoneBag m)
+    {
+        Character c = s.Character;
+        int rmb = 0;
+        for (int i = c.StoneBagSize; i <= m.slot; i++) rmb += (i - 8 + 1) * Rows<PayConfig>("PayConfig")[0].stoneExtendRmb;
+        if (m.slot < c.StoneBagSize || m.slot >= 16)
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
+        if (!Pay(s, 0, rmb))
+        {
+            StoneError(s, ERR_RMB);
+            return;
+        }
+        c.StoneBagSize = m.slot + 1;
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_BAG_EXTEND, new S2C_StoneBagExtend { totalBagCount = c.StoneBagSize });
     }
 }

@@ -221,6 +221,13 @@ namespace UnityEngine
                 if (v[2] == "layer") c.gameObject.layer = int.Parse(v[3]);
                 FieldInfo f = c.GetType().GetField(v[2]);
                 if (f == null) continue;
+                if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    System.Collections.IList l = (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+                    for (int i = int.Parse(v[3]); i > 0; i--) l.Add(null);
+                    f.SetValue(c, l);
+                    continue;
+                }
                 if (f.FieldType.IsArray)
                 {
                     Array a = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(v[3]));
@@ -599,6 +606,13 @@ namespace UnityEngine
                         GameObject go = v as GameObject;
                         if (comp != null && map.ContainsKey(comp)) f.SetValue(cc, map[comp]);
                         else if (go != null && goMap.ContainsKey(go)) f.SetValue(cc, goMap[go]);
+                        else if (v is IList && f.FieldType.IsGenericType && !f.FieldType.GetGenericArguments()[0].IsValueType)
+                        {
+                            IList list = (IList)Activator.CreateInstance(f.FieldType);
+                            foreach (object e in (IList)v)
+                                list.Add(e is Component && map.ContainsKey((Component)e) ? map[(Component)e] : e is GameObject && goMap.ContainsKey((GameObject)e) ? goMap[(GameObject)e] : e);
+                            f.SetValue(cc, list);
+                        }
                     }
             }
         }

@@ -248,6 +248,8 @@ namespace UnityEngine
         {
             string[] parts = rule.Split(':');
             Type held = SceneGraph.FindType(parts[0]);
+            if (t == typeof(GameObject) && held != null && typeof(Component).IsAssignableFrom(held))
+                return ((Component)Make(held, parts.Length > 1 ? parts[1] : name, null)).gameObject;
             return Make(held != null && t.IsAssignableFrom(held) ? held : t, parts.Length > 1 ? parts[1] : name, null);
         }
 
@@ -282,6 +284,13 @@ namespace UnityEngine
                             continue;
                         }
                         Type ft = f.FieldType;
+                        if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneObject(ft.GetGenericArguments()[0]))
+                        {
+                            System.Collections.IList l = (System.Collections.IList)f.GetValue(c);
+                            for (int i = 0; l != null && i < l.Count; i++)
+                                if (l[i] == null) l[i] = Make(ft.GetGenericArguments()[0], f.Name + i, prefab ? null : c.transform);
+                            continue;
+                        }
                         if (!IsSceneObject(ft) || f.GetValue(c) != null) continue;
                         object made = held != null ? MakeHeld(ft, held[0], f.Name) : Make(ft, f.Name, prefab ? null : c.transform);
                         f.SetValue(c, made);

@@ -397,6 +397,87 @@ public class GrowthTests
             Assert.Equal(100 - 5 - 10, c.Rmb);
         }
     }
+
+    [Fact]
+    public void TheGuardianIsTrainedWithGuardianCoinsFromTheHelperAndItsCoolDownClearedForGold()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Guardian = "UI_Star/m_xingXiangPrefab(Clone)/";
+            string shown = Play(run, c =>
+            {
+                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.UI_STAR, (int)Enums.UILockType.UILockType_AssistantButton });
+                c.Star = 100;
+                c.Level = 5;
+                c.Rmb = 10;
+            }, new[]
+            {
+                "wait 50",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 50",
+                "show UI_Help(Clone)/contents/list",
+                "tap UI_Help(Clone)/contents/list/m_itemPrefab(Clone)/m_QianWangPrefab(Clone)",
+                "wait 100",
+                "tap " + Guardian + "m_addBtn",
+                "wait 80",
+                "show UI_Star",
+                "tap " + Guardian + "m_coolDownBtn",
+                "wait 20",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Guardian,
+            });
+            Character hero = Hero(run);
+            Assert.Contains("今日还可以进行升级守护5次", shown);
+            Assert.Contains("m_lvT  \"守护等级：2级\"", shown);
+            Assert.Contains("m_countT  \"今日还可提升守护经验：4次\"", shown);
+            Assert.Contains("value  \"100\"  \"90\"", shown);
+            Assert.Contains("m_coolDownBtn  [button]", shown);
+            Assert.Contains("m_coolDownBtn  [button hidden]", shown.Substring(shown.LastIndexOf("m_xingXiangPrefab(Clone)")));
+            Assert.Equal(2, hero.StarLevel);
+            Assert.Equal(5, hero.Rmb);
+            Assert.Equal(0, hero.StarCoolUntil);
+        }
+    }
+
+    [Fact]
+    public void GuardianTrainingAboveTheLevelInCoolDownOrWithoutCoinsIsRefusedAndOpenStarsAreRefreshedAndRaisedForGold()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_LEVEL);
+            c.Level = 5;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_STAR);
+            c.Star = 20;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
+            bob.Wait<S2C_StarLevelInfo>(Packet.PacketTypeS2C.GS2C_STAR_LEVEL_INFO, m => m.starLevel == 2 && m.coolDown > 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN);
+            Assert.Equal(10, c.Star);
+
+            // the second star opens at guardian level 10; a slot is refreshed before it is raised
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, new C2S_StarRefresh { starID = 2, slot = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_FOSTER, new C2S_StarRefresh { starID = 1, slot = 1 });
+            bob.All<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN, 3);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, new C2S_StarRefresh { starID = 1, slot = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_RMB);
+            c.Rmb = 15;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, new C2S_StarRefresh { starID = 1, slot = 1 });
+            List<int> refreshed = bob.Wait<S2C_StarItemInfo>(Packet.PacketTypeS2C.GS2C_STAR_ITEM_INFO, m => m.stars.Count == 1).stars[0].starData;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_FOSTER, new C2S_StarRefresh { starID = 1, slot = 1 });
+            List<int> raised = bob.All<S2C_StarItemInfo>(Packet.PacketTypeS2C.GS2C_STAR_ITEM_INFO, m => m.stars.Count == 1, 2)[1].stars[0].starData;
+            Assert.Equal(1, refreshed[0]);
+            Assert.Contains(refreshed[1] / 10, new[] { 1, 2 });
+            Assert.Equal(refreshed[1], raised[1]);
+            Assert.True(raised[2] >= refreshed[2]);
+            Assert.Equal(0, c.Rmb);
+        }
+    }
 }
 
 // A plain connection speaking the game's framing: logs in, makes a character (entering the first town), sends

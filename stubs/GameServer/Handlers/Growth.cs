@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ixtador;
 
 public partial class Character
@@ -29,6 +30,13 @@ public partial class Character
     public int StoneBagSize = 8;
     public int Clips;
     public int NextStone = 1;
+    public int Star;                                                    // guardian coins (守护币)
+    public int StarLevel = 1;
+    public int StarExp;
+    public int StarUsesLeft = 5;                                        // today's guardian trainings (daily 1030)
+    public int StarUsesDone;
+    public int StarCoolUntil;                                           // unix time
+    public Dictionary<int, List<int[]>> StarItems = new Dictionary<int, List<int[]>>();   // star -> (slot, group*10+quality, value)
 }
 
 // A partner: its level, state (Pet.PetState), skill levels and trained attributes (PATK, MATK, HIT, CRI, PEN, SPEED).
@@ -54,6 +62,7 @@ public partial class GameServer
     public const int ERR_NOT_OPEN = -9102;
     public const int ERR_FAME = -9103;
     public const int ERR_BAG_FULL = 3;
+    public const int ERR_STAR = -9104;
 
     static readonly Random ms_random = new Random();
 
@@ -66,11 +75,11 @@ public partial class GameServer
         return rows;
     }
 
-    // The wallet with what the growth jobs spend besides money and rmb (honor, fame).
+    // The wallet with what the growth jobs spend besides money and rmb (honor, fame, guardian coins).
     void SendGrowthWallet(Session s)
     {
         Character c = s.Character;
-        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, honor = c.Honor, fame = c.Fame } });
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, honor = c.Honor, fame = c.Fame, star = c.Star } });
     }
 
     // Takes money (silver) or rmb (gold) if the character has it; sends the wallet.
@@ -117,6 +126,16 @@ public partial class GameServer
         On<C2S_SellStone>(Packet.PacketTypeC2S.C2GS_SELL_STONE, SellStone);
         On<C2S_EatStone>(Packet.PacketTypeC2S.C2GS_EAT_STONE, EatStone);
         On<C2S_ExtendStoneBag>(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, ExtendStoneBag);
+        OnEnterGame(s =>
+        {
+            SendStarLevel(s);
+            SendStarDaily(s);
+            s.Send(Packet.PacketTypeS2C.GS2C_STAR_ITEM_INFO, StarItems(s.Character, null));
+        });
+        On<C2S_StarUseID>(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, StarUseDaily);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_STAR_CLEAR_COOLDOWN, (s, m) => StarClearCooldown(s));
+        On<C2S_StarRefresh>(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, (s, m) => StarSlot(s, m, false));
+        On<C2S_StarRefresh>(Packet.PacketTypeC2S.C2GS_STAR_FOSTER, (s, m) => StarSlot(s, m, true));
     }
 
     // The features open to the character (UILockConfig rows of the stages cleared and quests finished).
@@ -748,5 +767,130 @@ public partial class GameServer
         }
         c.StoneBagSize = m.slot + 1;
         s.Send(Packet.PacketTypeS2C.GS2C_STONE_BAG_EXTEND, new S2C_StoneBagExtend { totalBagCount = c.StoneBagSize });
+    }
+
+    // Guardian (守护): trained a few times a day with guardian coins (then a cool-down, cleared for gold), its
+    // level up to the character's; the stars (神灵) it opens have slots refreshed or raised for gold.
+    public const int DAILY_STAR = 1030;
+
+    void StarError(Session s, int code)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_STAR_ERROR, new S2C_ErrorCode { errCode = code });
+    }
+
+    void SendStarLevel(Session s)
+    {
+        Character c = s.Character;
+        s.Send(Packet.PacketTypeS2C.GS2C_STAR_LEVEL_INFO, new S2C_StarLevelInfo { starLevel = c.StarLevel, starExp = c.StarExp, coolDown = Math.Max(0, c.StarCoolUntil - Now()) });
+    }
+
+    void SendStarDaily(Session s)
+    {
+        S2C_Get_Daily_Info info = new S2C_Get_Daily_Info();
+        info.infos.Add(new GetDailyInfo { type = DAILY_STAR, cnt = s.Character.StarUsesLeft, useCnt = s.Character.StarUsesDone });
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, info);
+    }
+
+    static S2C_StarItemInfo StarItems(Character c, int? only)
+    {
+        S2C_StarItemInfo info = new S2C_StarItemInfo();
+        foreach (KeyValuePair<int, List<int[]>> star in c.StarItems)
+        {
+            if (only != null && star.Key != only) continue;
+            StarItemDataInfo item = new StarItemDataInfo { starID = star.Key };
+            foreach (int[] slot in star.Value) item.starData.AddRange(slot);
+            info.stars.Add(item);
+        }
+        return info;
+    }
+
+    void StarUseDaily(Session s, C2S_StarUseID m)
+    {
+        Character c = s.Character;
+        StarAddExpConfig add = Rows<StarAddExpConfig>("StarAddExpConfig").Find(r => r.level == m.id);
+        List<StarUseConfig> uses = Rows<StarUseConfig>("StarUseConfig");
+        StarUseConfig use = uses.Find(r => r.id == c.StarUsesDone) ?? uses[uses.Count - 1];
+        List<StarExpConfig> exps = Rows<StarExpConfig>("StarExpConfig");
+        if (add == null || c.StarUsesLeft <= 0 || c.StarCoolUntil > Now() || c.StarLevel >= c.Level)
+        {
+            StarError(s, add != null && c.StarLevel >= c.Level ? ERR_LEVEL : ERR_NOT_OPEN);
+            return;
+        }
+        if (c.Star < add.star || c.Rmb < use.costRmb)
+        {
+            StarError(s, c.Star < add.star ? ERR_STAR : ERR_RMB);
+            return;
+        }
+        c.Star -= add.star;
+        Pay(s, 0, use.costRmb);
+        c.StarExp += add.exp;
+        StarExpConfig need;
+        while (c.StarLevel < c.Level && (need = exps.Find(r => r.level == c.StarLevel)) != null && c.StarExp >= need.exp)
+        {
+            c.StarExp -= need.exp;
+            c.StarLevel++;
+        }
+        c.StarUsesLeft--;
+        c.StarUsesDone++;
+        c.StarCoolUntil = Now() + use.coolDown;
+        SendGrowthWallet(s);
+        SendStarLevel(s);
+        SendStarDaily(s);
+    }
+
+    void StarClearCooldown(Session s)
+    {
+        Character c = s.Character;
+        int left = c.StarCoolUntil - Now();
+        if (left <= 0)
+        {
+            StarError(s, ERR_NOT_OPEN);
+            return;
+        }
+        if (!Pay(s, 0, (left + 59) / 60))
+        {
+            StarError(s, ERR_RMB);
+            return;
+        }
+        c.StarCoolUntil = 0;
+        s.Send(Packet.PacketTypeS2C.GS2C_STAR_COOL_INFO, new S2C_StarCoolInfo());
+    }
+
+    // A slot of an open star: refreshed to a random attribute of the star's groups and quality, or (foster) raised
+    // within its quality.
+    void StarSlot(Session s, C2S_StarRefresh m, bool foster)
+    {
+        Character c = s.Character;
+        StarItemConfig star = Rows<StarItemConfig>("StarItemConfig").Find(r => r.id == m.starID);
+        StarConfig cost = Rows<StarConfig>("StarConfig")[0];
+        List<int[]> slots;
+        if (!c.StarItems.TryGetValue(m.starID, out slots)) slots = new List<int[]>();
+        int[] slot = slots.Find(x => x[0] == m.slot);
+        if (star == null || star.lockLevel > c.StarLevel || m.slot < 1 || m.slot > star.starCount || (foster && slot == null))
+        {
+            StarError(s, ERR_NOT_OPEN);
+            return;
+        }
+        if (!Pay(s, 0, foster ? cost.fosterStarCost : cost.refreshCost))
+        {
+            StarError(s, ERR_RMB);
+            return;
+        }
+        List<StarGroupConfig> groups = Rows<StarGroupConfig>("StarGroupConfig");
+        if (slot == null)
+        {
+            slot = new int[3];
+            slot[0] = m.slot;
+            slots.Add(slot);
+            c.StarItems[m.starID] = slots;
+        }
+        int group = foster ? slot[1] / 10 : new[] { star.group1, star.group2, star.group3 }.Where(g => g != 0).ElementAt(ms_random.Next(star.group3 != 0 ? 3 : star.group2 != 0 ? 2 : 1));
+        int quality = foster ? slot[1] % 10 : ms_random.Next(4);
+        StarGroupConfig row = groups.Find(g => g.starGroup == group);
+        TFloat[] range = new[] { row.minValueGreen, row.maxValueGreen, row.minValueBlue, row.maxValueBlue, row.minValuePurple, row.maxValuePurple, row.minValueGold, row.maxValueGold };
+        int min = (int)(range[quality * 2].ToFloat() * row.digit), max = (int)(range[quality * 2 + 1].ToFloat() * row.digit);
+        slot[1] = group * 10 + quality;
+        slot[2] = foster ? Math.Min(max, slot[2] + 1 + ms_random.Next(Math.Max(1, (max - min) / 2))) : min + ms_random.Next(max - min + 1);
+        s.Send(Packet.PacketTypeS2C.GS2C_STAR_ITEM_INFO, StarItems(c, m.starID));
     }
 }

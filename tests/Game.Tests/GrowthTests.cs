@@ -478,6 +478,52 @@ public class GrowthTests
             Assert.Equal(0, c.Rmb);
         }
     }
+
+    [Fact]
+    public void ATitleWonIsWornFromThePlayerInfoPanel()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c => { c.Unlocks.Add((int)Enums.UILockType.UNLOCK_TITLE); c.Titles[1] = 0; }, OpenPanel, new[]
+            {
+                "tap " + Panel + "m_tabPrefabs0(Clone)/m_playerInfoPrefab(Clone)/TitleBtn",
+                "wait 80",
+                "tap UI_TitlePrefab(Clone)/m_useBtn",
+                "wait 80",
+                "show UI_TitlePrefab(Clone)/m_attr1",
+                "show UI_TitlePrefab(Clone)/m_unsnatchBtn",
+            });
+            Assert.Contains("m_text0  \"当前称号：\"", shown);
+            Assert.Contains("m_name  \"初出茅庐 \"", shown);
+            Assert.Contains("m_unsnatchBtn  [button]", shown);
+            Assert.Equal(1, Hero(run).TitleID);
+        }
+    }
+
+    [Fact]
+    public void TitlesNotWonOrExpiredCannotBeWornAndTheProgressTowardsTheOthersIsTold()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            c.TitleCounts[1001] = 40;
+            c.Titles[1] = GameServerNow() - 1;
+            bob.Send(Packet.PacketTypeC2S.C2GS_GET_TITLE_INFO, new C2S_BlankInfo());
+            S2C_TitleInfo info = bob.Wait<S2C_TitleInfo>(Packet.PacketTypeS2C.GS2C_TITLE_INFO, m => true);
+            Assert.Equal(40, info.waitTitles.Single(t => t.titleID == 2).count);
+            Assert.Equal(0, info.titles.Single(t => t.titleID == 1).remainSecond);
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_TITLE, new C2S_SetTitleInfo { titleID = 1 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_TITLE, new C2S_SetTitleInfo { titleID = 2 });
+            bob.All<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_TITLE_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN, 2);
+            Assert.Equal(-1, c.TitleID);
+        }
+    }
+
+    static int GameServerNow()
+    {
+        return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    }
 }
 
 // A plain connection speaking the game's framing: logs in, makes a character (entering the first town), sends

@@ -37,6 +37,9 @@ public partial class Character
     public int StarUsesDone;
     public int StarCoolUntil;                                           // unix time
     public Dictionary<int, List<int[]>> StarItems = new Dictionary<int, List<int[]>>();   // star -> (slot, group*10+quality, value)
+    public Dictionary<int, int> Titles = new Dictionary<int, int>();    // title -> unix time it expires (0: never)
+    public Dictionary<int, int> TitleCounts = new Dictionary<int, int>();   // what a title counts (TitleConfig.var) -> count
+    public int TitleID = -1;
 }
 
 // A partner: its level, state (Pet.PetState), skill levels and trained attributes (PATK, MATK, HIT, CRI, PEN, SPEED).
@@ -136,6 +139,9 @@ public partial class GameServer
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_STAR_CLEAR_COOLDOWN, (s, m) => StarClearCooldown(s));
         On<C2S_StarRefresh>(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, (s, m) => StarSlot(s, m, false));
         On<C2S_StarRefresh>(Packet.PacketTypeC2S.C2GS_STAR_FOSTER, (s, m) => StarSlot(s, m, true));
+        OnEnterGame(s => { if (s.Character.TitleID > 0) s.Send(Packet.PacketTypeS2C.GS2C_TITLE_SELECT_INFO, new S2C_SelectTitleInfo { titleID = s.Character.TitleID }); });
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_TITLE_INFO, (s, m) => s.Send(Packet.PacketTypeS2C.GS2C_TITLE_INFO, TitleInfo(s.Character)));
+        On<C2S_SetTitleInfo>(Packet.PacketTypeC2S.C2GS_SET_TITLE, SetTitle);
     }
 
     // The features open to the character (UILockConfig rows of the stages cleared and quests finished).
@@ -892,5 +898,36 @@ public partial class GameServer
         slot[1] = group * 10 + quality;
         slot[2] = foster ? Math.Min(max, slot[2] + 1 + ms_random.Next(Math.Max(1, (max - min) / 2))) : min + ms_random.Next(max - min + 1);
         s.Send(Packet.PacketTypeS2C.GS2C_STAR_ITEM_INFO, StarItems(c, m.starID));
+    }
+
+    // Titles (称号): the titles won (some for a while) and the progress towards the others; one is worn.
+    static bool HasTitle(Character c, int titleID)
+    {
+        int until;
+        return c.Titles.TryGetValue(titleID, out until) && (until == 0 || until > Now());
+    }
+
+    static S2C_TitleInfo TitleInfo(Character c)
+    {
+        S2C_TitleInfo info = new S2C_TitleInfo();
+        foreach (TitleConfig row in Rows<TitleConfig>("TitleConfig"))
+        {
+            int until, count;
+            if (c.Titles.TryGetValue(row.id, out until)) info.titles.Add(new UnlockTitleInfo { titleID = row.id, remainSecond = until == 0 ? -1 : Math.Max(0, until - Now()) });
+            else if (row.var != 0 && c.TitleCounts.TryGetValue(row.var, out count)) info.waitTitles.Add(new WaitTitleInfo { titleID = row.id, count = count });
+        }
+        return info;
+    }
+
+    void SetTitle(Session s, C2S_SetTitleInfo m)
+    {
+        Character c = s.Character;
+        if (m.titleID != -1 && !HasTitle(c, m.titleID))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_TITLE_ERROR, new S2C_ErrorCode { errCode = ERR_NOT_OPEN });
+            return;
+        }
+        c.TitleID = m.titleID;
+        s.Send(Packet.PacketTypeS2C.GS2C_TITLE_SELECT_INFO, new S2C_SelectTitleInfo { titleID = m.titleID });
     }
 }

@@ -524,6 +524,76 @@ public class GrowthTests
     {
         return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     }
+
+    [Fact]
+    public void AtTheCostumeBallARandomCostumeIsPutOnForGoldAndTheRankingShown()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Ball = "m_costumeBall(Clone)/";
+            run.Server.World.Clock = new DateTime(2026, 1, 1, 19, 30, 0);
+            string shown = Play(run, c =>
+            {
+                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.FUNC_YUNYIN_HUODONG_COSTUMEBALL, (int)Enums.UILockType.UILockType_DailyActivity });
+                c.Rmb = 30;
+            }, new[]
+            {
+                "wait 50",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 50",
+                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_CanYu(Clone)",
+                "wait 80",
+                "tap " + Ball + "contents/m_tabPrefabs0(Clone)/randomBtn",
+                "wait 20",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Ball + "m_RmbPrefab(Clone)",
+                "tap " + Ball + "tabs/tab3",
+                "wait 80",
+                "show " + Ball + "contents/m_tabPrefabs2(Clone)/winMatchInfoList",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("value  \"30\"  \"10\"", shown);
+            Assert.Contains("text1  \"林风\"", shown);
+            Assert.Equal(1, hero.CostumeID);
+            Assert.Equal(0, hero.DanceWins);
+        }
+    }
+
+    [Fact]
+    public void TheBallIsJoinedOnlyInItsHoursCostumesArePaidForAndTheRankingIsByBestWins()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            run.Server.World.Clock = new DateTime(2026, 1, 1, 18, 59, 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_JOIN_DANCE, new C2S_BlankInfo());
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 1 });
+            bob.All<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, m => m.errorCode == GameServer.ERR_NOT_NOW, 2);
+
+            run.Server.World.Clock = new DateTime(2026, 1, 1, 19, 0, 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_JOIN_DANCE, new C2S_BlankInfo());
+            bob.Wait<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.winCnt == -1);
+            c.Money = 9999;
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 1 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, m => m.errorCode == GameServer.ERR_MONEY);
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 2 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, m => m.errorCode == GameServer.ERR_NOT_OPEN);
+            c.Money = 10000;
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 1 });
+            bob.Wait<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.costumeID == 1 && m.winCnt == 0 && m.bReady);
+            Assert.Equal(0, c.Money);
+
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character alice = run.Server.World.Characters.Single(x => x.Name == "林风");
+            alice.DanceWins = 3;
+            alice.DanceBestWins = 3;
+            bob.Send(Packet.PacketTypeC2S.C2GS_DANCE_RANK_INFO, new C2S_GetRankTopInfo { page = 0 });
+            S2C_DanceRankInfo ranks = bob.Wait<S2C_DanceRankInfo>(Packet.PacketTypeS2C.GS2C_DANCE_RANK_INFO, m => true);
+            Assert.Equal(new[] { "林风", "Bob" }, ranks.ranks.Select(r => r.name).ToArray());
+        }
+    }
 }
 
 // A plain connection speaking the game's framing: logs in, makes a character (entering the first town), sends

@@ -40,6 +40,16 @@ public partial class Character
     public Dictionary<int, int> Titles = new Dictionary<int, int>();    // title -> unix time it expires (0: never)
     public Dictionary<int, int> TitleCounts = new Dictionary<int, int>();   // what a title counts (TitleConfig.var) -> count
     public int TitleID = -1;
+    public bool Dancing;                                                // at the costume ball now
+    public int CostumeID = -1;
+    public int DanceWins = -1;                                          // -1: no costume yet
+    public int DanceBestWins;
+    public int DanceHp;
+}
+
+public partial class World
+{
+    public DateTime? Clock;                                             // the world's time, when not the machine's
 }
 
 // A partner: its level, state (Pet.PetState), skill levels and trained attributes (PATK, MATK, HIT, CRI, PEN, SPEED).
@@ -66,6 +76,7 @@ public partial class GameServer
     public const int ERR_FAME = -9103;
     public const int ERR_BAG_FULL = 3;
     public const int ERR_STAR = -9104;
+    public const int ERR_NOT_NOW = -9105;
 
     static readonly Random ms_random = new Random();
 
@@ -99,7 +110,7 @@ public partial class GameServer
     void RegisterGrowth()
     {
         OnEnterGame(SendUnlocks);
-        OnEnterGame(s => SendVipFix(s, "fosterLevel", "drugRmb"));
+        OnEnterGame(s => SendVipFix(s, "fosterLevel", "drugRmb", "costumeLevel"));
         OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_INFO, FosterInfo(s.Character)));
         OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_DRUG_INFO, DrugInfo(s.Character, null)));
         On<C2S_GetFoster>(Packet.PacketTypeC2S.C2GS_GET_FOSTER, GetFoster);
@@ -142,6 +153,12 @@ public partial class GameServer
         OnEnterGame(s => { if (s.Character.TitleID > 0) s.Send(Packet.PacketTypeS2C.GS2C_TITLE_SELECT_INFO, new S2C_SelectTitleInfo { titleID = s.Character.TitleID }); });
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_TITLE_INFO, (s, m) => s.Send(Packet.PacketTypeS2C.GS2C_TITLE_INFO, TitleInfo(s.Character)));
         On<C2S_SetTitleInfo>(Packet.PacketTypeC2S.C2GS_SET_TITLE, SetTitle);
+        OnEnterGame(SendDanceDaily);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_JOIN_DANCE, (s, m) => JoinDance(s));
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_LEAVE_DANCE, (s, m) => s.Character.Dancing = false);
+        On<C2S_SetCostume>(Packet.PacketTypeC2S.C2GS_SET_COSTUME, (s, m) => SetCostume(s, m.costumeID, false));
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_RANDOM_COSTUME, (s, m) => SetCostume(s, 0, true));
+        On<C2S_GetRankTopInfo>(Packet.PacketTypeC2S.C2GS_DANCE_RANK_INFO, DanceRanks);
     }
 
     // The features open to the character (UILockConfig rows of the stages cleared and quests finished).
@@ -929,5 +946,86 @@ public partial class GameServer
         }
         c.TitleID = m.titleID;
         s.Send(Packet.PacketTypeS2C.GS2C_TITLE_SELECT_INFO, new S2C_SelectTitleInfo { titleID = m.titleID });
+    }
+
+    // The costume ball (化装舞会): open daily for its hours (DanceConfig); the player joins, puts on a costume (bought, or
+    // a random one for money) and is ranked by the wins in a row.
+    public const int DAILY_DANCE = 1026;
+    public const int DANCE_RANK_PAGE = 10;
+
+    bool DanceOpen()
+    {
+        DanceConfig dance = Rows<DanceConfig>("DanceConfig")[0];
+        DateTime now = World.Clock ?? DateTime.Now;
+        double hour = now.Hour + now.Minute / 60.0, start = dance.startTime.ToFloat();
+        return hour >= start && hour < start + dance.duration.ToFloat();
+    }
+
+    void SendDanceDaily(Session s)
+    {
+        S2C_Get_Daily_Info info = new S2C_Get_Daily_Info();
+        info.infos.Add(new GetDailyInfo { type = DAILY_DANCE, cnt = DanceOpen() ? 1 : 0 });
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, info);
+    }
+
+    int DanceRank(Character c)
+    {
+        int rank = 1;
+        foreach (Character o in World.Characters) if (o != c && o.DanceBestWins > c.DanceBestWins) rank++;
+        return rank;
+    }
+
+    void SendDancer(Session s)
+    {
+        Character c = s.Character;
+        s.Send(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, new S2C_DancePlayerInfo
+        {
+            costumeID = c.CostumeID, winCnt = c.DanceWins, winHigh = c.DanceBestWins, currHp = c.DanceHp, oldMaxHp = c.DanceHp,
+            rank = DanceRank(c), bReady = c.Dancing && c.CostumeID > 0,
+        });
+    }
+
+    void JoinDance(Session s)
+    {
+        if (!DanceOpen())
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = ERR_NOT_NOW });
+            return;
+        }
+        s.Character.Dancing = true;
+        SendDancer(s);
+    }
+
+    // A costume of the VIP level's costumes (costumeLevel) for its price, or (random) any of them for the ball's gold.
+    void SetCostume(Session s, int costumeID, bool random)
+    {
+        Character c = s.Character;
+        int level = Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Find(v => v.level == 0).costumeLevel;
+        List<CostumeConfig> costumes = Rows<CostumeConfig>("CostumeConfig").FindAll(r => r.level <= level);
+        CostumeConfig row = random ? (costumes.Count > 0 ? costumes[ms_random.Next(costumes.Count)] : null) : costumes.Find(r => r.id == costumeID);
+        if (!c.Dancing || row == null)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = c.Dancing ? ERR_NOT_OPEN : ERR_NOT_NOW });
+            return;
+        }
+        int money = random ? 0 : row.costMoney;
+        if (!Pay(s, money, random ? Rows<DanceConfig>("DanceConfig")[0].randomCost : row.costRmb))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = money > 0 ? ERR_MONEY : ERR_RMB });
+            return;
+        }
+        c.CostumeID = row.id;
+        c.DanceHp = row.hp;
+        if (c.DanceWins < 0) c.DanceWins = 0;
+        SendDancer(s);
+    }
+
+    void DanceRanks(Session s, C2S_GetRankTopInfo m)
+    {
+        List<Character> dancers = World.Characters.Where(c => c.DanceWins >= 0).OrderByDescending(c => c.DanceBestWins).ThenBy(c => c.Uid).ToList();
+        S2C_DanceRankInfo info = new S2C_DanceRankInfo();
+        for (int i = m.page * DANCE_RANK_PAGE; i < dancers.Count && i < (m.page + 1) * DANCE_RANK_PAGE; i++)
+            info.ranks.Add(new DanceRank { rank = i + 1, name = dancers[i].Name, level = dancers[i].Level, winCnt = dancers[i].DanceBestWins });
+        s.Send(Packet.PacketTypeS2C.GS2C_DANCE_RANK_INFO, info);
     }
 }

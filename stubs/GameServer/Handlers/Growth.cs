@@ -12,7 +12,6 @@ public partial class Character
     public List<int> Unlocks = new List<int>();
     public int[] Foster = new int[3];               // trained STR, DEX, INT (FosterType)
     public int[] FosterOffer;                       // the last training's values, until accepted
-    public int FosterOfferLevel;
     public Dictionary<int, int> Drugs = new Dictionary<int, int>();   // drug id -> times taken
     public int Honor;
     public Dictionary<int, int> Skills = new Dictionary<int, int>();  // skill id -> level learned
@@ -210,7 +209,6 @@ public partial class GameServer
         c.FosterOffer = new int[3];
         for (int i = 0; i < 3; i++)
             c.FosterOffer[i] = Math.Max(0, Math.Min(max, c.Foster[i] + ms_random.Next(row.minVal, row.minVal + 5)));
-        c.FosterOfferLevel = row.id;
         s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_RANDOM, new S2C_FosterReturn
         {
             attrStr = c.FosterOffer[(int)FosterType.STR],

@@ -78,15 +78,16 @@ public partial class GameServer
 
     readonly List<Action<Session>> m_enterGame = new List<Action<Session>>();
 
+    // The army's area comes first: its daily counts are the ones that start the client's list on entering the game.
     void RegisterHandlers()
     {
         RegisterLogin();
+        RegisterArmy();
         RegisterTown();
         RegisterItems();
         RegisterGrowth();
         RegisterSocial();
         RegisterBattle();
-        RegisterArmy();
     }
 
     // Handlers: one a request type, reading the request message the client's Packet.Build* method sends.

@@ -223,6 +223,13 @@ namespace UnityEngine
                 if (v[2] == "position") c.transform.position = new Vector3(n[0], n[1], n[2]);
                 FieldInfo f = c.GetType().GetField(v[2]);
                 if (f == null) continue;
+                if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    System.Collections.IList l = (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+                    for (int i = int.Parse(v[3]); i > 0; i--) l.Add(null);
+                    f.SetValue(c, l);
+                    continue;
+                }
                 if (f.FieldType.IsArray)
                 {
                     Array a = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(v[3]));
@@ -616,6 +623,13 @@ namespace UnityEngine
                                 else if (e is GameObject && goMap.ContainsKey((GameObject)e)) items.SetValue(goMap[(GameObject)e], i);
                             }
                             f.SetValue(cc, items);
+                        }
+                        else if (v is IList && f.FieldType.IsGenericType && !f.FieldType.GetGenericArguments()[0].IsValueType)
+                        {
+                            IList list = (IList)Activator.CreateInstance(f.FieldType);
+                            foreach (object e in (IList)v)
+                                list.Add(e is Component && map.ContainsKey((Component)e) ? map[(Component)e] : e is GameObject && goMap.ContainsKey((GameObject)e) ? goMap[(GameObject)e] : e);
+                            f.SetValue(cc, list);
                         }
                     }
             }

@@ -73,6 +73,6 @@ public partial class GameServer
     void SendWallet(Session s)
     {
         Character c = s.Character;
-        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb } });
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, honor = c.Honor, fame = c.Fame, star = c.Star } });
     }
 }

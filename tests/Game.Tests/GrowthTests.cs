@@ -1,0 +1,689 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
+using ixtador;
+using ProtoBuf;
+using Xunit;
+
+public class GrowthTests
+{
+    const string Panel = "UI_JBPMQ/contents/";
+    const string Foster = Panel + "m_tabPrefabs2(Clone)/";
+    const string Drug = Panel + "m_tabPrefabs3(Clone)/drug/";
+    const string MsgOk = "m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)";
+
+    static readonly string[] OpenPanel = OpenDock("JueSe");
+
+    static string[] OpenDock(string button)
+    {
+        return new[] { "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/" + button, "wait 100" };
+    }
+
+    static string[] Then(params IEnumerable<string>[] parts)
+    {
+        return parts.SelectMany(p => p).ToArray();
+    }
+
+    static Character Hero(GameRun run)
+    {
+        return run.Server.World.Characters.Single();
+    }
+
+    // A new character is made, given what the test needs (stages cleared, features open, money), then logs in again.
+    static string Play(GameRun run, System.Action<Character> given, params IEnumerable<string>[] script)
+    {
+        run.Play(GameRun.ToTown("alice", "林风"));
+        given(Hero(run));
+        return run.Play(GameRun.Login("alice", Then(script)));
+    }
+
+    [Fact]
+    public void TrainingIsPaidInSilverAndKeptWhenSaved()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c => c.Unlocks.Add((int)Enums.UILockType.ZHUANJIU), OpenPanel, new[]
+            {
+                "tap UI_JBPMQ/tabs/tab3",
+                "wait 20",
+                "tap " + Foster + "content/fosterBtn",
+                "wait 80",
+                "tap " + Foster + "content/saveBtn",
+                "wait 80",
+                "show " + Foster,
+            });
+            Character c = Hero(run);
+            Assert.Equal(900, c.Money);
+            Assert.Null(c.FosterOffer);
+            Assert.Contains("value  \"1000\"  \"900\"", shown);
+            Assert.Contains("力量    " + (c.Foster[0] > 0 ? "12+" + c.Foster[0] : "12") + "\"", shown);
+            Assert.Contains("普通培养100银币", shown);
+        }
+    }
+
+    [Fact]
+    public void ADrugBoughtWithGoldRaisesItsCount()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c => { c.Unlocks.Add((int)Enums.UILockType.SHIDE); c.Rmb = 20; }, OpenPanel, new[]
+            {
+                "tap UI_JBPMQ/tabs/tab4",
+                "wait 20",
+                "tap " + Drug + "list/m_itemPrefab(Clone)/add",
+                "wait 20",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Drug,
+            });
+            Assert.Equal(8, Hero(run).Rmb);
+            Assert.Equal(1, Hero(run).Drugs[3001]);
+            Assert.Contains("力量药剂  1/10", shown);
+            Assert.Contains("力量 +10", shown);
+        }
+    }
+
+    [Fact]
+    public void SkillsAreLearnedFromTheMasterRaisedWithHonorAndChosen()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c =>
+            {
+                c.ClearedStages.AddRange(new[] { 20010, 20020 });
+                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.com_skill_puton, (int)Enums.UILockType.Skill });
+                c.Level = 5;
+                c.Honor = 100;
+            }, new[]
+            {
+                "wait 600",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnQianWang(Clone)",
+                "wait 400",
+                "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn",
+                "wait 100",
+                "tap UI_SkillGet/contents/base/btn",
+                "wait 80",
+                "tap UI_SkillGet/contents/base/btn",
+                "wait 80",
+                "show UI_SkillGet/contents",
+                "tap UI_SkillGet/closeBtn",
+            }, OpenDock("JiNeng"), new[]
+            {
+                "tap UI_Skill/contents/base/UpBtn",
+                "wait 80",
+                "tap UI_Skill/contents/list/tab1",
+                "wait 20",
+                "tap UI_Skill/contents/base/ChoseSkillBtn",
+                "wait 80",
+                "show UI_Skill",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("恭喜您已经学完了所有技能", shown);
+            Assert.Contains("SkillName  \"战吼\"", shown);
+            Assert.Contains("ChoseSkillBtn  [button disabled]", shown);
+            Assert.Contains("value  \"100\"  \"40\"", shown);
+            Assert.Equal(new Dictionary<int, int> { { 101, 2 }, { 102, 1 } }, hero.Skills);
+            Assert.Equal(101, hero.NorSkill);
+            Assert.Equal(102, hero.SpeSkill);
+        }
+    }
+
+    [Fact]
+    public void SkillsOfStagesNotClearedOrWithoutHonorOrAboveTheLevelAreRefused()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            c.ClearedStages.Add(20010);
+            bob.Send(Packet.PacketTypeC2S.C2GS_BUY_SKILL, new C2S_BuySkill { skillID = 102 });
+            Assert.Equal(GameServer.ERR_NOT_OPEN, bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => true).result);
+            bob.Send(Packet.PacketTypeC2S.C2GS_BUY_SKILL, new C2S_BuySkill { skillID = 101 });
+            bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => m.result == 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_ENHANCE_SKILL, new C2S_EnhanceSkill { skillID = 101 });
+            bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => m.result == GameServer.ERR_LEVEL);
+            c.Level = 3;
+            bob.Send(Packet.PacketTypeC2S.C2GS_ENHANCE_SKILL, new C2S_EnhanceSkill { skillID = 101 });
+            bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => m.result == GameServer.ERR_HONOR);
+            bob.Send(Packet.PacketTypeC2S.C2GS_SELECT_SKILL, new C2S_SelectSkill { skillID = 102 });
+            bob.Wait<S2C_SelectSkillReturn>(Packet.PacketTypeS2C.GS2C_SELECT_SKILL_RETURN, m => m.result == GameServer.ERR_NOT_OPEN);
+            Assert.Equal(1, c.Skills[101]);
+            Assert.Equal(-1, c.SpeSkill);
+        }
+    }
+
+    [Fact]
+    public void TalentPointsArePutInAndClearedTheFirstTimeFree()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Talent = Panel + "m_tabPrefabs1(Clone)/";
+            string shown = Play(run, c => { c.Unlocks.Add((int)Enums.UILockType.WAIHUAN); c.Level = 22; }, OpenPanel, new[]
+            {
+                "tap UI_JBPMQ/tabs/tab2",
+                "wait 30",
+                "tap " + Talent + "contentDes/btnAdd",
+                "wait 80",
+                "show " + Talent + "contentDes",
+                "show " + Talent + "point",
+                "tap " + Talent + "btnClear",
+                "wait 20",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Talent + "point",
+            });
+            Assert.Contains("lv  \"等级：1/5\"", shown);
+            Assert.Contains("每级提升2点力量。", shown);
+            Assert.Contains("point  \"剩余神装点    1\"", shown);
+            Assert.Contains("point  \"剩余神装点    2\"", shown);
+            Assert.Empty(Hero(run).Talents);
+            Assert.Equal(1, Hero(run).TalentClears);
+        }
+    }
+
+    [Fact]
+    public void TrainingDrugsAndTalentsThatCannotBePaidOrAreNotOpenAreRefused()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            bob.Send(Packet.PacketTypeC2S.C2GS_GET_FOSTER, new C2S_GetFoster { fosterLevel = 2 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_FOSTER_ERROR, m => m.errorCode == GameServer.ERR_RMB);
+            bob.Send(Packet.PacketTypeC2S.C2GS_ACCEPT_FOSTER, new C2S_AcceptFoster());
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_FOSTER_ERROR, m => m.errorCode == 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_USE_RMBDRUG, new C2S_UseRmbDrug { drugID = 3001 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DRUG_ERROR_RETURN, m => m.errorCode == GameServer.ERR_RMB);
+            bob.Send(Packet.PacketTypeC2S.C2GS_LEARN_TALENT, new C2S_LearnTalent { talentID = 1 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_TALENT_ERROR, m => m.errorCode == GameServer.ERR_LEVEL);
+            Assert.Equal(1000, c.Money);
+            Assert.Empty(c.Drugs);
+            Assert.Empty(c.Talents);
+
+            // the second clear of the talents costs gold
+            c.Level = 20;
+            c.TalentClears = 1;
+            bob.Send(Packet.PacketTypeC2S.C2GS_LEARN_TALENT, new C2S_LearnTalent { talentID = 1 });
+            bob.Wait<S2C_TalentInfo>(Packet.PacketTypeS2C.GS2C_TALENT_INFO, m => m.talents.Any(t => t.talentID == 1 && t.talentLevel == 1));
+            bob.Send(Packet.PacketTypeC2S.C2GS_CLEAR_TALENT, new C2S_BlankInfo());
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_TALENT_ERROR, m => m.errorCode == GameServer.ERR_RMB);
+            Assert.Equal(1, c.Talents[1]);
+        }
+    }
+
+    [Fact]
+    public void APartnerIsRecruitedAtTheRecruiterForMoneyAndFame()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c =>
+            {
+                c.ClearedStages.Add(20020);
+                c.Unlocks.Add((int)Enums.UILockType.com_pet);
+                c.Fame = 100;
+                c.Money = 6000;
+            }, new[]
+            {
+                "wait 600",
+                "show m_messageBoxPrefab(Clone)/info",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnQianWang(Clone)",
+                "wait 400",
+                "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn",
+                "wait 100",
+                "show UI_PetRecruit/contents/m_petMessPrefab(Clone)/name",
+                "tap UI_PetRecruit/contents/m_petMessPrefab(Clone)/btn",
+                "wait 80",
+                "show UI_PetRecruit",
+            });
+            Assert.Contains("你有新的伙伴可以召唤", shown);
+            Assert.Contains("name  \"火精灵\"", shown);
+            Assert.Contains("petCount  \"伙伴数    1/9\"", shown);
+            Assert.Contains("value  \"6000\"  \"1000\"", shown);
+            Assert.Equal(Pet.PetState.REST, Hero(run).Pets[2].State);
+        }
+    }
+
+    [Fact]
+    public void APartnersSkillIsRaisedWithHonorItIsTrainedAndSentToBattle()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Page = "UI_Pet/";
+            string shown = Play(run, c =>
+            {
+                c.Unlocks.Add((int)Enums.UILockType.com_pet);
+                c.Honor = 100;
+                c.Pets[2] = new GrowthPet { Id = 2, Level = 3 };
+            }, OpenDock("HuanShen"), new[]
+            {
+                "tap " + Page + "m_petSkillPrefab(Clone)/upBtn",
+                "wait 80",
+                "show " + Page + "m_petSkillPrefab(Clone)",
+                "tap " + Page + "contents/tab1",
+                "wait 20",
+                "tap " + Page + "m_petFosterPrefab(Clone)/content/fosterBtn",
+                "wait 80",
+                "tap " + Page + "m_petFosterPrefab(Clone)/content/saveBtn",
+                "wait 80",
+                "show " + Page + "m_petFosterPrefab(Clone)",
+                "tap " + Page + "contents/tab0",
+                "wait 20",
+                "tap " + Page + "m_petAttrPrefab(Clone)/message/btn1",
+                "wait 80",
+                "show " + Page + "m_petAttrPrefab(Clone)/message",
+            });
+            GrowthPet pet = Hero(run).Pets[2];
+            Assert.Contains("lv  \"LV 2级\"", shown);
+            Assert.Contains("value  \"100\"  \"28\"", shown);
+            Assert.Contains("value  \"1000\"  \"700\"", shown);
+            Assert.Contains("物攻资质    " + (pet.Foster[0] > 0 ? "0 +" + pet.Foster[0] : "0") + "\"", shown);
+            Assert.Contains("btn3  [button]", shown);
+            Assert.Equal(2, pet.NorSkillLevel);
+            Assert.Equal(Pet.PetState.BATTLE, pet.State);
+        }
+    }
+
+    [Fact]
+    public void PartnersWithoutFameOrMoneyInBattleOrAtTheirLevelAreRefusedAndAReleasedOneComesBackFree()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 2 });
+            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_FAME);
+            c.Money = 999;
+            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 1 });
+            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_MONEY);
+            Assert.Empty(c.Pets);
+
+            c.Money = 1000;
+            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 1 });
+            bob.Wait<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_NEW_INFO, m => m.pets.Any(x => x.petID == 1));
+            bob.Send(Packet.PacketTypeC2S.C2GS_UPGRADE_PET_SKILL, new C2S_UpgradePetSkill { petID = 1 });
+            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_LEVEL);
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_BATTLE_PET, new C2S_PetInfo { petID = 1 });
+            bob.Wait<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_INFO, m => m.pets.Count == 1 && m.pets[0].state == Pet.PetState.BATTLE);
+            bob.Send(Packet.PacketTypeC2S.C2GS_DISMISS_PET, new C2S_PetInfo { petID = 1 });
+            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_NOT_OPEN);
+
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_BATTLE_PET, new C2S_PetInfo { petID = -1 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_DISMISS_PET, new C2S_PetInfo { petID = 1 });
+            bob.Wait<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_INFO, m => m.pets.Any(x => x.state == Pet.PetState.CALL_BACK));
+            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 1 });
+            bob.All<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_NEW_INFO, m => m.pets.Any(x => x.petID == 1), 2);
+            Assert.Equal(Pet.PetState.REST, c.Pets[1].State);
+            Assert.Equal(0, c.Money);
+        }
+    }
+
+    [Fact]
+    public void StonesAreDugInTheMinePickedIntoTheBagAndBrokenIntoClips()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Hole = "m_stoneHoleWindow(Clone)/content/";
+            string shown = Play(run, c => c.HoleStones[0] = 91002, OpenDock("BaoShi"), new[]
+            {
+                "tap UI_StoneBag/contents/btnGo",
+                "wait 80",
+                "tap " + Hole + "grid/stone0/btn",
+                "wait 80",
+                "tap " + Hole + "holes/btn0",
+                "wait 80",
+                "show " + Hole + "count",
+                "tap " + Hole + "enterBag",
+                "wait 30",
+                "tap UI_StoneBag/contents/m_bagPrefab(Clone)/m_rBtnPrefab(Clone)",
+                "wait 20",
+                "show UI_StoneBag/contents/m_stoneMessPrefab(Clone)/name",
+                "tap UI_StoneBag/contents/m_stoneMessPrefab(Clone)/btnCJ",
+                "wait 80",
+                "show UI_StoneBag/contents/clip",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("今日你还可以免费狩猎 2 次", shown);
+            Assert.Contains("name  \"蓝宝石 LV1\"", shown);
+            Assert.Contains("clip  \"宝石碎片  4\"", shown);
+            Assert.Single(hero.HoleStones);
+            Assert.Empty(hero.StoneBag);
+            Assert.Equal(4, hero.Clips);
+            Assert.Equal(1200, hero.Money);
+        }
+    }
+
+    [Fact]
+    public void DiggingWithoutMoneyClosedHolesAndAFullBagAreRefusedEatenStonesLevelUpAndTheBagIsExtendedForGold()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            c.FreeDigs = 0;
+            c.Money = 999;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STONE_DIG, new C2S_DigStone { holeLevel = 1 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_MONEY);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STONE_DIG, new C2S_DigStone { holeLevel = 3 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_NOT_OPEN);
+            Assert.Empty(c.HoleStones);
+
+            c.StoneBagSize = 2;
+            c.HoleStones[0] = 91002;
+            c.HoleStones[1] = 91998;
+            c.HoleStones[2] = 91002;
+            c.Stones[1] = new ixtador.StoneInfo { index = 1, id = 91002, level = 1, exp = 190 };
+            c.StoneBag[0] = 1;
+            c.NextStone = 2;
+            bob.Send(Packet.PacketTypeC2S.C2GS_PICK_STONE, new C2S_StoneHoleIndex { index = 1 });
+            bob.Wait<S2C_StoneInfo>(Packet.PacketTypeS2C.GS2C_STONE_INFO, m => m.bags.Any(b => b.slot == 1));
+            bob.Send(Packet.PacketTypeC2S.C2GS_PICK_STONE, new C2S_StoneHoleIndex { index = 2 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_BAG_FULL);
+            bob.Send(Packet.PacketTypeC2S.C2GS_EAT_STONE, new C2S_EatStone { eaterSlot = 0, targetSlot = 1 });
+            ixtador.StoneInfo eater = bob.Wait<S2C_StoneInfo>(Packet.PacketTypeS2C.GS2C_STONE_INFO, m => m.stones.Any(x => x.index == 1)).stones[0];
+            Assert.Equal(2, eater.level);
+            Assert.Equal(40, eater.exp);
+            Assert.Single(c.StoneBag);
+
+            c.StoneBagSize = 8;
+            bob.Send(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, new C2S_ExtendStoneBag { slot = 9 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_RMB);
+            c.Rmb = 100;
+            bob.Send(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, new C2S_ExtendStoneBag { slot = 9 });
+            Assert.Equal(10, bob.Wait<S2C_StoneBagExtend>(Packet.PacketTypeS2C.GS2C_STONE_BAG_EXTEND, m => true).totalBagCount);
+            Assert.Equal(100 - 5 - 10, c.Rmb);
+        }
+    }
+
+    [Fact]
+    public void TheGuardianIsTrainedWithGuardianCoinsFromTheHelperAndItsCoolDownClearedForGold()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Guardian = "UI_Star/m_xingXiangPrefab(Clone)/";
+            string shown = Play(run, c =>
+            {
+                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.UI_STAR, (int)Enums.UILockType.UILockType_AssistantButton });
+                c.Star = 100;
+                c.Level = 5;
+                c.Rmb = 10;
+            }, new[]
+            {
+                "wait 50",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 50",
+                "show UI_Help(Clone)/contents/list",
+                "tap UI_Help(Clone)/contents/list/m_itemPrefab(Clone)/m_QianWangPrefab(Clone)",
+                "wait 100",
+                "tap " + Guardian + "m_addBtn",
+                "wait 80",
+                "show UI_Star",
+                "tap " + Guardian + "m_coolDownBtn",
+                "wait 20",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Guardian,
+            });
+            Character hero = Hero(run);
+            Assert.Contains("今日还可以进行升级守护5次", shown);
+            Assert.Contains("m_lvT  \"守护等级：2级\"", shown);
+            Assert.Contains("m_countT  \"今日还可提升守护经验：4次\"", shown);
+            Assert.Contains("value  \"100\"  \"90\"", shown);
+            Assert.Contains("m_coolDownBtn  [button]", shown);
+            Assert.Contains("m_coolDownBtn  [button hidden]", shown.Substring(shown.LastIndexOf("m_xingXiangPrefab(Clone)")));
+            Assert.Equal(2, hero.StarLevel);
+            Assert.Equal(5, hero.Rmb);
+            Assert.Equal(0, hero.StarCoolUntil);
+        }
+    }
+
+    [Fact]
+    public void GuardianTrainingAboveTheLevelInCoolDownOrWithoutCoinsIsRefusedAndOpenStarsAreRefreshedAndRaisedForGold()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_LEVEL);
+            c.Level = 5;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_STAR);
+            c.Star = 20;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
+            bob.Wait<S2C_StarLevelInfo>(Packet.PacketTypeS2C.GS2C_STAR_LEVEL_INFO, m => m.starLevel == 2 && m.coolDown > 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN);
+            Assert.Equal(10, c.Star);
+
+            // the second star opens at guardian level 10; a slot is refreshed before it is raised
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, new C2S_StarRefresh { starID = 2, slot = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_FOSTER, new C2S_StarRefresh { starID = 1, slot = 1 });
+            bob.All<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN, 3);
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, new C2S_StarRefresh { starID = 1, slot = 1 });
+            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_RMB);
+            c.Rmb = 15;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, new C2S_StarRefresh { starID = 1, slot = 1 });
+            List<int> refreshed = bob.Wait<S2C_StarItemInfo>(Packet.PacketTypeS2C.GS2C_STAR_ITEM_INFO, m => m.stars.Count == 1).stars[0].starData;
+            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_FOSTER, new C2S_StarRefresh { starID = 1, slot = 1 });
+            List<int> raised = bob.All<S2C_StarItemInfo>(Packet.PacketTypeS2C.GS2C_STAR_ITEM_INFO, m => m.stars.Count == 1, 2)[1].stars[0].starData;
+            Assert.Equal(1, refreshed[0]);
+            Assert.Contains(refreshed[1] / 10, new[] { 1, 2 });
+            Assert.Equal(refreshed[1], raised[1]);
+            Assert.True(raised[2] >= refreshed[2]);
+            Assert.Equal(0, c.Rmb);
+        }
+    }
+
+    [Fact]
+    public void ATitleWonIsWornFromThePlayerInfoPanel()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c => { c.Unlocks.Add((int)Enums.UILockType.UNLOCK_TITLE); c.Titles[1] = 0; }, OpenPanel, new[]
+            {
+                "tap " + Panel + "m_tabPrefabs0(Clone)/m_playerInfoPrefab(Clone)/TitleBtn",
+                "wait 80",
+                "tap UI_TitlePrefab(Clone)/m_useBtn",
+                "wait 80",
+                "show UI_TitlePrefab(Clone)/m_attr1",
+                "show UI_TitlePrefab(Clone)/m_unsnatchBtn",
+            });
+            Assert.Contains("m_text0  \"当前称号：\"", shown);
+            Assert.Contains("m_name  \"初出茅庐 \"", shown);
+            Assert.Contains("m_unsnatchBtn  [button]", shown);
+            Assert.Equal(1, Hero(run).TitleID);
+        }
+    }
+
+    [Fact]
+    public void TitlesNotWonOrExpiredCannotBeWornAndTheProgressTowardsTheOthersIsTold()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            c.TitleCounts[1001] = 40;
+            c.Titles[1] = GameServerNow() - 1;
+            bob.Send(Packet.PacketTypeC2S.C2GS_GET_TITLE_INFO, new C2S_BlankInfo());
+            S2C_TitleInfo info = bob.Wait<S2C_TitleInfo>(Packet.PacketTypeS2C.GS2C_TITLE_INFO, m => true);
+            Assert.Equal(40, info.waitTitles.Single(t => t.titleID == 2).count);
+            Assert.Equal(0, info.titles.Single(t => t.titleID == 1).remainSecond);
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_TITLE, new C2S_SetTitleInfo { titleID = 1 });
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_TITLE, new C2S_SetTitleInfo { titleID = 2 });
+            bob.All<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_TITLE_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN, 2);
+            Assert.Equal(-1, c.TitleID);
+        }
+    }
+
+    static int GameServerNow()
+    {
+        return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    }
+
+    [Fact]
+    public void AtTheCostumeBallARandomCostumeIsPutOnForGoldAndTheRankingShown()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Ball = "m_costumeBall(Clone)/";
+            run.Server.World.Clock = new DateTime(2026, 1, 1, 19, 30, 0);
+            string shown = Play(run, c =>
+            {
+                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.FUNC_YUNYIN_HUODONG_COSTUMEBALL, (int)Enums.UILockType.UILockType_DailyActivity });
+                c.Rmb = 30;
+            }, new[]
+            {
+                "wait 50",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 50",
+                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_CanYu(Clone)",
+                "wait 80",
+                "tap " + Ball + "contents/m_tabPrefabs0(Clone)/randomBtn",
+                "wait 20",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Ball + "m_RmbPrefab(Clone)",
+                "tap " + Ball + "tabs/tab3",
+                "wait 80",
+                "show " + Ball + "contents/m_tabPrefabs2(Clone)/winMatchInfoList",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("value  \"30\"  \"10\"", shown);
+            Assert.Contains("text1  \"林风\"", shown);
+            Assert.Equal(1, hero.CostumeID);
+            Assert.Equal(0, hero.DanceWins);
+        }
+    }
+
+    [Fact]
+    public void TheBallIsJoinedOnlyInItsHoursCostumesArePaidForAndTheRankingIsByBestWins()
+    {
+        using (GameRun run = new GameRun())
+        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        {
+            Character c = Hero(run);
+            run.Server.World.Clock = new DateTime(2026, 1, 1, 18, 59, 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_JOIN_DANCE, new C2S_BlankInfo());
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 1 });
+            bob.All<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, m => m.errorCode == GameServer.ERR_NOT_NOW, 2);
+
+            run.Server.World.Clock = new DateTime(2026, 1, 1, 19, 0, 0);
+            bob.Send(Packet.PacketTypeC2S.C2GS_JOIN_DANCE, new C2S_BlankInfo());
+            bob.Wait<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.winCnt == -1);
+            c.Money = 9999;
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 1 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, m => m.errorCode == GameServer.ERR_MONEY);
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 2 });
+            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, m => m.errorCode == GameServer.ERR_NOT_OPEN);
+            c.Money = 10000;
+            bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 1 });
+            bob.Wait<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.costumeID == 1 && m.winCnt == 0 && m.bReady);
+            Assert.Equal(0, c.Money);
+
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character alice = run.Server.World.Characters.Single(x => x.Name == "林风");
+            alice.DanceWins = 3;
+            alice.DanceBestWins = 3;
+            bob.Send(Packet.PacketTypeC2S.C2GS_DANCE_RANK_INFO, new C2S_GetRankTopInfo { page = 0 });
+            S2C_DanceRankInfo ranks = bob.Wait<S2C_DanceRankInfo>(Packet.PacketTypeS2C.GS2C_DANCE_RANK_INFO, m => true);
+            Assert.Equal(new[] { "林风", "Bob" }, ranks.ranks.Select(r => r.name).ToArray());
+        }
+    }
+}
+
+// A plain connection speaking the game's framing: logs in, makes a character (entering the first town), sends
+// requests and finds the replies among what the server sent it.
+sealed class GrowthPlayer : IDisposable
+{
+    readonly TcpClient m_tcp;
+    readonly List<KeyValuePair<int, byte[]>> m_got = new List<KeyValuePair<int, byte[]>>();
+
+    public GrowthPlayer(GameServer server, string account, string name)
+    {
+        m_tcp = new TcpClient("127.0.0.1", server.GamePort);
+        new Thread(Read) { IsBackground = true }.Start();
+        Send(Packet.PacketTypeC2S.C2LS_LOGIN, new User { username = account, password = "secret" });
+        Wait<LoginReturn>(Packet.PacketTypeS2C.LS2C_LOGIN, m => true);
+        Send(Packet.PacketTypeC2S.C2GS_CREATE_CHARACTER, new C2S_CreateCharacter { job = JobType.TANK, username = name });
+        Wait<S2C_LoginEnd>(Packet.PacketTypeS2C.GS2C_LOGIN_END, m => true);
+    }
+
+    public void Send(Packet.PacketTypeC2S type, IExtensible msg)
+    {
+        MemoryStream ms = new MemoryStream();
+        Packet.m_serializer.Serialize(ms, msg);
+        byte[] payload = ms.ToArray();
+        byte[] buf = new byte[payload.Length + 4];
+        buf[0] = (byte)((payload.Length + 2) & 0xff);
+        buf[1] = (byte)((payload.Length + 2) >> 8);
+        buf[2] = (byte)type;
+        Array.Copy(payload, 0, buf, 4, payload.Length);
+        m_tcp.GetStream().Write(buf, 0, buf.Length);
+    }
+
+    // The first message of this type that matches (waiting up to 10 s).
+    public T Wait<T>(Packet.PacketTypeS2C type, Func<T, bool> match)
+    {
+        return All(type, match, 1)[0];
+    }
+
+    // The messages of this type that match, once there are at least count of them (waiting up to 10 s).
+    public List<T> All<T>(Packet.PacketTypeS2C type, Func<T, bool> match, int count)
+    {
+        for (int i = 0; i < 1000; i++)
+        {
+            List<byte[]> got;
+            lock (m_got) got = m_got.Where(m => m.Key == (int)type).Select(m => m.Value).ToList();
+            List<T> found = got.Select(p => (T)Packet.m_serializer.Deserialize(new MemoryStream(p), null, typeof(T))).Where(match).ToList();
+            if (found.Count >= count) return found;
+            Thread.Sleep(10);
+        }
+        throw new TimeoutException("no " + type);
+    }
+
+    void Read()
+    {
+        try
+        {
+            Stream s = m_tcp.GetStream();
+            while (true)
+            {
+                byte[] head = ReadBytes(s, 4);
+                byte[] payload = ReadBytes(s, (head[0] | (head[1] << 8)) - 2);
+                if ((head[3] & 2) != 0)
+                {
+                    MemoryStream plain = new MemoryStream();
+                    new InflaterInputStream(new MemoryStream(payload)).CopyTo(plain);
+                    payload = plain.ToArray();
+                }
+                lock (m_got) m_got.Add(new KeyValuePair<int, byte[]>(head[2], payload));
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    static byte[] ReadBytes(Stream s, int count)
+    {
+        byte[] buf = new byte[count];
+        int got = 0;
+        while (got < count)
+        {
+            int n = s.Read(buf, got, count - got);
+            if (n == 0) throw new EndOfStreamException();
+            got += n;
+        }
+        return buf;
+    }
+
+    public void Dispose()
+    {
+        m_tcp.Close();
+    }
+}

@@ -633,14 +633,7 @@ public partial class GameServer
         OnDaily(Packet.PacketTypeC2S.C2GS_USE_DAILY, UseDaily);
         OnDaily(Packet.PacketTypeC2S.C2GS_GETBACK_DAILY, GetBackDaily);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_LOTTERY_INFO, GetLotteryInfo);
-        OnEnterGame(s =>
-        {
-            S2C_New_UnLock unlocks = new S2C_New_UnLock();
-            foreach (UILockConfig row in Table<UILockConfig>("UILockConfig"))
-                if (row.stageID == 0 && row.finishQuestID == 0) unlocks.newUnlocks.Add((int)row.lockType);
-            s.Send(Packet.PacketTypeS2C.GS2C_NEW_UNLOCK, unlocks);
-            SendDaily(s, true, ms_dailyTypes);
-        });
+        OnEnterGame(s => SendDaily(s, true, ms_dailyTypes));
     }
 
     void UseDaily(Session s, C2S_UseDailyType m)

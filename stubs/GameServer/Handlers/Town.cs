@@ -436,8 +436,8 @@ public partial class GameServer
         };
         foreach (KeyValuePair<int, int> l in c.Lessons) info.lessons.Add(new KeyValueInt { key = l.Key, value = l.Value });
         info.unlocks.AddRange(c.Unlocks);
-        // what the UILock table does not lock is open from the start
-        List<int> locked = TownTables.Rows<UILockConfig>("UILockConfig.protodata").Select(l => (int)l.lockType).ToList();
+        // what the UILock table does not lock behind a stage or a quest is open from the start
+        List<int> locked = TownTables.Rows<UILockConfig>("UILockConfig.protodata").Where(l => l.stageID != 0 || l.finishQuestID != 0).Select(l => (int)l.lockType).ToList();
         info.unlocks.AddRange(Enum.GetValues(typeof(Enums.UILockType)).Cast<int>().Distinct().Where(t => !locked.Contains(t)));
         return info;
     }

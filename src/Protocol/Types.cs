@@ -587,7 +587,8 @@ namespace ixtador
             TEAM_PVP = 5,
             DANCE = 6,
             DUAL = 7,
-            CLEAR_MONSTER = 8,
+            // a stage battle (BattleRecord plays NORMAL, BattleSystem rewards CLEAR_MONSTER)
+            CLEAR_MONSTER = NORMAL,
         }
 
         public enum BattleResult

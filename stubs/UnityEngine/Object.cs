@@ -147,7 +147,7 @@ namespace UnityEngine
         // "object LEVEL PATH CLASS...": an object of level LEVEL (at root path PATH) holding these scripts;
         // "prefab PATH FIELD CLASS[:NAME]...": the prefab(s) in FIELD of a script on the object whose path ends in PATH
         // hold these scripts (one for a field, one an element for an array);
-        // "value PATH FIELD VALUE": a number or "x,y[,z]" vector in FIELD (for an array of records: how many; "layer":
+        // "value PATH FIELD VALUE": a number, "x,y[,z]" vector or "x,y,w,h" rect in FIELD (for an array of records: how many; "layer":
         // the object's layer); "layer N NAME": the project's name of layer N.
         internal static void ReadScenes()
         {
@@ -231,6 +231,7 @@ namespace UnityEngine
                 float[] n = Array.ConvertAll(v[3].Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
                 if (f.FieldType == typeof(Vector2)) f.SetValue(c, new Vector2(n[0], n[1]));
                 else if (f.FieldType == typeof(Vector3)) f.SetValue(c, new Vector3(n[0], n[1], n[2]));
+                else if (f.FieldType == typeof(Rect)) f.SetValue(c, new Rect(n[0], n[1], n[2], n[3]));
                 else f.SetValue(c, Convert.ChangeType(n[0], f.FieldType));
             }
         }
@@ -541,6 +542,9 @@ namespace UnityEngine
             copy.RemapReferences(map);
             if (parent == null)
             {
+                // a blank prefab's own fields, which the filling of the scene went too deep to reach, as Unity holds them
+                if (m_placeholder)
+                    foreach (Component c in copy.GetComponentsInChildren(typeof(Component), true)) Placeholders.Fill(c);
                 copy.Activate();
                 Placeholders.Tidy(copy);
             }

@@ -226,7 +226,7 @@ namespace UnityEngine
         static bool IsPrefab(FieldInfo f)
         {
             string n = f.Name.ToLowerInvariant();
-            return f.FieldType == typeof(GameObject) || n.Contains("prefab") || n.Contains("proto") || n.EndsWith("lib") || f.FieldType.Name.StartsWith("UI_");
+            return f.FieldType == typeof(GameObject) || f.FieldType == typeof(GameObject[]) || n.Contains("prefab") || n.Contains("proto") || n.EndsWith("lib") || f.FieldType.Name.StartsWith("UI_");
         }
 
         static bool IsSceneObject(Type t)

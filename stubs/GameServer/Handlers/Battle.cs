@@ -1,9 +1,239 @@
 // Stand-in for the game's servers: the requests of the battle jobs (see RegisterHandlers in GameServer.cs).
+// One battle computation serves them all: two sides take turns with their normal attacks until one side falls.
+using System;
+using System.Collections.Generic;
+using System.IO;
 using ixtador;
+
+public partial class Character
+{
+    // The stage whose battles are being fought and the battles won there.
+    public int BattleStage;
+    public List<int> BattlesWon = new List<int>();
+}
 
 public partial class GameServer
 {
+    public const int BATTLE_ROUNDS = 30;
+    public const int MONSTER_ID_BASE = 1000;
+    const int MONSTER_NORMAL_ATTACK = 9;
+    const int ACTION_TIME = 800;
+
+    // A fighter of a computed battle.
+    public class Fighter
+    {
+        public int Id;
+        public BattleActor.BattleSide Side;
+        public int Pos;
+        public int Hp;
+        public int MaxHp;
+        public int Atk;
+        public int Skill;
+        public int MonsterJob;
+        public ScenePlayerInfo Player;
+    }
+
     void RegisterBattle()
     {
+        On<C2S_StartBattle>(Packet.PacketTypeC2S.C2GS_BATTLE, StartBattle);
+        OnEnterGame(s =>
+        {
+            if (s.Character.SceneID >= 20000) SendStageMonsters(s);
+        });
     }
+
+    // The rows of a table, as the client reads them.
+    static readonly Dictionary<Type, object> ms_tables = new Dictionary<Type, object>();
+
+    public static List<T> Rows<T>(string file)
+    {
+        object rows;
+        if (!ms_tables.TryGetValue(typeof(T), out rows))
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", file);
+            ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(path));
+            List<T> list = new List<T>();
+            for (int i = 0; i < data.Count; i++) list.Add(data[i]);
+            ms_tables[typeof(T)] = rows = list;
+        }
+        return (List<T>)rows;
+    }
+
+    static MonsterConfig Monster(int job)
+    {
+        return Rows<MonsterConfig>("MonsterConfig.protodata").Find(m => m.id == job);
+    }
+
+    // The monsters of a stage's battle: ids from MONSTER_ID_BASE, one a row of BattleSceneConfig.
+    static List<Fighter> StageMonsters(int stage, int battle)
+    {
+        List<Fighter> list = new List<Fighter>();
+        foreach (BattleSceneConfig row in Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
+        {
+            if (row.sceneId != stage || row.battleID != battle) continue;
+            list.Add(MonsterFighter(MONSTER_ID_BASE + battle * 10 + list.Count, row.jobid, list.Count));
+        }
+        return list;
+    }
+
+    public static Fighter MonsterFighter(int id, int job, int pos)
+    {
+        int lv = Monster(job).level;
+        return new Fighter
+        {
+            Id = id, Side = BattleActor.BattleSide.RIGHT, Pos = pos, MonsterJob = job,
+            Hp = 40 * lv + 20, MaxHp = 40 * lv + 20, Atk = 6 * lv + 4, Skill = MONSTER_NORMAL_ATTACK,
+        };
+    }
+
+    public static Fighter PlayerFighter(Character c, BattleActor.BattleSide side)
+    {
+        int hp = 100 * c.Level;
+        return new Fighter
+        {
+            Id = c.Uid, Side = side, Pos = (int)BattlePos.MiddleFront, Hp = hp, MaxHp = hp, Atk = 20 + 10 * c.Level, Skill = c.Job,
+            Player = new ScenePlayerInfo { uid = c.Uid, name = c.Name, jobid = c.Job, lv = c.Level, maxHp = hp, pet = -1, titleID = -1 },
+        };
+    }
+
+    static List<int> StageBattles(int stage)
+    {
+        List<int> ids = new List<int>();
+        foreach (BattleSceneConfig row in Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
+            if (row.sceneId == stage && !ids.Contains(row.battleID)) ids.Add(row.battleID);
+        return ids;
+    }
+
+    // The monsters of the stage the character is in that are still to be fought, where its spawner's slots hold them.
+    public void SendStageMonsters(Session s)
+    {
+        Character c = s.Character;
+        if (c.BattleStage != c.SceneID)
+        {
+            c.BattleStage = c.SceneID;
+            c.BattlesWon.Clear();
+        }
+        S2C_SceneMonsterInfo info = new S2C_SceneMonsterInfo();
+        foreach (int battle in StageBattles(c.SceneID))
+        {
+            if (c.BattlesWon.Contains(battle)) continue;
+            foreach (Fighter f in StageMonsters(c.SceneID, battle))
+                info.monsters.Add(new MonsterInfo { monsterID = f.Id, jobid = f.MonsterJob, hp = f.MaxHp, slot = f.Pos });
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_SCENE_MONSTER_INFO, info);
+    }
+
+    // The battle: each living fighter in turn (left side first) hits the first living enemy until a side has fallen.
+    public static ixtador.BattleRecord Fight(ixtador.BattleRecord.BattleType type, List<Fighter> fighters)
+    {
+        ixtador.BattleRecord rec = new ixtador.BattleRecord { battleType = type };
+        foreach (Fighter f in fighters)
+            rec.actors.Add(new BattleActor
+            {
+                id = f.Id, side = f.Side, pos = f.Pos, hp = f.Hp, maxHP = f.MaxHp, monsterJobID = f.MonsterJob, playerInfo = f.Player,
+            });
+        int time = ACTION_TIME;
+        for (int round = 0; round < BATTLE_ROUNDS && Alive(fighters, BattleActor.BattleSide.LEFT) && Alive(fighters, BattleActor.BattleSide.RIGHT); round++)
+        {
+            foreach (Fighter f in fighters)
+            {
+                if (f.Hp <= 0) continue;
+                Fighter target = fighters.Find(t => t.Side != f.Side && t.Hp > 0);
+                if (target == null) break;
+                int damage = Math.Min(f.Atk, target.Hp);
+                target.Hp -= damage;
+                BattleEvent hit = new BattleEvent { type = BattleEvent.EventType.SKILL, time = time, actor = f.Id, id = f.Skill };
+                hit.targets.Add(new BattleTarget { target = target.Id, hitType = BattleTarget.HitType.HIT_NORMAL, damage = damage });
+                rec.events.Add(hit);
+                if (target.Hp <= 0)
+                    rec.events.Add(new BattleEvent { type = BattleEvent.EventType.DEAD, time = time + ACTION_TIME / 2, actor = target.Id });
+                time += ACTION_TIME;
+            }
+        }
+        rec.result = Alive(fighters, BattleActor.BattleSide.RIGHT) ? ixtador.BattleRecord.BattleResult.LOSE : ixtador.BattleRecord.BattleResult.WIN;
+        return rec;
+    }
+
+    static bool Alive(List<Fighter> fighters, BattleActor.BattleSide side)
+    {
+        return fighters.Exists(f => f.Side == side && f.Hp > 0);
+    }
+
+    // A battle trigger of the stage the character is in: its monsters against the character.
+    void StartBattle(Session s, C2S_StartBattle m)
+    {
+        Character c = s.Character;
+        List<Fighter> monsters = StageMonsters(c.SceneID, m.battleID);
+        if (c.BattleStage != c.SceneID || monsters.Count == 0 || c.BattlesWon.Contains(m.battleID))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = World.NO_SUCH_BATTLE });
+            return;
+        }
+        List<Fighter> fighters = new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT) };
+        fighters.AddRange(monsters);
+        ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.NORMAL, fighters);
+        if (rec.result == ixtador.BattleRecord.BattleResult.WIN)
+        {
+            c.BattlesWon.Add(m.battleID);
+            int exp = 0, money = 0;
+            foreach (Fighter f in monsters)
+            {
+                exp += 10 * Monster(f.MonsterJob).level;
+                money += 20 * Monster(f.MonsterJob).level;
+            }
+            rec.battleReward = new BattleReward();
+            rec.battleReward.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = exp });
+            rec.battleReward.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = money });
+            if (StageBattles(c.SceneID).TrueForAll(b => c.BattlesWon.Contains(b)))
+                rec.stageReward = StageReward(c);
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_BATTLE_RECORD, new S2C_BattleRecord { record = rec });
+        if (rec.battleReward != null) Give(s, rec.battleReward);
+        if (rec.stageReward != null) Give(s, rec.stageReward);
+    }
+
+    // Clearing a stage: money and exp by the stage's level limit.
+    static BattleReward StageReward(Character c)
+    {
+        StageConfig stage = Rows<StageConfig>("StageConfig.protodata").Find(r => r.id == c.SceneID);
+        int lv = Math.Max(1, stage.levelLimit);
+        BattleReward r = new BattleReward();
+        r.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = 50 * lv });
+        r.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = 100 * lv });
+        return r;
+    }
+
+    // Rewards given to the character for real, and what the client shows of them.
+    void Give(Session s, BattleReward reward)
+    {
+        Character c = s.Character;
+        foreach (Reward r in reward.rewards)
+        {
+            if (r.type == Reward.RewardType.MONEY) c.Money += r.count;
+            else if (r.type == Reward.RewardType.GOLD) c.Rmb += r.count;
+            else if (r.type == Reward.RewardType.EXP) GiveExp(s, r.count);
+        }
+        SendWallet(s);
+    }
+
+    // Exp rises the level by ExpConfig: needExp of a level is what it takes to leave it.
+    public void GiveExp(Session s, int exp)
+    {
+        Character c = s.Character;
+        c.Exp += exp;
+        bool up = false;
+        ExpConfig row;
+        while ((row = Rows<ExpConfig>("ExpConfig.protodata").Find(r => r.level == c.Level)) != null && row.needExp > 0 && c.Exp >= row.needExp)
+        {
+            c.Exp -= row.needExp;
+            c.Level++;
+            up = true;
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_EXP_UP, new S2C_LevelUp { levelup = new LevelUpInfo { lv = c.Level, exp = c.Exp, bLevelUp = up } });
+    }
+}
+
+public partial class World
+{
+    public const int NO_SUCH_BATTLE = -1601;
 }

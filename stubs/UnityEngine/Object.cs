@@ -542,9 +542,12 @@ namespace UnityEngine
             copy.RemapReferences(map);
             if (parent == null)
             {
-                // a blank prefab's own fields, which the filling of the scene went too deep to reach, as Unity holds them
-                if (m_placeholder)
-                    foreach (Component c in copy.GetComponentsInChildren(typeof(Component), true)) Placeholders.Fill(c);
+                foreach (Component c in copy.GetComponentsInChildren(typeof(Component), true))
+                {
+                    if (!c.m_unfilled) continue;
+                    c.m_unfilled = false;
+                    Placeholders.Fill(c);
+                }
                 copy.Activate();
                 Placeholders.Tidy(copy);
             }
@@ -589,6 +592,8 @@ namespace UnityEngine
             foreach (Component cc in map.Values)
             {
                 if (cc is Transform) continue;
+                if (cc.m_placed != null)
+                    cc.m_placed = cc.m_placed.Where(p => goMap.ContainsKey(p.Value)).Select(p => new KeyValuePair<FieldInfo, GameObject>(p.Key, goMap[p.Value])).ToList();
                 for (Type t = cc.GetType(); t != null && t != typeof(Component); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
@@ -621,6 +626,7 @@ namespace UnityEngine
     {
         internal GameObject m_gameObject;
         internal List<KeyValuePair<System.Reflection.FieldInfo, GameObject>> m_placed;
+        internal bool m_unfilled;   // its fields were left for a copy to fill (placeholders nested too deep)
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }

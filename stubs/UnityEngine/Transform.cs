@@ -253,7 +253,11 @@ namespace UnityEngine
 
         internal static void Fill(Component c)
         {
-            if (ms_depth > 1) return;
+            if (ms_depth > 1)
+            {
+                c.m_unfilled = true;
+                return;
+            }
             ms_depth++;
             try
             {
@@ -278,7 +282,7 @@ namespace UnityEngine
                             continue;
                         }
                         Type ft = f.FieldType;
-                        if (!IsSceneObject(ft) || f.GetValue(c) != null) continue;
+                        if ((!IsSceneObject(ft) && held == null) || f.GetValue(c) != null) continue;
                         object made = held != null ? MakeHeld(ft, held[0], f.Name) : Make(ft, f.Name, prefab ? null : c.transform);
                         f.SetValue(c, made);
                         if (prefab) continue;

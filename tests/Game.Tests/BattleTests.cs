@@ -1,16 +1,31 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using UILockType = ixtador.Enums.UILockType;
 
 public class BattleTests
 {
-    // A new character, put in a scene (a stage, ...) for its next login.
-    static Character MakeCharacter(GameRun run, string account, string name, int scene)
+    // A new character, put in a scene (a stage, ...) for its next login, with these features unlocked.
+    static Character MakeCharacter(GameRun run, string account, string name, int scene, params UILockType[] unlocks)
     {
         run.Play(GameRun.ToTown(account, name));
         Character c = run.Server.World.Characters.First(x => x.Name == name);
         c.SceneID = scene;
+        c.Unlocks.AddRange(unlocks.Select(u => (int)u));
         return c;
+    }
+
+    static readonly string[] OpenTower =
+    {
+        "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
+        "wait 30",
+        "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)/m_btn",
+        "wait 100",
+    };
+
+    static string[] Then(string[] first, params string[] then)
+    {
+        return first.Concat(then).ToArray();
     }
 
     [Fact]
@@ -61,5 +76,50 @@ public class BattleTests
         strong.Hp = 10;
         strong.Atk = 1;
         Assert.Equal(ixtador.BattleRecord.BattleResult.LOSE, GameServer.Fight(ixtador.BattleRecord.BattleType.NORMAL, new List<GameServer.Fighter> { strong, GameServer.MonsterFighter(1010, 1001, 0) }).result);
+    }
+
+    [Fact]
+    public void ATowerStageIsWonAndTheTowerIsReset()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "dora", "青岚", World.FIRST_TOWN, UILockType.UI_TOWER, UILockType.UILockType_DailyTask);
+            string tower = run.Play(GameRun.Login("dora", Then(OpenTower,
+                "tap Globals/UI_Tower/content/btn1", "wait 700", "show m_battleWinPrefab(Clone)",
+                "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 400", "show Globals/UI_Tower/content/text1",
+                "tap Globals/UI_Tower/content/btn2", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100",
+                "show Globals/UI_Tower/content/text1", "show Globals/UI_Tower/content/countText")));
+            Assert.Contains("value  \" + 500\"", tower);
+            int won = tower.IndexOf("\"第2关\"");
+            Assert.True(won > 0);
+            Assert.Contains("\"第1关\"", tower.Substring(won));
+            Assert.Contains("花费20金币重置战神塔", tower);
+            Assert.Equal(1500, c.Money);
+            Assert.Equal(5, c.Honor);
+            Assert.Equal(1, c.TowerResets);
+            Assert.Equal(1, c.TowerStage);
+        }
+    }
+
+    [Fact]
+    public void AResetWithoutEnoughGoldOrLeftIsRefused()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "eric", "玄风", World.FIRST_TOWN, UILockType.UI_TOWER, UILockType.UILockType_DailyTask);
+            c.TowerResets = 1;
+            c.TowerStage = 2;
+            string refused = run.Play(GameRun.Login("eric", Then(OpenTower,
+                "tap Globals/UI_Tower/content/btn2", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100", "show")));
+            Assert.Contains("金币不足", refused);
+            Assert.Equal(1, c.TowerResets);
+            Assert.Equal(2, c.TowerStage);
+
+            c.TowerResets = World.TOWER_RESETS;
+            c.Rmb = 100;
+            string used = run.Play(GameRun.Login("eric", Then(OpenTower, "show Globals/UI_Tower/content")));
+            Assert.Contains("今日重置次数已用完", used);
+            Assert.Contains("btn2  [button disabled]", used);
+        }
     }
 }

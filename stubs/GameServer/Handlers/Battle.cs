@@ -10,6 +10,16 @@ public partial class Character
     // The stage whose battles are being fought and the battles won there.
     public int BattleStage;
     public List<int> BattlesWon = new List<int>();
+    // Kept by the town job too (job-town): at the merge this one and SendUnlocks go, the town's UNLOCK_INFO stays.
+    public List<int> Unlocks = new List<int>();
+    // Kept by the growth job too: one goes at the merge.
+    public int Honor;
+    public int Crystal;
+    // The tower: the layer and stage to fight next, the highest layer reached, the resets used today.
+    public int TowerLayer = 1;
+    public int TowerStage = 1;
+    public int TowerMaxLayer = 1;
+    public int TowerResets;
 }
 
 public partial class GameServer
@@ -36,39 +46,27 @@ public partial class GameServer
     void RegisterBattle()
     {
         On<C2S_StartBattle>(Packet.PacketTypeC2S.C2GS_BATTLE, StartBattle);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_TOWER_INFO, (s, m) => SendTowerInfo(s));
+        On<C2S_TowerBattle>(Packet.PacketTypeC2S.C2GS_START_TOWER_BATTLE, TowerBattle);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_RESET_TOWER, ResetTower);
         OnEnterGame(s =>
         {
             if (s.Character.SceneID >= 20000) SendStageMonsters(s);
+            SendUnlocks(s);
+            SendBattleDaily(s);
         });
-    }
-
-    // The rows of a table, as the client reads them.
-    static readonly Dictionary<Type, object> ms_tables = new Dictionary<Type, object>();
-
-    public static List<T> Rows<T>(string file)
-    {
-        object rows;
-        if (!ms_tables.TryGetValue(typeof(T), out rows))
-        {
-            string path = Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", file);
-            ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(path));
-            List<T> list = new List<T>();
-            for (int i = 0; i < data.Count; i++) list.Add(data[i]);
-            ms_tables[typeof(T)] = rows = list;
-        }
-        return (List<T>)rows;
     }
 
     static MonsterConfig Monster(int job)
     {
-        return Rows<MonsterConfig>("MonsterConfig.protodata").Find(m => m.id == job);
+        return BattleTables.Rows<MonsterConfig>("MonsterConfig.protodata").Find(m => m.id == job);
     }
 
     // The monsters of a stage's battle: ids from MONSTER_ID_BASE, one a row of BattleSceneConfig.
     static List<Fighter> StageMonsters(int stage, int battle)
     {
         List<Fighter> list = new List<Fighter>();
-        foreach (BattleSceneConfig row in Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
+        foreach (BattleSceneConfig row in BattleTables.Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
         {
             if (row.sceneId != stage || row.battleID != battle) continue;
             list.Add(MonsterFighter(MONSTER_ID_BASE + battle * 10 + list.Count, row.jobid, list.Count));
@@ -92,14 +90,18 @@ public partial class GameServer
         return new Fighter
         {
             Id = c.Uid, Side = side, Pos = (int)BattlePos.MiddleFront, Hp = hp, MaxHp = hp, Atk = 20 + 10 * c.Level, Skill = c.Job,
-            Player = new ScenePlayerInfo { uid = c.Uid, name = c.Name, jobid = c.Job, lv = c.Level, maxHp = hp, pet = -1, titleID = -1 },
+            Player = new ScenePlayerInfo
+            {
+                uid = c.Uid, name = c.Name, jobid = c.Job, lv = c.Level, maxHp = hp, pet = -1, titleID = -1, armyName = string.Empty,
+                scenePos = new ScenePosition { sceneID = c.SceneID, position = new Point { x = SceneManager.UNDEFINE_POSITION, y = SceneManager.UNDEFINE_POSITION } },
+            },
         };
     }
 
     static List<int> StageBattles(int stage)
     {
         List<int> ids = new List<int>();
-        foreach (BattleSceneConfig row in Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
+        foreach (BattleSceneConfig row in BattleTables.Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
             if (row.sceneId == stage && !ids.Contains(row.battleID)) ids.Add(row.battleID);
         return ids;
     }
@@ -195,7 +197,7 @@ public partial class GameServer
     // Clearing a stage: money and exp by the stage's level limit.
     static BattleReward StageReward(Character c)
     {
-        StageConfig stage = Rows<StageConfig>("StageConfig.protodata").Find(r => r.id == c.SceneID);
+        StageConfig stage = BattleTables.Rows<StageConfig>("StageConfig.protodata").Find(r => r.id == c.SceneID);
         int lv = Math.Max(1, stage.levelLimit);
         BattleReward r = new BattleReward();
         r.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = 50 * lv });
@@ -223,7 +225,7 @@ public partial class GameServer
         c.Exp += exp;
         bool up = false;
         ExpConfig row;
-        while ((row = Rows<ExpConfig>("ExpConfig.protodata").Find(r => r.level == c.Level)) != null && row.needExp > 0 && c.Exp >= row.needExp)
+        while ((row = BattleTables.Rows<ExpConfig>("ExpConfig.protodata").Find(r => r.level == c.Level)) != null && row.needExp > 0 && c.Exp >= row.needExp)
         {
             c.Exp -= row.needExp;
             c.Level++;
@@ -235,5 +237,173 @@ public partial class GameServer
 
 public partial class World
 {
-    public const int NO_SUCH_BATTLE = -1601;
+    // Errors (FailTipConfig ids).
+    public const int NO_SUCH_BATTLE = -7001;
+    public const int NO_COUNT_LEFT = -7002;
+    public const int TOWER_OVER = -7003;
+    public const int NOT_ENOUGH_RMB = -7004;
+    public const int NOT_ENOUGH_STAMINA = -7005;
+    public const int COOLING_DOWN = -7006;
+    public const int NOT_OPEN = -7007;
+    public const int REGISTERED = -7008;
+    public const int NO_SUCH_TEAM = -7009;
+    public const int NO_REWARD = -7010;
+
+    // Daily counts (DailyItem types the pages read).
+    public const int DAILY_TOWER_RESET = 1012;
+    public const int TOWER_RESETS = 3;
+}
+
+public partial class GameServer
+{
+    // What unlocks the character has (see Character.Unlocks).
+    void SendUnlocks(Session s)
+    {
+        S2C_Get_Unlock_Info info = new S2C_Get_Unlock_Info();
+        info.unlocks.AddRange(s.Character.Unlocks);
+        s.Send(Packet.PacketTypeS2C.GS2C_UNLOCK_INFO, info);
+    }
+
+    // The daily counts of the battle jobs: cnt left, useCnt the number of the next use.
+    void SendBattleDaily(Session s)
+    {
+        Character c = s.Character;
+        S2C_Get_Daily_Info daily = new S2C_Get_Daily_Info { bStart = false };
+        daily.infos.Add(new GetDailyInfo { type = World.DAILY_TOWER_RESET, cnt = World.TOWER_RESETS - c.TowerResets, useCnt = c.TowerResets + 1 });
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, daily);
+    }
+
+    // ---- The tower: its stages in table order, each a battle against the row's monsters.
+
+    static List<TowerConfig> TowerRows()
+    {
+        return BattleTables.Rows<TowerConfig>("TowerConfig.protodata");
+    }
+
+    static TowerConfig TowerRow(Character c)
+    {
+        return TowerRows().Find(r => r.layer == c.TowerLayer && r.stage == c.TowerStage);
+    }
+
+    void SendTowerInfo(Session s)
+    {
+        Character c = s.Character;
+        s.Send(Packet.PacketTypeS2C.GS2C_TOWER_INFO, new S2C_TowerInfo
+        {
+            layer = c.TowerLayer, stage = c.TowerStage, maxLayer = c.TowerMaxLayer, canAutoBattle = c.TowerLayer < c.TowerMaxLayer,
+        });
+    }
+
+    static ixtador.BattleRecord TowerFight(Character c, TowerConfig row)
+    {
+        List<Fighter> fighters = new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT) };
+        int[] jobs = { row.FL, row.FM, row.FR, row.BL, row.BM, row.BR };
+        for (int i = 0; i < jobs.Length; i++)
+            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + i, jobs[i], i));
+        return Fight(ixtador.BattleRecord.BattleType.TOWER, fighters);
+    }
+
+    // A won stage: its rewards given, the character on to the next stage (the next layer after the last; past the
+    // table's last row the tower is over: layer 6).
+    TowerReward WinTowerStage(Session s, TowerConfig row)
+    {
+        Character c = s.Character;
+        TowerReward reward = new TowerReward { exp = row.exp, money = row.money, honor = row.honor, crystal = row.crystal, rmb = row.rmb };
+        c.Money += row.money;
+        c.Rmb += row.rmb;
+        c.Honor += row.honor;
+        c.Crystal += row.crystal;
+        GiveExp(s, row.exp);
+        int next = TowerRows().IndexOf(row) + 1;
+        if (next < TowerRows().Count)
+        {
+            c.TowerLayer = TowerRows()[next].layer;
+            c.TowerStage = TowerRows()[next].stage;
+        }
+        else
+        {
+            c.TowerLayer = 6;
+            c.TowerStage = 1;
+        }
+        c.TowerMaxLayer = Math.Max(c.TowerMaxLayer, c.TowerLayer);
+        return reward;
+    }
+
+    // One stage, replayed; or (auto) every stage of a layer reached before, told as one reward.
+    void TowerBattle(Session s, C2S_TowerBattle m)
+    {
+        Character c = s.Character;
+        TowerConfig row = TowerRow(c);
+        if (row == null || (m.bAutoBattle && c.TowerLayer >= c.TowerMaxLayer))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_TOWER_ERROR, new S2C_CommErrorReturn { errorCode = World.TOWER_OVER });
+            return;
+        }
+        if (!m.bAutoBattle)
+        {
+            ixtador.BattleRecord rec = TowerFight(c, row);
+            TowerReward reward = rec.result == ixtador.BattleRecord.BattleResult.WIN ? WinTowerStage(s, row) : null;
+            s.Send(Packet.PacketTypeS2C.GS2C_TOWER_BATTLE_RECORD, new S2C_TowerBattleRecord { stageID = row.sceneId, record = rec, reward = reward });
+        }
+        else
+        {
+            TowerReward total = new TowerReward();
+            int layer = c.TowerLayer;
+            while ((row = TowerRow(c)) != null && c.TowerLayer == layer && TowerFight(c, row).result == ixtador.BattleRecord.BattleResult.WIN)
+            {
+                TowerReward r = WinTowerStage(s, row);
+                total.exp += r.exp;
+                total.money += r.money;
+                total.honor += r.honor;
+                total.crystal += r.crystal;
+                total.rmb += r.rmb;
+            }
+            s.Send(Packet.PacketTypeS2C.GS2C_TOWER_REWARD, new S2C_TowerReward { reward = total });
+        }
+        SendWallet(s);
+        SendTowerInfo(s);
+    }
+
+    // Back to the first stage, paid by the reset's number (TowerResetConfig), a few times a day.
+    void ResetTower(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        TowerResetConfig pay = BattleTables.Rows<TowerResetConfig>("TowerResetConfig.protodata").Find(r => r.count == c.TowerResets + 1);
+        int error = pay == null ? World.NO_COUNT_LEFT : c.Rmb < pay.rmb ? World.NOT_ENOUGH_RMB : 0;
+        if (error != 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_TOWER_ERROR, new S2C_CommErrorReturn { errorCode = error });
+            return;
+        }
+        c.Rmb -= pay.rmb;
+        c.TowerResets++;
+        c.TowerLayer = 1;
+        c.TowerStage = 1;
+        SendWallet(s);
+        SendBattleDaily(s);
+        SendTowerInfo(s);
+    }
+}
+
+// The rows of a table, as the client reads them.
+public static class BattleTables
+{
+    static readonly Dictionary<Type, object> ms_tables = new Dictionary<Type, object>();
+
+    public static List<T> Rows<T>(string file)
+    {
+        lock (ms_tables)
+        {
+            object rows;
+            if (!ms_tables.TryGetValue(typeof(T), out rows))
+            {
+                string path = Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", file);
+                ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(path));
+                List<T> list = new List<T>();
+                for (int i = 0; i < data.Count; i++) list.Add(data[i]);
+                ms_tables[typeof(T)] = rows = list;
+            }
+            return (List<T>)rows;
+        }
+    }
 }

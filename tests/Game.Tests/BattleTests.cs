@@ -23,6 +23,25 @@ public class BattleTests
         "wait 100",
     };
 
+    static readonly string[] OpenArena =
+    {
+        "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
+        "wait 30",
+        "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)/m_btn",
+        "wait 100",
+    };
+
+    const string FIRST_RIVAL = "Globals/UI_Coliseum/contents/TiaoZhan/rival/m_rivalPrefab(Clone)/headImg/btn";
+
+    // A character already in the arena, ranked first.
+    static Character MakeRival(GameRun run)
+    {
+        run.Play(GameRun.ToTown("rival", "对手"));
+        Character rival = run.Server.World.Characters.First(x => x.Name == "对手");
+        run.Server.World.ArenaRank(rival);
+        return rival;
+    }
+
     static string[] Then(string[] first, params string[] then)
     {
         return first.Concat(then).ToArray();
@@ -120,6 +139,53 @@ public class BattleTests
             string used = run.Play(GameRun.Login("eric", Then(OpenTower, "show Globals/UI_Tower/content")));
             Assert.Contains("今日重置次数已用完", used);
             Assert.Contains("btn2  [button disabled]", used);
+        }
+    }
+
+    [Fact]
+    public void AnArenaChallengeWonTakesTheRivalsRank()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            Character c = MakeCharacter(run, "fay", "紫电", World.FIRST_TOWN, UILockType.UI_JINGJJC, UILockType.UILockType_DailyTask);
+            c.Level = 3;
+            string arena = run.Play(GameRun.Login("fay", Then(OpenArena,
+                "show Globals/UI_Coliseum/contents/TiaoZhan/mess/rank", "tap " + FIRST_RIVAL, "wait 800", "show m_pvpWinPrefab(Clone)",
+                "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show Globals/UI_Coliseum/contents/TiaoZhan")));
+            Assert.Contains("\"排名：2\"", arena);
+            Assert.Contains("竞技场排名提升！您目前排名1！", arena);
+            Assert.Contains("\"排名：1\"", arena);
+            Assert.Contains("你 挑战了 对手,你 获胜了 排名升至第 1", arena);
+            Assert.Contains("今日还可免费挑战 14 次", arena);
+            Assert.Equal(new List<int> { c.Uid, rival.Uid }, run.Server.World.ArenaRanks);
+            Assert.Equal(1200, c.Money);
+            Assert.Equal(20, c.Fame);
+        }
+    }
+
+    [Fact]
+    public void AnArenaChallengeWaitsForItsCooldownWhichGoldClears()
+    {
+        using (GameRun run = new GameRun())
+        {
+            MakeRival(run);
+            Character c = MakeCharacter(run, "gus", "寒霜", World.FIRST_TOWN, UILockType.UI_JINGJJC, UILockType.UILockType_DailyTask);
+            c.PvpCoolEnd = System.DateTime.UtcNow.AddMinutes(5);
+            c.Rmb = 5;
+            string[] clear = { "tap Globals/UI_Coliseum/contents/TiaoZhan/rival/coolBtn", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50" };
+            string cooling = run.Play(GameRun.Login("gus", Then(Then(OpenArena, "tap " + FIRST_RIVAL, "wait 50", "show m_messageBoxPrefab(Clone)",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 10"), Then(clear, "show"))));
+            Assert.Contains("冷却中，请稍后再来", cooling);
+            Assert.Contains("金币不足", cooling);
+            Assert.Equal(0, c.PvpCount);
+            Assert.Equal(5, c.Rmb);
+
+            c.Rmb = 20;
+            string cleared = run.Play(GameRun.Login("gus", Then(Then(OpenArena, clear), "show Globals/UI_Coliseum/contents/TiaoZhan/rival")));
+            Assert.Contains("coolBtn  [button hidden]", cleared);
+            Assert.Equal(10, c.Rmb);
+            Assert.True(c.PvpCoolEnd < System.DateTime.UtcNow);
         }
     }
 }

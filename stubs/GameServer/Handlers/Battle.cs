@@ -20,6 +20,14 @@ public partial class Character
     public int TowerStage = 1;
     public int TowerMaxLayer = 1;
     public int TowerResets;
+    // The arena: challenges made today, when the challenge cooldown ends, wins in a row, the last battles, whether
+    // today's rank reward was taken.
+    public int Fame;
+    public int PvpCount;
+    public DateTime PvpCoolEnd;
+    public int PvpWins;
+    public List<KeyValuePair<DateTime, RecentBattle>> PvpBattles = new List<KeyValuePair<DateTime, RecentBattle>>();
+    public bool RankRewardTaken;
 }
 
 public partial class GameServer
@@ -49,6 +57,11 @@ public partial class GameServer
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_TOWER_INFO, (s, m) => SendTowerInfo(s));
         On<C2S_TowerBattle>(Packet.PacketTypeC2S.C2GS_START_TOWER_BATTLE, TowerBattle);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_RESET_TOWER, ResetTower);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_PVP_INFO, (s, m) => SendPvpInfo(s));
+        On<C2S_PvpBattle>(Packet.PacketTypeC2S.C2GS_PVP_BATTLE, PvpBattle);
+        On<C2S_GetRankTopInfo>(Packet.PacketTypeC2S.C2GS_GET_PVP_TOP_INFO, PvpTopInfo);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_CLEAR_PVP_COOLDOWN, ClearPvpCooldown);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_RANK_REWARD, RankReward);
         OnEnterGame(s =>
         {
             if (s.Character.SceneID >= 20000) SendStageMonsters(s);
@@ -215,7 +228,7 @@ public partial class GameServer
             else if (r.type == Reward.RewardType.GOLD) c.Rmb += r.count;
             else if (r.type == Reward.RewardType.EXP) GiveExp(s, r.count);
         }
-        SendWallet(s);
+        SendBattleWallet(s);
     }
 
     // Exp rises the level by ExpConfig: needExp of a level is what it takes to leave it.
@@ -252,6 +265,26 @@ public partial class World
     // Daily counts (DailyItem types the pages read).
     public const int DAILY_TOWER_RESET = 1012;
     public const int TOWER_RESETS = 3;
+    public const int DAILY_PVP = 1001;
+    public const int PVP_FREE = 15;
+    public const int PVP_DAILY = 20;
+    public const int PVP_COOLDOWN = 600;
+    public const int PVP_CLEAR_COOLDOWN_RMB = 10;
+
+    // The arena's ladder: the characters' uids, best first; a character joins at the bottom.
+    public readonly List<int> ArenaRanks = new List<int>();
+
+    public Character CharacterOf(int uid)
+    {
+        Character c;
+        return m_characters.TryGetValue(uid, out c) ? c : null;
+    }
+
+    public int ArenaRank(Character c)
+    {
+        if (!ArenaRanks.Contains(c.Uid)) ArenaRanks.Add(c.Uid);
+        return ArenaRanks.IndexOf(c.Uid);
+    }
 }
 
 public partial class GameServer
@@ -270,6 +303,7 @@ public partial class GameServer
         Character c = s.Character;
         S2C_Get_Daily_Info daily = new S2C_Get_Daily_Info { bStart = false };
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_TOWER_RESET, cnt = World.TOWER_RESETS - c.TowerResets, useCnt = c.TowerResets + 1 });
+        daily.infos.Add(new GetDailyInfo { type = World.DAILY_PVP, cnt = World.PVP_DAILY, useCnt = c.PvpCount + 1 });
         s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, daily);
     }
 
@@ -360,7 +394,7 @@ public partial class GameServer
             }
             s.Send(Packet.PacketTypeS2C.GS2C_TOWER_REWARD, new S2C_TowerReward { reward = total });
         }
-        SendWallet(s);
+        SendBattleWallet(s);
         SendTowerInfo(s);
     }
 
@@ -379,9 +413,155 @@ public partial class GameServer
         c.TowerResets++;
         c.TowerLayer = 1;
         c.TowerStage = 1;
-        SendWallet(s);
+        SendBattleWallet(s);
         SendBattleDaily(s);
         SendTowerInfo(s);
+    }
+}
+
+public partial class GameServer
+{
+    // The wallet with what the battle jobs give besides money and gold (fame, honor).
+    void SendBattleWallet(Session s)
+    {
+        Character c = s.Character;
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, fame = c.Fame, honor = c.Honor } });
+    }
+
+    // ---- The arena: challenge a character ranked above; a win takes its rank.
+
+    static RankSimpleInfo RankInfo(World w, int rank)
+    {
+        Character o = w.CharacterOf(w.ArenaRanks[rank]);
+        return new RankSimpleInfo { uid = o.Uid, name = o.Name, level = o.Level, jobID = o.Job, rank = rank };
+    }
+
+    static int PvpCoolDown(Character c)
+    {
+        double left = (c.PvpCoolEnd - DateTime.UtcNow).TotalMilliseconds;
+        return left > 0 ? (int)left : -1;
+    }
+
+    void SendPvpInfo(Session s)
+    {
+        Character c = s.Character;
+        int rank = World.ArenaRank(c);
+        S2C_PvpInfo info = new S2C_PvpInfo
+        {
+            selfInfo = new RankDteailInfo { rank = rank, winCnt = c.PvpWins, challengeCoolDown = PvpCoolDown(c) },
+            firstInfo = new RankFirstInfo(),
+        };
+        foreach (KeyValuePair<DateTime, RecentBattle> b in c.PvpBattles) info.selfInfo.battles.Add(Report(b, c));
+        foreach (KeyValuePair<DateTime, RecentBattle> b in World.CharacterOf(World.ArenaRanks[0]).PvpBattles)
+            if (b.Value.attackRank == 0 || b.Value.defendRank == 0) info.firstInfo.battles.Add(Report(b, null));
+        // the five ranked nearest above (below for the first ones)
+        for (int r = Math.Max(0, rank - 5); r < World.ArenaRanks.Count && info.oppInfos.Count < 5; r++)
+            if (r != rank) info.oppInfos.Add(RankInfo(World, r));
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_PVP_INFO, info);
+    }
+
+    void PvpBattle(Session s, C2S_PvpBattle m)
+    {
+        Character c = s.Character;
+        int rank = World.ArenaRank(c);
+        int cost = c.PvpCount + 1 <= World.PVP_FREE ? 0 : PvpCost(c.PvpCount + 1);
+        int error = m.rank < 0 || m.rank >= World.ArenaRanks.Count || m.rank == rank ? World.NO_SUCH_BATTLE
+            : c.PvpCount + 1 > World.PVP_FREE && c.PvpCount + 1 >= World.PVP_DAILY ? World.NO_COUNT_LEFT
+            : PvpCoolDown(c) > 0 ? World.COOLING_DOWN
+            : c.Rmb < cost ? World.NOT_ENOUGH_RMB : 0;
+        if (error != 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_PVP_BATTLE_RECORD, new S2C_PvpBattleRecord { errCode = error });
+            return;
+        }
+        Character o = World.CharacterOf(World.ArenaRanks[m.rank]);
+        c.Rmb -= cost;
+        c.PvpCount++;
+        c.PvpCoolEnd = DateTime.UtcNow.AddSeconds(World.PVP_COOLDOWN);
+        Fighter defender = PlayerFighter(o, BattleActor.BattleSide.RIGHT);
+        ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.PVP, new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT), defender });
+        bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
+        if (win && m.rank < rank)
+        {
+            World.ArenaRanks[m.rank] = c.Uid;
+            World.ArenaRanks[rank] = o.Uid;
+        }
+        c.PvpWins = win ? c.PvpWins + 1 : 0;
+        RecentBattle b = new RecentBattle
+        {
+            replayID = "pvp_" + c.Uid + "_" + o.Uid + "_" + c.PvpCount, attackID = c.Uid, attackName = c.Name, attackRank = World.ArenaRanks.IndexOf(c.Uid),
+            defendID = o.Uid, defendName = o.Name, defendRank = World.ArenaRanks.IndexOf(o.Uid), attackWin = win,
+        };
+        c.PvpBattles.Insert(0, new KeyValuePair<DateTime, RecentBattle>(DateTime.UtcNow, b));
+        o.PvpBattles.Insert(0, new KeyValuePair<DateTime, RecentBattle>(DateTime.UtcNow, b));
+        S2C_PvpBattleRecord reply = new S2C_PvpBattleRecord { record = rec };
+        reply.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = win ? 200 : 100 });
+        reply.rewards.Add(new Reward { type = Reward.RewardType.FAME, count = win ? 20 : 5 });
+        c.Money += win ? 200 : 100;
+        c.Fame += win ? 20 : 5;
+        s.Send(Packet.PacketTypeS2C.GS2C_PVP_BATTLE_RECORD, reply);
+        SendBattleWallet(s);
+        SendBattleDaily(s);
+        SendPvpInfo(s);
+    }
+
+    // A battle report as a character sees it: its own name left out ("你"), the time since in milliseconds.
+    static RecentBattle Report(KeyValuePair<DateTime, RecentBattle> b, Character viewer)
+    {
+        RecentBattle r = b.Value;
+        return new RecentBattle
+        {
+            replayID = r.replayID, time = (int)(DateTime.UtcNow - b.Key).TotalMilliseconds, attackID = r.attackID, attackRank = r.attackRank,
+            defendID = r.defendID, defendRank = r.defendRank, attackWin = r.attackWin,
+            attackName = viewer != null && viewer.Uid == r.attackID ? string.Empty : r.attackName,
+            defendName = viewer != null && viewer.Uid == r.defendID ? string.Empty : r.defendName,
+        };
+    }
+
+    // A paid challenge costs what PayPvpConfig asks for its number (its last row for any other).
+    static int PvpCost(int number)
+    {
+        List<PayPvpConfig> rows = BattleTables.Rows<PayPvpConfig>("PayPvpConfig.protodata");
+        PayPvpConfig row = rows.Find(r => r.count == number) ?? rows.Find(r => r.count == -1);
+        return row.rmb;
+    }
+
+    void PvpTopInfo(Session s, C2S_GetRankTopInfo m)
+    {
+        World.ArenaRank(s.Character);
+        S2C_PvpTopInfo top = new S2C_PvpTopInfo { topInfo = new RankTopInfo { num = World.ArenaRanks.Count } };
+        for (int r = m.page * 20; r < World.ArenaRanks.Count && r < (m.page + 1) * 20; r++) top.topInfo.tops.Add(RankInfo(World, r));
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_PVP_TOP_INFO, top);
+    }
+
+    void ClearPvpCooldown(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        int error = PvpCoolDown(c) < 0 ? World.NO_SUCH_BATTLE : c.Rmb < World.PVP_CLEAR_COOLDOWN_RMB ? World.NOT_ENOUGH_RMB : 0;
+        if (error == 0)
+        {
+            c.Rmb -= World.PVP_CLEAR_COOLDOWN_RMB;
+            c.PvpCoolEnd = DateTime.MinValue;
+            SendBattleWallet(s);
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_CLEAR_PVP_COOLDOWN_RETURN, new S2C_ClearPvpCoolDownReturn { errCode = error });
+    }
+
+    // The reward of the rank held (RankRewardConfig: the first row whose rank is not above it), once a day.
+    void RankReward(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        int rank = World.ArenaRank(c) + 1;
+        RankRewardConfig row = BattleTables.Rows<RankRewardConfig>("RankRewardConfig.protodata").Find(r => r.rank >= rank);
+        if (row == null || c.RankRewardTaken)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = World.NO_REWARD });
+            return;
+        }
+        c.RankRewardTaken = true;
+        c.Money += row.money;
+        c.Fame += row.fame;
+        SendBattleWallet(s);
     }
 }
 

@@ -483,10 +483,12 @@ public class UIRadioBtn : AutoSpriteControlBase
         get { return m_value; }
         set
         {
+            bool prev = m_value;
             m_value = value;
             if (value)
                 foreach (UIRadioBtn other in Group())
-                    if (other != this) other.m_value = false;
+                    if (other != this && other.m_value) other.Value = false;
+            if (prev != value && changeDelegate != null) changeDelegate(this);
         }
     }
 
@@ -505,7 +507,6 @@ public class UIRadioBtn : AutoSpriteControlBase
     protected override void OnTap()
     {
         Value = true;
-        base.OnTap();
     }
 }
 

@@ -248,6 +248,8 @@ namespace UnityEngine
         {
             string[] parts = rule.Split(':');
             Type held = SceneGraph.FindType(parts[0]);
+            if (t == typeof(GameObject) && held != null && typeof(Component).IsAssignableFrom(held))
+                return ((Component)Make(held, parts.Length > 1 ? parts[1] : name, null)).gameObject;
             return Make(held != null && t.IsAssignableFrom(held) ? held : t, parts.Length > 1 ? parts[1] : name, null);
         }
 

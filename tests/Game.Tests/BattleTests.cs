@@ -15,15 +15,8 @@ public class BattleTests
         return c;
     }
 
-    static readonly string[] OpenTower =
-    {
-        "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
-        "wait 30",
-        "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)/m_btn",
-        "wait 100",
-    };
-
-    static readonly string[] OpenArena =
+    // The daily tasks page from the top bar, and its first item (the only feature the character has unlocked).
+    static readonly string[] OpenDailyTask =
     {
         "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
         "wait 30",
@@ -103,7 +96,7 @@ public class BattleTests
         using (GameRun run = new GameRun())
         {
             Character c = MakeCharacter(run, "dora", "青岚", World.FIRST_TOWN, UILockType.UI_TOWER, UILockType.UILockType_DailyTask);
-            string tower = run.Play(GameRun.Login("dora", Then(OpenTower,
+            string tower = run.Play(GameRun.Login("dora", Then(OpenDailyTask,
                 "tap Globals/UI_Tower/content/btn1", "wait 700", "show m_battleWinPrefab(Clone)",
                 "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 400", "show Globals/UI_Tower/content/text1",
                 "tap Globals/UI_Tower/content/btn2", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100",
@@ -128,7 +121,7 @@ public class BattleTests
             Character c = MakeCharacter(run, "eric", "玄风", World.FIRST_TOWN, UILockType.UI_TOWER, UILockType.UILockType_DailyTask);
             c.TowerResets = 1;
             c.TowerStage = 2;
-            string refused = run.Play(GameRun.Login("eric", Then(OpenTower,
+            string refused = run.Play(GameRun.Login("eric", Then(OpenDailyTask,
                 "tap Globals/UI_Tower/content/btn2", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100", "show")));
             Assert.Contains("金币不足", refused);
             Assert.Equal(1, c.TowerResets);
@@ -136,7 +129,7 @@ public class BattleTests
 
             c.TowerResets = World.TOWER_RESETS;
             c.Rmb = 100;
-            string used = run.Play(GameRun.Login("eric", Then(OpenTower, "show Globals/UI_Tower/content")));
+            string used = run.Play(GameRun.Login("eric", Then(OpenDailyTask, "show Globals/UI_Tower/content")));
             Assert.Contains("今日重置次数已用完", used);
             Assert.Contains("btn2  [button disabled]", used);
         }
@@ -150,7 +143,7 @@ public class BattleTests
             Character rival = MakeRival(run);
             Character c = MakeCharacter(run, "fay", "紫电", World.FIRST_TOWN, UILockType.UI_JINGJJC, UILockType.UILockType_DailyTask);
             c.Level = 3;
-            string arena = run.Play(GameRun.Login("fay", Then(OpenArena,
+            string arena = run.Play(GameRun.Login("fay", Then(OpenDailyTask,
                 "show Globals/UI_Coliseum/contents/TiaoZhan/mess/rank", "tap " + FIRST_RIVAL, "wait 800", "show m_pvpWinPrefab(Clone)",
                 "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show Globals/UI_Coliseum/contents/TiaoZhan")));
             Assert.Contains("\"排名：2\"", arena);
@@ -174,7 +167,7 @@ public class BattleTests
             c.PvpCoolEnd = System.DateTime.UtcNow.AddMinutes(5);
             c.Rmb = 5;
             string[] clear = { "tap Globals/UI_Coliseum/contents/TiaoZhan/rival/coolBtn", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50" };
-            string cooling = run.Play(GameRun.Login("gus", Then(Then(OpenArena, "tap " + FIRST_RIVAL, "wait 50", "show m_messageBoxPrefab(Clone)",
+            string cooling = run.Play(GameRun.Login("gus", Then(Then(OpenDailyTask, "tap " + FIRST_RIVAL, "wait 50", "show m_messageBoxPrefab(Clone)",
                 "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 10"), Then(clear, "show"))));
             Assert.Contains("冷却中，请稍后再来", cooling);
             Assert.Contains("金币不足", cooling);
@@ -182,10 +175,58 @@ public class BattleTests
             Assert.Equal(5, c.Rmb);
 
             c.Rmb = 20;
-            string cleared = run.Play(GameRun.Login("gus", Then(Then(OpenArena, clear), "show Globals/UI_Coliseum/contents/TiaoZhan/rival")));
+            string cleared = run.Play(GameRun.Login("gus", Then(Then(OpenDailyTask, clear), "show Globals/UI_Coliseum/contents/TiaoZhan/rival")));
             Assert.Contains("coolBtn  [button hidden]", cleared);
             Assert.Equal(10, c.Rmb);
             Assert.True(c.PvpCoolEnd < System.DateTime.UtcNow);
+        }
+    }
+
+    const string DUEL = "UI_Duel(Clone)/m_duelPrefab(Clone)";
+
+    [Fact]
+    public void ADuelWonBringsPointsThatRaiseTheGrade()
+    {
+        using (GameRun run = new GameRun())
+        {
+            MakeRival(run);
+            Character c = MakeCharacter(run, "hana", "流云", World.FIRST_TOWN, UILockType.UI_ARENAFIGHT, UILockType.UILockType_DailyTask);
+            c.Level = 3;
+            string duel = run.Play(GameRun.Login("hana", Then(OpenDailyTask,
+                "show " + DUEL + "/m_rankT", "tap " + DUEL + "/m_rivalPrefab(Clone)/m_btn", "wait 800", "show m_pvpWinPrefab(Clone)",
+                "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show " + DUEL,
+                "tap UI_Duel(Clone)/m_rbt1", "wait 20", "tap UI_Duel(Clone)/m_duelUpPrefab(Clone)/m_upBtn", "wait 20",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50", "tap UI_Duel(Clone)/m_rbt0", "wait 20", "show " + DUEL + "/m_sceneNameT")));
+            Assert.Contains("\"排名：青铜论武场2名\"", duel);
+            Assert.Contains("战斗胜利！\n获得1000银币,10荣誉", duel);
+            Assert.Contains("\"排名：青铜论武场1名\"", duel);
+            Assert.Contains("\"可进阶至白银论武场\"", duel);
+            Assert.Contains("当前剩余可角斗次数：4", duel);
+            Assert.Contains("m_sceneNameT  \"白银论武场\"", duel);
+            Assert.Equal(2, c.DuelGrade);
+            Assert.Equal(2000, c.Money);
+            Assert.Equal(10, c.Honor);
+            Assert.Equal(2, c.Star);
+        }
+    }
+
+    [Fact]
+    public void ADuelWaitsForItsCooldownWhichGoldClears()
+    {
+        using (GameRun run = new GameRun())
+        {
+            MakeRival(run);
+            Character c = MakeCharacter(run, "ivan", "惊雷", World.FIRST_TOWN, UILockType.UI_ARENAFIGHT, UILockType.UILockType_DailyTask);
+            c.DuelCoolEnd = System.DateTime.UtcNow.AddMinutes(4);
+            c.Rmb = 10;
+            string duel = run.Play(GameRun.Login("ivan", Then(OpenDailyTask,
+                "tap " + DUEL + "/m_rivalPrefab(Clone)/m_btn", "wait 50", "show m_messageBoxPrefab(Clone)",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 10",
+                "tap " + DUEL + "/m_coolTimeBtn", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50", "show " + DUEL)));
+            Assert.Contains("冷却中，请稍后再来", duel);
+            Assert.Contains("m_coolTimeBtn  [button hidden]", duel);
+            Assert.Equal(World.DUEL_FREE, c.DuelFree);
+            Assert.Equal(7, c.Rmb);
         }
     }
 }

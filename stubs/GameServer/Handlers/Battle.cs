@@ -28,6 +28,17 @@ public partial class Character
     public int PvpWins;
     public List<KeyValuePair<DateTime, RecentBattle>> PvpBattles = new List<KeyValuePair<DateTime, RecentBattle>>();
     public bool RankRewardTaken;
+    // The duel: the grade (DualSceneConfig), its points, the duels today (free, then paid), the gold refreshes of
+    // rivals today, the cooldown, the rivals offered and those beaten, the guardian coins won.
+    public int DuelGrade = 1;
+    public int DuelElo;
+    public int DuelFree = World.DUEL_FREE;
+    public int DuelPaid;
+    public int DuelRefreshes;
+    public DateTime DuelCoolEnd;
+    public List<int> DuelRivals = new List<int>();
+    public List<int> DuelBeaten = new List<int>();
+    public int Star;
 }
 
 public partial class GameServer
@@ -62,6 +73,12 @@ public partial class GameServer
         On<C2S_GetRankTopInfo>(Packet.PacketTypeC2S.C2GS_GET_PVP_TOP_INFO, PvpTopInfo);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_CLEAR_PVP_COOLDOWN, ClearPvpCooldown);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_RANK_REWARD, RankReward);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_DUAL_INFO, (s, m) => SendDuelInfo(s));
+        On<C2S_DualBattle>(Packet.PacketTypeC2S.C2GS_DUAL_BATTLE, DuelBattle);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DUAL_CLEAR_COOLDOWN, DuelClearCooldown);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DUAL_GOLD_REFRESH, DuelRefresh);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DUAL_UPGRADE, DuelUpgrade);
+        On<C2S_DualChallnageDown>(Packet.PacketTypeC2S.C2GS_DUAL_CHALLANGE_DOWN, DuelChallengeDown);
         OnEnterGame(s =>
         {
             if (s.Character.SceneID >= 20000) SendStageMonsters(s);
@@ -270,6 +287,11 @@ public partial class World
     public const int PVP_DAILY = 20;
     public const int PVP_COOLDOWN = 600;
     public const int PVP_CLEAR_COOLDOWN_RMB = 10;
+    public const int DAILY_DUEL = 1031;
+    public const int DUEL_FREE = 5;
+    public const int DUEL_COOLDOWN = 300;
+    public const int DUEL_WIN_POINTS = 100;
+    public const int DUEL_LOSE_POINTS = 50;
 
     // The arena's ladder: the characters' uids, best first; a character joins at the bottom.
     public readonly List<int> ArenaRanks = new List<int>();
@@ -304,6 +326,7 @@ public partial class GameServer
         S2C_Get_Daily_Info daily = new S2C_Get_Daily_Info { bStart = false };
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_TOWER_RESET, cnt = World.TOWER_RESETS - c.TowerResets, useCnt = c.TowerResets + 1 });
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_PVP, cnt = World.PVP_DAILY, useCnt = c.PvpCount + 1 });
+        daily.infos.Add(new GetDailyInfo { type = World.DAILY_DUEL, cnt = c.DuelFree, useCnt = c.DuelFree > 0 ? 0 : c.DuelPaid + 1 });
         s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, daily);
     }
 
@@ -425,7 +448,7 @@ public partial class GameServer
     void SendBattleWallet(Session s)
     {
         Character c = s.Character;
-        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, fame = c.Fame, honor = c.Honor } });
+        s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, fame = c.Fame, honor = c.Honor, star = c.Star } });
     }
 
     // ---- The arena: challenge a character ranked above; a win takes its rank.
@@ -562,6 +585,200 @@ public partial class GameServer
         c.Money += row.money;
         c.Fame += row.fame;
         SendBattleWallet(s);
+    }
+}
+
+public partial class GameServer
+{
+    // ---- The duel: rivals of the same grade; wins bring points, enough points the next grade; the grade's best is
+    // its overlord, whom the grade above may challenge.
+
+    static DualSceneConfig DuelGrade(int grade)
+    {
+        return BattleTables.Rows<DualSceneConfig>("DualSceneConfig.protodata").Find(r => r.id == grade);
+    }
+
+    // The characters of a grade, best (most points) first.
+    List<Character> DuelLadder(int grade)
+    {
+        List<Character> list = new List<Character>();
+        foreach (Character o in World.Characters) if (o.DuelGrade == grade) list.Add(o);
+        list.Sort((a, b) => a.DuelElo != b.DuelElo ? b.DuelElo - a.DuelElo : a.Uid - b.Uid);
+        return list;
+    }
+
+    DualPlayerInfo DuelPlayer(Character viewer, Character o)
+    {
+        if (o == null) return null;
+        return new DualPlayerInfo
+        {
+            uid = o.Uid, name = o.Name, jobID = o.Job, level = o.Level, pvpRank = World.ArenaRanks.IndexOf(o.Uid) + 1,
+            dualRank = DuelLadder(o.DuelGrade).IndexOf(o) + 1, dualGrade = o.DuelGrade, bWin = viewer.DuelBeaten.Contains(o.Uid),
+        };
+    }
+
+    static int DuelCoolDown(Character c)
+    {
+        double left = (c.DuelCoolEnd - DateTime.UtcNow).TotalSeconds;
+        return left > 0 ? (int)Math.Ceiling(left) : 0;
+    }
+
+    // Up to five other characters of the grade (after the ones offered before when refreshed).
+    void PickDuelRivals(Character c, bool next)
+    {
+        List<Character> others = DuelLadder(c.DuelGrade).FindAll(o => o != c);
+        int start = 0;
+        if (next && c.DuelRivals.Count > 0)
+            start = (others.FindIndex(o => o.Uid == c.DuelRivals[c.DuelRivals.Count - 1]) + 1) % Math.Max(1, others.Count);
+        c.DuelRivals.Clear();
+        c.DuelBeaten.Clear();
+        for (int i = 0; i < others.Count && i < 5; i++) c.DuelRivals.Add(others[(start + i) % others.Count].Uid);
+    }
+
+    void SendDuelInfo(Session s)
+    {
+        Character c = s.Character;
+        if (c.DuelRivals.Count == 0) PickDuelRivals(c, false);
+        List<Character> ladder = DuelLadder(c.DuelGrade);
+        List<Character> lower = DuelLadder(c.DuelGrade - 1);
+        S2C_DualInfo info = new S2C_DualInfo
+        {
+            coolDown = DuelCoolDown(c), elo = c.DuelElo, goldCount = c.DuelRefreshes + 1, grade = c.DuelGrade, rank = ladder.IndexOf(c) + 1,
+            currentGradePlayer = DuelPlayer(c, ladder[0]), lowGradePlayer = DuelPlayer(c, lower.Count > 0 ? lower[0] : null),
+        };
+        foreach (int uid in c.DuelRivals) info.players.Add(DuelPlayer(c, World.CharacterOf(uid)));
+        s.Send(Packet.PacketTypeS2C.GS2C_DUAL_INFO, info);
+    }
+
+    void DuelError(Session s, int error)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_DUAL_ERROR, new S2C_ErrorCode { errCode = error });
+    }
+
+    // A duel against a rival offered: the free ones first, then paid by their number (DualCountConfig).
+    void DuelBattle(Session s, C2S_DualBattle m)
+    {
+        Character c = s.Character;
+        Character o = c.DuelRivals.Contains(m.uid) ? World.CharacterOf(m.uid) : null;
+        int cost = c.DuelFree > 0 ? 0 : DuelCost(c.DuelPaid + 1);
+        int error = o == null ? World.NO_SUCH_BATTLE : DuelCoolDown(c) > 0 ? World.COOLING_DOWN : c.Rmb < cost ? World.NOT_ENOUGH_RMB : 0;
+        if (error != 0)
+        {
+            DuelError(s, error);
+            return;
+        }
+        c.Rmb -= cost;
+        if (c.DuelFree > 0) c.DuelFree--;
+        else c.DuelPaid++;
+        c.DuelCoolEnd = DateTime.UtcNow.AddSeconds(World.DUEL_COOLDOWN);
+        S2C_DualBattleRecord reply = Duel(s, o, DuelGrade(c.DuelGrade));
+        if (reply.record.result == ixtador.BattleRecord.BattleResult.WIN) c.DuelBeaten.Add(o.Uid);
+        s.Send(Packet.PacketTypeS2C.GS2C_DUAL_BATTLE, reply);
+        SendBattleWallet(s);
+        SendBattleDaily(s);
+        SendDuelInfo(s);
+    }
+
+    // The duel itself, its points and the grade's rewards (DualSceneConfig) given.
+    S2C_DualBattleRecord Duel(Session s, Character o, DualSceneConfig grade)
+    {
+        Character c = s.Character;
+        ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.DUAL, new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT), PlayerFighter(o, BattleActor.BattleSide.RIGHT) });
+        bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
+        c.DuelElo = Math.Max(0, c.DuelElo + (win ? World.DUEL_WIN_POINTS : -World.DUEL_LOSE_POINTS));
+        S2C_DualBattleRecord reply = new S2C_DualBattleRecord { record = rec };
+        reply.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = win ? grade.winMoney : grade.loseMoney });
+        reply.rewards.Add(new Reward { type = Reward.RewardType.HONOR, count = win ? grade.winHonor : grade.loseHonor });
+        c.Money += win ? grade.winMoney : grade.loseMoney;
+        c.Honor += win ? grade.winHonor : grade.loseHonor;
+        c.Star += win ? grade.winStar : grade.loseStar;
+        return reply;
+    }
+
+    static int DuelCost(int number)
+    {
+        List<DualCountConfig> rows = BattleTables.Rows<DualCountConfig>("DualCountConfig.protodata");
+        DualCountConfig row = rows.Find(r => r.id == number);
+        int max = 0;
+        foreach (DualCountConfig r in rows) max = Math.Max(max, r.costRmb);
+        return row != null ? row.costRmb : max;
+    }
+
+    // A gold coin a minute of cooldown left.
+    void DuelClearCooldown(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        int cost = DuelCoolDown(c) / 60;
+        if (c.Rmb < cost)
+        {
+            DuelError(s, World.NOT_ENOUGH_RMB);
+            return;
+        }
+        c.Rmb -= cost;
+        c.DuelCoolEnd = DateTime.MinValue;
+        SendBattleWallet(s);
+        SendDuelInfo(s);
+    }
+
+    // Other rivals, paid by the refresh's number (DualRefreshConfig, its dearest after the last row).
+    void DuelRefresh(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        List<DualRefreshConfig> rows = BattleTables.Rows<DualRefreshConfig>("DualRefreshConfig.protodata");
+        DualRefreshConfig row = rows.Find(r => r.id == c.DuelRefreshes + 1);
+        int cost = row != null ? row.cost : rows[rows.Count - 1].cost;
+        if (c.Rmb < cost)
+        {
+            DuelError(s, World.NOT_ENOUGH_RMB);
+            return;
+        }
+        c.Rmb -= cost;
+        c.DuelRefreshes++;
+        PickDuelRivals(c, true);
+        SendBattleWallet(s);
+        SendDuelInfo(s);
+    }
+
+    // Enough points: on to the next grade, starting from none.
+    void DuelUpgrade(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        DualSceneConfig grade = DuelGrade(c.DuelGrade);
+        if (DuelGrade(c.DuelGrade + 1) == null || c.DuelElo < grade.upPoint)
+        {
+            DuelError(s, World.NO_SUCH_BATTLE);
+            return;
+        }
+        c.DuelGrade++;
+        c.DuelElo = 0;
+        PickDuelRivals(c, false);
+        SendDuelInfo(s);
+    }
+
+    // A paid duel against the overlord of the grade below: a win takes its place there.
+    void DuelChallengeDown(Session s, C2S_DualChallnageDown m)
+    {
+        Character c = s.Character;
+        DualSceneConfig lowGrade = DuelGrade(c.DuelGrade - 1);
+        List<Character> lower = DuelLadder(c.DuelGrade - 1);
+        int error = m.grade != c.DuelGrade || lowGrade == null || lower.Count == 0 ? World.NO_SUCH_BATTLE : c.Rmb < lowGrade.challangeRmb ? World.NOT_ENOUGH_RMB : 0;
+        if (error != 0)
+        {
+            DuelError(s, error);
+            return;
+        }
+        c.Rmb -= lowGrade.challangeRmb;
+        Character boss = lower[0];
+        S2C_DualBattleRecord reply = Duel(s, boss, lowGrade);
+        if (reply.record.result == ixtador.BattleRecord.BattleResult.WIN)
+        {
+            c.DuelGrade = lowGrade.id;
+            c.DuelElo = boss.DuelElo + 1;
+            PickDuelRivals(c, false);
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_DUAL_BATTLE, reply);
+        SendBattleWallet(s);
+        SendDuelInfo(s);
     }
 }
 

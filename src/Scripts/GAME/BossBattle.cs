@@ -30,9 +30,22 @@ public class BossBattle
         m_subBossBattle.Unsubscribe();
     }
 
+    // 可以战斗后, 留给鼓舞的时间
+    const float READY_TIME = 5.0f;
+    bool m_ready;
+    float m_readyTimer;
+
     // 复活等待倒计时结束后可以再战
     public void Update(float deltaTime)
     {
+        if (m_ready)
+        {
+            m_readyTimer -= deltaTime;
+            if (m_readyTimer <= 0)
+            {
+                Fight();
+            }
+        }
         if (m_bossInfo == null || m_bossInfo.m_startCoolTime <= 0)
         {
             return;
@@ -41,7 +54,29 @@ public class BossBattle
         if (m_bossInfo.m_startCoolTime <= 0)
         {
             m_bossInfo.m_startCoolTime = 0;
-            EventManager.Notify("boss:battle_ready");
+            Ready();
+        }
+    }
+
+    void Ready()
+    {
+        EventManager.Notify("boss:battle_ready");
+        m_ready = true;
+        m_readyTimer = READY_TIME;
+    }
+
+    // 在BOSS场景里, 可以战斗时就向BOSS发起战斗
+    void Fight()
+    {
+        SceneManager sm = Globals.Instance.SceneManager;
+        if (m_bossInfo == null || sm.SceneID != m_bossInfo.m_sceneId)
+        {
+            m_ready = false;
+        }
+        else if (sm.m_playable && !BattleRecord.m_isPlaying)
+        {
+            m_ready = false;
+            NetSender.Instance.SendEnterBossBattle(m_bossInfo.m_sceneId);
         }
     }
 
@@ -89,6 +124,10 @@ public class BossBattle
         if (m_bossInfo.m_startCoolTime > 0)
         {
             EventManager.Notify("boss:battle_wait_start");
+        }
+        else
+        {
+            Ready();
         }
     }
 

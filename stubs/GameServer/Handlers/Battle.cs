@@ -39,6 +39,22 @@ public partial class Character
     public List<int> DuelRivals = new List<int>();
     public List<int> DuelBeaten = new List<int>();
     public int Star;
+    // The world boss: when the next fight may start, the inspires and revives (each +20% damage) of this boss.
+    public DateTime BossCoolEnd;
+    public int BossInspires;
+    public int BossRevives;
+}
+
+// A world boss of a day: its hp and the damage each character dealt.
+public class WorldBoss
+{
+    public int Scene;
+    public DateTime Day;
+    public int Level;
+    public int MaxHp;
+    public int Hp;
+    public Dictionary<int, int> Damage = new Dictionary<int, int>();
+    public int Killer;
 }
 
 public partial class GameServer
@@ -79,6 +95,10 @@ public partial class GameServer
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DUAL_GOLD_REFRESH, DuelRefresh);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DUAL_UPGRADE, DuelUpgrade);
         On<C2S_DualChallnageDown>(Packet.PacketTypeC2S.C2GS_DUAL_CHALLANGE_DOWN, DuelChallengeDown);
+        On<C2S_EnterBossScene>(Packet.PacketTypeC2S.C2GS_ENTER_BOSS_SCENE, EnterBossScene);
+        On<C2S_DailyEnterBossBattle>(Packet.PacketTypeC2S.C2GS_DAILY_ENTER_BOSS_BATTLE, BossFight);
+        On<C2S_BossRevive>(Packet.PacketTypeC2S.C2GS_BOSS_INSPIRE, BossInspire);
+        On<C2S_BossRevive>(Packet.PacketTypeC2S.C2GS_BOSS_REVIVE, BossRevive);
         OnEnterGame(s =>
         {
             if (s.Character.SceneID >= 20000) SendStageMonsters(s);
@@ -158,6 +178,11 @@ public partial class GameServer
     // The battle: each living fighter in turn (left side first) hits the first living enemy until a side has fallen.
     public static ixtador.BattleRecord Fight(ixtador.BattleRecord.BattleType type, List<Fighter> fighters)
     {
+        return Fight(type, fighters, BATTLE_ROUNDS);
+    }
+
+    public static ixtador.BattleRecord Fight(ixtador.BattleRecord.BattleType type, List<Fighter> fighters, int rounds)
+    {
         ixtador.BattleRecord rec = new ixtador.BattleRecord { battleType = type };
         foreach (Fighter f in fighters)
             rec.actors.Add(new BattleActor
@@ -165,7 +190,7 @@ public partial class GameServer
                 id = f.Id, side = f.Side, pos = f.Pos, hp = f.Hp, maxHP = f.MaxHp, monsterJobID = f.MonsterJob, playerInfo = f.Player,
             });
         int time = ACTION_TIME;
-        for (int round = 0; round < BATTLE_ROUNDS && Alive(fighters, BattleActor.BattleSide.LEFT) && Alive(fighters, BattleActor.BattleSide.RIGHT); round++)
+        for (int round = 0; round < rounds && Alive(fighters, BattleActor.BattleSide.LEFT) && Alive(fighters, BattleActor.BattleSide.RIGHT); round++)
         {
             foreach (Fighter f in fighters)
             {
@@ -278,6 +303,7 @@ public partial class World
     public const int REGISTERED = -7008;
     public const int NO_SUCH_TEAM = -7009;
     public const int NO_REWARD = -7010;
+    public const int NOT_ENOUGH_HONOR = -7011;
 
     // Daily counts (DailyItem types the pages read).
     public const int DAILY_TOWER_RESET = 1012;
@@ -292,6 +318,18 @@ public partial class World
     public const int DUEL_COOLDOWN = 300;
     public const int DUEL_WIN_POINTS = 100;
     public const int DUEL_LOSE_POINTS = 50;
+    public const int DAILY_BOSS1 = 1002;
+    public const int BOSS_ROUNDS = 5;
+    public const int BOSS_COOLDOWN = 30;
+    public const int BOSS_MARK = 49001;
+    public const int BOSS_INSPIRE_HONOR = 20;
+    public const int BOSS_INSPIRE_RMB = 100;
+    public const int BOSS_REVIVE_RMB = 2;
+    public static readonly int[] BOSS_SPECIAL_REVIVE_RMB = { 5, 10, 15, 20, 25 };
+
+    // The server's clock (the world bosses keep its hours).
+    public Func<DateTime> Clock = () => DateTime.Now;
+    public readonly Dictionary<int, WorldBoss> Bosses = new Dictionary<int, WorldBoss>();
 
     // The arena's ladder: the characters' uids, best first; a character joins at the bottom.
     public readonly List<int> ArenaRanks = new List<int>();
@@ -327,6 +365,9 @@ public partial class GameServer
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_TOWER_RESET, cnt = World.TOWER_RESETS - c.TowerResets, useCnt = c.TowerResets + 1 });
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_PVP, cnt = World.PVP_DAILY, useCnt = c.PvpCount + 1 });
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_DUEL, cnt = c.DuelFree, useCnt = c.DuelFree > 0 ? 0 : c.DuelPaid + 1 });
+        List<BossConfig> bosses = BattleTables.Rows<BossConfig>("BossConfig.protodata");
+        for (int i = 0; i < bosses.Count; i++)
+            daily.infos.Add(new GetDailyInfo { type = World.DAILY_BOSS1 + i, cnt = OpenBoss(bosses[i].sceneID) != null ? 1 : 0 });
         s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, daily);
     }
 
@@ -779,6 +820,163 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_DUAL_BATTLE, reply);
         SendBattleWallet(s);
         SendDuelInfo(s);
+    }
+}
+
+public partial class GameServer
+{
+    // ---- The world boss: open at its hours (BossConfig) until killed; each fight of a few rounds takes from its hp.
+
+    static BossConfig BossRow(int scene)
+    {
+        return BattleTables.Rows<BossConfig>("BossConfig.protodata").Find(r => r.sceneID == scene);
+    }
+
+    // The boss of a scene if it is open now and alive (a new one each day).
+    WorldBoss OpenBoss(int scene)
+    {
+        BossConfig row = BossRow(scene);
+        if (row == null) return null;
+        DateTime now = World.Clock();
+        double hour = now.TimeOfDay.TotalHours;
+        if (hour < row.startTime.ToFloat() || hour >= row.startTime.ToFloat() + row.duration.ToFloat()) return null;
+        WorldBoss boss;
+        if (!World.Bosses.TryGetValue(scene, out boss) || boss.Day != now.Date)
+        {
+            int lv = Monster(row.bossID).level;
+            boss = new WorldBoss { Scene = scene, Day = now.Date, Level = lv, MaxHp = 100 * lv, Hp = 100 * lv };
+            World.Bosses[scene] = boss;
+            foreach (Character c in World.Characters) c.BossInspires = c.BossRevives = 0;
+        }
+        return boss.Hp > 0 ? boss : null;
+    }
+
+    List<BossRank> BossRanks(WorldBoss boss)
+    {
+        List<KeyValuePair<int, int>> list = new List<KeyValuePair<int, int>>(boss.Damage);
+        list.Sort((a, b) => b.Value - a.Value);
+        List<BossRank> ranks = new List<BossRank>();
+        foreach (KeyValuePair<int, int> kv in list)
+            ranks.Add(new BossRank { rank = ranks.Count + 1, uid = kv.Key, name = World.CharacterOf(kv.Key).Name, damage = kv.Value });
+        return ranks;
+    }
+
+    IEnumerable<Session> InScene(int scene)
+    {
+        List<Session> all;
+        lock (m_sessions) all = new List<Session>(m_sessions);
+        return all.FindAll(o => o.Character != null && o.Character.SceneID == scene);
+    }
+
+    void SendBossSelf(Session s, WorldBoss boss)
+    {
+        Character c = s.Character;
+        int cool = (int)Math.Max(0, (c.BossCoolEnd - DateTime.UtcNow).TotalMilliseconds);
+        int damage;
+        boss.Damage.TryGetValue(c.Uid, out damage);
+        s.Send(Packet.PacketTypeS2C.GS2C_BOSS_BATTLE_SINGLE_INFO, new S2C_BossBattleSingleInfo { coolDown = cool, damage = damage, inspireCnt = c.BossInspires, reviveCnt = c.BossRevives });
+    }
+
+    // Into the boss's scene (a town of its own) while it is open.
+    void EnterBossScene(Session s, C2S_EnterBossScene m)
+    {
+        Character c = s.Character;
+        WorldBoss boss = OpenBoss(m.sceneID);
+        s.Send(Packet.PacketTypeS2C.GS2C_ENTER_BOSS_SCENE_RETURN, new S2C_ErrorCode { errCode = boss == null ? World.NOT_OPEN : 0 });
+        if (boss == null)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_BOSS_BATTLE_ERROR, new S2C_BossBattleError { errCode = World.NOT_OPEN });
+            return;
+        }
+        c.SceneID = m.sceneID;
+        c.Position = new Point { x = SceneManager.UNDEFINE_POSITION, y = SceneManager.UNDEFINE_POSITION };
+        s.Send(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, new S2C_PlayerLocation { location = new ScenePosition { sceneID = c.SceneID, position = c.Position } });
+        s.Send(Packet.PacketTypeS2C.GS2C_BOSS_DETAIL_INFO, new S2C_BossDetailInfo { bossScene = boss.Scene, level = boss.Level, maxHp = boss.MaxHp, coolTime = World.BOSS_COOLDOWN * 1000 });
+        S2C_BossInfo info = new S2C_BossInfo { bossScene = boss.Scene, hp = boss.Hp };
+        info.ranks.AddRange(BossRanks(boss));
+        s.Send(Packet.PacketTypeS2C.GS2C_BOSS_INFO, info);
+        SendBossSelf(s, boss);
+    }
+
+    void BossError(Session s, int error)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_BOSS_BATTLE_ERROR, new S2C_BossBattleError { errCode = error });
+    }
+
+    // A fight of a few rounds against the boss (its hp as the world has it); the damage dealt is paid in silver.
+    void BossFight(Session s, C2S_DailyEnterBossBattle m)
+    {
+        Character c = s.Character;
+        WorldBoss boss = c.SceneID == m.bossSceneID ? OpenBoss(m.bossSceneID) : null;
+        int error = boss == null ? World.NOT_OPEN : c.BossCoolEnd > DateTime.UtcNow ? World.COOLING_DOWN : 0;
+        if (error != 0)
+        {
+            BossError(s, error);
+            return;
+        }
+        Fighter me = PlayerFighter(c, BattleActor.BattleSide.LEFT);
+        me.Atk = me.Atk * (5 + c.BossInspires + c.BossRevives) / 5;
+        Fighter monster = new Fighter { Id = MONSTER_ID_BASE + 999, Side = BattleActor.BattleSide.RIGHT, Pos = (int)BattlePos.MiddleFront, Hp = boss.Hp, MaxHp = boss.MaxHp, Atk = 6 * boss.Level + 4, Skill = MONSTER_NORMAL_ATTACK, MonsterJob = World.BOSS_MARK };
+        ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.BOSS, new List<Fighter> { me, monster }, World.BOSS_ROUNDS);
+        int damage = boss.Hp - monster.Hp;
+        boss.Hp = monster.Hp;
+        int total;
+        boss.Damage.TryGetValue(c.Uid, out total);
+        boss.Damage[c.Uid] = total + damage;
+        c.Money += damage;
+        c.BossCoolEnd = DateTime.UtcNow.AddSeconds(World.BOSS_COOLDOWN);
+        s.Send(Packet.PacketTypeS2C.GS2C_BOSS_BATTLE_RECORD, new S2C_BossBattleRecord { record = rec });
+        SendBattleWallet(s);
+        SendBossSelf(s, boss);
+        S2C_BossInfo info = new S2C_BossInfo { bossScene = boss.Scene, hp = boss.Hp };
+        info.ranks.AddRange(BossRanks(boss));
+        foreach (Session o in InScene(boss.Scene)) o.Send(Packet.PacketTypeS2C.GS2C_BOSS_INFO, info);
+        if (boss.Hp <= 0)
+        {
+            boss.Killer = c.Uid;
+            S2C_BossKilled killed = new S2C_BossKilled();
+            killed.ranks.AddRange(info.ranks);
+            killed.killers.Add(c.Uid);
+            foreach (Session o in InScene(boss.Scene)) o.Send(Packet.PacketTypeS2C.GS2C_BOSS_KILL_INFO, killed);
+        }
+    }
+
+    // Inspire: +20% damage, five times at most, paid with honor or (special) gold.
+    void BossInspire(Session s, C2S_BossRevive m)
+    {
+        Character c = s.Character;
+        WorldBoss boss = OpenBoss(m.bossSceneID);
+        int error = boss == null ? World.NOT_OPEN : c.BossInspires >= 5 ? World.NO_COUNT_LEFT
+            : m.special ? (c.Rmb < World.BOSS_INSPIRE_RMB ? World.NOT_ENOUGH_RMB : 0) : (c.Honor < World.BOSS_INSPIRE_HONOR ? World.NOT_ENOUGH_HONOR : 0);
+        if (error != 0)
+        {
+            BossError(s, error);
+            return;
+        }
+        if (m.special) c.Rmb -= World.BOSS_INSPIRE_RMB;
+        else c.Honor -= World.BOSS_INSPIRE_HONOR;
+        c.BossInspires++;
+        SendBattleWallet(s);
+        SendBossSelf(s, boss);
+    }
+
+    // Revive: fight again at once for gold; the special revive (its price rising) also adds 20% damage.
+    void BossRevive(Session s, C2S_BossRevive m)
+    {
+        Character c = s.Character;
+        WorldBoss boss = OpenBoss(m.bossSceneID);
+        int cost = m.special ? (c.BossRevives < 5 ? World.BOSS_SPECIAL_REVIVE_RMB[c.BossRevives] : -1) : World.BOSS_REVIVE_RMB;
+        int error = boss == null ? World.NOT_OPEN : c.BossCoolEnd <= DateTime.UtcNow || cost < 0 ? World.NO_SUCH_BATTLE : c.Rmb < cost ? World.NOT_ENOUGH_RMB : 0;
+        if (error != 0)
+        {
+            BossError(s, error);
+            return;
+        }
+        c.Rmb -= cost;
+        if (m.special) c.BossRevives++;
+        c.BossCoolEnd = DateTime.MinValue;
+        SendBattleWallet(s);
+        SendBossSelf(s, boss);
     }
 }
 

@@ -291,4 +291,70 @@ public class BattleTests
             Assert.DoesNotContain("btn_CanYu", closed);
         }
     }
+
+    // The daily activities page and its first item's button (the team instance, the only activity unlocked).
+    static readonly string[] OpenTeamPve =
+    {
+        "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+        "wait 30",
+        "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_CanYu(Clone)",
+        "wait 100",
+    };
+
+    const string PVE = "Globals/PVEPrefab(Clone)/contents";
+
+    static Character MakeTeamPlayer(GameRun run, string account, string name)
+    {
+        Character c = MakeCharacter(run, account, name, World.FIRST_TOWN, UILockType.FUNC_YUNYIN_HUODONG_DUORENFUBEN, UILockType.UILockType_DailyActivity);
+        c.Level = 3;
+        c.ClearedStages.Add(20030);
+        return c;
+    }
+
+    [Fact]
+    public void ATeamLeaderStartsTheTeamInstanceAndEveryMemberIsRewarded()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            rival.Level = 3;
+            Character c = MakeTeamPlayer(run, "lena", "暮雪");
+            run.Server.World.PveTeams.Add(new PveTeam { Stage = 1, Leader = c.Uid, Members = { rival.Uid } });
+            string pve = run.Play(GameRun.Login("lena", Then(OpenTeamPve, "show " + PVE + "/m_pveTeamMessagePrefab(Clone)",
+                "tap " + PVE + "/m_pveTeamMessagePrefab(Clone)/btnStart", "wait 1000", "show m_battleWinPrefab(Clone)",
+                "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 300", "show " + PVE + "/list0")));
+            Assert.Contains("\"对手 3级\"", pve);
+            Assert.Contains("value  \" + 5000\"", pve);
+            Assert.Contains("\"荣誉勋章\"", pve);
+            Assert.DoesNotContain("PveTeamItem", pve.Substring(pve.LastIndexOf("list0")));
+            Assert.Empty(run.Server.World.PveTeams);
+            foreach (Character member in new[] { c, rival })
+            {
+                Assert.Equal(new List<int> { 1 }, member.PveCleared);
+                Assert.Equal(1, member.BattleItems[5001]);
+            }
+            Assert.Equal(6000, c.Money);
+        }
+    }
+
+    [Fact]
+    public void APlayerJoinsAndLeavesAnotherLeadersTeam()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            Character c = MakeTeamPlayer(run, "mona", "晨露");
+            PveTeam team = new PveTeam { Stage = 1, Leader = rival.Uid };
+            run.Server.World.PveTeams.Add(team);
+            string pve = run.Play(GameRun.Login("mona", Then(OpenTeamPve, "show " + PVE + "/list0",
+                "tap " + PVE + "/list0/list/PveTeamItem(Clone)/btn", "wait 50", "show " + PVE,
+                "tap " + PVE + "/m_pveTeamMessagePrefab(Clone)/btnLeave", "wait 50", "show " + PVE + "/list0")));
+            Assert.Contains("\"队长：对手\"", pve);
+            Assert.Contains("\"人数 2/3\"", pve);
+            Assert.Contains("\"已加入\"", pve);
+            Assert.Contains("\"对手 1级[队长]\"", pve);
+            Assert.Contains("\"人数 1/3\"", pve.Substring(pve.LastIndexOf("list0")));
+            Assert.Empty(team.Members);
+        }
+    }
 }

@@ -43,6 +43,23 @@ public partial class Character
     public DateTime BossCoolEnd;
     public int BossInspires;
     public int BossRevives;
+    // Team instances: the stages (PveConfig.stage) cleared today, whether today's were reset, whether the team
+    // instance page is open (it is told of the teams' changes).
+    public List<int> PveCleared = new List<int>();
+    public bool PveReset;
+    public bool InPveHall;
+    // Items the battle jobs give (to the items job's bag at the merge): item id -> count.
+    public Dictionary<int, int> BattleItems = new Dictionary<int, int>();
+    // Kept by the town job too (the stages cleared): one goes at the merge.
+    public List<int> ClearedStages = new List<int>();
+}
+
+// A team of a team instance: its leader and up to two members.
+public class PveTeam
+{
+    public int Stage;
+    public int Leader;
+    public List<int> Members = new List<int>();
 }
 
 // A world boss of a day: its hp and the damage each character dealt.
@@ -62,7 +79,8 @@ public partial class GameServer
     public const int BATTLE_ROUNDS = 30;
     public const int MONSTER_ID_BASE = 1000;
     const int MONSTER_NORMAL_ATTACK = 9;
-    const int ACTION_TIME = 800;
+    const int ROUND_TIME = 1000;
+    const int ACTION_TIME = 100;
 
     // A fighter of a computed battle.
     public class Fighter
@@ -99,6 +117,12 @@ public partial class GameServer
         On<C2S_DailyEnterBossBattle>(Packet.PacketTypeC2S.C2GS_DAILY_ENTER_BOSS_BATTLE, BossFight);
         On<C2S_BossRevive>(Packet.PacketTypeC2S.C2GS_BOSS_INSPIRE, BossInspire);
         On<C2S_BossRevive>(Packet.PacketTypeC2S.C2GS_BOSS_REVIVE, BossRevive);
+        On<C2S_TeamPveEnter>(Packet.PacketTypeC2S.C2GS_TEAMPVE_ENTER, PveEnter);
+        On<C2S_TeamPveCreate>(Packet.PacketTypeC2S.C2GS_TEAMPVE_CREATE, PveCreate);
+        On<C2S_TeamPveJoinRoom>(Packet.PacketTypeC2S.C2GS_TEAMPVE_JOIN, PveJoin);
+        On<C2S_TeamPveKick>(Packet.PacketTypeC2S.C2GS_TEAMPVE_KICK, PveKick);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_TEAMPVE_BATTLE, PveBattle);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_TEAMPVE_RESET, PveReset);
         OnEnterGame(s =>
         {
             if (s.Character.SceneID >= 20000) SendStageMonsters(s);
@@ -175,7 +199,8 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_SCENE_MONSTER_INFO, info);
     }
 
-    // The battle: each living fighter in turn (left side first) hits the first living enemy until a side has fallen.
+    // The battle: each round every living fighter in turn (left side first) hits the first living enemy, until a side
+    // has fallen or the rounds are over (then the left side has lost).
     public static ixtador.BattleRecord Fight(ixtador.BattleRecord.BattleType type, List<Fighter> fighters)
     {
         return Fight(type, fighters, BATTLE_ROUNDS);
@@ -189,9 +214,9 @@ public partial class GameServer
             {
                 id = f.Id, side = f.Side, pos = f.Pos, hp = f.Hp, maxHP = f.MaxHp, monsterJobID = f.MonsterJob, playerInfo = f.Player,
             });
-        int time = ACTION_TIME;
         for (int round = 0; round < rounds && Alive(fighters, BattleActor.BattleSide.LEFT) && Alive(fighters, BattleActor.BattleSide.RIGHT); round++)
         {
+            int time = (round + 1) * ROUND_TIME;
             foreach (Fighter f in fighters)
             {
                 if (f.Hp <= 0) continue;
@@ -203,7 +228,7 @@ public partial class GameServer
                 hit.targets.Add(new BattleTarget { target = target.Id, hitType = BattleTarget.HitType.HIT_NORMAL, damage = damage });
                 rec.events.Add(hit);
                 if (target.Hp <= 0)
-                    rec.events.Add(new BattleEvent { type = BattleEvent.EventType.DEAD, time = time + ACTION_TIME / 2, actor = target.Id });
+                    rec.events.Add(new BattleEvent { type = BattleEvent.EventType.DEAD, time = time + ACTION_TIME, actor = target.Id });
                 time += ACTION_TIME;
             }
         }
@@ -331,6 +356,15 @@ public partial class World
     public Func<DateTime> Clock = () => DateTime.Now;
     public readonly Dictionary<int, WorldBoss> Bosses = new Dictionary<int, WorldBoss>();
 
+    public const int DAILY_PVE = 1013;
+    public const int PVE_MEMBERS = 2;
+    public readonly List<PveTeam> PveTeams = new List<PveTeam>();
+
+    public PveTeam PveTeamOf(Character c)
+    {
+        return PveTeams.Find(t => t.Leader == c.Uid || t.Members.Contains(c.Uid));
+    }
+
     // The arena's ladder: the characters' uids, best first; a character joins at the bottom.
     public readonly List<int> ArenaRanks = new List<int>();
 
@@ -352,7 +386,7 @@ public partial class GameServer
     // What unlocks the character has (see Character.Unlocks).
     void SendUnlocks(Session s)
     {
-        S2C_Get_Unlock_Info info = new S2C_Get_Unlock_Info();
+        S2C_Get_Unlock_Info info = new S2C_Get_Unlock_Info { stage = s.Character.ClearedStages.Count == 0 ? 0 : s.Character.ClearedStages[s.Character.ClearedStages.Count - 1] };
         info.unlocks.AddRange(s.Character.Unlocks);
         s.Send(Packet.PacketTypeS2C.GS2C_UNLOCK_INFO, info);
     }
@@ -365,6 +399,7 @@ public partial class GameServer
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_TOWER_RESET, cnt = World.TOWER_RESETS - c.TowerResets, useCnt = c.TowerResets + 1 });
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_PVP, cnt = World.PVP_DAILY, useCnt = c.PvpCount + 1 });
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_DUEL, cnt = c.DuelFree, useCnt = c.DuelFree > 0 ? 0 : c.DuelPaid + 1 });
+        daily.infos.Add(new GetDailyInfo { type = World.DAILY_PVE, cnt = PveRows().Count - c.PveCleared.Count });
         List<BossConfig> bosses = BattleTables.Rows<BossConfig>("BossConfig.protodata");
         for (int i = 0; i < bosses.Count; i++)
             daily.infos.Add(new GetDailyInfo { type = World.DAILY_BOSS1 + i, cnt = OpenBoss(bosses[i].sceneID) != null ? 1 : 0 });
@@ -977,6 +1012,207 @@ public partial class GameServer
         c.BossCoolEnd = DateTime.MinValue;
         SendBattleWallet(s);
         SendBossSelf(s, boss);
+    }
+}
+
+public partial class GameServer
+{
+    // ---- Team instances: a leader opens a team for a stage, others join, the leader starts the battle of all of
+    // them against the stage's monsters (PveConfig), each stage once a day.
+
+    // Items given (see Character.BattleItems).
+    static void GiveItem(Character c, int item, int count)
+    {
+        int had;
+        c.BattleItems.TryGetValue(item, out had);
+        c.BattleItems[item] = had + count;
+    }
+
+    static List<PveConfig> PveRows()
+    {
+        return BattleTables.Rows<PveConfig>("PveConfig.protodata");
+    }
+
+    ixtador.TeamPveInfo PveInfo(PveTeam t, bool closed)
+    {
+        ixtador.TeamPveInfo info = new ixtador.TeamPveInfo { stageID = t.Stage, leader = PvePlayer(t.Leader), bClose = closed };
+        foreach (int uid in t.Members) info.members.Add(PvePlayer(uid));
+        return info;
+    }
+
+    ixtador.TeamPvePlayer PvePlayer(int uid)
+    {
+        Character c = World.CharacterOf(uid);
+        return new ixtador.TeamPvePlayer { uid = c.Uid, userName = c.Name, level = c.Level, jobID = c.Job };
+    }
+
+    void SendPveHall(Session s)
+    {
+        Character c = s.Character;
+        S2C_TeamPveInfo info = new S2C_TeamPveInfo { bInit = true, bReseted = c.PveReset };
+        foreach (PveTeam t in World.PveTeams) info.infos.Add(PveInfo(t, false));
+        info.clearStages.AddRange(c.PveCleared);
+        s.Send(Packet.PacketTypeS2C.GS2C_TEAM_PVE_INFO, info);
+    }
+
+    // A team's change, told to everyone on the team instance page.
+    void PveChanged(PveTeam t, bool closed)
+    {
+        S2C_TeamPveInfo info = new S2C_TeamPveInfo();
+        info.infos.Add(PveInfo(t, closed));
+        List<Session> all;
+        lock (m_sessions) all = new List<Session>(m_sessions);
+        foreach (Session o in all)
+            if (o.Character != null && o.Character.InPveHall) o.Send(Packet.PacketTypeS2C.GS2C_TEAM_PVE_INFO, info);
+    }
+
+    void PveError(Session s, int error)
+    {
+        s.Send(Packet.PacketTypeS2C.GS2C_TEAM_PVE_ERROR, new S2C_CommErrorReturn { errorCode = error });
+    }
+
+    void PveEnter(Session s, C2S_TeamPveEnter m)
+    {
+        Character c = s.Character;
+        c.InPveHall = m.bEnter;
+        if (m.bEnter) SendPveHall(s);
+        else LeavePveTeam(c);
+    }
+
+    void PveCreate(Session s, C2S_TeamPveCreate m)
+    {
+        Character c = s.Character;
+        PveConfig row = PveRows().Find(r => r.stage == m.stageID);
+        int error = row == null || c.PveCleared.Contains(m.stageID) ? World.NO_SUCH_BATTLE : World.PveTeamOf(c) != null ? World.REGISTERED : 0;
+        if (error != 0)
+        {
+            PveError(s, error);
+            return;
+        }
+        PveTeam t = new PveTeam { Stage = m.stageID, Leader = c.Uid };
+        World.PveTeams.Add(t);
+        PveChanged(t, false);
+    }
+
+    // Join the team of a leader (gameID: the leader's uid), or leave one's team.
+    void PveJoin(Session s, C2S_TeamPveJoinRoom m)
+    {
+        Character c = s.Character;
+        if (!m.bEnter)
+        {
+            LeavePveTeam(c);
+            return;
+        }
+        PveTeam t = World.PveTeams.Find(x => x.Leader == m.gameID);
+        int error = t == null || t.Members.Count >= World.PVE_MEMBERS ? World.NO_SUCH_TEAM
+            : World.PveTeamOf(c) != null ? World.REGISTERED : c.PveCleared.Contains(t.Stage) ? World.NO_COUNT_LEFT : 0;
+        if (error != 0)
+        {
+            PveError(s, error);
+            return;
+        }
+        t.Members.Add(c.Uid);
+        PveChanged(t, false);
+    }
+
+    // A leader leaving closes the team; a member leaving leaves it.
+    void LeavePveTeam(Character c)
+    {
+        PveTeam t = World.PveTeamOf(c);
+        if (t == null) return;
+        if (t.Leader == c.Uid)
+        {
+            World.PveTeams.Remove(t);
+            PveChanged(t, true);
+            return;
+        }
+        t.Members.Remove(c.Uid);
+        PveChanged(t, false);
+    }
+
+    void PveKick(Session s, C2S_TeamPveKick m)
+    {
+        PveTeam t = World.PveTeamOf(s.Character);
+        if (t == null || t.Leader != s.Character.Uid || !t.Members.Remove(m.kickID))
+        {
+            PveError(s, World.NO_SUCH_TEAM);
+            return;
+        }
+        PveChanged(t, false);
+    }
+
+    // The leader's team (two at least) against the stage's monsters; a win clears the stage for each and pays them.
+    void PveBattle(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        PveTeam t = World.PveTeamOf(c);
+        if (t == null || t.Leader != c.Uid || t.Members.Count == 0)
+        {
+            PveError(s, World.NO_SUCH_TEAM);
+            return;
+        }
+        PveConfig row = PveRows().Find(r => r.stage == t.Stage);
+        List<int> team = new List<int> { t.Leader };
+        team.AddRange(t.Members);
+        List<Fighter> fighters = new List<Fighter>();
+        for (int i = 0; i < team.Count; i++)
+        {
+            Fighter f = PlayerFighter(World.CharacterOf(team[i]), BattleActor.BattleSide.LEFT);
+            f.Pos = i;
+            fighters.Add(f);
+        }
+        int[] jobs = { row.FL, row.FM, row.FR, row.BL, row.BM, row.BR };
+        for (int i = 0; i < jobs.Length; i++)
+            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + i, jobs[i], i));
+        ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.TEAM_PVE, fighters);
+        bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
+        World.PveTeams.Remove(t);
+        List<Session> all;
+        lock (m_sessions) all = new List<Session>(m_sessions);
+        foreach (int uid in team)
+        {
+            Character member = World.CharacterOf(uid);
+            Session ms = all.Find(o => o.Character == member);
+            if (win)
+            {
+                member.PveCleared.Add(t.Stage);
+                member.Money += row.money;
+                member.Honor += row.honor;
+                GiveItem(member, row.medal, row.medalNum);
+            }
+            if (ms == null) continue;
+            S2C_TeamPveBattleRecord reply = new S2C_TeamPveBattleRecord { stageID = row.sceneId, record = rec };
+            if (win)
+            {
+                reply.money = row.money;
+                reply.honor = row.honor;
+                reply.medal = row.medal;
+                reply.medalCount = row.medalNum;
+            }
+            ms.Send(Packet.PacketTypeS2C.GS2C_TEAM_PVE_BATTLE_RECORD, reply);
+            SendBattleWallet(ms);
+            SendBattleDaily(ms);
+        }
+        PveChanged(t, true);
+    }
+
+    // Today's stages again, for gold, once a day.
+    void PveReset(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        int cost = BattleTables.Rows<PayConfig>("PayConfig.protodata")[0].resetTeamPve;
+        int error = c.PveReset || c.PveCleared.Count == 0 ? World.NO_COUNT_LEFT : c.Rmb < cost ? World.NOT_ENOUGH_RMB : 0;
+        if (error != 0)
+        {
+            PveError(s, error);
+            return;
+        }
+        c.Rmb -= cost;
+        c.PveReset = true;
+        c.PveCleared.Clear();
+        SendBattleWallet(s);
+        SendBattleDaily(s);
+        SendPveHall(s);
     }
 }
 

@@ -357,4 +357,59 @@ public class BattleTests
             Assert.Empty(team.Members);
         }
     }
+
+    static readonly string[] OpenGodBattle =
+    {
+        "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+        "wait 30",
+        "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_ChaKan(Clone)",
+        "wait 50",
+    };
+
+    const string GOD = "UI_CrossServerBattle(Clone)/contents";
+
+    [Fact]
+    public void APlayerRegistersForTheGodBattle()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "nina", "星河", World.FIRST_TOWN, UILockType.UILockType_DailyActivity);
+            run.Server.World.Clock = () => new System.DateTime(2026, 3, 10, 12, 0, 0);
+            string god = run.Play(GameRun.Login("nina", Then(OpenGodBattle, "show " + GOD, "tap " + GOD + "/btn1", "wait 50", "show " + GOD)));
+            Assert.Contains("当前活动阶段：报名，当前已报名人数：0人", god);
+            Assert.Contains("我的参赛情况：未参加", god);
+            Assert.Contains("当前活动阶段：报名，当前已报名人数：1人", god);
+            Assert.Contains("我的参赛情况：已报名", god);
+            Assert.Contains("btn1  [button disabled]", god);
+            Assert.Equal(new List<int> { c.Uid }, run.Server.World.GodRegistered);
+        }
+    }
+
+    [Fact]
+    public void TheRegisteredFightItOutAndTheBetOnTheChampionIsPaid()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            Character c = MakeCharacter(run, "olga", "天枢", World.FIRST_TOWN, UILockType.UILockType_DailyActivity);
+            c.Level = 3;
+            World w = run.Server.World;
+            w.Clock = () => new System.DateTime(2026, 3, 10, 12, 0, 0);
+            w.GodMonth = new System.DateTime(2026, 3, 1);
+            w.GodRegistered.AddRange(new[] { rival.Uid, c.Uid });
+            w.GodBets[rival.Uid] = new KeyValuePair<int, int>(c.Uid, 1);
+            w.Clock = () => new System.DateTime(2026, 3, 12, 12, 0, 0);
+            string god = run.Play(GameRun.Login("olga", Then(OpenGodBattle, "show " + GOD, "tap " + GOD + "/btn2", "wait 50", "show MyBattleResultPrefab(Clone)")));
+            Assert.Contains("当前活动阶段：服内争霸赛已经结束", god);
+            Assert.Contains("我的参赛情况：服内争霸赛天神榜冠军", god);
+            Assert.Contains("round  \"天神榜决赛\"", god);
+            Assert.Contains("score  \"1:0\"", god);
+            Assert.Equal(1000 + World.GOD_PAYOUT * 10, rival.Money);
+
+            byte[] file = run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_14_0");
+            ixtador.S2C_GodBattleRecord replay = (ixtador.S2C_GodBattleRecord)ixtador.Packet.m_serializer.Deserialize(new System.IO.MemoryStream(file), null, typeof(ixtador.S2C_GodBattleRecord));
+            Assert.Equal(new[] { rival.Uid, c.Uid }, replay.record.actors.Select(a => a.id));
+            Assert.Null(run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_12_0"));
+        }
+    }
 }

@@ -54,6 +54,16 @@ public partial class Character
     public List<int> ClearedStages = new List<int>();
 }
 
+// A match of the god battle: its players, the round's state (GodInfo.state) and its record.
+public class GodMatch
+{
+    public int Left;
+    public int Right;
+    public int State;
+    public ixtador.BattleRecord Record;
+    public bool LeftWon { get { return Record.result == ixtador.BattleRecord.BattleResult.WIN; } }
+}
+
 // A team of a team instance: its leader and up to two members.
 public class PveTeam
 {
@@ -123,6 +133,9 @@ public partial class GameServer
         On<C2S_TeamPveKick>(Packet.PacketTypeC2S.C2GS_TEAMPVE_KICK, PveKick);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_TEAMPVE_BATTLE, PveBattle);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_TEAMPVE_RESET, PveReset);
+        On<C2S_GodInfoType>(Packet.PacketTypeC2S.C2GS_GET_GOD_BATTLE_INFO, GodBattleInfo);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GOD_BATTLE_REGISTER, GodRegister);
+        On<C2S_GodGuess>(Packet.PacketTypeC2S.C2GS_GOD_BATTLE_GUESS, GodGuess);
         OnEnterGame(s =>
         {
             if (s.Character.SceneID >= 20000) SendStageMonsters(s);
@@ -329,6 +342,7 @@ public partial class World
     public const int NO_SUCH_TEAM = -7009;
     public const int NO_REWARD = -7010;
     public const int NOT_ENOUGH_HONOR = -7011;
+    public const int NOT_ENOUGH_MONEY = -7012;
 
     // Daily counts (DailyItem types the pages read).
     public const int DAILY_TOWER_RESET = 1012;
@@ -359,6 +373,18 @@ public partial class World
     public const int DAILY_PVE = 1013;
     public const int PVE_MEMBERS = 2;
     public readonly List<PveTeam> PveTeams = new List<PveTeam>();
+
+    // The god battle of this month: who registered, the bets (uid -> the player bet on and the stake's level), the
+    // matches once fought.
+    public const int GOD_NOT_STARTED = 1;
+    public const int GOD_REGISTER = 2;
+    public const int GOD_INNER_OVER = 15;
+    public const int GOD_NO_CROSS_SERVER = 2;
+    public const int GOD_PAYOUT = 5;
+    public DateTime GodMonth;
+    public readonly List<int> GodRegistered = new List<int>();
+    public readonly Dictionary<int, KeyValuePair<int, int>> GodBets = new Dictionary<int, KeyValuePair<int, int>>();
+    public readonly List<GodMatch> GodMatches = new List<GodMatch>();
 
     public PveTeam PveTeamOf(Character c)
     {
@@ -1213,6 +1239,171 @@ public partial class GameServer
         SendBattleWallet(s);
         SendBattleDaily(s);
         SendPveHall(s);
+    }
+}
+
+public partial class GameServer
+{
+    // ---- The god battle (天神争霸), this server's part: registration from the 10th of the month at 10:00, then on
+    // the 12th the registered fight it out in knockout rounds, the last one the final (state 14); there is no other
+    // server here, so no cross-server part follows.
+
+    int GodState()
+    {
+        DateTime now = World.Clock();
+        DateTime month = new DateTime(now.Year, now.Month, 1);
+        if (World.GodMonth != month)
+        {
+            World.GodMonth = month;
+            World.GodRegistered.Clear();
+            World.GodBets.Clear();
+            World.GodMatches.Clear();
+        }
+        if (now < month.AddDays(9).AddHours(10)) return World.GOD_NOT_STARTED;
+        if (now < month.AddDays(11)) return World.GOD_REGISTER;
+        if (World.GodMatches.Count == 0 && World.GodRegistered.Count > 1) GodTournament();
+        return World.GOD_INNER_OVER;
+    }
+
+    // Knockout rounds in the order of registration (an odd one out goes on); the final is state 14, the rounds
+    // before it 12, 10, ...; the bets on the champion paid.
+    void GodTournament()
+    {
+        List<int> left = new List<int>(World.GodRegistered);
+        int rounds = 0;
+        for (int n = left.Count; n > 1; n = (n + 1) / 2) rounds++;
+        for (int r = 0; r < rounds; r++)
+        {
+            int state = 14 - 2 * (rounds - 1 - r);
+            List<int> next = new List<int>();
+            for (int i = 0; i + 1 < left.Count; i += 2)
+            {
+                Character a = World.CharacterOf(left[i]), b = World.CharacterOf(left[i + 1]);
+                GodMatch m = new GodMatch { Left = a.Uid, Right = b.Uid, State = state, Record = Fight(ixtador.BattleRecord.BattleType.PVP, new List<Fighter> { PlayerFighter(a, BattleActor.BattleSide.LEFT), PlayerFighter(b, BattleActor.BattleSide.RIGHT) }) };
+                World.GodMatches.Add(m);
+                next.Add(m.LeftWon ? a.Uid : b.Uid);
+            }
+            if (left.Count % 2 == 1) next.Add(left[left.Count - 1]);
+            left = next;
+        }
+        List<GodGuessConfig> stakes = BattleTables.Rows<GodGuessConfig>("GodGuessConfig.protodata");
+        foreach (KeyValuePair<int, KeyValuePair<int, int>> bet in World.GodBets)
+            if (bet.Value.Key == left[0]) World.CharacterOf(bet.Key).Money += World.GOD_PAYOUT * stakes.Find(g => g.level == bet.Value.Value).money;
+    }
+
+    // The round a player reached: the state of the match lost, or 15 for the champion (the state after the final).
+    int GodOwnState(Character c)
+    {
+        if (!World.GodRegistered.Contains(c.Uid)) return 0;
+        int state = 0;
+        foreach (GodMatch m in World.GodMatches)
+        {
+            if (m.Left != c.Uid && m.Right != c.Uid) continue;
+            state = m.State;
+            if ((m.Left == c.Uid) == m.LeftWon && m.State == 14) state = World.GOD_INNER_OVER;
+        }
+        return state;
+    }
+
+    void SendGodInfo(Session s)
+    {
+        Character c = s.Character;
+        int state = GodState();
+        KeyValuePair<int, int> bet;
+        World.GodBets.TryGetValue(c.Uid, out bet);
+        S2C_GodInfo info = new S2C_GodInfo
+        {
+            state = state, bRegister = World.GodRegistered.Contains(c.Uid), ownFirst = true, ownState = GodOwnState(c), guessUid = bet.Key, guessType = bet.Value,
+        };
+        info.varList.Add(state == World.GOD_REGISTER ? World.GodRegistered.Count : World.GOD_NO_CROSS_SERVER);
+        s.Send(Packet.PacketTypeS2C.GS2C_GOD_INFO, info);
+    }
+
+    // 1: the state; 2, 3: one's own matches; 4 to 7: the brackets (this server's only).
+    void GodBattleInfo(Session s, C2S_GodInfoType m)
+    {
+        Character c = s.Character;
+        if (m.infoType <= 1)
+        {
+            SendGodInfo(s);
+            return;
+        }
+        GodState();
+        if (m.infoType <= 3)
+        {
+            S2C_GodOwnInfo own = new S2C_GodOwnInfo();
+            foreach (GodMatch g in World.GodMatches)
+            {
+                if (g.Left != c.Uid && g.Right != c.Uid) continue;
+                int opp = g.Left == c.Uid ? g.Right : g.Left;
+                GodOwnInfo o = new GodOwnInfo { ownUid = c.Uid, oppUid = opp, oppName = World.CharacterOf(opp).Name, state = g.State, bFirst = true };
+                o.result.Add((g.Left == c.Uid) == g.LeftWon ? 1 : 0);
+                own.infos.Add(o);
+            }
+            s.Send(Packet.PacketTypeS2C.GS2C_GOD_OWN_RECORD, own);
+            return;
+        }
+        S2C_GodCupInfo cup = new S2C_GodCupInfo();
+        foreach (int uid in World.GodRegistered)
+        {
+            Character p = World.CharacterOf(uid);
+            cup.players.Add(new GodPlayerInfo { uid = p.Uid, name = p.Name, level = p.Level, jobid = p.Job, server = 1 });
+        }
+        foreach (GodMatch g in World.GodMatches)
+        {
+            GodCupRound round = cup.cups.Find(r => r.state == g.State);
+            if (round == null) cup.cups.Add(round = new GodCupRound { state = g.State });
+            GodDataInfo d = new GodDataInfo { leftUid = g.Left, rightUid = g.Right };
+            d.result.Add(g.LeftWon ? 1 : 0);
+            round.datas.Add(d);
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_GOD_CUP_RECORD, cup);
+    }
+
+    void GodRegister(Session s, C2S_BlankInfo m)
+    {
+        Character c = s.Character;
+        int error = GodState() != World.GOD_REGISTER ? World.NOT_OPEN : World.GodRegistered.Contains(c.Uid) ? World.REGISTERED : 0;
+        if (error != 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_GOD_ERROR, new S2C_ErrorCode { errCode = error });
+            return;
+        }
+        World.GodRegistered.Add(c.Uid);
+        SendGodInfo(s);
+    }
+
+    // A bet (id: the stake's level, GodGuessConfig) on a registered player, before the matches; once a month.
+    void GodGuess(Session s, C2S_GodGuess m)
+    {
+        Character c = s.Character;
+        GodGuessConfig stake = BattleTables.Rows<GodGuessConfig>("GodGuessConfig.protodata").Find(g => g.level == m.id);
+        int error = GodState() != World.GOD_REGISTER || stake == null || !World.GodRegistered.Contains(m.uid) ? World.NOT_OPEN
+            : World.GodBets.ContainsKey(c.Uid) ? World.REGISTERED : c.Money < stake.money ? World.NOT_ENOUGH_MONEY : 0;
+        if (error != 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_GOD_ERROR, new S2C_ErrorCode { errCode = error });
+            return;
+        }
+        c.Money -= stake.money;
+        World.GodBets[c.Uid] = new KeyValuePair<int, int>(m.uid, m.id);
+        SendBattleWallet(s);
+        SendGodInfo(s);
+    }
+
+    // The file of a god battle's replay ("god_LEFT_RIGHT_STATE_ROUND", LocalLogic.PlayGodBattleRecord), for the HTTP
+    // side to serve at LoginCharInfo.masterRecordUrl:masterRecordPort; null when there is no such match.
+    public byte[] GodBattleRecordFile(string name)
+    {
+        string[] p = name.Split('_');
+        int left, right, state;
+        if (p.Length != 5 || p[0] != "god" || !int.TryParse(p[1], out left) || !int.TryParse(p[2], out right) || !int.TryParse(p[3], out state)) return null;
+        GodMatch g;
+        lock (World) g = World.GodMatches.Find(x => x.State == state && ((x.Left == left && x.Right == right) || (x.Left == right && x.Right == left)));
+        if (g == null) return null;
+        MemoryStream ms = new MemoryStream();
+        Packet.m_serializer.Serialize(ms, new S2C_GodBattleRecord { record = g.Record });
+        return ms.ToArray();
     }
 }
 

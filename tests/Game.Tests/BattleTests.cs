@@ -412,4 +412,50 @@ public class BattleTests
             Assert.Null(run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_12_0"));
         }
     }
+
+    const string SWEEP = "m_autoBattleRunPrefab(Clone)";
+
+    [Fact]
+    public void ASweepFightsItsBattlesInTimeAndGoldSpeedsItUp()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "pia", "扫荡者", World.FIRST_TOWN);
+            c.Rmb = 10;
+            c.Sweep = GameServer.MakeSweep(20010, 2, false);
+            c.Sweep.Start = System.DateTime.UtcNow.AddSeconds(-15);
+            string sweep = run.Play(GameRun.Login("pia", "wait 300", "show " + SWEEP,
+                "tap " + SWEEP + "/contents/inner/btnSpeedUp", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100", "show " + SWEEP));
+            Assert.Contains("第一次战斗\n扫荡者    经验+10\n战利品：银币+20", sweep);
+            Assert.Contains("副本奖励\n扫荡者    经验+50\n战利品：银币+100", sweep);
+            Assert.Contains("第二轮扫荡", sweep);
+            Assert.Contains("战斗中……", sweep);
+            string done = sweep.Substring(sweep.LastIndexOf(SWEEP));
+            Assert.Contains("btnOk  [button]", done);
+            Assert.DoesNotContain("战斗中……", done);
+            Assert.Null(c.Sweep);
+            Assert.Equal(1000 + 2 * 180, c.Money);
+            Assert.Equal(2, c.Level);
+            Assert.Equal(80, c.Exp);
+            Assert.Equal(90, c.Stamina);
+            Assert.Equal(5, c.Rmb);
+        }
+    }
+
+    [Fact]
+    public void StandingStillInTownRestsForExpUntilThePlayerStops()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "quin", "静修", World.FIRST_TOWN, UILockType.FUNC_XLEVEL_Rest);
+            run.Server.World.RestIdleSeconds = 1;
+            string rest = run.Play(GameRun.Login("quin", "wait 300", "show Globals/m_restPrefab(Clone)", "wait 1600",
+                "show Globals/m_restPrefab(Clone)", "tap Globals/m_restPrefab(Clone)/closeBtn", "wait 50", "show Globals"));
+            Assert.Contains("休息中...", rest);
+            Assert.Contains("获得经验 5", rest);
+            Assert.Equal(5, c.Exp);
+            Assert.Equal(5, c.RestExp);
+            Assert.False(c.Resting);
+        }
+    }
 }

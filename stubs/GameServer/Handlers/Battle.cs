@@ -50,8 +50,30 @@ public partial class Character
     public bool InPveHall;
     // Items the battle jobs give (to the items job's bag at the merge): item id -> count.
     public Dictionary<int, int> BattleItems = new Dictionary<int, int>();
+    // The sweep (auto-battle) under way, if any; resting in town: since when the character has stood still where,
+    // whether it rests, the rest time left today and the exp it brought.
+    public Sweep Sweep;
+    public Point RestPoint;
+    public int RestScene;
+    public DateTime StillSince;
+    public bool Resting;
+    public DateTime RestTick;
+    public int RestSecondsLeft = World.REST_SECONDS;
+    public int RestExp;
     // Kept by the town job too (the stages cleared): one goes at the merge.
     public List<int> ClearedStages = new List<int>();
+}
+
+// A sweep: the battles of its stages, round after round, one every SWEEP_SECONDS from its start.
+public class Sweep
+{
+    public List<int> Stages = new List<int>();
+    public int Rounds;
+    public bool Sell;
+    public DateTime Start;
+    public List<KeyValuePair<int, int>> Battles = new List<KeyValuePair<int, int>>();   // (round, stage) of each battle
+    public List<int> BattleIDs = new List<int>();
+    public int Done;
 }
 
 // A match of the god battle: its players, the round's state (GodInfo.state) and its record.
@@ -136,9 +158,18 @@ public partial class GameServer
         On<C2S_GodInfoType>(Packet.PacketTypeC2S.C2GS_GET_GOD_BATTLE_INFO, GodBattleInfo);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GOD_BATTLE_REGISTER, GodRegister);
         On<C2S_GodGuess>(Packet.PacketTypeC2S.C2GS_GOD_BATTLE_GUESS, GodGuess);
+        On<C2S_StartAutoBattle>(Packet.PacketTypeC2S.C2GS_START_AUTOBATTLE, StartSweep);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_STOP_AUTOBATTLE, (s, m) => s.Character.Sweep = null);
+        On<C2S_SpeedUpAutoBattle>(Packet.PacketTypeC2S.C2GS_SPEEDUP_AUTOBATTLE, SpeedUpSweep);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_START_REST, (s, m) => { });
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_STOP_REST, (s, m) => StopRest(s.Character));
+        m_battleClock = new System.Threading.Timer(o => BattleClock(), null, 1000, 1000);
         OnEnterGame(s =>
         {
             if (s.Character.SceneID >= 20000) SendStageMonsters(s);
+            if (s.Character.Sweep != null) SendSweep(s, new List<AutoBattleRecord>());
+            s.Character.Resting = false;
+            s.Character.StillSince = DateTime.UtcNow;
             SendUnlocks(s);
             SendBattleDaily(s);
         });
@@ -185,7 +216,7 @@ public partial class GameServer
         };
     }
 
-    static List<int> StageBattles(int stage)
+    public static List<int> StageBattles(int stage)
     {
         List<int> ids = new List<int>();
         foreach (BattleSceneConfig row in BattleTables.Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
@@ -270,27 +301,33 @@ public partial class GameServer
         if (rec.result == ixtador.BattleRecord.BattleResult.WIN)
         {
             c.BattlesWon.Add(m.battleID);
-            int exp = 0, money = 0;
-            foreach (Fighter f in monsters)
-            {
-                exp += 10 * Monster(f.MonsterJob).level;
-                money += 20 * Monster(f.MonsterJob).level;
-            }
-            rec.battleReward = new BattleReward();
-            rec.battleReward.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = exp });
-            rec.battleReward.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = money });
+            rec.battleReward = MonsterReward(monsters);
             if (StageBattles(c.SceneID).TrueForAll(b => c.BattlesWon.Contains(b)))
-                rec.stageReward = StageReward(c);
+                rec.stageReward = StageReward(BattleTables.Rows<StageConfig>("StageConfig.protodata").Find(r => r.id == c.SceneID));
         }
         s.Send(Packet.PacketTypeS2C.GS2C_BATTLE_RECORD, new S2C_BattleRecord { record = rec });
         if (rec.battleReward != null) Give(s, rec.battleReward);
         if (rec.stageReward != null) Give(s, rec.stageReward);
     }
 
-    // Clearing a stage: money and exp by the stage's level limit.
-    static BattleReward StageReward(Character c)
+    // Beating monsters: exp and money by their levels.
+    static BattleReward MonsterReward(List<Fighter> monsters)
     {
-        StageConfig stage = BattleTables.Rows<StageConfig>("StageConfig.protodata").Find(r => r.id == c.SceneID);
+        int exp = 0, money = 0;
+        foreach (Fighter f in monsters)
+        {
+            exp += 10 * Monster(f.MonsterJob).level;
+            money += 20 * Monster(f.MonsterJob).level;
+        }
+        BattleReward r = new BattleReward();
+        r.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = exp });
+        r.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = money });
+        return r;
+    }
+
+    // Clearing a stage: money and exp by the stage's level limit.
+    static BattleReward StageReward(StageConfig stage)
+    {
         int lv = Math.Max(1, stage.levelLimit);
         BattleReward r = new BattleReward();
         r.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = 50 * lv });
@@ -385,6 +422,14 @@ public partial class World
     public readonly List<int> GodRegistered = new List<int>();
     public readonly Dictionary<int, KeyValuePair<int, int>> GodBets = new Dictionary<int, KeyValuePair<int, int>>();
     public readonly List<GodMatch> GodMatches = new List<GodMatch>();
+
+    public const int STAMINA_A_STAGE = 5;
+    public const int SWEEP_SECONDS = 10;
+    public const int HALF_HOUR = 1800;
+    public const int TWO_HOURS = 7200;
+    public const int REST_SECONDS = 7200;
+    public const int REST_EXP_SECONDS = 15;
+    public int RestIdleSeconds = 30;
 
     public PveTeam PveTeamOf(Character c)
     {
@@ -1404,6 +1449,187 @@ public partial class GameServer
         MemoryStream ms = new MemoryStream();
         Packet.m_serializer.Serialize(ms, new S2C_GodBattleRecord { record = g.Record });
         return ms.ToArray();
+    }
+}
+
+public partial class GameServer
+{
+    // ---- Sweeps (挂机扫荡) and rest: the battle clock, once a second, fights the sweeps' battles whose time has come
+    // and rests the characters that stand still in a town.
+
+    System.Threading.Timer m_battleClock;
+
+    void BattleClock()
+    {
+        if (!m_running)
+        {
+            m_battleClock.Dispose();
+            return;
+        }
+        List<Session> all;
+        lock (m_sessions) all = new List<Session>(m_sessions);
+        lock (World)
+        {
+            foreach (Session s in all)
+            {
+                if (s.Character == null) continue;
+                if (s.Character.Sweep != null) SweepTo(s, DateTime.UtcNow);
+                Rest(s);
+            }
+        }
+    }
+
+    // A sweep of a stage for some rounds, or (count -1) of a town's elite stages once; none without battles.
+    public static Sweep MakeSweep(int stageID, int count, bool sell)
+    {
+        Sweep w = new Sweep { Rounds = count, Sell = sell, Start = DateTime.UtcNow };
+        if (count < 0)
+        {
+            w.Rounds = 1;
+            foreach (StageConfig st in BattleTables.Rows<StageConfig>("StageConfig.protodata"))
+                if (st.id > 27000 && st.id < 28000 && st.linkTown == stageID) w.Stages.Add(st.id);
+        }
+        else if (BattleTables.Rows<StageConfig>("StageConfig.protodata").Exists(st => st.id == stageID))
+        {
+            w.Stages.Add(stageID);
+        }
+        for (int r = 1; r <= w.Rounds; r++)
+            foreach (int stage in w.Stages)
+                foreach (int battle in StageBattles(stage))
+                {
+                    w.Battles.Add(new KeyValuePair<int, int>(r, stage));
+                    w.BattleIDs.Add(battle);
+                }
+        return w.Battles.Count == 0 ? null : w;
+    }
+
+    void StartSweep(Session s, C2S_StartAutoBattle m)
+    {
+        Character c = s.Character;
+        Sweep w = MakeSweep(m.stageID, m.count, m.bSell);
+        int error = w == null || c.Sweep != null ? World.NO_SUCH_BATTLE : c.Stamina < World.STAMINA_A_STAGE * w.Rounds * w.Stages.Count ? World.NOT_ENOUGH_STAMINA : 0;
+        if (error != 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_AUTOBATTLE_ERROR, new S2C_CommErrorReturn { errorCode = error });
+            return;
+        }
+        c.Sweep = w;
+        SendSweep(s, new List<AutoBattleRecord>());
+    }
+
+    // The battles due by this time fought: their rewards given, the stamina of a stage taken at its first battle; a
+    // lost battle ends the sweep.
+    void SweepTo(Session s, DateTime until)
+    {
+        Character c = s.Character;
+        Sweep w = c.Sweep;
+        List<AutoBattleRecord> records = new List<AutoBattleRecord>();
+        while (w.Done < w.Battles.Count && w.Start.AddSeconds((w.Done + 1) * World.SWEEP_SECONDS) <= until)
+        {
+            int round = w.Battles[w.Done].Key, stage = w.Battles[w.Done].Value, battle = w.BattleIDs[w.Done];
+            if (StageBattles(stage)[0] == battle) c.Stamina -= World.STAMINA_A_STAGE;
+            List<Fighter> monsters = StageMonsters(stage, battle);
+            List<Fighter> fighters = new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT) };
+            fighters.AddRange(monsters);
+            w.Done++;
+            if (Fight(ixtador.BattleRecord.BattleType.NORMAL, fighters).result != ixtador.BattleRecord.BattleResult.WIN)
+            {
+                w.Done = w.Battles.Count;
+                break;
+            }
+            AutoBattleRecord r = new AutoBattleRecord { stageCount = round, battleID = battle, battleReward = MonsterReward(monsters), expPercent = 100, moneyPercent = 100 };
+            Give(s, r.battleReward);
+            if (StageBattles(stage)[StageBattles(stage).Count - 1] == battle)
+            {
+                StageConfig row = BattleTables.Rows<StageConfig>("StageConfig.protodata").Find(x => x.id == stage);
+                r.stageReward = StageReward(row);
+                Give(s, r.stageReward);
+            }
+            records.Add(r);
+        }
+        if (records.Count == 0 && w.Done < w.Battles.Count) return;
+        S2C_RefreshAttr power = new S2C_RefreshAttr();
+        power.refreshAttrs.Add(new RefreshAttr { attrName = 100, attrValue = c.Stamina * 1000 });
+        s.Send(Packet.PacketTypeS2C.GS2C_REFRESH_ATTR, power);
+        SendSweep(s, records);
+        if (w.Done >= w.Battles.Count) c.Sweep = null;
+    }
+
+    void SendSweep(Session s, List<AutoBattleRecord> records)
+    {
+        Sweep w = s.Character.Sweep;
+        bool over = w.Done >= w.Battles.Count;
+        S2C_AutoBattleInfo info = new S2C_AutoBattleInfo
+        {
+            totalCount = w.Battles.Count - w.Done, bSell = w.Sell,
+            currCount = over ? w.Rounds : w.Battles[w.Done].Key, currBattle = over ? 0 : w.BattleIDs[w.Done],
+            remainSeconds = over ? -1 : (int)(w.Start.AddSeconds(w.Battles.Count * World.SWEEP_SECONDS) - DateTime.UtcNow).TotalSeconds,
+        };
+        info.stageIDs.AddRange(w.Stages);
+        info.records.AddRange(records);
+        s.Send(Packet.PacketTypeS2C.GS2C_AUTOBATTLE_INFO, info);
+    }
+
+    // Half an hour (two hours when more is left) of the sweep at once, for gold (PayConfig).
+    void SpeedUpSweep(Session s, C2S_SpeedUpAutoBattle m)
+    {
+        Character c = s.Character;
+        PayConfig pay = BattleTables.Rows<PayConfig>("PayConfig.protodata")[0];
+        int cost = m.bLong ? pay.autoBattleTwoHour : pay.autoBattleHalfHour;
+        int error = c.Sweep == null ? World.NO_SUCH_BATTLE : c.Rmb < cost ? World.NOT_ENOUGH_RMB : 0;
+        if (error != 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_AUTOBATTLE_ERROR, new S2C_CommErrorReturn { errorCode = error });
+            return;
+        }
+        c.Rmb -= cost;
+        c.Sweep.Start = c.Sweep.Start.AddSeconds(-(m.bLong ? World.TWO_HOURS : World.HALF_HOUR));
+        SweepTo(s, DateTime.UtcNow);
+    }
+
+    // Standing still in a town for a while starts a rest (told to the others there): its exp every
+    // REST_EXP_SECONDS (RestExpConfig), until the day's rest time is spent.
+    void Rest(Session s)
+    {
+        Character c = s.Character;
+        DateTime now = DateTime.UtcNow;
+        if (!SceneManager.isTown(c.SceneID) || c.RestScene != c.SceneID || c.RestPoint == null || c.RestPoint.x != c.Position.x || c.RestPoint.y != c.Position.y)
+        {
+            c.RestScene = c.SceneID;
+            c.RestPoint = new Point { x = c.Position.x, y = c.Position.y };
+            c.StillSince = now;
+            c.Resting = false;
+            return;
+        }
+        if (!c.Resting)
+        {
+            if (c.RestSecondsLeft <= 0 || c.StillSince.AddSeconds(World.RestIdleSeconds) > now) return;
+            c.Resting = true;
+            c.RestTick = now;
+            s.Send(Packet.PacketTypeS2C.GS2C_REST_INFO, new S2C_RestInfo { exp = c.RestExp, remainSecond = c.RestSecondsLeft });
+            foreach (Session o in InScene(c.SceneID))
+                if (o != s) o.Send(Packet.PacketTypeS2C.GS2C_SCENE_REST, new S2C_ActorRest { uid = c.Uid });
+            return;
+        }
+        if (c.RestTick.AddSeconds(World.REST_EXP_SECONDS) > now) return;
+        c.RestTick = now;
+        c.RestSecondsLeft -= World.REST_EXP_SECONDS;
+        RestExpConfig row = BattleTables.Rows<RestExpConfig>("RestExpConfig.protodata").Find(r => r.level == c.Level);
+        int exp = row == null ? 0 : row.exp;
+        c.RestExp += exp;
+        GiveExp(s, exp);
+        if (c.RestSecondsLeft <= 0)
+        {
+            c.Resting = false;
+            s.Send(Packet.PacketTypeS2C.GS2C_REST_SERVER_STOP, new S2C_BlankInfo());
+        }
+    }
+
+    // The player moved or closed the rest: it stands still from now.
+    void StopRest(Character c)
+    {
+        c.Resting = false;
+        c.StillSince = DateTime.UtcNow;
     }
 }
 

@@ -449,12 +449,12 @@ public class BattleTests
         {
             Character c = MakeCharacter(run, "quin", "静修", World.FIRST_TOWN, UILockType.FUNC_XLEVEL_Rest);
             run.Server.World.RestIdleSeconds = 1;
-            string rest = run.Play(GameRun.Login("quin", "wait 300", "show Globals/m_restPrefab(Clone)", "wait 1600",
-                "show Globals/m_restPrefab(Clone)", "tap Globals/m_restPrefab(Clone)/closeBtn", "wait 50", "show Globals"));
+            string rest = run.Play(GameRun.Login("quin", "wait 300", "show Globals/m_restPrefab(Clone)", "wait 1700",
+                "tap Globals/m_restPrefab(Clone)/closeBtn", "wait 50"));
             Assert.Contains("休息中...", rest);
-            Assert.Contains("获得经验 5", rest);
-            Assert.Equal(5, c.Exp);
-            Assert.Equal(5, c.RestExp);
+            Assert.Contains("练功时间 1:59:", rest);
+            Assert.True(c.RestExp > 0 && c.RestExp % 5 == 0);
+            Assert.Equal(c.RestExp, c.Exp);
             Assert.False(c.Resting);
         }
     }

@@ -130,9 +130,23 @@ public partial class GameServer
             string requestLine = reader.ReadLine() ?? string.Empty;
             string header;
             while (!string.IsNullOrEmpty(header = reader.ReadLine())) { }
-            bool found = requestLine.StartsWith("GET ");
-            byte[] body = Encoding.UTF8.GetBytes(found ? ServerListJson() : "not found");
-            string head = "HTTP/1.1 " + (found ? "200 OK" : "404 Not Found") + "\r\nContent-Type: application/json\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
+            // a god battle's replay file ("/god_..."), else the server list
+            string[] parts = requestLine.Split(' ');
+            string path = parts.Length > 1 ? parts[1] : string.Empty;
+            byte[] body;
+            string type = "application/json";
+            if (path.StartsWith("/god_"))
+            {
+                body = GodBattleRecordFile(path.Substring(1));
+                type = "application/octet-stream";
+            }
+            else
+            {
+                body = requestLine.StartsWith("GET ") ? Encoding.UTF8.GetBytes(ServerListJson()) : null;
+            }
+            bool found = body != null;
+            if (!found) body = Encoding.UTF8.GetBytes("not found");
+            string head = "HTTP/1.1 " + (found ? "200 OK" : "404 Not Found") + "\r\nContent-Type: " + type + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
             byte[] headBytes = Encoding.ASCII.GetBytes(head);
             stream.Write(headBytes, 0, headBytes.Length);
             stream.Write(body, 0, body.Length);

@@ -147,8 +147,8 @@ namespace UnityEngine
         // "object LEVEL PATH CLASS...": an object of level LEVEL (at root path PATH) holding these scripts;
         // "prefab PATH FIELD CLASS[:NAME]...": the prefab(s) in FIELD of a script on the object whose path ends in PATH
         // hold these scripts (one for a field, one an element for an array);
-        // "value PATH FIELD VALUE": a number or "x,y[,z]" vector in FIELD (for an array of records or scene objects: how many; "layer":
-        // the object's layer; "position": its place); "layer N NAME": the project's name of layer N.
+        // "value PATH FIELD VALUE": a number, "x,y[,z]" vector or "x,y,w,h" rect in FIELD (for an array of records or scene
+        // objects: how many; "layer": the object's layer; "position": its place); "layer N NAME": the project's name of layer N.
         internal static void ReadScenes()
         {
             if (ms_rootClasses != null) return;
@@ -241,6 +241,7 @@ namespace UnityEngine
                 }
                 if (f.FieldType == typeof(Vector2)) f.SetValue(c, new Vector2(n[0], n[1]));
                 else if (f.FieldType == typeof(Vector3)) f.SetValue(c, new Vector3(n[0], n[1], n[2]));
+                else if (f.FieldType == typeof(Rect)) f.SetValue(c, new Rect(n[0], n[1], n[2], n[3]));
                 else f.SetValue(c, Convert.ChangeType(n[0], f.FieldType));
             }
         }

@@ -171,6 +171,7 @@ public partial class GameServer
         c.Position = new Point { x = Character.NO_POSITION, y = Character.NO_POSITION };
         c.StageWon = false;
         s.Send(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, new S2C_PlayerLocation { location = new ScenePosition { sceneID = c.SceneID, position = c.Position } });
+        if (sceneID >= SceneManager.Stage_ID) SendStageMonsters(s);
         EnterScene(s);
     }
 

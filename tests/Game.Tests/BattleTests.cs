@@ -1,0 +1,461 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using UILockType = ixtador.Enums.UILockType;
+
+public class BattleTests
+{
+    // A new character, put in a scene (a stage, ...) for its next login, with these features unlocked.
+    static Character MakeCharacter(GameRun run, string account, string name, int scene, params UILockType[] unlocks)
+    {
+        run.Play(GameRun.ToTown(account, name));
+        Character c = run.Server.World.Characters.First(x => x.Name == name);
+        c.SceneID = scene;
+        c.Unlocks.AddRange(unlocks.Select(u => (int)u));
+        return c;
+    }
+
+    // The daily tasks page from the top bar, and its first item (the only feature the character has unlocked).
+    static readonly string[] OpenDailyTask =
+    {
+        "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
+        "wait 30",
+        "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)/m_btn",
+        "wait 100",
+    };
+
+    const string FIRST_RIVAL = "Globals/UI_Coliseum/contents/TiaoZhan/rival/m_rivalPrefab(Clone)/headImg/btn";
+
+    // A character already in the arena, ranked first.
+    static Character MakeRival(GameRun run)
+    {
+        run.Play(GameRun.ToTown("rival", "对手"));
+        Character rival = run.Server.World.Characters.First(x => x.Name == "对手");
+        run.Server.World.ArenaRank(rival);
+        return rival;
+    }
+
+    static string[] Then(string[] first, params string[] then)
+    {
+        return first.Concat(then).ToArray();
+    }
+
+    [Fact]
+    public void AStageBattleIsFoughtReplayedAndRewarded()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "bella", "白羽", 20010);
+            string stage = run.Play(GameRun.Login("bella", "wait 600", "show Globals/UI_Main", "show m_battleMainPrefab(Clone)"));
+            Assert.Contains("btnLeave  [button]", stage);
+            Assert.Contains("textMoney  \"1020\"", stage);
+            Assert.Equal(new List<int> { 1 }, c.BattlesWon);
+            Assert.Equal(1020, c.Money);
+            Assert.Equal(10, c.Exp);
+        }
+    }
+
+    [Fact]
+    public void ALostBattleGivesNothingAndLeavesThePlayerInTheStage()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "carl", "赤炎", 27010);
+            string lost = run.Play(GameRun.Login("carl", "wait 600", "show m_battleFailPrefab(Clone)",
+                "tap m_battleFailPrefab(Clone)/contents/btnClose", "wait 50", "show"));
+            Assert.Contains("btnGo  [button]", lost);
+            Assert.DoesNotContain("m_battleFailPrefab(Clone)\n", lost.Substring(lost.IndexOf("PreStart")));
+            Assert.Contains("btnLeave  [button]", lost);
+            Assert.Empty(c.BattlesWon);
+            Assert.Equal(1000, c.Money);
+            Assert.Equal(0, c.Exp);
+        }
+    }
+
+    [Fact]
+    public void TheSideLeftStandingWinsAndEveryBlowIsRecorded()
+    {
+        GameServer.Fighter strong = new GameServer.Fighter { Id = 7, Side = ixtador.BattleActor.BattleSide.LEFT, Hp = 100, MaxHp = 100, Atk = 30, Skill = 1 };
+        List<GameServer.Fighter> fighters = new List<GameServer.Fighter> { strong, GameServer.MonsterFighter(1010, 1001, 0), GameServer.MonsterFighter(1011, 1002, 1) };
+        ixtador.BattleRecord rec = GameServer.Fight(ixtador.BattleRecord.BattleType.NORMAL, fighters);
+
+        Assert.Equal(ixtador.BattleRecord.BattleResult.WIN, rec.result);
+        Assert.Equal(3, rec.actors.Count);
+        int dealt = rec.events.Where(e => e.actor == 7).Sum(e => e.targets.Sum(t => t.damage));
+        Assert.Equal(rec.actors.Where(a => a.id != 7).Sum(a => a.maxHP), dealt);
+        Assert.Equal(new[] { 1010, 1011 }, rec.events.Where(e => e.type == ixtador.BattleEvent.EventType.DEAD).Select(e => e.actor));
+
+        strong.Hp = 10;
+        strong.Atk = 1;
+        Assert.Equal(ixtador.BattleRecord.BattleResult.LOSE, GameServer.Fight(ixtador.BattleRecord.BattleType.NORMAL, new List<GameServer.Fighter> { strong, GameServer.MonsterFighter(1010, 1001, 0) }).result);
+    }
+
+    [Fact]
+    public void ATowerStageIsWonAndTheTowerIsReset()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "dora", "青岚", World.FIRST_TOWN, UILockType.UI_TOWER, UILockType.UILockType_DailyTask);
+            string tower = run.Play(GameRun.Login("dora", Then(OpenDailyTask,
+                "tap Globals/UI_Tower/content/btn1", "wait 700", "show m_battleWinPrefab(Clone)",
+                "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 400", "show Globals/UI_Tower/content/text1",
+                "tap Globals/UI_Tower/content/btn2", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100",
+                "show Globals/UI_Tower/content/text1", "show Globals/UI_Tower/content/countText")));
+            Assert.Contains("value  \" + 500\"", tower);
+            int won = tower.IndexOf("\"第2关\"");
+            Assert.True(won > 0);
+            Assert.Contains("\"第1关\"", tower.Substring(won));
+            Assert.Contains("花费20金币重置战神塔", tower);
+            Assert.Equal(1500, c.Money);
+            Assert.Equal(5, c.Honor);
+            Assert.Equal(1, c.TowerResets);
+            Assert.Equal(1, c.TowerStage);
+        }
+    }
+
+    [Fact]
+    public void AResetWithoutEnoughGoldOrLeftIsRefused()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "eric", "玄风", World.FIRST_TOWN, UILockType.UI_TOWER, UILockType.UILockType_DailyTask);
+            c.TowerResets = 1;
+            c.TowerStage = 2;
+            string refused = run.Play(GameRun.Login("eric", Then(OpenDailyTask,
+                "tap Globals/UI_Tower/content/btn2", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100", "show")));
+            Assert.Contains("金币不足", refused);
+            Assert.Equal(1, c.TowerResets);
+            Assert.Equal(2, c.TowerStage);
+
+            c.TowerResets = World.TOWER_RESETS;
+            c.Rmb = 100;
+            string used = run.Play(GameRun.Login("eric", Then(OpenDailyTask, "show Globals/UI_Tower/content")));
+            Assert.Contains("今日重置次数已用完", used);
+            Assert.Contains("btn2  [button disabled]", used);
+        }
+    }
+
+    [Fact]
+    public void AnArenaChallengeWonTakesTheRivalsRank()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            Character c = MakeCharacter(run, "fay", "紫电", World.FIRST_TOWN, UILockType.UI_JINGJJC, UILockType.UILockType_DailyTask);
+            c.Level = 3;
+            string arena = run.Play(GameRun.Login("fay", Then(OpenDailyTask,
+                "show Globals/UI_Coliseum/contents/TiaoZhan/mess/rank", "tap " + FIRST_RIVAL, "wait 800", "show m_pvpWinPrefab(Clone)",
+                "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show Globals/UI_Coliseum/contents/TiaoZhan")));
+            Assert.Contains("\"排名：2\"", arena);
+            Assert.Contains("竞技场排名提升！您目前排名1！", arena);
+            Assert.Contains("\"排名：1\"", arena);
+            Assert.Contains("你 挑战了 对手,你 获胜了 排名升至第 1", arena);
+            Assert.Contains("今日还可免费挑战 14 次", arena);
+            Assert.Equal(new List<int> { c.Uid, rival.Uid }, run.Server.World.ArenaRanks);
+            Assert.Equal(1200, c.Money);
+            Assert.Equal(20, c.Fame);
+        }
+    }
+
+    [Fact]
+    public void AnArenaChallengeWaitsForItsCooldownWhichGoldClears()
+    {
+        using (GameRun run = new GameRun())
+        {
+            MakeRival(run);
+            Character c = MakeCharacter(run, "gus", "寒霜", World.FIRST_TOWN, UILockType.UI_JINGJJC, UILockType.UILockType_DailyTask);
+            c.PvpCoolEnd = System.DateTime.UtcNow.AddMinutes(5);
+            c.Rmb = 5;
+            string[] clear = { "tap Globals/UI_Coliseum/contents/TiaoZhan/rival/coolBtn", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50" };
+            string cooling = run.Play(GameRun.Login("gus", Then(Then(OpenDailyTask, "tap " + FIRST_RIVAL, "wait 50", "show m_messageBoxPrefab(Clone)",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 10"), Then(clear, "show"))));
+            Assert.Contains("冷却中，请稍后再来", cooling);
+            Assert.Contains("金币不足", cooling);
+            Assert.Equal(0, c.PvpCount);
+            Assert.Equal(5, c.Rmb);
+
+            c.Rmb = 20;
+            string cleared = run.Play(GameRun.Login("gus", Then(Then(OpenDailyTask, clear), "show Globals/UI_Coliseum/contents/TiaoZhan/rival")));
+            Assert.Contains("coolBtn  [button hidden]", cleared);
+            Assert.Equal(10, c.Rmb);
+            Assert.True(c.PvpCoolEnd < System.DateTime.UtcNow);
+        }
+    }
+
+    const string DUEL = "UI_Duel(Clone)/m_duelPrefab(Clone)";
+
+    [Fact]
+    public void ADuelWonBringsPointsThatRaiseTheGrade()
+    {
+        using (GameRun run = new GameRun())
+        {
+            MakeRival(run);
+            Character c = MakeCharacter(run, "hana", "流云", World.FIRST_TOWN, UILockType.UI_ARENAFIGHT, UILockType.UILockType_DailyTask);
+            c.Level = 3;
+            string duel = run.Play(GameRun.Login("hana", Then(OpenDailyTask,
+                "show " + DUEL + "/m_rankT", "tap " + DUEL + "/m_rivalPrefab(Clone)/m_btn", "wait 800", "show m_pvpWinPrefab(Clone)",
+                "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show " + DUEL,
+                "tap UI_Duel(Clone)/m_rbt1", "wait 20", "tap UI_Duel(Clone)/m_duelUpPrefab(Clone)/m_upBtn", "wait 20",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50", "tap UI_Duel(Clone)/m_rbt0", "wait 20", "show " + DUEL + "/m_sceneNameT")));
+            Assert.Contains("\"排名：青铜论武场2名\"", duel);
+            Assert.Contains("战斗胜利！\n获得1000银币,10荣誉", duel);
+            Assert.Contains("\"排名：青铜论武场1名\"", duel);
+            Assert.Contains("\"可进阶至白银论武场\"", duel);
+            Assert.Contains("当前剩余可角斗次数：4", duel);
+            Assert.Contains("m_sceneNameT  \"白银论武场\"", duel);
+            Assert.Equal(2, c.DuelGrade);
+            Assert.Equal(2000, c.Money);
+            Assert.Equal(10, c.Honor);
+            Assert.Equal(2, c.Star);
+        }
+    }
+
+    [Fact]
+    public void ADuelWaitsForItsCooldownWhichGoldClears()
+    {
+        using (GameRun run = new GameRun())
+        {
+            MakeRival(run);
+            Character c = MakeCharacter(run, "ivan", "惊雷", World.FIRST_TOWN, UILockType.UI_ARENAFIGHT, UILockType.UILockType_DailyTask);
+            c.DuelCoolEnd = System.DateTime.UtcNow.AddMinutes(4);
+            c.Rmb = 10;
+            string duel = run.Play(GameRun.Login("ivan", Then(OpenDailyTask,
+                "tap " + DUEL + "/m_rivalPrefab(Clone)/m_btn", "wait 50", "show m_messageBoxPrefab(Clone)",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 10",
+                "tap " + DUEL + "/m_coolTimeBtn", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50", "show " + DUEL)));
+            Assert.Contains("冷却中，请稍后再来", duel);
+            Assert.Contains("m_coolTimeBtn  [button hidden]", duel);
+            Assert.Equal(World.DUEL_FREE, c.DuelFree);
+            Assert.Equal(7, c.Rmb);
+        }
+    }
+
+    // The daily activities page from the top bar, and the first world boss's button (open at noon).
+    static readonly string[] EnterBoss =
+    {
+        "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+        "wait 30",
+        "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_CanYu(Clone)",
+        "wait 150",
+    };
+
+    const string BOSS_UI = "Globals/UI_Main/m_bossUiPrefab(Clone)";
+
+    static Character MakeBossFighter(GameRun run, string account, string name)
+    {
+        run.Server.World.Clock = System.DateTime.Today.AddHours(12.5);
+        Character c = MakeCharacter(run, account, name, World.FIRST_TOWN, UILockType.FUNC_XLEVEL_BOSS, UILockType.UILockType_DailyActivity);
+        c.Level = 3;
+        return c;
+    }
+
+    [Fact]
+    public void TheWorldBossIsFoughtOnEnteringItsSceneAndInspiredWithHonor()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeBossFighter(run, "june", "烈阳");
+            c.Honor = 20;
+            string boss = run.Play(GameRun.Login("june", Then(EnterBoss, "show " + BOSS_UI + "/m_bossName",
+                "tap " + BOSS_UI + "/m_btnRongYuGuWu", "wait 50", "show " + BOSS_UI + "/m_txtValue", "wait 1500", "show " + BOSS_UI, "show Globals/UI_Main/characterInfo")));
+            Assert.Contains("\"魔龙\"", boss);
+            Assert.Contains("伤害值提升：+20%", boss);
+            Assert.Contains("你对BOSS造成伤害 120", boss);
+            Assert.Contains("m_bossHpText  \"96%\"", boss);
+            Assert.Contains("m_btnChongSheng  [button]", boss);
+            Assert.Contains("textMoney  \"1120\"", boss);
+            WorldBoss dragon = run.Server.World.Bosses[10500];
+            Assert.Equal(2880, dragon.Hp);
+            Assert.Equal(120, dragon.Damage[c.Uid]);
+            Assert.Equal(1, c.BossInspires);
+            Assert.Equal(0, c.Honor);
+            Assert.Equal(10500, c.SceneID);
+        }
+    }
+
+    [Fact]
+    public void TheWorldBossDiesAtLastAndIsClosedOutOfItsHours()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeBossFighter(run, "kate", "霜月");
+            run.Server.World.Bosses[10500] = new WorldBoss { Scene = 10500, Day = System.DateTime.Today, Level = 30, MaxHp = 3000, Hp = 50 };
+            string killed = run.Play(GameRun.Login("kate", Then(EnterBoss, "wait 1500", "show " + BOSS_UI + "/m_bossHpText")));
+            Assert.Contains("\"0%\"", killed);
+            Assert.Equal(0, run.Server.World.Bosses[10500].Hp);
+            Assert.Equal(c.Uid, run.Server.World.Bosses[10500].Killer);
+            Assert.Equal(1050, c.Money);
+
+            c.SceneID = World.FIRST_TOWN;
+            string closed = run.Play(GameRun.Login("kate", "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)", "wait 30", "show UI_RiChangHuoDong(Clone)"));
+            Assert.DoesNotContain("btn_CanYu", closed);
+        }
+    }
+
+    // The daily activities page and its first item's button (the team instance, the only activity unlocked).
+    static readonly string[] OpenTeamPve =
+    {
+        "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+        "wait 30",
+        "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_CanYu(Clone)",
+        "wait 100",
+    };
+
+    const string PVE = "Globals/PVEPrefab(Clone)/contents";
+
+    static Character MakeTeamPlayer(GameRun run, string account, string name)
+    {
+        Character c = MakeCharacter(run, account, name, World.FIRST_TOWN, UILockType.FUNC_YUNYIN_HUODONG_DUORENFUBEN, UILockType.UILockType_DailyActivity);
+        c.Level = 3;
+        c.ClearedStages.Add(20030);
+        return c;
+    }
+
+    [Fact]
+    public void ATeamLeaderStartsTheTeamInstanceAndEveryMemberIsRewarded()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            rival.Level = 3;
+            Character c = MakeTeamPlayer(run, "lena", "暮雪");
+            run.Server.World.PveTeams.Add(new PveTeam { Stage = 1, Leader = c.Uid, Members = { rival.Uid } });
+            string pve = run.Play(GameRun.Login("lena", Then(OpenTeamPve, "show " + PVE + "/m_pveTeamMessagePrefab(Clone)",
+                "tap " + PVE + "/m_pveTeamMessagePrefab(Clone)/btnStart", "wait 1000", "show m_battleWinPrefab(Clone)",
+                "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 300", "show " + PVE + "/list0")));
+            Assert.Contains("\"对手 3级\"", pve);
+            Assert.Contains("value  \" + 5000\"", pve);
+            Assert.Contains("\"荣誉勋章\"", pve);
+            Assert.DoesNotContain("PveTeamItem", pve.Substring(pve.LastIndexOf("list0")));
+            Assert.Empty(run.Server.World.PveTeams);
+            foreach (Character member in new[] { c, rival })
+            {
+                Assert.Equal(new List<int> { 1 }, member.PveCleared);
+                Assert.Equal(1, member.Bag.Values.Where(i => i.itemID == 5001).Sum(i => i.itemNum));
+            }
+            Assert.Equal(6000, c.Money);
+        }
+    }
+
+    [Fact]
+    public void APlayerJoinsAndLeavesAnotherLeadersTeam()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            Character c = MakeTeamPlayer(run, "mona", "晨露");
+            PveTeam team = new PveTeam { Stage = 1, Leader = rival.Uid };
+            run.Server.World.PveTeams.Add(team);
+            string pve = run.Play(GameRun.Login("mona", Then(OpenTeamPve, "show " + PVE + "/list0",
+                "tap " + PVE + "/list0/list/PveTeamItem(Clone)/btn", "wait 50", "show " + PVE,
+                "tap " + PVE + "/m_pveTeamMessagePrefab(Clone)/btnLeave", "wait 50", "show " + PVE + "/list0")));
+            Assert.Contains("\"队长：对手\"", pve);
+            Assert.Contains("\"人数 2/3\"", pve);
+            Assert.Contains("\"已加入\"", pve);
+            Assert.Contains("\"对手 1级[队长]\"", pve);
+            Assert.Contains("\"人数 1/3\"", pve.Substring(pve.LastIndexOf("list0")));
+            Assert.Empty(team.Members);
+        }
+    }
+
+    static readonly string[] OpenGodBattle =
+    {
+        "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+        "wait 30",
+        "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_ChaKan(Clone)",
+        "wait 50",
+    };
+
+    const string GOD = "UI_CrossServerBattle(Clone)/contents";
+
+    [Fact]
+    public void APlayerRegistersForTheGodBattle()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "nina", "星河", World.FIRST_TOWN, UILockType.UILockType_DailyActivity);
+            run.Server.World.Clock = new System.DateTime(2026, 3, 10, 12, 0, 0);
+            string god = run.Play(GameRun.Login("nina", Then(OpenGodBattle, "show " + GOD, "tap " + GOD + "/btn1", "wait 50", "show " + GOD)));
+            Assert.Contains("当前活动阶段：报名，当前已报名人数：0人", god);
+            Assert.Contains("我的参赛情况：未参加", god);
+            Assert.Contains("当前活动阶段：报名，当前已报名人数：1人", god);
+            Assert.Contains("我的参赛情况：已报名", god);
+            Assert.Contains("btn1  [button disabled]", god);
+            Assert.Equal(new List<int> { c.Uid }, run.Server.World.GodRegistered);
+        }
+    }
+
+    [Fact]
+    public void TheRegisteredFightItOutAndTheBetOnTheChampionIsPaid()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            Character c = MakeCharacter(run, "olga", "天枢", World.FIRST_TOWN, UILockType.UILockType_DailyActivity);
+            c.Level = 3;
+            World w = run.Server.World;
+            w.Clock = new System.DateTime(2026, 3, 10, 12, 0, 0);
+            w.GodMonth = new System.DateTime(2026, 3, 1);
+            w.GodRegistered.AddRange(new[] { rival.Uid, c.Uid });
+            w.GodBets[rival.Uid] = new KeyValuePair<int, int>(c.Uid, 1);
+            w.Clock = new System.DateTime(2026, 3, 12, 12, 0, 0);
+            string god = run.Play(GameRun.Login("olga", Then(OpenGodBattle, "show " + GOD, "tap " + GOD + "/btn2", "wait 50", "show MyBattleResultPrefab(Clone)")));
+            Assert.Contains("当前活动阶段：服内争霸赛已经结束", god);
+            Assert.Contains("我的参赛情况：服内争霸赛天神榜冠军", god);
+            Assert.Contains("round  \"天神榜决赛\"", god);
+            Assert.Contains("score  \"1:0\"", god);
+            Assert.Equal(1000 + World.GOD_PAYOUT * 10, rival.Money);
+
+            byte[] file = run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_14_0");
+            ixtador.S2C_GodBattleRecord replay = (ixtador.S2C_GodBattleRecord)ixtador.Packet.m_serializer.Deserialize(new System.IO.MemoryStream(file), null, typeof(ixtador.S2C_GodBattleRecord));
+            Assert.Equal(new[] { rival.Uid, c.Uid }, replay.record.actors.Select(a => a.id));
+            Assert.Null(run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_12_0"));
+        }
+    }
+
+    const string SWEEP = "m_autoBattleRunPrefab(Clone)";
+
+    [Fact]
+    public void ASweepFightsItsBattlesInTimeAndGoldSpeedsItUp()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "pia", "扫荡者", World.FIRST_TOWN);
+            c.Rmb = 10;
+            c.Sweep = GameServer.MakeSweep(20010, 2, false);
+            c.Sweep.Start = System.DateTime.UtcNow.AddSeconds(-15);
+            string sweep = run.Play(GameRun.Login("pia", "wait 300", "show " + SWEEP,
+                "tap " + SWEEP + "/contents/inner/btnSpeedUp", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100", "show " + SWEEP));
+            Assert.Contains("第一次战斗\n扫荡者    经验+10\n战利品：银币+20", sweep);
+            Assert.Contains("副本奖励\n扫荡者    经验+50\n战利品：银币+100", sweep);
+            Assert.Contains("第二轮扫荡", sweep);
+            Assert.Contains("战斗中……", sweep);
+            string done = sweep.Substring(sweep.LastIndexOf(SWEEP));
+            Assert.Contains("btnOk  [button]", done);
+            Assert.DoesNotContain("战斗中……", done);
+            Assert.Null(c.Sweep);
+            Assert.Equal(1000 + 2 * 180, c.Money);
+            Assert.Equal(2, c.Level);
+            Assert.Equal(80, c.Exp);
+            Assert.Equal(90, c.Stamina);
+            Assert.Equal(5, c.Rmb);
+        }
+    }
+
+    [Fact]
+    public void StandingStillInTownRestsForExpUntilThePlayerStops()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "quin", "静修", World.FIRST_TOWN, UILockType.FUNC_XLEVEL_Rest);
+            run.Server.World.RestIdleSeconds = 1;
+            string rest = run.Play(GameRun.Login("quin", "wait 300", "show Globals/m_restPrefab(Clone)", "wait 1700",
+                "tap Globals/m_restPrefab(Clone)/closeBtn", "wait 50"));
+            Assert.Contains("休息中...", rest);
+            Assert.Contains("练功时间 1:59:", rest);
+            Assert.True(c.RestExp > 0 && c.RestExp % 5 == 0);
+            Assert.Equal(c.RestExp, c.Exp);
+            Assert.False(c.Resting);
+        }
+    }
+}

@@ -515,7 +515,13 @@ public class UIRadioBtn : AutoSpriteControlBase
 public class UIStateToggleBtn : AutoSpriteControlBase
 {
     public string[] states = { "0", "1" };
+    public int defaultState;
     int m_state;
+
+    void Awake()
+    {
+        m_state = defaultState;
+    }
 
     public int StateNum { get { return m_state; } }
 

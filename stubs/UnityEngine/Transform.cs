@@ -275,6 +275,7 @@ namespace UnityEngine
                         bool prefab = IsPrefab(f);
                         if (nested && !prefab) continue;
                         string[] held = prefab ? SceneGraph.Prefabs(c, f.Name) : null;
+                        if (nested && held == null && c.gameObject.m_isAsset) continue;     // left to its copies, whose path may name it
                         if (f.FieldType.IsArray && IsSceneObject(f.FieldType.GetElementType()))
                         {
                             if (held != null)

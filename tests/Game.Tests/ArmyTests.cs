@@ -129,7 +129,11 @@ public class ArmyTests
         }
     }
 
-    const string HELP_LIST = "UI_Help(Clone)/contents/list/m_itemPrefab(Clone)/";
+    // The helper's list holds every open job's daily line: the Nth line's button.
+    static string HelpButton(int n, string button)
+    {
+        return "UI_Help(Clone)/contents/list/m_itemPrefab(Clone)#" + n + "/" + button;
+    }
     const string MESSAGE_OK = "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)";
 
     [Fact]
@@ -141,7 +145,7 @@ public class ArmyTests
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 20",
                 "show UI_Help(Clone)",
-                "tap " + HELP_LIST + "m_LingQuBtnPrefab(Clone)",
+                "tap " + HelpButton(2, "m_LingQuBtnPrefab(Clone)"),
                 "wait 50",
                 "show m_messageBoxPrefab(Clone)",
                 MESSAGE_OK,
@@ -169,11 +173,11 @@ public class ArmyTests
             string back = run.Play(GameRun.Login("alice",
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 20",
-                "tap " + HELP_LIST + "m_LingQuBtnPrefab(Clone)",
+                "tap " + HelpButton(2, "m_LingQuBtnPrefab(Clone)"),
                 "wait 50",
                 MESSAGE_OK,
                 "show UI_Help(Clone)",
-                "tap " + HELP_LIST + "m_ZhaoHuiBtnPrefab(Clone)",
+                "tap " + HelpButton(2, "m_ZhaoHuiBtnPrefab(Clone)"),
                 "wait 50",
                 "show UI_Help(Clone)"));
             Assert.Contains("今日奖励已领取(花费10金币，找回昨日的在线奖励)", back);
@@ -227,7 +231,7 @@ public class ArmyTests
                 "tap UI_ZhaoCaiShenFu(Clone)/closeBtn",
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 20",
-                "tap " + HELP_LIST + "m_QianWangPrefab(Clone)",
+                "tap " + HelpButton(3, "m_QianWangPrefab(Clone)"),
                 "wait 50",
                 "show m_athleticsDraw(Clone)",
                 "tap m_athleticsDraw(Clone)/contents/drawBtn",
@@ -276,7 +280,7 @@ public class ArmyTests
             string escorted = run.Play(GameRun.Login("alice",
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 20",
-                "tap " + HELP_LIST + "m_QianWangPrefab(Clone)",
+                "tap " + HelpButton(4, "m_QianWangPrefab(Clone)"),
                 "wait 50",
                 "tap UI_Caravan(Clone)/m_escortBtn",
                 "wait 50",
@@ -315,7 +319,7 @@ public class ArmyTests
             string bought = run.Play(GameRun.Login("alice",
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 20",
-                "tap " + HELP_LIST + "m_QianWangPrefab(Clone)",
+                "tap " + HelpButton(3, "m_QianWangPrefab(Clone)"),
                 "wait 50",
                 "show UI_AdventureMap/contents/base",
                 "tap UI_AdventureMap/contents/pointAdd",
@@ -344,12 +348,12 @@ public class ArmyTests
             Army army = run.Server.World.CreateArmy(c, "青龙会");
             army.Level = World.ARMY_FOOD_LEVEL;
             c.Money = 100000;
-            const string WAR = "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_CanYu(Clone)";
+            const string WAR = "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#3/m_btnTrans/btn_CanYu(Clone)";
             string done = run.Play(GameRun.Login("alice",
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 20",
                 "show UI_Help(Clone)",
-                "tap " + HELP_LIST + "m_JuanZengBtnPrefab(Clone)",
+                "tap " + HelpButton(3, "m_JuanZengBtnPrefab(Clone)"),
                 "wait 50",
                 "tap UI_ArmyActivityDonation/contents/innerFrame/d2/btn",
                 "wait 50",
@@ -357,7 +361,7 @@ public class ArmyTests
                 "tap UI_ArmyActivityDonation/closeBtn",
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 20",
-                "tap " + HELP_LIST + "m_JiaLiaoBtnPrefab(Clone)",
+                "tap " + HelpButton(4, "m_JiaLiaoBtnPrefab(Clone)"),
                 "wait 50",
                 "tap UI_ArmyFood/contents/innerFrame/d1/btn",
                 "wait 50",

@@ -15,14 +15,13 @@ public class BattleTests
         return c;
     }
 
-    // The daily tasks page from the top bar, and its first item (the only feature the character has unlocked).
-    static readonly string[] OpenDailyTask =
+    // The daily tasks page from the top bar, and its Nth line (every open daily job has one: the money tree, the
+    // arena, the lottery, the duel, the elite stages, the caravan, the tower, ...).
+    static string[] OpenDailyTask(int line)
     {
-        "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
-        "wait 30",
-        "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)/m_btn",
-        "wait 100",
-    };
+        return new[] { "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)", "wait 30", "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)#" + line + "/m_btn", "wait 100" };
+    }
+    const int ARENA_LINE = 2, DUEL_LINE = 4, TOWER_LINE = 7;
 
     const string FIRST_RIVAL = "Globals/UI_Coliseum/contents/TiaoZhan/rival/m_rivalPrefab(Clone)/headImg/btn";
 
@@ -46,7 +45,7 @@ public class BattleTests
         using (GameRun run = new GameRun())
         {
             Character c = MakeCharacter(run, "bella", "白羽", 20010);
-            string stage = run.Play(GameRun.Login("bella", "wait 600", "show Globals/UI_Main", "show m_battleMainPrefab(Clone)"));
+            string stage = run.Play(GameRun.Login("bella", "wait 1000", "show Globals/UI_Main", "show m_battleMainPrefab(Clone)"));
             Assert.Contains("btnLeave  [button]", stage);
             Assert.Contains("textMoney  \"1020\"", stage);
             Assert.Equal(new List<int> { 1 }, c.BattlesWon);
@@ -96,7 +95,7 @@ public class BattleTests
         using (GameRun run = new GameRun())
         {
             Character c = MakeCharacter(run, "dora", "青岚", World.FIRST_TOWN, UILockType.UI_TOWER, UILockType.UILockType_DailyTask);
-            string tower = run.Play(GameRun.Login("dora", Then(OpenDailyTask,
+            string tower = run.Play(GameRun.Login("dora", Then(OpenDailyTask(TOWER_LINE),
                 "tap Globals/UI_Tower/content/btn1", "wait 700", "show m_battleWinPrefab(Clone)",
                 "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 400", "show Globals/UI_Tower/content/text1",
                 "tap Globals/UI_Tower/content/btn2", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100",
@@ -121,7 +120,7 @@ public class BattleTests
             Character c = MakeCharacter(run, "eric", "玄风", World.FIRST_TOWN, UILockType.UI_TOWER, UILockType.UILockType_DailyTask);
             c.TowerResets = 1;
             c.TowerStage = 2;
-            string refused = run.Play(GameRun.Login("eric", Then(OpenDailyTask,
+            string refused = run.Play(GameRun.Login("eric", Then(OpenDailyTask(TOWER_LINE),
                 "tap Globals/UI_Tower/content/btn2", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100", "show")));
             Assert.Contains("金币不足", refused);
             Assert.Equal(1, c.TowerResets);
@@ -129,7 +128,7 @@ public class BattleTests
 
             c.TowerResets = World.TOWER_RESETS;
             c.Rmb = 100;
-            string used = run.Play(GameRun.Login("eric", Then(OpenDailyTask, "show Globals/UI_Tower/content")));
+            string used = run.Play(GameRun.Login("eric", Then(OpenDailyTask(TOWER_LINE), "show Globals/UI_Tower/content")));
             Assert.Contains("今日重置次数已用完", used);
             Assert.Contains("btn2  [button disabled]", used);
         }
@@ -143,7 +142,7 @@ public class BattleTests
             Character rival = MakeRival(run);
             Character c = MakeCharacter(run, "fay", "紫电", World.FIRST_TOWN, UILockType.UI_JINGJJC, UILockType.UILockType_DailyTask);
             c.Level = 3;
-            string arena = run.Play(GameRun.Login("fay", Then(OpenDailyTask,
+            string arena = run.Play(GameRun.Login("fay", Then(OpenDailyTask(ARENA_LINE),
                 "show Globals/UI_Coliseum/contents/TiaoZhan/mess/rank", "tap " + FIRST_RIVAL, "wait 800", "show m_pvpWinPrefab(Clone)",
                 "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show Globals/UI_Coliseum/contents/TiaoZhan")));
             Assert.Contains("\"排名：2\"", arena);
@@ -167,7 +166,7 @@ public class BattleTests
             c.PvpCoolEnd = System.DateTime.UtcNow.AddMinutes(5);
             c.Rmb = 5;
             string[] clear = { "tap Globals/UI_Coliseum/contents/TiaoZhan/rival/coolBtn", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50" };
-            string cooling = run.Play(GameRun.Login("gus", Then(Then(OpenDailyTask, "tap " + FIRST_RIVAL, "wait 50", "show m_messageBoxPrefab(Clone)",
+            string cooling = run.Play(GameRun.Login("gus", Then(Then(OpenDailyTask(ARENA_LINE), "tap " + FIRST_RIVAL, "wait 50", "show m_messageBoxPrefab(Clone)",
                 "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 10"), Then(clear, "show"))));
             Assert.Contains("冷却中，请稍后再来", cooling);
             Assert.Contains("金币不足", cooling);
@@ -175,7 +174,7 @@ public class BattleTests
             Assert.Equal(5, c.Rmb);
 
             c.Rmb = 20;
-            string cleared = run.Play(GameRun.Login("gus", Then(Then(OpenDailyTask, clear), "show Globals/UI_Coliseum/contents/TiaoZhan/rival")));
+            string cleared = run.Play(GameRun.Login("gus", Then(Then(OpenDailyTask(ARENA_LINE), clear), "show Globals/UI_Coliseum/contents/TiaoZhan/rival")));
             Assert.Contains("coolBtn  [button hidden]", cleared);
             Assert.Equal(10, c.Rmb);
             Assert.True(c.PvpCoolEnd < System.DateTime.UtcNow);
@@ -192,7 +191,7 @@ public class BattleTests
             MakeRival(run);
             Character c = MakeCharacter(run, "hana", "流云", World.FIRST_TOWN, UILockType.UI_ARENAFIGHT, UILockType.UILockType_DailyTask);
             c.Level = 3;
-            string duel = run.Play(GameRun.Login("hana", Then(OpenDailyTask,
+            string duel = run.Play(GameRun.Login("hana", Then(OpenDailyTask(DUEL_LINE),
                 "show " + DUEL + "/m_rankT", "tap " + DUEL + "/m_rivalPrefab(Clone)/m_btn", "wait 800", "show m_pvpWinPrefab(Clone)",
                 "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show " + DUEL,
                 "tap UI_Duel(Clone)/m_rbt1", "wait 20", "tap UI_Duel(Clone)/m_duelUpPrefab(Clone)/m_upBtn", "wait 20",
@@ -219,7 +218,7 @@ public class BattleTests
             Character c = MakeCharacter(run, "ivan", "惊雷", World.FIRST_TOWN, UILockType.UI_ARENAFIGHT, UILockType.UILockType_DailyTask);
             c.DuelCoolEnd = System.DateTime.UtcNow.AddMinutes(4);
             c.Rmb = 10;
-            string duel = run.Play(GameRun.Login("ivan", Then(OpenDailyTask,
+            string duel = run.Play(GameRun.Login("ivan", Then(OpenDailyTask(DUEL_LINE),
                 "tap " + DUEL + "/m_rivalPrefab(Clone)/m_btn", "wait 50", "show m_messageBoxPrefab(Clone)",
                 "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 10",
                 "tap " + DUEL + "/m_coolTimeBtn", "wait 20", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50", "show " + DUEL)));
@@ -287,7 +286,7 @@ public class BattleTests
             Assert.Equal(1050, c.Money);
 
             c.SceneID = World.FIRST_TOWN;
-            string closed = run.Play(GameRun.Login("kate", "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)", "wait 30", "show UI_RiChangHuoDong(Clone)"));
+            string closed = run.Play(GameRun.Login("kate", "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)", "wait 30", "show UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#1"));
             Assert.DoesNotContain("btn_CanYu", closed);
         }
     }
@@ -358,11 +357,12 @@ public class BattleTests
         }
     }
 
+    // The daily activities page and the god battle's line (after the multi-player instance and the costume ball).
     static readonly string[] OpenGodBattle =
     {
         "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
         "wait 30",
-        "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_ChaKan(Clone)",
+        "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#3/m_btnTrans/btn_ChaKan(Clone)",
         "wait 50",
     };
 

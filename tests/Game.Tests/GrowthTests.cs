@@ -416,7 +416,7 @@ public class GrowthTests
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 50",
                 "show UI_Help(Clone)/contents/list",
-                "tap UI_Help(Clone)/contents/list/m_itemPrefab(Clone)#7/m_QianWangPrefab(Clone)",
+                "tap UI_Help(Clone)/contents/list/m_itemPrefab(Clone)#8/m_QianWangPrefab(Clone)",
                 "wait 100",
                 "tap " + Guardian + "m_addBtn",
                 "wait 80",

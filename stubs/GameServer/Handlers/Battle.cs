@@ -156,6 +156,8 @@ public partial class GameServer
         m_battleClock = new System.Threading.Timer(o => BattleClock(), null, 1000, 1000);
         OnEnterGame(s =>
         {
+            // a stage entered at login starts over: the client's triggers are all set again
+            s.Character.BattleStage = 0;
             if (s.Character.SceneID >= 20000) SendStageMonsters(s);
             if (s.Character.Sweep != null) SendSweep(s, new List<AutoBattleRecord>());
             s.Character.Resting = false;

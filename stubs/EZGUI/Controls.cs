@@ -445,7 +445,6 @@ public class UIButton : AutoSpriteControlBase
     public EZInputDelegate2 inputDelegate2;
     CONTROL_STATE m_state = CONTROL_STATE.NORMAL;
 
-    public CONTROL_STATE controlState { get { return m_state; } }
 
     public override bool controlIsEnabled
     {

@@ -434,7 +434,6 @@ namespace UnityEngine
 
         public void Stop() { foreach (AnimationState s in m_states.Values) s.enabled = false; }
 
-        public bool IsPlaying(string name) { return m_states.ContainsKey(name) && m_states[name].enabled; }
     }
 
     public class AudioClip : Object
@@ -531,7 +530,6 @@ namespace UnityEngine
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public enum KeyCode
@@ -558,7 +556,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return MouseButtonsUp.Contains(button); }
         public static bool GetMouseButton(int button) { return MouseButtonsDown.Contains(button); }
         public static bool GetKey(KeyCode key) { return KeysDown.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
         public static float GetAxisRaw(string axisName) { return 0f; }
     }
 

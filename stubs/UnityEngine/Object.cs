@@ -21,7 +21,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public int GetInstanceID() { return m_instanceID; }
 
         static bool IsNull(Object o)
         {
@@ -876,17 +875,6 @@ namespace UnityEngine
             m_invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time));
         }
 
-        public void CancelInvoke(string methodName)
-        {
-            m_invokes.RemoveAll(kv => kv.Key == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return m_invokes.Exists(kv => kv.Key == methodName);
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     // One frame loop: Start before the first Update, Update, coroutines, LateUpdate, then the destroys that are due.

@@ -16,23 +16,21 @@ namespace UnityEngine
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get { return (float)ms_clock.Elapsed.TotalSeconds; } }
-        public static float timeScale = 1f;
         public static int frameCount { get { return PlayerLoop.FrameCount; } }
 
         internal static void Advance(float dt)
         {
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
         }
     }
 
     public static class Debug
     {
-        public static bool Quiet;
 
         static void Write(string level, object message)
         {
-            if (!Quiet) Console.Error.WriteLine(level + message);
+            Console.Error.WriteLine(level + message);
         }
 
         public static void Log(object message) { Write("", message); }
@@ -42,7 +40,6 @@ namespace UnityEngine
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception e) { Write("Exception: ", e); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     // Kept in a file, "prefs.txt" in the persistent data folder: one key=value a line.
@@ -87,12 +84,8 @@ namespace UnityEngine
             File.WriteAllLines(FilePath, lines);
         }
 
-        // Forgets the values held in memory, as a new run of the program would.
-        public static void Reload() { ms_values = null; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
@@ -130,7 +123,6 @@ namespace UnityEngine
     {
         public static int width = 960;
         public static int height = 640;
-        public static bool sleepTimeout;
     }
 
     public enum RuntimePlatform { WindowsPlayer, OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
@@ -147,11 +139,9 @@ namespace UnityEngine
         public static string temporaryCachePath { get { return Path.Combine(DataRoot, "cache"); } }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
 
-        public static string loadedLevelName { get; private set; }
 
-        public static readonly List<string> OpenedURLs = new List<string>();
 
-        public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("OpenURL " + url); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
         public static void Quit() { HasQuit = true; }
 
@@ -159,7 +149,6 @@ namespace UnityEngine
 
         public static void LoadLevel(string name)
         {
-            loadedLevelName = name;
             SceneGraph.LoadLevel(name, false);
         }
 

@@ -127,7 +127,8 @@ public partial class GameServer
         {
             NetworkStream stream = client.GetStream();
             StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-            string requestLine = reader.ReadLine() ?? string.Empty;
+            string requestLine = reader.ReadLine();
+            if (requestLine == null) return;    // a connection that asked nothing (run.sh waiting for the port)
             string header;
             while (!string.IsNullOrEmpty(header = reader.ReadLine())) { }
             // a god battle's replay file ("/god_..."), else the server list

@@ -55,6 +55,30 @@ public class BattleTests
     }
 
     [Fact]
+    public void TheWolvesOfAWonBattleCountForTheKillQuestTaken()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character c = MakeCharacter(run, "hunter", "猎人", 20010);
+            c.Level = 2;
+            c.Quests.Clear();
+            c.DoneQuests.Add(100001);
+            c.Quests[100002] = (int)SD.QuestState.QUEST_ACCEPT;
+            string traced = run.Play(GameRun.Login("hunter", "wait 1000", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)",
+                "wait 200", "tap Globals/UI_Main/btnTrace", "wait 300", "show UI_Instance/contents/text"));
+            Assert.Contains("去击败野狼(1/3)", traced);
+            Assert.Equal(1, c.QuestKills[100002]);
+            Assert.Equal((int)SD.QuestState.QUEST_ACCEPT, c.Quests[100002]);
+
+            c.QuestKills[100002] = 2;
+            c.SceneID = 20010;
+            run.Play(GameRun.Login("hunter", "wait 1000"));
+            Assert.Equal(3, c.QuestKills[100002]);
+            Assert.Equal((int)SD.QuestState.QUEST_COMPLETE, c.Quests[100002]);
+        }
+    }
+
+    [Fact]
     public void ALostBattleGivesNothingAndLeavesThePlayerInTheStage()
     {
         using (GameRun run = new GameRun())

@@ -67,6 +67,7 @@ public class TownTests
             Assert.Contains("驱逐野狼(2级可接)", done);
             Assert.Contains(100001, c.DoneQuests);
             Assert.Equal(50, c.Exp);
+            Assert.Equal(2, c.Bag.Values.Where(i => i.itemID == 1001).Sum(i => i.itemNum));
         }
     }
 

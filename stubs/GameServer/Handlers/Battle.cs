@@ -302,6 +302,7 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_BATTLE_RECORD, new S2C_BattleRecord { record = rec });
         if (rec.battleReward != null) Give(s, rec.battleReward);
         if (rec.stageReward != null) Give(s, rec.stageReward);
+        if (rec.battleReward != null) CountKills(s, monsters);
     }
 
     // Beating monsters: exp and money by their levels.

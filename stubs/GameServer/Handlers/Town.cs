@@ -13,6 +13,7 @@ public partial class Character
     public int TownID = World.FIRST_TOWN;                               // the town the character was last in
     public Dictionary<int, int> Quests = new Dictionary<int, int>();    // quest -> SD.QuestState (not done)
     public List<int> DoneQuests = new List<int>();
+    public Dictionary<int, int> QuestKills = new Dictionary<int, int>();    // kill quest taken -> monsters of its kind beaten
     public List<int> ClearedStages = new List<int>();
     public List<int> EliteCleared = new List<int>();                    // elite stages cleared since the last reset
     public int EliteStage;                                              // the last elite stage cleared, in play order
@@ -286,7 +287,10 @@ public partial class GameServer
 
     static Quest QuestOf(Character c, int id)
     {
-        return new Quest { questID = id, state = c.Quests[id] };
+        Quest quest = new Quest { questID = id, state = c.Quests[id] };
+        int kills;
+        if (c.QuestKills.TryGetValue(id, out kills)) quest.questVar.Add(new QuestVar { questVarNum = kills });
+        return quest;
     }
 
     void QuestReturn(Session s, int result, int questID)
@@ -328,6 +332,7 @@ public partial class GameServer
             return;
         }
         c.Quests.Remove(q.id);
+        c.QuestKills.Remove(q.id);
         c.DoneQuests.Add(q.id);
         Unlock(s, l => l.finishQuestID == q.id);
         c.Money += q.rewardMoney;
@@ -337,6 +342,10 @@ public partial class GameServer
         if (q.rewardItemID1 > 0) reward.reward.rewards.Add(new Reward { type = Reward.RewardType.ITEM, id = q.rewardItemID1, count = q.rewardItemNum1, bSucc = true });
         if (q.rewardItemID2 > 0) reward.reward.rewards.Add(new Reward { type = Reward.RewardType.ITEM, id = q.rewardItemID2, count = q.rewardItemNum2, bSucc = true });
         s.Send(Packet.PacketTypeS2C.GS2C_QUEST_REWARD, reward);
+        List<Item> given = new List<Item>();
+        if (q.rewardItemID1 > 0) given.AddRange(GiveItem(c, q.rewardItemID1, q.rewardItemNum1) ?? new List<Item>());
+        if (q.rewardItemID2 > 0) given.AddRange(GiveItem(c, q.rewardItemID2, q.rewardItemNum2) ?? new List<Item>());
+        if (given.Count > 0) SendBought(s, given);
         SendWallet(s);
         TownGainExp(s, q.rewardExp);
         S2C_QuestList list = new S2C_QuestList();
@@ -356,9 +365,28 @@ public partial class GameServer
             return;
         }
         c.Quests[m.questID] = (int)SD.QuestState.QUEST_CAN_ACCEPT;
+        c.QuestKills.Remove(m.questID);
         S2C_QuestList list = new S2C_QuestList();
         list.quests.Add(QuestOf(c, m.questID));
         s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
+    }
+
+    // Monsters beaten count for the kill quests taken; one that reaches its number is complete.
+    void CountKills(Session s, List<Fighter> monsters)
+    {
+        Character c = s.Character;
+        S2C_QuestList list = new S2C_QuestList();
+        foreach (int id in c.Quests.Keys.ToList())
+        {
+            TaskConfig q = TownTables.Quest(id);
+            int killed = monsters.Count(f => f.MonsterJob == q.killID), kills;
+            if (q.taskType != SD.TaskType.TASK_KILL || c.Quests[id] != (int)SD.QuestState.QUEST_ACCEPT || killed == 0) continue;
+            c.QuestKills.TryGetValue(id, out kills);
+            c.QuestKills[id] = Math.Min(kills + killed, q.killNum);
+            if (c.QuestKills[id] == q.killNum) c.Quests[id] = (int)SD.QuestState.QUEST_COMPLETE;
+            list.quests.Add(QuestOf(c, id));
+        }
+        if (list.quests.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
     }
 
     // Experience: a level is reached with the experience its row names (ExpConfig); what is left over stays.

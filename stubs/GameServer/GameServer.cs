@@ -187,6 +187,9 @@ public partial class GameServer
     internal void Remove(Session s)
     {
         lock (m_sessions) m_sessions.Remove(s);
+        // a player who left the game leaves the town for the others there
+        if (s.Character != null)
+            foreach (Session o in OthersInTown(s, s.Character.SceneID)) o.Send(Packet.PacketTypeS2C.GS2C_EXIT_SCENE, new S2C_ExitSceneInfo { uid = s.Character.Uid });
     }
 
     internal void Dispatch(Session s, int type, byte[] payload)

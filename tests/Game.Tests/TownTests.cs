@@ -31,6 +31,8 @@ public class TownTests
             Assert.Contains("年轻人，北边的森林里最近不太平。", town);
             Assert.Equal(alice, bob.Wait<S2C_EnterSceneInfo>(Packet.PacketTypeS2C.GS2C_ENTER_SCENE, m => true).player.uid);
             Assert.NotNull(bob.Wait<S2C_Walk>(Packet.PacketTypeS2C.GS2C_MOVE, m => m.uid == alice));
+            // leaving the game leaves the town
+            Assert.Equal(alice, bob.Wait<S2C_ExitSceneInfo>(Packet.PacketTypeS2C.GS2C_EXIT_SCENE, m => true).uid);
 
             // the letter for the guard of the second town: the quest's NPC is in another town, so the world map opens
             Character c = Find(run, "林风");
@@ -43,7 +45,7 @@ public class TownTests
             Assert.Contains("m_btns6  [button disabled]", map);
             Assert.Contains("落日城的来信 (已完成)", map);
             Assert.Equal(10002, c.SceneID);
-            Assert.Equal(alice, bob.Wait<S2C_ExitSceneInfo>(Packet.PacketTypeS2C.GS2C_EXIT_SCENE, m => true).uid);
+            Assert.Equal(2, bob.All<S2C_ExitSceneInfo>(Packet.PacketTypeS2C.GS2C_EXIT_SCENE, m => m.uid == alice, 2).Count);
         }
     }
 

@@ -2,6 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
+using ixtador;
+using ProtoBuf;
 using Xunit;
 
 // The program as a person runs it: the host (a process of its own, with its own player files) playing a command
@@ -68,5 +74,132 @@ public sealed class GameRun : IDisposable
     {
         Server.Stop();
         if (Directory.Exists(m_dataRoot)) Directory.Delete(m_dataRoot, true);
+    }
+}
+
+// Another player: a plain connection speaking the game's framing, logged in, that keeps what the server sends it.
+sealed class OtherPlayer : IDisposable
+{
+    readonly TcpClient m_tcp;
+    readonly List<KeyValuePair<int, byte[]>> m_got = new List<KeyValuePair<int, byte[]>>();
+    int m_read;
+    public readonly Character Character;
+
+    // A new account: makes a character (and so enters the first town).
+    public OtherPlayer(GameServer server, string account, string name) : this(server, account)
+    {
+        Wait<LoginReturn>(Packet.PacketTypeS2C.LS2C_LOGIN, m => true);
+        Send(Packet.PacketTypeC2S.C2GS_CREATE_CHARACTER, new C2S_CreateCharacter { job = JobType.TANK, username = name });
+        Wait<S2C_LoginEnd>(Packet.PacketTypeS2C.GS2C_LOGIN_END, m => true);
+    }
+
+    // An account with its character.
+    public OtherPlayer(GameServer server, string account, Character c) : this(server, account)
+    {
+        Character = c;
+        Next<S2C_LoginEnd>(Packet.PacketTypeS2C.GS2C_LOGIN_END);
+    }
+
+    OtherPlayer(GameServer server, string account)
+    {
+        m_tcp = new TcpClient("127.0.0.1", server.GamePort);
+        new Thread(Read) { IsBackground = true }.Start();
+        Send(Packet.PacketTypeC2S.C2LS_LOGIN, new User { username = account, password = "secret" });
+    }
+
+    public void Send(Packet.PacketTypeC2S type, IExtensible msg)
+    {
+        MemoryStream ms = new MemoryStream();
+        Packet.m_serializer.Serialize(ms, msg);
+        byte[] payload = ms.ToArray();
+        byte[] buf = new byte[payload.Length + 4];
+        buf[0] = (byte)((payload.Length + 2) & 0xff);
+        buf[1] = (byte)((payload.Length + 2) >> 8);
+        buf[2] = (byte)type;
+        Array.Copy(payload, 0, buf, 4, payload.Length);
+        m_tcp.GetStream().Write(buf, 0, buf.Length);
+    }
+
+    static T Parse<T>(byte[] payload)
+    {
+        return (T)Packet.m_serializer.Deserialize(new MemoryStream(payload), null, typeof(T));
+    }
+
+    // The first message of this type the server sent that matches (waiting for it up to 10 s).
+    public T Wait<T>(Packet.PacketTypeS2C type, Func<T, bool> match)
+    {
+        return All(type, match, 1)[0];
+    }
+
+    // The messages of this type that match, once there are at least count of them (waiting up to 10 s).
+    public List<T> All<T>(Packet.PacketTypeS2C type, Func<T, bool> match, int count)
+    {
+        for (int i = 0; i < 1000; i++)
+        {
+            List<byte[]> got;
+            lock (m_got) got = m_got.Where(m => m.Key == (int)type).Select(m => m.Value).ToList();
+            List<T> found = got.Select(Parse<T>).Where(match).ToList();
+            if (found.Count >= count) return found;
+            Thread.Sleep(10);
+        }
+        throw new TimeoutException("no " + type);
+    }
+
+    // The next message of this type after the last one read this way (waiting for it up to 10 s).
+    public T Next<T>(Packet.PacketTypeS2C type)
+    {
+        for (int wait = 0; wait < 1000; wait++)
+        {
+            lock (m_got)
+                for (int i = m_read; i < m_got.Count; i++)
+                    if (m_got[i].Key == (int)type)
+                    {
+                        m_read = i + 1;
+                        return Parse<T>(m_got[i].Value);
+                    }
+            Thread.Sleep(10);
+        }
+        throw new TimeoutException("no " + type);
+    }
+
+    void Read()
+    {
+        try
+        {
+            Stream s = m_tcp.GetStream();
+            while (true)
+            {
+                byte[] head = ReadBytes(s, 4);
+                byte[] payload = ReadBytes(s, (head[0] | (head[1] << 8)) - 2);
+                if ((head[3] & 2) != 0)
+                {
+                    MemoryStream plain = new MemoryStream();
+                    new InflaterInputStream(new MemoryStream(payload)).CopyTo(plain);
+                    payload = plain.ToArray();
+                }
+                lock (m_got) m_got.Add(new KeyValuePair<int, byte[]>(head[2], payload));
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    static byte[] ReadBytes(Stream s, int count)
+    {
+        byte[] buf = new byte[count];
+        int got = 0;
+        while (got < count)
+        {
+            int n = s.Read(buf, got, count - got);
+            if (n == 0) throw new EndOfStreamException();
+            got += n;
+        }
+        return buf;
+    }
+
+    public void Dispose()
+    {
+        m_tcp.Close();
     }
 }

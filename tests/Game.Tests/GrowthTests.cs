@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
-using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using ixtador;
-using ProtoBuf;
 using Xunit;
 
 public class GrowthTests
@@ -136,7 +131,7 @@ public class GrowthTests
     public void SkillsOfStagesNotClearedOrWithoutHonorOrAboveTheLevelAreRefused()
     {
         using (GameRun run = new GameRun())
-        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
             Character c = Hero(run);
             c.ClearedStages.Add(20010);
@@ -189,7 +184,7 @@ public class GrowthTests
     public void TrainingDrugsAndTalentsThatCannotBePaidOrAreNotOpenAreRefused()
     {
         using (GameRun run = new GameRun())
-        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
             Character c = Hero(run);
             bob.Send(Packet.PacketTypeC2S.C2GS_GET_FOSTER, new C2S_GetFoster { fosterLevel = 2 });
@@ -291,7 +286,7 @@ public class GrowthTests
     public void PartnersWithoutFameOrMoneyInBattleOrAtTheirLevelAreRefusedAndAReleasedOneComesBackFree()
     {
         using (GameRun run = new GameRun())
-        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
             Character c = Hero(run);
             bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 2 });
@@ -360,7 +355,7 @@ public class GrowthTests
     public void DiggingWithoutMoneyClosedHolesAndAFullBagAreRefusedEatenStonesLevelUpAndTheBagIsExtendedForGold()
     {
         using (GameRun run = new GameRun())
-        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
             Character c = Hero(run);
             c.FreeDigs = 0;
@@ -444,7 +439,7 @@ public class GrowthTests
     public void GuardianTrainingAboveTheLevelInCoolDownOrWithoutCoinsIsRefusedAndOpenStarsAreRefreshedAndRaisedForGold()
     {
         using (GameRun run = new GameRun())
-        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
             Character c = Hero(run);
             bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
@@ -504,7 +499,7 @@ public class GrowthTests
     public void TitlesNotWonOrExpiredCannotBeWornAndTheProgressTowardsTheOthersIsTold()
     {
         using (GameRun run = new GameRun())
-        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
             Character c = Hero(run);
             c.TitleCounts[1001] = 40;
@@ -564,7 +559,7 @@ public class GrowthTests
     public void TheBallIsJoinedOnlyInItsHoursCostumesArePaidForAndTheRankingIsByBestWins()
     {
         using (GameRun run = new GameRun())
-        using (GrowthPlayer bob = new GrowthPlayer(run.Server, "bob", "Bob"))
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
             Character c = Hero(run);
             run.Server.World.Clock = new DateTime(2026, 1, 1, 18, 59, 0);
@@ -593,97 +588,5 @@ public class GrowthTests
             S2C_DanceRankInfo ranks = bob.Wait<S2C_DanceRankInfo>(Packet.PacketTypeS2C.GS2C_DANCE_RANK_INFO, m => true);
             Assert.Equal(new[] { "林风", "Bob" }, ranks.ranks.Select(r => r.name).ToArray());
         }
-    }
-}
-
-// A plain connection speaking the game's framing: logs in, makes a character (entering the first town), sends
-// requests and finds the replies among what the server sent it.
-sealed class GrowthPlayer : IDisposable
-{
-    readonly TcpClient m_tcp;
-    readonly List<KeyValuePair<int, byte[]>> m_got = new List<KeyValuePair<int, byte[]>>();
-
-    public GrowthPlayer(GameServer server, string account, string name)
-    {
-        m_tcp = new TcpClient("127.0.0.1", server.GamePort);
-        new Thread(Read) { IsBackground = true }.Start();
-        Send(Packet.PacketTypeC2S.C2LS_LOGIN, new User { username = account, password = "secret" });
-        Wait<LoginReturn>(Packet.PacketTypeS2C.LS2C_LOGIN, m => true);
-        Send(Packet.PacketTypeC2S.C2GS_CREATE_CHARACTER, new C2S_CreateCharacter { job = JobType.TANK, username = name });
-        Wait<S2C_LoginEnd>(Packet.PacketTypeS2C.GS2C_LOGIN_END, m => true);
-    }
-
-    public void Send(Packet.PacketTypeC2S type, IExtensible msg)
-    {
-        MemoryStream ms = new MemoryStream();
-        Packet.m_serializer.Serialize(ms, msg);
-        byte[] payload = ms.ToArray();
-        byte[] buf = new byte[payload.Length + 4];
-        buf[0] = (byte)((payload.Length + 2) & 0xff);
-        buf[1] = (byte)((payload.Length + 2) >> 8);
-        buf[2] = (byte)type;
-        Array.Copy(payload, 0, buf, 4, payload.Length);
-        m_tcp.GetStream().Write(buf, 0, buf.Length);
-    }
-
-    // The first message of this type that matches (waiting up to 10 s).
-    public T Wait<T>(Packet.PacketTypeS2C type, Func<T, bool> match)
-    {
-        return All(type, match, 1)[0];
-    }
-
-    // The messages of this type that match, once there are at least count of them (waiting up to 10 s).
-    public List<T> All<T>(Packet.PacketTypeS2C type, Func<T, bool> match, int count)
-    {
-        for (int i = 0; i < 1000; i++)
-        {
-            List<byte[]> got;
-            lock (m_got) got = m_got.Where(m => m.Key == (int)type).Select(m => m.Value).ToList();
-            List<T> found = got.Select(p => (T)Packet.m_serializer.Deserialize(new MemoryStream(p), null, typeof(T))).Where(match).ToList();
-            if (found.Count >= count) return found;
-            Thread.Sleep(10);
-        }
-        throw new TimeoutException("no " + type);
-    }
-
-    void Read()
-    {
-        try
-        {
-            Stream s = m_tcp.GetStream();
-            while (true)
-            {
-                byte[] head = ReadBytes(s, 4);
-                byte[] payload = ReadBytes(s, (head[0] | (head[1] << 8)) - 2);
-                if ((head[3] & 2) != 0)
-                {
-                    MemoryStream plain = new MemoryStream();
-                    new InflaterInputStream(new MemoryStream(payload)).CopyTo(plain);
-                    payload = plain.ToArray();
-                }
-                lock (m_got) m_got.Add(new KeyValuePair<int, byte[]>(head[2], payload));
-            }
-        }
-        catch (Exception)
-        {
-        }
-    }
-
-    static byte[] ReadBytes(Stream s, int count)
-    {
-        byte[] buf = new byte[count];
-        int got = 0;
-        while (got < count)
-        {
-            int n = s.Read(buf, got, count - got);
-            if (n == 0) throw new EndOfStreamException();
-            got += n;
-        }
-        return buf;
-    }
-
-    public void Dispose()
-    {
-        m_tcp.Close();
     }
 }

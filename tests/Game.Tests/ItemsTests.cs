@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
-using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using ixtador;
-using ProtoBuf;
 using Xunit;
 
 public class ItemsTests
@@ -204,7 +199,7 @@ public class ItemsTests
     public void TheShopTakesThePriceAndBuysBackWhatWasSoldAndRefusesWhatCannotBePaid()
     {
         using (GameRun run = new GameRun())
-        using (ItemsClient me = new ItemsClient(run.Server, "alice", Make(run, "alice", "林风")))
+        using (OtherPlayer me = new OtherPlayer(run.Server, "alice", Make(run, "alice", "林风")))
         {
             Character c = me.Character;
             me.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUY, new C2S_ShopBuy { npcType = (int)Enums.NPCFuncType.NFT_SHOP, townID = 10001, itemID = 1001, bagSlot = -1 });
@@ -235,7 +230,7 @@ public class ItemsTests
     public void AnActivationCodeGivesItsRewardOnceAndUnknownOrUsedCodesAreRefused()
     {
         using (GameRun run = new GameRun())
-        using (ItemsClient me = new ItemsClient(run.Server, "alice", Make(run, "alice", "林风")))
+        using (OtherPlayer me = new OtherPlayer(run.Server, "alice", Make(run, "alice", "林风")))
         {
             run.Server.World.Tickets["GIFT-1"] = new List<Reward> { new Reward { type = Reward.RewardType.MONEY, count = 500 }, new Reward { type = Reward.RewardType.ITEM, id = 1001, count = 5 } };
             me.Send(Packet.PacketTypeC2S.C2GS_EXCHANGE_TICKET, new C2S_ExchangeTicket { ticket = "GIFT-1" });
@@ -251,94 +246,5 @@ public class ItemsTests
             Assert.Equal(1500, me.Character.Money);
             Assert.Equal(5, Count(me.Character, 1001));
         }
-    }
-}
-
-// A client of the game server logged in as a character, reading what the server sends in order.
-sealed class ItemsClient : IDisposable
-{
-    readonly TcpClient m_tcp;
-    readonly List<KeyValuePair<int, byte[]>> m_got = new List<KeyValuePair<int, byte[]>>();
-    int m_read;
-    public readonly Character Character;
-
-    public ItemsClient(GameServer server, string account, Character c)
-    {
-        Character = c;
-        m_tcp = new TcpClient("127.0.0.1", server.GamePort);
-        new Thread(Read) { IsBackground = true }.Start();
-        Send(Packet.PacketTypeC2S.C2LS_LOGIN, new User { username = account, password = "secret" });
-        Next<S2C_LoginEnd>(Packet.PacketTypeS2C.GS2C_LOGIN_END);
-    }
-
-    public void Send(Packet.PacketTypeC2S type, IExtensible msg)
-    {
-        MemoryStream ms = new MemoryStream();
-        Packet.m_serializer.Serialize(ms, msg);
-        byte[] payload = ms.ToArray();
-        byte[] buf = new byte[payload.Length + 4];
-        buf[0] = (byte)((payload.Length + 2) & 0xff);
-        buf[1] = (byte)((payload.Length + 2) >> 8);
-        buf[2] = (byte)type;
-        Array.Copy(payload, 0, buf, 4, payload.Length);
-        m_tcp.GetStream().Write(buf, 0, buf.Length);
-    }
-
-    // The next message of this type after the last one read, waiting for it up to 10 s.
-    public T Next<T>(Packet.PacketTypeS2C type)
-    {
-        for (int wait = 0; wait < 1000; wait++)
-        {
-            lock (m_got)
-                for (int i = m_read; i < m_got.Count; i++)
-                    if (m_got[i].Key == (int)type)
-                    {
-                        m_read = i + 1;
-                        return (T)Packet.m_serializer.Deserialize(new MemoryStream(m_got[i].Value), null, typeof(T));
-                    }
-            Thread.Sleep(10);
-        }
-        throw new TimeoutException("no " + type);
-    }
-
-    void Read()
-    {
-        try
-        {
-            Stream s = m_tcp.GetStream();
-            while (true)
-            {
-                byte[] head = ReadBytes(s, 4);
-                byte[] payload = ReadBytes(s, (head[0] | (head[1] << 8)) - 2);
-                if ((head[3] & 2) != 0)
-                {
-                    MemoryStream inflated = new MemoryStream();
-                    new InflaterInputStream(new MemoryStream(payload)).CopyTo(inflated);
-                    payload = inflated.ToArray();
-                }
-                lock (m_got) m_got.Add(new KeyValuePair<int, byte[]>(head[2], payload));
-            }
-        }
-        catch (Exception)
-        {
-        }
-    }
-
-    static byte[] ReadBytes(Stream s, int count)
-    {
-        byte[] buf = new byte[count];
-        int got = 0;
-        while (got < count)
-        {
-            int n = s.Read(buf, got, count - got);
-            if (n == 0) throw new EndOfStreamException();
-            got += n;
-        }
-        return buf;
-    }
-
-    public void Dispose()
-    {
-        m_tcp.Close();
     }
 }

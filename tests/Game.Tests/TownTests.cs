@@ -1,12 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
-using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using ixtador;
-using ProtoBuf;
 using Xunit;
 
 public class TownTests
@@ -212,114 +206,5 @@ public class TownTests
             Assert.Equal(27030, c.EliteStage);
             Assert.Equal((int)SD.QuestState.QUEST_COMPLETE, c.Quests[250001]);
         }
-    }
-}
-
-// Another player: a plain connection speaking the game's framing that logs in, makes a character (and so enters the
-// first town) and keeps what the server sends it.
-sealed class OtherPlayer : IDisposable
-{
-    readonly TcpClient m_tcp;
-    readonly List<KeyValuePair<int, object>> m_got = new List<KeyValuePair<int, object>>();
-
-    public OtherPlayer(GameServer server, string account, string name)
-    {
-        m_tcp = new TcpClient("127.0.0.1", server.GamePort);
-        new Thread(Read) { IsBackground = true }.Start();
-        Send(Packet.PacketTypeC2S.C2LS_LOGIN, new User { username = account, password = "secret" });
-        Wait<LoginReturn>(Packet.PacketTypeS2C.LS2C_LOGIN, m => true);
-        Send(Packet.PacketTypeC2S.C2GS_CREATE_CHARACTER, new C2S_CreateCharacter { job = JobType.TANK, username = name });
-        Wait<S2C_LoginEnd>(Packet.PacketTypeS2C.GS2C_LOGIN_END, m => true);
-    }
-
-    public void Send(Packet.PacketTypeC2S type, IExtensible msg)
-    {
-        MemoryStream ms = new MemoryStream();
-        Packet.m_serializer.Serialize(ms, msg);
-        byte[] payload = ms.ToArray();
-        byte[] buf = new byte[payload.Length + 4];
-        buf[0] = (byte)((payload.Length + 2) & 0xff);
-        buf[1] = (byte)((payload.Length + 2) >> 8);
-        buf[2] = (byte)type;
-        Array.Copy(payload, 0, buf, 4, payload.Length);
-        m_tcp.GetStream().Write(buf, 0, buf.Length);
-    }
-
-    // The first message of this type the server sent that matches (waiting for it up to 10 s).
-    public T Wait<T>(Packet.PacketTypeS2C type, Func<T, bool> match)
-    {
-        return All(type, match, 1)[0];
-    }
-
-    // The messages of this type that match, once there are at least count of them (waiting up to 10 s).
-    public List<T> All<T>(Packet.PacketTypeS2C type, Func<T, bool> match, int count)
-    {
-        for (int i = 0; i < 1000; i++)
-        {
-            List<T> found;
-            lock (m_got) found = m_got.Where(m => m.Key == (int)type && match((T)m.Value)).Select(m => (T)m.Value).ToList();
-            if (found.Count >= count) return found;
-            Thread.Sleep(10);
-        }
-        throw new TimeoutException("no " + type);
-    }
-
-    void Read()
-    {
-        try
-        {
-            Stream s = m_tcp.GetStream();
-            while (true)
-            {
-                byte[] head = ReadBytes(s, 4);
-                byte[] payload = ReadBytes(s, (head[0] | (head[1] << 8)) - 2);
-                Stream body = new MemoryStream(payload);
-                if ((head[3] & 2) != 0) body = new InflaterInputStream(body);
-                object msg = Deserialize(head[2], body);
-                lock (m_got) m_got.Add(new KeyValuePair<int, object>(head[2], msg));
-            }
-        }
-        catch (Exception)
-        {
-        }
-    }
-
-    static readonly Dictionary<int, Type> ms_types = new Dictionary<int, Type>
-    {
-        { (int)Packet.PacketTypeS2C.LS2C_LOGIN, typeof(LoginReturn) },
-        { (int)Packet.PacketTypeS2C.GS2C_LOGIN_END, typeof(S2C_LoginEnd) },
-        { (int)Packet.PacketTypeS2C.GS2C_ENTER_SCENE, typeof(S2C_EnterSceneInfo) },
-        { (int)Packet.PacketTypeS2C.GS2C_EXIT_SCENE, typeof(S2C_ExitSceneInfo) },
-        { (int)Packet.PacketTypeS2C.GS2C_MOVE, typeof(S2C_Walk) },
-        { (int)Packet.PacketTypeS2C.GS2C_GET_MORE_CHAR_INFO, typeof(S2C_MoreCharInfo) },
-        { (int)Packet.PacketTypeS2C.GS2C_QUEST_LIST, typeof(S2C_QuestList) },
-        { (int)Packet.PacketTypeS2C.GS2C_QUEST_RETURN, typeof(S2C_QuestReturn) },
-        { (int)Packet.PacketTypeS2C.GS2C_COMM_ERROR, typeof(S2C_CommErrorReturn) },
-        { (int)Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, typeof(S2C_PlayerLocation) },
-        { (int)Packet.PacketTypeS2C.GS2C_ELITE_INFO, typeof(S2C_EliteInfo) },
-    };
-
-    static object Deserialize(int type, Stream body)
-    {
-        Type t;
-        return ms_types.TryGetValue(type, out t) ? Packet.m_serializer.Deserialize(body, null, t) : null;
-    }
-
-    static byte[] ReadBytes(Stream s, int count)
-    {
-        byte[] buf = new byte[count];
-        int got = 0;
-        while (got < count)
-        {
-            int n = s.Read(buf, got, count - got);
-            if (n == 0) throw new EndOfStreamException();
-            got += n;
-        }
-        return buf;
-    }
-
-    public void Dispose()
-    {
-        m_tcp.Close();
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the game's servers: the one in-memory world they keep (accounts, characters and what they own).
 // Each job's handlers (Handlers/*.cs) add what they keep to these partial classes.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using ixtador;
 
 public partial class Account
@@ -91,5 +93,28 @@ public partial class World
         m_characters[a.Character.Uid] = a.Character;
         errCode = 0;
         return a.Character;
+    }
+}
+
+// The rows of a table file the game ships (Data/ClientProto/FILE beside the program), read once, as the client reads them.
+public static class Tables
+{
+    static readonly Dictionary<Type, object> ms_tables = new Dictionary<Type, object>();
+
+    public static List<T> Rows<T>(string file)
+    {
+        lock (ms_tables)
+        {
+            object rows;
+            if (!ms_tables.TryGetValue(typeof(T), out rows))
+            {
+                string path = Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", file);
+                ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(path));
+                List<T> list = new List<T>();
+                for (int i = 0; i < data.Count; i++) list.Add(data[i]);
+                ms_tables[typeof(T)] = rows = list;
+            }
+            return (List<T>)rows;
+        }
     }
 }

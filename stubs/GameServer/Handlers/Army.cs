@@ -1,7 +1,6 @@
 // Stand-in for the game's servers: the requests of the army jobs (see RegisterHandlers in GameServer.cs).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using ixtador;
 
 // An army (公会): its members by uid, the applications to join it, its log and the rewards its leader hands out.
@@ -107,21 +106,8 @@ public partial class World
 
 public partial class GameServer
 {
-    static readonly Dictionary<Type, object> ms_tables = new Dictionary<Type, object>();
-
     // The rows of a table file the game ships (Data/ClientProto/NAME.protodata beside the program).
-    static List<T> Table<T>(string name)
-    {
-        object t;
-        if (!ms_tables.TryGetValue(typeof(T), out t))
-        {
-            ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", name + ".protodata")));
-            List<T> rows = new List<T>();
-            for (int i = 0; i < data.Count; i++) rows.Add(data[i]);
-            ms_tables[typeof(T)] = t = rows;
-        }
-        return (List<T>)t;
-    }
+    static List<T> Table<T>(string name) { return Tables.Rows<T>(name + ".protodata"); }
 
     void RegisterArmy()
     {

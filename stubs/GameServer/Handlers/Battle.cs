@@ -168,14 +168,14 @@ public partial class GameServer
 
     static MonsterConfig Monster(int job)
     {
-        return BattleTables.Rows<MonsterConfig>("MonsterConfig.protodata").Find(m => m.id == job);
+        return Tables.Rows<MonsterConfig>("MonsterConfig.protodata").Find(m => m.id == job);
     }
 
     // The monsters of a stage's battle: ids from MONSTER_ID_BASE, one a row of BattleSceneConfig.
     static List<Fighter> StageMonsters(int stage, int battle)
     {
         List<Fighter> list = new List<Fighter>();
-        foreach (BattleSceneConfig row in BattleTables.Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
+        foreach (BattleSceneConfig row in Tables.Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
         {
             if (row.sceneId != stage || row.battleID != battle) continue;
             list.Add(MonsterFighter(MONSTER_ID_BASE + battle * 10 + list.Count, row.jobid, list.Count));
@@ -210,7 +210,7 @@ public partial class GameServer
     public static List<int> StageBattles(int stage)
     {
         List<int> ids = new List<int>();
-        foreach (BattleSceneConfig row in BattleTables.Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
+        foreach (BattleSceneConfig row in Tables.Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
             if (row.sceneId == stage && !ids.Contains(row.battleID)) ids.Add(row.battleID);
         return ids;
     }
@@ -295,7 +295,7 @@ public partial class GameServer
             rec.battleReward = MonsterReward(monsters);
             if (StageBattles(c.SceneID).TrueForAll(b => c.BattlesWon.Contains(b)))
             {
-                rec.stageReward = StageReward(BattleTables.Rows<StageConfig>("StageConfig.protodata").Find(r => r.id == c.SceneID));
+                rec.stageReward = StageReward(Tables.Rows<StageConfig>("StageConfig.protodata").Find(r => r.id == c.SceneID));
                 c.StageWon = true;
             }
         }
@@ -350,7 +350,7 @@ public partial class GameServer
         c.Exp += exp;
         bool up = false;
         ExpConfig row;
-        while ((row = BattleTables.Rows<ExpConfig>("ExpConfig.protodata").Find(r => r.level == c.Level)) != null && row.needExp > 0 && c.Exp >= row.needExp)
+        while ((row = Tables.Rows<ExpConfig>("ExpConfig.protodata").Find(r => r.level == c.Level)) != null && row.needExp > 0 && c.Exp >= row.needExp)
         {
             c.Exp -= row.needExp;
             c.Level++;
@@ -456,7 +456,7 @@ public partial class GameServer
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_PVP, cnt = World.PVP_DAILY, useCnt = c.PvpCount + 1 });
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_DUEL, cnt = c.DuelFree, useCnt = c.DuelFree > 0 ? 0 : c.DuelPaid + 1 });
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_PVE, cnt = PveRows().Count - c.PveCleared.Count });
-        List<BossConfig> bosses = BattleTables.Rows<BossConfig>("BossConfig.protodata");
+        List<BossConfig> bosses = Tables.Rows<BossConfig>("BossConfig.protodata");
         for (int i = 0; i < bosses.Count; i++)
             daily.infos.Add(new GetDailyInfo { type = World.DAILY_BOSS1 + i, cnt = OpenBoss(bosses[i].sceneID) != null ? 1 : 0 });
         s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, daily);
@@ -466,7 +466,7 @@ public partial class GameServer
 
     static List<TowerConfig> TowerRows()
     {
-        return BattleTables.Rows<TowerConfig>("TowerConfig.protodata");
+        return Tables.Rows<TowerConfig>("TowerConfig.protodata");
     }
 
     static TowerConfig TowerRow(Character c)
@@ -557,7 +557,7 @@ public partial class GameServer
     void ResetTower(Session s, C2S_BlankInfo m)
     {
         Character c = s.Character;
-        TowerResetConfig pay = BattleTables.Rows<TowerResetConfig>("TowerResetConfig.protodata").Find(r => r.count == c.TowerResets + 1);
+        TowerResetConfig pay = Tables.Rows<TowerResetConfig>("TowerResetConfig.protodata").Find(r => r.count == c.TowerResets + 1);
         int error = pay == null ? World.NO_COUNT_LEFT : c.Rmb < pay.rmb ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
         {
@@ -670,7 +670,7 @@ public partial class GameServer
     // A paid challenge costs what PayPvpConfig asks for its number (its last row for any other).
     static int PvpCost(int number)
     {
-        List<PayPvpConfig> rows = BattleTables.Rows<PayPvpConfig>("PayPvpConfig.protodata");
+        List<PayPvpConfig> rows = Tables.Rows<PayPvpConfig>("PayPvpConfig.protodata");
         PayPvpConfig row = rows.Find(r => r.count == number) ?? rows.Find(r => r.count == -1);
         return row.rmb;
     }
@@ -701,7 +701,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         int rank = World.ArenaRank(c) + 1;
-        RankRewardConfig row = BattleTables.Rows<RankRewardConfig>("RankRewardConfig.protodata").Find(r => r.rank >= rank);
+        RankRewardConfig row = Tables.Rows<RankRewardConfig>("RankRewardConfig.protodata").Find(r => r.rank >= rank);
         if (row == null || c.RankRewardTaken)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = World.NO_REWARD });
@@ -721,7 +721,7 @@ public partial class GameServer
 
     static DualSceneConfig DuelGrade(int grade)
     {
-        return BattleTables.Rows<DualSceneConfig>("DualSceneConfig.protodata").Find(r => r.id == grade);
+        return Tables.Rows<DualSceneConfig>("DualSceneConfig.protodata").Find(r => r.id == grade);
     }
 
     // The characters of a grade, best (most points) first.
@@ -823,7 +823,7 @@ public partial class GameServer
 
     static int DuelCost(int number)
     {
-        List<DualCountConfig> rows = BattleTables.Rows<DualCountConfig>("DualCountConfig.protodata");
+        List<DualCountConfig> rows = Tables.Rows<DualCountConfig>("DualCountConfig.protodata");
         DualCountConfig row = rows.Find(r => r.id == number);
         int max = 0;
         foreach (DualCountConfig r in rows) max = Math.Max(max, r.costRmb);
@@ -850,7 +850,7 @@ public partial class GameServer
     void DuelRefresh(Session s, C2S_BlankInfo m)
     {
         Character c = s.Character;
-        List<DualRefreshConfig> rows = BattleTables.Rows<DualRefreshConfig>("DualRefreshConfig.protodata");
+        List<DualRefreshConfig> rows = Tables.Rows<DualRefreshConfig>("DualRefreshConfig.protodata");
         DualRefreshConfig row = rows.Find(r => r.id == c.DuelRefreshes + 1);
         int cost = row != null ? row.cost : rows[rows.Count - 1].cost;
         if (c.Rmb < cost)
@@ -914,7 +914,7 @@ public partial class GameServer
 
     static BossConfig BossRow(int scene)
     {
-        return BattleTables.Rows<BossConfig>("BossConfig.protodata").Find(r => r.sceneID == scene);
+        return Tables.Rows<BossConfig>("BossConfig.protodata").Find(r => r.sceneID == scene);
     }
 
     // The boss of a scene if it is open now and alive (a new one each day).
@@ -1072,7 +1072,7 @@ public partial class GameServer
 
     static List<PveConfig> PveRows()
     {
-        return BattleTables.Rows<PveConfig>("PveConfig.protodata");
+        return Tables.Rows<PveConfig>("PveConfig.protodata");
     }
 
     ixtador.TeamPveInfo PveInfo(PveTeam t, bool closed)
@@ -1242,7 +1242,7 @@ public partial class GameServer
     void PveReset(Session s, C2S_BlankInfo m)
     {
         Character c = s.Character;
-        int cost = BattleTables.Rows<PayConfig>("PayConfig.protodata")[0].resetTeamPve;
+        int cost = Tables.Rows<PayConfig>("PayConfig.protodata")[0].resetTeamPve;
         int error = c.PveReset || c.PveCleared.Count == 0 ? World.NO_COUNT_LEFT : c.Rmb < cost ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
         {
@@ -1302,7 +1302,7 @@ public partial class GameServer
             if (left.Count % 2 == 1) next.Add(left[left.Count - 1]);
             left = next;
         }
-        List<GodGuessConfig> stakes = BattleTables.Rows<GodGuessConfig>("GodGuessConfig.protodata");
+        List<GodGuessConfig> stakes = Tables.Rows<GodGuessConfig>("GodGuessConfig.protodata");
         foreach (KeyValuePair<int, KeyValuePair<int, int>> bet in World.GodBets)
             if (bet.Value.Key == left[0]) World.CharacterOf(bet.Key).Money += World.GOD_PAYOUT * stakes.Find(g => g.level == bet.Value.Value).money;
     }
@@ -1393,7 +1393,7 @@ public partial class GameServer
     void GodGuess(Session s, C2S_GodGuess m)
     {
         Character c = s.Character;
-        GodGuessConfig stake = BattleTables.Rows<GodGuessConfig>("GodGuessConfig.protodata").Find(g => g.level == m.id);
+        GodGuessConfig stake = Tables.Rows<GodGuessConfig>("GodGuessConfig.protodata").Find(g => g.level == m.id);
         int error = GodState() != World.GOD_REGISTER || stake == null || !World.GodRegistered.Contains(m.uid) ? World.NOT_OPEN
             : World.GodBets.ContainsKey(c.Uid) ? World.REGISTERED : c.Money < stake.money ? World.BATTLE_NOT_ENOUGH_MONEY : 0;
         if (error != 0)
@@ -1457,10 +1457,10 @@ public partial class GameServer
         if (count < 0)
         {
             w.Rounds = 1;
-            foreach (StageConfig st in BattleTables.Rows<StageConfig>("StageConfig.protodata"))
+            foreach (StageConfig st in Tables.Rows<StageConfig>("StageConfig.protodata"))
                 if (st.id > 27000 && st.id < 28000 && st.linkTown == stageID) w.Stages.Add(st.id);
         }
-        else if (BattleTables.Rows<StageConfig>("StageConfig.protodata").Exists(st => st.id == stageID))
+        else if (Tables.Rows<StageConfig>("StageConfig.protodata").Exists(st => st.id == stageID))
         {
             w.Stages.Add(stageID);
         }
@@ -1512,7 +1512,7 @@ public partial class GameServer
             Give(s, r.battleReward);
             if (StageBattles(stage)[StageBattles(stage).Count - 1] == battle)
             {
-                StageConfig row = BattleTables.Rows<StageConfig>("StageConfig.protodata").Find(x => x.id == stage);
+                StageConfig row = Tables.Rows<StageConfig>("StageConfig.protodata").Find(x => x.id == stage);
                 r.stageReward = StageReward(row);
                 Give(s, r.stageReward);
             }
@@ -1545,7 +1545,7 @@ public partial class GameServer
     void SpeedUpSweep(Session s, C2S_SpeedUpAutoBattle m)
     {
         Character c = s.Character;
-        PayConfig pay = BattleTables.Rows<PayConfig>("PayConfig.protodata")[0];
+        PayConfig pay = Tables.Rows<PayConfig>("PayConfig.protodata")[0];
         int cost = m.bLong ? pay.autoBattleTwoHour : pay.autoBattleHalfHour;
         int error = c.Sweep == null ? World.NO_SUCH_BATTLE : c.Rmb < cost ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
@@ -1585,7 +1585,7 @@ public partial class GameServer
         if (c.RestTick.AddSeconds(World.REST_EXP_SECONDS) > now) return;
         c.RestTick = now;
         c.RestSecondsLeft -= World.REST_EXP_SECONDS;
-        RestExpConfig row = BattleTables.Rows<RestExpConfig>("RestExpConfig.protodata").Find(r => r.level == c.Level);
+        RestExpConfig row = Tables.Rows<RestExpConfig>("RestExpConfig.protodata").Find(r => r.level == c.Level);
         int exp = row == null ? 0 : row.exp;
         c.RestExp += exp;
         GiveExp(s, exp);
@@ -1601,28 +1601,5 @@ public partial class GameServer
     {
         c.Resting = false;
         c.StillSince = DateTime.UtcNow;
-    }
-}
-
-// The rows of a table, as the client reads them.
-public static class BattleTables
-{
-    static readonly Dictionary<Type, object> ms_tables = new Dictionary<Type, object>();
-
-    public static List<T> Rows<T>(string file)
-    {
-        lock (ms_tables)
-        {
-            object rows;
-            if (!ms_tables.TryGetValue(typeof(T), out rows))
-            {
-                string path = Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", file);
-                ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(path));
-                List<T> list = new List<T>();
-                for (int i = 0; i < data.Count; i++) list.Add(data[i]);
-                ms_tables[typeof(T)] = rows = list;
-            }
-            return (List<T>)rows;
-        }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the game's servers: the requests of the growth jobs (see RegisterHandlers in GameServer.cs).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using ixtador;
 
@@ -77,13 +76,7 @@ public partial class GameServer
     static readonly Random ms_random = new Random();
 
     // The rows of a table file beside the program (the client's own tables).
-    static List<T> Rows<T>(string name)
-    {
-        List<T> rows = new List<T>();
-        ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", name + ".protodata")));
-        for (int i = 0; i < data.Count; i++) rows.Add(data[i]);
-        return rows;
-    }
+    static List<T> Rows<T>(string name) { return Tables.Rows<T>(name + ".protodata"); }
 
 
     // Takes money (silver) or rmb (gold) if the character has it; sends the wallet.

@@ -2,7 +2,6 @@
 // stages and elite stages; unlocks and lessons; cutscene ids; town buffs.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using ixtador;
 
@@ -51,23 +50,7 @@ public partial class GameServer
     // The game's tables, read from the table files the game ships.
     static class TownTables
     {
-        static readonly Dictionary<string, object> ms_rows = new Dictionary<string, object>();
-
-        public static List<T> Rows<T>(string file)
-        {
-            lock (ms_rows)
-            {
-                object rows;
-                if (!ms_rows.TryGetValue(file, out rows))
-                {
-                    ProtoData<T> data = new ProtoData<T>(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Data", "ClientProto", file)));
-                    List<T> list = new List<T>();
-                    for (int i = 0; i < data.Count; i++) list.Add(data[i]);
-                    ms_rows[file] = rows = list;
-                }
-                return (List<T>)rows;
-            }
-        }
+        public static List<T> Rows<T>(string file) { return Tables.Rows<T>(file); }
 
         public static List<TaskConfig> Quests { get { return Rows<TaskConfig>("TaskConfig.protodata"); } }
         public static List<StageConfig> Stages { get { return Rows<StageConfig>("StageConfig.protodata"); } }

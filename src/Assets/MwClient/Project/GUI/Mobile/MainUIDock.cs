@@ -2,11 +2,14 @@ using System;
 using UnityEngine;
 
 // The dock at the bottom right of the main UI: "btnOpen" opens and closes it; its buttons ("buttons/<name>")
-// open the pages. m_locktypes / m_locktypesV hold the UILockType of each button of its row / its column.
+// open the pages. m_locktypes / m_locktypesV hold the UILockType of each button of its row / its column (-1: open
+// from the start); a button opens its page once its feature is unlocked.
 public class MainUIDock : MonoBehaviour
 {
-    public int[] m_locktypes = new int[0];
-    public int[] m_locktypesV = new int[0];
+    private static readonly string[] ROW = { "BeiBao", "JueSe", "HuanShen", "JiNeng", "BaoShi", "KeYing" };
+    private static readonly string[] COLUMN = { "SheJiao", "XiTong", "JunTuan" };
+    public int[] m_locktypes = { -1, -1, (int)UILockType.com_pet, (int)UILockType.com_skill_puton, (int)UILockType.UI_STONE_HOLE, (int)UILockType.UILockType_SignIn };
+    public int[] m_locktypesV = { (int)UILockType.UI_SOCIAL, -1, (int)UILockType.UI_ARMY_INFO_ROOT };
 
     private Transform m_buttons;
     private bool m_isOpen;
@@ -67,8 +70,15 @@ public class MainUIDock : MonoBehaviour
 
     private void SetPage(string name, Action open)
     {
+        int row = Array.IndexOf(ROW, name);
+        int lockType = row >= 0 ? m_locktypes[row] : m_locktypesV[Array.IndexOf(COLUMN, name)];
         GetDockButton(name).SetValueChangedDelegate(obj =>
         {
+            if (lockType >= 0 && !Globals.PPM.checkUnlocked((UILockType)lockType))
+            {
+                ErrorHint.Add(Globals.Instance.UILockTable[(UILockType)lockType].m_desc + "尚未开启");
+                return;
+            }
             CloseDock();
             open();
         });

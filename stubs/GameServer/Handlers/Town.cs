@@ -427,14 +427,13 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_ELITE_INFO, EliteInfo(c));
     }
 
-    // The next elite stage: the first open one after the last cleared; -1 while none is open.
+    // The next elite stage: the first after the last cleared (the page shows it; entering it waits for its level).
     static int NextElite(Character c)
     {
         List<StageConfig> elite = TownTables.EliteStages;
         int last = elite.FindIndex(e => e.id == c.EliteStage);
         StageConfig next = elite.Skip(last + 1).FirstOrDefault();
-        if (next == null) return NO_NEXT_STAGE;
-        return EliteOpen(c).Contains(next.id) ? next.id : -1;
+        return next == null ? NO_NEXT_STAGE : next.id;
     }
 
     static S2C_Get_Unlock_Info UnlockInfo(Character c)

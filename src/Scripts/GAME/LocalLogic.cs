@@ -473,6 +473,10 @@ public class LocalLogic : MonoBehaviour
     void OnLoginEnd(object[] args)
     {
         m_loginEnd = true;
+        if (Globals.Instance.GUIManagerMobile.MainUI != null)
+        {
+            Globals.Instance.GUIManagerMobile.MainUI.gameObject.active = true;
+        }
     }
 
     // 登录界面上的连接失败由登录流程处理; 进入登录后断线则回到登录界面
@@ -537,9 +541,14 @@ public class LocalLogic : MonoBehaviour
         Globals.Instance.GUIManagerMobile.Create_RoleAccount();
     }
 
-    // 断开连接, 重置, 回到登录界面
+    // 断开连接, 离开城镇(城镇里的角色和主界面), 重置, 回到登录界面
     public static void Logout()
     {
+        Globals.Instance.PlayerManager.ChangeSceneClear();
+        if (Globals.Instance.GUIManagerMobile.MainUI != null)
+        {
+            Globals.Instance.GUIManagerMobile.MainUI.gameObject.active = false;
+        }
         EventManager.Notify("system:reset");
         Globals.Instance.GUIManagerMobile.CreateGUIPage<LoginGUIMobile>("UI_Login", false, delegate(LoginGUIMobile gui)
         {

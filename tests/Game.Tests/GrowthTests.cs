@@ -324,6 +324,7 @@ public class GrowthTests
             const string Hole = "m_stoneHoleWindow(Clone)/content/";
             string shown = Play(run, c => c.HoleStones[0] = 91002, OpenDock("BaoShi"), new[]
             {
+                "show UI_StoneBag/contents/StoneEquipPrefab(Clone)/list",
                 "tap UI_StoneBag/contents/btnGo",
                 "wait 80",
                 "tap " + Hole + "grid/stone0/btn",
@@ -341,6 +342,7 @@ public class GrowthTests
                 "show UI_StoneBag/contents/clip",
             });
             Character hero = Hero(run);
+            Assert.Contains("name  \"20级解锁\"", shown);     // the stone slots of the equipment
             Assert.Contains("今日你还可以免费狩猎 2 次", shown);
             Assert.Contains("name  \"蓝宝石 LV1\"", shown);
             Assert.Contains("clip  \"宝石碎片  4\"", shown);

@@ -10,10 +10,13 @@ public class LoginTests
             string login = run.Play("wait 30", "show UI_Login/ServerList");
             Assert.Contains("text  \"Local\"", login);
 
-            string town = run.Play(GameRun.ToTown("alice", "林风", "show Globals/UI_Main/characterInfo", "show 3DUIParent"));
+            string town = run.Play(GameRun.Login("alice", "tap UI_BuildChar/m_btnSelect3", "show UI_BuildChar/m_txtInfo",
+                "type UI_BuildChar/m_input 林风", "tap UI_BuildChar/m_btnOk", "wait 150", "show Globals/UI_Main/characterInfo", "show 3DUIParent"));
+            Assert.Contains("弓箭手", town);
             Assert.Contains("textMoney  \"1000\"", town);
             Assert.Contains("lv  \"1\"", town);
             Assert.Contains("\"林风\"", town);
+            Assert.Equal((int)ixtador.JobType.ARCHER, run.Server.World.FindCharacter("林风").Job);
         }
     }
 

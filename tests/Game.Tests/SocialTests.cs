@@ -196,13 +196,15 @@ public class SocialTests
                 OPEN_DOCK, "tap Globals/UI_Main/dock/buttons/XiTong", "wait 80",
                 "tap UI_System/m_btnZhanHaoQieHuan",
                 "wait 100",
-                "show UI_Login/contents"));
+                "show UI_Login/contents",
+                "show Globals/UI_Main"));
 
             int second = output.IndexOf("PreStart");
             Assert.Contains("金币扩充背包", output.Substring(0, second));
             Assert.Contains("chkOption  [toggle 1]", output.Substring(0, second));
             Assert.DoesNotContain("金币扩充背包", output.Substring(second));
             Assert.Contains("btnLogin  [button]", output.Substring(output.LastIndexOf("contents")));
+            Assert.Contains("no active object at Globals/UI_Main", output);     // the town is left
             Assert.Equal(0, run.Server.World.FindCharacter("小明").Settings[30001]);
         }
     }

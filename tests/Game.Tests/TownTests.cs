@@ -156,14 +156,30 @@ public class TownTests
             c.StageWon = true;
             const string OK = "tap m_unlockPrefab(Clone)/contents/btnOk";
             string played = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)",
-                "wait 300", "show m_unlockPrefab(Clone)", OK, "wait 300", "show m_unlockPrefab(Clone)", OK, "wait 100",
+                "wait 300", "show m_unlockPrefab(Clone)", OK, "wait 80", "show 3DUIParent", "wait 220", "show m_unlockPrefab(Clone)", OK, "wait 100",
                 TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100"));
             Assert.Contains("技能", played);
+            Assert.Contains("Unlock1(Clone)", played);      // the dock shows where the skills opened
             Assert.Contains("装备强化", played);
             Assert.Contains((int)Enums.UILockType.Enhance, c.Unlocks);
             Assert.Contains((int)Enums.UILockType.com_skill_puton, c.Unlocks);
             Assert.Contains(100003, c.DoneQuests);
             Assert.Equal(-1, c.Lessons[(int)Enums.LessonType.QIANGHUA]);
+        }
+    }
+
+    [Fact]
+    public void AFeatureNotYetOpenAndChattingTooFastAreToldByAHint()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string SEND = "tap UI_Chat/contents/chatBox/btnSend", SAY = "type UI_Chat/contents/chatBox/textField 你好";
+            string shown = run.Play(GameRun.ToTown("alice", "林风", "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/HuanShen",
+                "wait 20", "show UI_Pet", "show PreStart", "tap Globals/UI_Main/chat/btn", "wait 80", SAY, SEND, SAY, SEND, "show PreStart", "wait 50", "show UI_Chat/contents/chatView"));
+            Assert.Contains("no active object at UI_Pet", shown);
+            Assert.Contains("伙伴尚未开启", shown);
+            Assert.Contains("您发言过快", shown);
+            Assert.Contains("你好", shown.Substring(shown.LastIndexOf("chatView")));
         }
     }
 
@@ -186,7 +202,9 @@ public class TownTests
     {
         using (GameRun run = new GameRun())
         {
-            run.Play(GameRun.ToTown("alice", "林风"));
+            string early = run.Play(GameRun.ToTown("alice", "林风", "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)", "wait 30",
+                "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)#5/m_btn", "wait 100", "show m_jingYingFuBenPrefab(Clone)/contents/list"));
+            Assert.Contains("text  \"精英·寒风要塞\"", early);    // shown from the daily tasks before its level
             Character c = Find(run, "林风");
             c.Level = 5;
             c.Quests.Clear();

@@ -24,6 +24,17 @@ public partial class Character
     public int Rmb;
     public int SceneID = World.FIRST_TOWN;
     public Point Position = new Point { x = 0, y = 0 };
+
+    // Takes silver (money) and gold (rmb) for something bought: 0, or (nothing taken) the FailTipConfig code of
+    // what is short (World.NOT_ENOUGH_MONEY, World.NOT_ENOUGH_RMB).
+    public int Pay(int money, int rmb)
+    {
+        if (Money < money) return World.NOT_ENOUGH_MONEY;
+        if (Rmb < rmb) return World.NOT_ENOUGH_RMB;
+        Money -= money;
+        Rmb -= rmb;
+        return 0;
+    }
 }
 
 public partial class World

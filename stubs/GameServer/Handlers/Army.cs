@@ -313,13 +313,7 @@ public partial class GameServer
             ArmyError(s, World.ARMY_NAME_TAKEN);
             return;
         }
-        if (c.Money < cost)
-        {
-            ArmyError(s, World.NOT_ENOUGH_MONEY);
-            return;
-        }
-        c.Money -= cost;
-        SendWallet(s);
+        if (!Pay(s, cost, 0, ArmyError)) return;
         World.CreateArmy(c, m.name);
         SendArmyPlayerInfo(c);
     }
@@ -665,12 +659,7 @@ public partial class GameServer
             DailyError(s, World.DAILY_USED_UP);
             return;
         }
-        if (c.Rmb < cost)
-        {
-            DailyError(s, World.NOT_ENOUGH_RMB);
-            return;
-        }
-        c.Rmb -= cost;
+        if (!Pay(s, 0, cost, DailyError)) return;
         c.DailyBack[m.dailyType] = back - 1;
         LoginReward(s);
         SendWallet(s);
@@ -701,12 +690,7 @@ public partial class GameServer
             lastRmb = row.rmb;
         }
         if (cost < 0) cost = lastRmb;
-        if (c.Rmb < cost)
-        {
-            DailyError(s, World.NOT_ENOUGH_RMB);
-            return false;
-        }
-        c.Rmb -= cost;
+        if (!Pay(s, 0, cost, DailyError)) return false;
         c.Money += (int)(pay.rmbToMoneyK.ToFloat() * (c.Level + pay.rmbToMoneyB.ToFloat()));
         return true;
     }
@@ -757,11 +741,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         int cost = Table<PayConfig>("PayConfig")[0].lotteryRmb;
-        if (c.Rmb < cost)
-        {
-            DailyError(s, World.NOT_ENOUGH_RMB);
-            return false;
-        }
+        if (!Pay(s, 0, cost, DailyError)) return false;
         LotteryDay();
         List<LotteryConfig> rows = Table<LotteryConfig>("LotteryConfig");
         int last = rows.Count - 1, total = World.LOTTERY_OTHERS, grade = last;
@@ -778,7 +758,6 @@ public partial class GameServer
             roll -= World.LotteryRemain[i];
         }
         int money = rows[grade].money * 10000;
-        c.Rmb -= cost;
         c.Money += money;
         World.LotteryRecords.Add(new LotteryRecord { time = Now(), name = c.Name, reward = grade });
         DailyReward(s, World.DAILY_LOTTERY, grade, new Reward { type = Reward.RewardType.MONEY, count = money });
@@ -855,19 +834,6 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_GUARD_INFO, info);
     }
 
-    // Gold for a guard action; an error reply when there is not enough.
-    bool GuardPay(Session s, int cost)
-    {
-        if (s.Character.Rmb < cost)
-        {
-            GuardError(s, World.NOT_ENOUGH_RMB);
-            return false;
-        }
-        s.Character.Rmb -= cost;
-        SendWallet(s);
-        return true;
-    }
-
     // The VIP level: by gold topped up, and a top-up never comes back paid.
     static int VipLevel(Character c)
     {
@@ -897,7 +863,7 @@ public partial class GameServer
             GuardRefreshConfig priced = Table<GuardRefreshConfig>("GuardRefreshConfig").Find(r => r.id == c.GuardRefreshes);
             if (priced != null) cost = priced.cost;
         }
-        if (!GuardPay(s, cost)) return;
+        if (!Pay(s, 0, cost, GuardError)) return;
         c.GuardRefreshes++;
         if (m.bToMax) c.GuardMerchant = top;
         else if (ms_dailyRandom.Next(2) == 0) c.GuardMerchant++;
@@ -906,7 +872,7 @@ public partial class GameServer
 
     void GuardRefreshItem(Session s, C2S_BlankInfo m)
     {
-        if (!GuardPay(s, Table<PayConfig>("PayConfig")[0].guardItemRefresh)) return;
+        if (!Pay(s, 0, Table<PayConfig>("PayConfig")[0].guardItemRefresh, GuardError)) return;
         GuardNewItems(s.Character);
         SendGuardInfo(s);
     }
@@ -923,7 +889,7 @@ public partial class GameServer
         if (m.itemSlot < 0 || m.itemSlot >= c.GuardItems.Count) return;
         GuardItemConfig item = Table<GuardItemConfig>("GuardItemConfig").Find(r => r.id == c.GuardItems[m.itemSlot]);
         int count = c.GuardCounts[m.itemSlot];
-        if (!GuardPay(s, count == 5 ? item.lockCost5 : count == 10 ? item.lockCost10 : item.lockCost20)) return;
+        if (!Pay(s, 0, count == 5 ? item.lockCost5 : count == 10 ? item.lockCost10 : item.lockCost20, GuardError)) return;
         c.GuardLockSlot = m.itemSlot;
         SendGuardInfo(s);
     }
@@ -933,7 +899,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         int left = c.GuardReadyTime - Now();
-        if (left <= 0 || !GuardPay(s, (left + 59) / 60)) return;
+        if (left <= 0 || !Pay(s, 0, (left + 59) / 60, GuardError)) return;
         c.GuardReadyTime = 0;
         SendGuardInfo(s);
     }
@@ -956,7 +922,7 @@ public partial class GameServer
             return;
         }
         GuardCountConfig count = Table<GuardCountConfig>("GuardCountConfig").Find(r => r.id == used);
-        if (!GuardPay(s, count.costRmb)) return;
+        if (!Pay(s, 0, count.costRmb, GuardError)) return;
         if (c.GuardItems.Count == 0) GuardNewItems(c);
         GuardMerchantConfig merchant = Table<GuardMerchantConfig>("GuardMerchantConfig").Find(r => r.id == c.GuardMerchant);
         int money = (int)(c.Level * Table<PayConfig>("PayConfig")[0].guardMoneyK * (1 + merchant.addPercent.ToFloat()));
@@ -1064,18 +1030,6 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_ADVENTURE_RETURN, new S2C_AdventureReturn { errCode = code });
     }
 
-    bool AdventurePay(Session s, int cost)
-    {
-        if (s.Character.Rmb < cost)
-        {
-            AdventureError(s, World.NOT_ENOUGH_RMB);
-            return false;
-        }
-        s.Character.Rmb -= cost;
-        SendWallet(s);
-        return true;
-    }
-
     // A pet sent to the next block of a map: silver on a hunting map (block and tool), else experience for the pet.
     void Adventure(Session s, C2S_Adventure m)
     {
@@ -1136,7 +1090,7 @@ public partial class GameServer
             AdventureError(s, World.ADVENTURE_NOT_READY);
             return;
         }
-        if (!AdventurePay(s, 5 * ((map.ReadyTime - Now() - 1) / 600 + 1))) return;
+        if (!Pay(s, 0, 5 * ((map.ReadyTime - Now() - 1) / 600 + 1), AdventureError)) return;
         map.ReadyTime = 0;
         SendAdventureInfo(s);
     }
@@ -1162,7 +1116,7 @@ public partial class GameServer
                 break;
             }
         }
-        if (!AdventurePay(s, m.isToMax ? World.ADVENTURE_TO_MAX_RMB : cost)) return;
+        if (!Pay(s, 0, m.isToMax ? World.ADVENTURE_TO_MAX_RMB : cost, AdventureError)) return;
         c.AdventureRefreshes++;
         map.ToolLevel = m.isToMax ? top : map.ToolLevel + 1;
         SendAdventureInfo(s);
@@ -1188,7 +1142,7 @@ public partial class GameServer
             AdventureError(s, World.ADVENTURE_NOT_READY);
             return;
         }
-        if (!AdventurePay(s, price.costRMB)) return;
+        if (!Pay(s, 0, price.costRMB, AdventureError)) return;
         c.Adventures[next] = new AdventureMap();
         SendAdventureInfo(s);
     }
@@ -1209,15 +1163,9 @@ public partial class GameServer
             DailyError(s, World.ADVENTURE_FULL_POINT);
             return;
         }
-        if (c.Rmb < World.ADVENTURE_POINT_RMB)
-        {
-            DailyError(s, World.NOT_ENOUGH_RMB);
-            return;
-        }
-        c.Rmb -= World.ADVENTURE_POINT_RMB;
+        if (!Pay(s, 0, World.ADVENTURE_POINT_RMB, DailyError)) return;
         c.AdventurePoint++;
         c.DailyUsed[World.DAILY_ADVENTURE_POINT] = DailyUsed(c, World.DAILY_ADVENTURE_POINT) + 1;
-        SendWallet(s);
         SendDaily(s, false, World.DAILY_ADVENTURE_POINT);
         SendAdventureInfo(s);
     }
@@ -1336,20 +1284,6 @@ public partial class GameServer
         });
     }
 
-    // Silver and gold that an activity asks; an army error when there is not enough.
-    bool ArmyPay(Session s, int money, int rmb)
-    {
-        Character c = s.Character;
-        if (c.Money < money || c.Rmb < rmb)
-        {
-            ArmyError(s, c.Money < money ? World.NOT_ENOUGH_MONEY : World.NOT_ENOUGH_RMB);
-            return false;
-        }
-        c.Money -= money;
-        c.Rmb -= rmb;
-        return true;
-    }
-
     void EnterArmyActivity(Session s, C2S_EnterArmyActivity m)
     {
         Character c = s.Character;
@@ -1377,7 +1311,7 @@ public partial class GameServer
             ArmyError(s, World.ARMY_DONE_TODAY);
             return;
         }
-        if (!ArmyPay(s, row.needMoney, row.needRmb)) return;
+        if (!Pay(s, row.needMoney, row.needRmb, ArmyError)) return;
         c.ArmyDonations[tier - 1]++;
         c.Money += row.money;
         c.ArmyWeekPoint += row.exp;
@@ -1403,7 +1337,7 @@ public partial class GameServer
             ArmyError(s, World.ARMY_DONE_TODAY);
             return;
         }
-        if (!ArmyPay(s, row.needMoney, row.needRmb)) return;
+        if (!Pay(s, row.needMoney, row.needRmb, ArmyError)) return;
         c.ArmyFoodLevel = id;
         c.Money += row.money;
         a.CakePoints += row.point;
@@ -1449,10 +1383,9 @@ public partial class GameServer
             ArmyError(s, World.ARMY_NOT_ALLOWED);
             return;
         }
-        if (!ArmyPay(s, 0, World.ARMY_INSPIRE_RMB)) return;
+        if (!Pay(s, 0, World.ARMY_INSPIRE_RMB, ArmyError)) return;
         a.InspireCount++;
         c.ArmyInspireCount++;
-        SendWallet(s);
         s.Send(Packet.PacketTypeS2C.GS2C_ARMY_INSPIRE_RETURN, new S2C_ArmyInspireReturn { armyID = a.ID, selfUid = c.Uid, totalInspireCnt = a.InspireCount, selfInspireCnt = c.ArmyInspireCount });
     }
 

@@ -558,13 +558,12 @@ public partial class GameServer
     {
         Character c = s.Character;
         TowerResetConfig pay = Tables.Rows<TowerResetConfig>("TowerResetConfig.protodata").Find(r => r.count == c.TowerResets + 1);
-        int error = pay == null ? World.NO_COUNT_LEFT : c.Rmb < pay.rmb ? World.BATTLE_NOT_ENOUGH_RMB : 0;
+        int error = pay == null ? World.NO_COUNT_LEFT : c.Pay(0, pay.rmb) != 0 ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_TOWER_ERROR, new S2C_CommErrorReturn { errorCode = error });
             return;
         }
-        c.Rmb -= pay.rmb;
         c.TowerResets++;
         c.TowerLayer = 1;
         c.TowerStage = 1;
@@ -617,14 +616,13 @@ public partial class GameServer
         int error = m.rank < 0 || m.rank >= World.ArenaRanks.Count || m.rank == rank ? World.NO_SUCH_BATTLE
             : c.PvpCount + 1 > World.PVP_FREE && c.PvpCount + 1 >= World.PVP_DAILY ? World.NO_COUNT_LEFT
             : PvpCoolDown(c) > 0 ? World.COOLING_DOWN
-            : c.Rmb < cost ? World.BATTLE_NOT_ENOUGH_RMB : 0;
+            : c.Pay(0, cost) != 0 ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_PVP_BATTLE_RECORD, new S2C_PvpBattleRecord { errCode = error });
             return;
         }
         Character o = World.CharacterOf(World.ArenaRanks[m.rank]);
-        c.Rmb -= cost;
         c.PvpCount++;
         c.PvpCoolEnd = DateTime.UtcNow.AddSeconds(World.PVP_COOLDOWN);
         Fighter defender = PlayerFighter(o, BattleActor.BattleSide.RIGHT);
@@ -686,10 +684,9 @@ public partial class GameServer
     void ClearPvpCooldown(Session s, C2S_BlankInfo m)
     {
         Character c = s.Character;
-        int error = PvpCoolDown(c) < 0 ? World.NO_SUCH_BATTLE : c.Rmb < World.PVP_CLEAR_COOLDOWN_RMB ? World.BATTLE_NOT_ENOUGH_RMB : 0;
+        int error = PvpCoolDown(c) < 0 ? World.NO_SUCH_BATTLE : c.Pay(0, World.PVP_CLEAR_COOLDOWN_RMB) != 0 ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error == 0)
         {
-            c.Rmb -= World.PVP_CLEAR_COOLDOWN_RMB;
             c.PvpCoolEnd = DateTime.MinValue;
             SendWallet(s);
         }
@@ -787,13 +784,12 @@ public partial class GameServer
         Character c = s.Character;
         Character o = c.DuelRivals.Contains(m.uid) ? World.CharacterOf(m.uid) : null;
         int cost = c.DuelFree > 0 ? 0 : DuelCost(c.DuelPaid + 1);
-        int error = o == null ? World.NO_SUCH_BATTLE : DuelCoolDown(c) > 0 ? World.COOLING_DOWN : c.Rmb < cost ? World.BATTLE_NOT_ENOUGH_RMB : 0;
+        int error = o == null ? World.NO_SUCH_BATTLE : DuelCoolDown(c) > 0 ? World.COOLING_DOWN : c.Pay(0, cost) != 0 ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
         {
             DuelError(s, error);
             return;
         }
-        c.Rmb -= cost;
         if (c.DuelFree > 0) c.DuelFree--;
         else c.DuelPaid++;
         c.DuelCoolEnd = DateTime.UtcNow.AddSeconds(World.DUEL_COOLDOWN);
@@ -835,12 +831,11 @@ public partial class GameServer
     {
         Character c = s.Character;
         int cost = DuelCoolDown(c) / 60;
-        if (c.Rmb < cost)
+        if (c.Pay(0, cost) != 0)
         {
             DuelError(s, World.BATTLE_NOT_ENOUGH_RMB);
             return;
         }
-        c.Rmb -= cost;
         c.DuelCoolEnd = DateTime.MinValue;
         SendWallet(s);
         SendDuelInfo(s);
@@ -853,12 +848,11 @@ public partial class GameServer
         List<DualRefreshConfig> rows = Tables.Rows<DualRefreshConfig>("DualRefreshConfig.protodata");
         DualRefreshConfig row = rows.Find(r => r.id == c.DuelRefreshes + 1);
         int cost = row != null ? row.cost : rows[rows.Count - 1].cost;
-        if (c.Rmb < cost)
+        if (c.Pay(0, cost) != 0)
         {
             DuelError(s, World.BATTLE_NOT_ENOUGH_RMB);
             return;
         }
-        c.Rmb -= cost;
         c.DuelRefreshes++;
         PickDuelRivals(c, true);
         SendWallet(s);
@@ -887,13 +881,12 @@ public partial class GameServer
         Character c = s.Character;
         DualSceneConfig lowGrade = DuelGrade(c.DuelGrade - 1);
         List<Character> lower = DuelLadder(c.DuelGrade - 1);
-        int error = m.grade != c.DuelGrade || lowGrade == null || lower.Count == 0 ? World.NO_SUCH_BATTLE : c.Rmb < lowGrade.challangeRmb ? World.BATTLE_NOT_ENOUGH_RMB : 0;
+        int error = m.grade != c.DuelGrade || lowGrade == null || lower.Count == 0 ? World.NO_SUCH_BATTLE : c.Pay(0, lowGrade.challangeRmb) != 0 ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
         {
             DuelError(s, error);
             return;
         }
-        c.Rmb -= lowGrade.challangeRmb;
         Character boss = lower[0];
         S2C_DualBattleRecord reply = Duel(s, boss, lowGrade);
         if (reply.record.result == ixtador.BattleRecord.BattleResult.WIN)
@@ -1032,14 +1025,13 @@ public partial class GameServer
         Character c = s.Character;
         WorldBoss boss = OpenBoss(m.bossSceneID);
         int error = boss == null ? World.NOT_OPEN : c.BossInspires >= 5 ? World.NO_COUNT_LEFT
-            : m.special ? (c.Rmb < World.BOSS_INSPIRE_RMB ? World.BATTLE_NOT_ENOUGH_RMB : 0) : (c.Honor < World.BOSS_INSPIRE_HONOR ? World.NOT_ENOUGH_HONOR : 0);
+            : m.special ? (c.Pay(0, World.BOSS_INSPIRE_RMB) != 0 ? World.BATTLE_NOT_ENOUGH_RMB : 0) : (c.Honor < World.BOSS_INSPIRE_HONOR ? World.NOT_ENOUGH_HONOR : 0);
         if (error != 0)
         {
             BossError(s, error);
             return;
         }
-        if (m.special) c.Rmb -= World.BOSS_INSPIRE_RMB;
-        else c.Honor -= World.BOSS_INSPIRE_HONOR;
+        if (!m.special) c.Honor -= World.BOSS_INSPIRE_HONOR;
         c.BossInspires++;
         SendWallet(s);
         SendBossSelf(s, boss);
@@ -1051,13 +1043,12 @@ public partial class GameServer
         Character c = s.Character;
         WorldBoss boss = OpenBoss(m.bossSceneID);
         int cost = m.special ? (c.BossRevives < 5 ? World.BOSS_SPECIAL_REVIVE_RMB[c.BossRevives] : -1) : World.BOSS_REVIVE_RMB;
-        int error = boss == null ? World.NOT_OPEN : c.BossCoolEnd <= DateTime.UtcNow || cost < 0 ? World.NO_SUCH_BATTLE : c.Rmb < cost ? World.BATTLE_NOT_ENOUGH_RMB : 0;
+        int error = boss == null ? World.NOT_OPEN : c.BossCoolEnd <= DateTime.UtcNow || cost < 0 ? World.NO_SUCH_BATTLE : c.Pay(0, cost) != 0 ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
         {
             BossError(s, error);
             return;
         }
-        c.Rmb -= cost;
         if (m.special) c.BossRevives++;
         c.BossCoolEnd = DateTime.MinValue;
         SendWallet(s);
@@ -1243,13 +1234,12 @@ public partial class GameServer
     {
         Character c = s.Character;
         int cost = Tables.Rows<PayConfig>("PayConfig.protodata")[0].resetTeamPve;
-        int error = c.PveReset || c.PveCleared.Count == 0 ? World.NO_COUNT_LEFT : c.Rmb < cost ? World.BATTLE_NOT_ENOUGH_RMB : 0;
+        int error = c.PveReset || c.PveCleared.Count == 0 ? World.NO_COUNT_LEFT : c.Pay(0, cost) != 0 ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
         {
             PveError(s, error);
             return;
         }
-        c.Rmb -= cost;
         c.PveReset = true;
         c.PveCleared.Clear();
         SendWallet(s);
@@ -1395,13 +1385,12 @@ public partial class GameServer
         Character c = s.Character;
         GodGuessConfig stake = Tables.Rows<GodGuessConfig>("GodGuessConfig.protodata").Find(g => g.level == m.id);
         int error = GodState() != World.GOD_REGISTER || stake == null || !World.GodRegistered.Contains(m.uid) ? World.NOT_OPEN
-            : World.GodBets.ContainsKey(c.Uid) ? World.REGISTERED : c.Money < stake.money ? World.BATTLE_NOT_ENOUGH_MONEY : 0;
+            : World.GodBets.ContainsKey(c.Uid) ? World.REGISTERED : c.Pay(stake.money, 0) != 0 ? World.BATTLE_NOT_ENOUGH_MONEY : 0;
         if (error != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_GOD_ERROR, new S2C_ErrorCode { errCode = error });
             return;
         }
-        c.Money -= stake.money;
         World.GodBets[c.Uid] = new KeyValuePair<int, int>(m.uid, m.id);
         SendWallet(s);
         SendGodInfo(s);
@@ -1547,13 +1536,12 @@ public partial class GameServer
         Character c = s.Character;
         PayConfig pay = Tables.Rows<PayConfig>("PayConfig.protodata")[0];
         int cost = m.bLong ? pay.autoBattleTwoHour : pay.autoBattleHalfHour;
-        int error = c.Sweep == null ? World.NO_SUCH_BATTLE : c.Rmb < cost ? World.BATTLE_NOT_ENOUGH_RMB : 0;
+        int error = c.Sweep == null ? World.NO_SUCH_BATTLE : c.Pay(0, cost) != 0 ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_AUTOBATTLE_ERROR, new S2C_CommErrorReturn { errorCode = error });
             return;
         }
-        c.Rmb -= cost;
         c.Sweep.Start = c.Sweep.Start.AddSeconds(-(m.bLong ? World.TWO_HOURS : World.HALF_HOUR));
         SweepTo(s, DateTime.UtcNow);
     }

@@ -78,18 +78,6 @@ public partial class GameServer
     // The rows of a table file beside the program (the client's own tables).
     static List<T> Rows<T>(string name) { return Tables.Rows<T>(name + ".protodata"); }
 
-
-    // Takes money (silver) or rmb (gold) if the character has it; sends the wallet.
-    bool Pay(Session s, int money, int rmb)
-    {
-        Character c = s.Character;
-        if (c.Money < money || c.Rmb < rmb) return false;
-        c.Money -= money;
-        c.Rmb -= rmb;
-        SendWallet(s);
-        return true;
-    }
-
     void RegisterGrowth()
     {
         OnEnterGame(s => SendVipFix(s, "fosterLevel", "drugRmb", "costumeLevel"));
@@ -811,13 +799,13 @@ public partial class GameServer
             StarError(s, add != null && c.StarLevel >= c.Level ? ERR_LEVEL : ERR_NOT_OPEN);
             return;
         }
-        if (c.Star < add.star || c.Rmb < use.costRmb)
+        if (c.Star < add.star || c.Pay(0, use.costRmb) != 0)
         {
             StarError(s, c.Star < add.star ? ERR_STAR : ERR_RMB);
             return;
         }
         c.Star -= add.star;
-        Pay(s, 0, use.costRmb);
+        SendWallet(s);
         c.StarExp += add.exp;
         StarExpConfig need;
         while (c.StarLevel < c.Level && (need = exps.Find(r => r.level == c.StarLevel)) != null && c.StarExp >= need.exp)

@@ -296,12 +296,11 @@ public partial class GameServer
         }
         int cost = 0;
         for (int i = c.BagNum; i <= m.extendPos; i++) cost += (i - ItemSlotInfo.BAGSLOT_FREE + 1) * 2;
-        if (c.Rmb < cost)
+        if (c.Pay(0, cost) != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_EXTEND_BAG_RETURN, new S2C_ExtendBagReturn { result = ITEM_NO_RMB, bagExtendNum = c.BagNum });
             return;
         }
-        c.Rmb -= cost;
         c.BagNum = m.extendPos + 1;
         SendWallet(s);
         s.Send(Packet.PacketTypeS2C.GS2C_EXTEND_BAG_RETURN, new S2C_ExtendBagReturn
@@ -485,15 +484,12 @@ public partial class GameServer
         int result = 0;
         if (e.equipLv >= c.Level) result = ITEM_LOW_LEVEL;
         else if (c.EnhanceLocked && EnhanceCoolTime(c) > ENHANCE_COOL_LOCKED && !m.bIgnoreCooldown) result = ITEM_COOLING;
-        else if (c.Money < cost) result = ITEM_NO_MONEY;
-        else if (c.Rmb < rmb) result = ITEM_NO_RMB;
+        else result = c.Pay(cost, rmb);
         if (result != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_ENHANCE_EQUIP_RETURN, new S2C_EnhanceEquipReturn { result = result, index = m.index, level = e.equipLv, coolID = -1 });
             return;
         }
-        c.Money -= cost;
-        c.Rmb -= rmb;
         e.equipLv++;
         if (!m.bIgnoreCooldown)
         {
@@ -516,10 +512,9 @@ public partial class GameServer
         Character c = s.Character;
         int left = Math.Max(0, c.EnhanceCoolEnd - Now());
         int cost = Discounted(ItemTables.Pay.clearEquipCooldownCostPerMinute * (left / 60 + 1), World.DiscountPercent(DISCOUNT_ENHANCE, Now()));
-        int result = m.enhanceID != 0 || left == 0 ? ITEM_NOT_FOUND : c.Rmb < cost ? ITEM_NO_RMB : 0;
+        int result = m.enhanceID != 0 || left == 0 ? ITEM_NOT_FOUND : c.Pay(0, cost);
         if (result == 0)
         {
-            c.Rmb -= cost;
             c.EnhanceCoolEnd = 0;
             c.EnhanceLocked = false;
             SendWallet(s);
@@ -530,25 +525,14 @@ public partial class GameServer
 
     // ---- shops
 
-    // Takes an item's price (silver buyPrice or gold buyRmb) for count of it; the error when it cannot be paid.
-    int PayFor(Session s, ItemConfig row, int count)
-    {
-        Character c = s.Character;
-        if (c.Money < row.buyPrice * count) return ITEM_NO_MONEY;
-        if (c.Rmb < row.buyRmb * count) return ITEM_NO_RMB;
-        c.Money -= row.buyPrice * count;
-        c.Rmb -= row.buyRmb * count;
-        SendWallet(s);
-        return 0;
-    }
-
     void ShopBuy(Session s, C2S_ShopBuy m)
     {
         Character c = s.Character;
         ItemConfig row = ItemTables.Item(m.itemID);
         int err = row == null || !ItemTables.ShopItems(m.townID, m.npcType).Contains(m.itemID) ? ITEM_NOT_SOLD : 0;
         if (err == 0 && GiveItem(BagCopy(c), m.itemID, 1) == null) err = ITEM_BAG_FULL;
-        if (err == 0) err = PayFor(s, row, 1);
+        if (err == 0) err = c.Pay(row.buyPrice, row.buyRmb);
+        if (err == 0) SendWallet(s);
         if (err == 0) SendBought(s, GiveItem(c, m.itemID, 1));
         s.Send(Packet.PacketTypeS2C.GS2C_SHOP_RETURN, new S2C_ShopReturn { errCode = err });
     }
@@ -602,10 +586,9 @@ public partial class GameServer
         int count = item == null ? 0 : equip ? 1 : item.itemNum;
         int price = item == null ? 0 : ItemTables.Item(item.itemID).sellPrice * count;
         if (err == 0 && GiveItem(BagCopy(c), item.itemID, count, equip ? item.itemNum : -1) == null) err = ITEM_BAG_FULL;
-        if (err == 0 && c.Money < price) err = ITEM_NO_MONEY;
+        if (err == 0) err = c.Pay(price, 0);
         if (err == 0)
         {
-            c.Money -= price;
             c.BuyBack.RemoveAt(m.index);
             SendWallet(s);
             SendBagReturn(s, 0, GiveItem(c, item.itemID, count, equip ? item.itemNum : -1));
@@ -641,13 +624,12 @@ public partial class GameServer
         SecretItem item = c.SecretShop.FirstOrDefault(i => i.itemID == m.itemID && !i.bBuyed);
         ItemConfig row = ItemTables.Item(m.itemID);
         int count = row == null ? 0 : Math.Max(1, row.maxCount);
-        int err = item == null ? SECRET_BOUGHT : GiveItem(BagCopy(c), m.itemID, count) == null ? ITEM_BAG_FULL : c.Money < row.buyPrice * count ? ITEM_NO_MONEY : 0;
+        int err = item == null ? SECRET_BOUGHT : GiveItem(BagCopy(c), m.itemID, count) == null ? ITEM_BAG_FULL : c.Pay(row.buyPrice * count, 0);
         if (err != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_SECRET_SHOP_ERROR, new S2C_SecretShopError { errCode = err });
             return;
         }
-        c.Money -= row.buyPrice * count;
         item.bBuyed = true;
         World.SecretBuys.Insert(0, new SecretBuyData { uid = c.Uid, name = c.Name, itemID = m.itemID });
         if (World.SecretBuys.Count > SECRET_BUYS_SHOWN) World.SecretBuys.RemoveAt(SECRET_BUYS_SHOWN);
@@ -663,13 +645,12 @@ public partial class GameServer
         int vip = ItemTables.VipLevel(c.VipPoint);
         bool may = ItemTables.Rows<VIPUpgradeConfig>("VIPUpgradeConfig.protodata").Any(r => r.level == vip && r.secretShopRefresh > 0);
         int cost = ItemTables.Pay.secretShopRefreshRmb;
-        int err = !may ? ITEM_CANNOT_USE : c.Rmb < cost ? ITEM_NO_RMB : 0;
+        int err = !may ? ITEM_CANNOT_USE : c.Pay(0, cost);
         if (err != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_SECRET_SHOP_ERROR, new S2C_SecretShopError { errCode = err });
             return;
         }
-        c.Rmb -= cost;
         SendWallet(s);
         StockSecretShop(c, Now());
         SendSecretShop(s);

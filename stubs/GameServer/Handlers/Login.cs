@@ -75,4 +75,13 @@ public partial class GameServer
         Character c = s.Character;
         s.Send(Packet.PacketTypeS2C.GS2C_GET_WALLET, new S2C_Wallet { wallet = new Wallet { uid = c.Uid, money = c.Money, rmb = c.Rmb, honor = c.Honor, fame = c.Fame, star = c.Star } });
     }
+
+    // Pays (Character.Pay) and sends the wallet; else sends the error reply, if any, the code of what is short.
+    bool Pay(Session s, int money, int rmb, Action<Session, int> error = null)
+    {
+        int code = s.Character.Pay(money, rmb);
+        if (code == 0) SendWallet(s);
+        else if (error != null) error(s, code);
+        return code == 0;
+    }
 }

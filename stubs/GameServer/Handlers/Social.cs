@@ -287,7 +287,7 @@ public partial class GameServer
         int err = t == null ? World.NO_SUCH_PLAYER
             : t == c ? World.NOT_YOURSELF
             : World.FlowersLeft(c) <= 0 ? World.NO_FLOWERS_LEFT
-            : c.Rmb < cost ? World.NOT_ENOUGH_RMB
+            : c.Pay(0, cost) != 0 ? World.NOT_ENOUGH_RMB
             : 0;
         if (err != 0)
         {
@@ -295,7 +295,6 @@ public partial class GameServer
             SendFlowersLeft(s);
             return;
         }
-        c.Rmb -= cost;
         if (c.FlowerDay != DateTime.Today)
         {
             c.FlowerDay = DateTime.Today;

@@ -416,12 +416,11 @@ public partial class GameServer
     {
         Character c = s.Character;
         int cost = TownTables.Rows<PayConfig>("PayConfig.protodata").First(p => p.id == 1).resetEliteCost;
-        if (c.Rmb < cost)
+        if (c.Pay(0, cost) != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = NOT_ENOUGH_GOLD });
             return;
         }
-        c.Rmb -= cost;
         c.EliteCleared.Clear();
         SendWallet(s);
         s.Send(Packet.PacketTypeS2C.GS2C_ELITE_INFO, EliteInfo(c));

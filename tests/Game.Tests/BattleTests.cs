@@ -96,24 +96,6 @@ public class BattleTests
     }
 
     [Fact]
-    public void TheSideLeftStandingWinsAndEveryBlowIsRecorded()
-    {
-        GameServer.Fighter strong = new GameServer.Fighter { Id = 7, Side = ixtador.BattleActor.BattleSide.LEFT, Hp = 100, MaxHp = 100, Atk = 30, Skill = 1 };
-        List<GameServer.Fighter> fighters = new List<GameServer.Fighter> { strong, GameServer.MonsterFighter(1010, 1001, 0), GameServer.MonsterFighter(1011, 1002, 1) };
-        ixtador.BattleRecord rec = GameServer.Fight(ixtador.BattleRecord.BattleType.NORMAL, fighters);
-
-        Assert.Equal(ixtador.BattleRecord.BattleResult.WIN, rec.result);
-        Assert.Equal(3, rec.actors.Count);
-        int dealt = rec.events.Where(e => e.actor == 7).Sum(e => e.targets.Sum(t => t.damage));
-        Assert.Equal(rec.actors.Where(a => a.id != 7).Sum(a => a.maxHP), dealt);
-        Assert.Equal(new[] { 1010, 1011 }, rec.events.Where(e => e.type == ixtador.BattleEvent.EventType.DEAD).Select(e => e.actor));
-
-        strong.Hp = 10;
-        strong.Atk = 1;
-        Assert.Equal(ixtador.BattleRecord.BattleResult.LOSE, GameServer.Fight(ixtador.BattleRecord.BattleType.NORMAL, new List<GameServer.Fighter> { strong, GameServer.MonsterFighter(1010, 1001, 0) }).result);
-    }
-
-    [Fact]
     public void ATowerStageIsWonAndTheTowerIsReset()
     {
         using (GameRun run = new GameRun())

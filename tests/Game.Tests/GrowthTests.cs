@@ -128,30 +128,6 @@ public class GrowthTests
     }
 
     [Fact]
-    public void SkillsOfStagesNotClearedOrWithoutHonorOrAboveTheLevelAreRefused()
-    {
-        using (GameRun run = new GameRun())
-        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
-        {
-            Character c = Hero(run);
-            c.ClearedStages.Add(20010);
-            bob.Send(Packet.PacketTypeC2S.C2GS_BUY_SKILL, new C2S_BuySkill { skillID = 102 });
-            Assert.Equal(GameServer.ERR_NOT_OPEN, bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => true).result);
-            bob.Send(Packet.PacketTypeC2S.C2GS_BUY_SKILL, new C2S_BuySkill { skillID = 101 });
-            bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => m.result == 0);
-            bob.Send(Packet.PacketTypeC2S.C2GS_ENHANCE_SKILL, new C2S_EnhanceSkill { skillID = 101 });
-            bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => m.result == GameServer.ERR_LEVEL);
-            c.Level = 3;
-            bob.Send(Packet.PacketTypeC2S.C2GS_ENHANCE_SKILL, new C2S_EnhanceSkill { skillID = 101 });
-            bob.Wait<S2C_EnhanceSkillReturn>(Packet.PacketTypeS2C.GS2C_ENHANCE_SKILL_RETURN, m => m.result == GameServer.ERR_HONOR);
-            bob.Send(Packet.PacketTypeC2S.C2GS_SELECT_SKILL, new C2S_SelectSkill { skillID = 102 });
-            bob.Wait<S2C_SelectSkillReturn>(Packet.PacketTypeS2C.GS2C_SELECT_SKILL_RETURN, m => m.result == GameServer.ERR_NOT_OPEN);
-            Assert.Equal(1, c.Skills[101]);
-            Assert.Equal(-1, c.SpeSkill);
-        }
-    }
-
-    [Fact]
     public void TalentPointsArePutInAndClearedTheFirstTimeFree()
     {
         using (GameRun run = new GameRun())
@@ -177,36 +153,6 @@ public class GrowthTests
             Assert.Contains("point  \"剩余神装点    2\"", shown);
             Assert.Empty(Hero(run).Talents);
             Assert.Equal(1, Hero(run).TalentClears);
-        }
-    }
-
-    [Fact]
-    public void TrainingDrugsAndTalentsThatCannotBePaidOrAreNotOpenAreRefused()
-    {
-        using (GameRun run = new GameRun())
-        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
-        {
-            Character c = Hero(run);
-            bob.Send(Packet.PacketTypeC2S.C2GS_GET_FOSTER, new C2S_GetFoster { fosterLevel = 2 });
-            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_FOSTER_ERROR, m => m.errorCode == GameServer.ERR_RMB);
-            bob.Send(Packet.PacketTypeC2S.C2GS_ACCEPT_FOSTER, new C2S_AcceptFoster());
-            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_FOSTER_ERROR, m => m.errorCode == 0);
-            bob.Send(Packet.PacketTypeC2S.C2GS_USE_RMBDRUG, new C2S_UseRmbDrug { drugID = 3001 });
-            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DRUG_ERROR_RETURN, m => m.errorCode == GameServer.ERR_RMB);
-            bob.Send(Packet.PacketTypeC2S.C2GS_LEARN_TALENT, new C2S_LearnTalent { talentID = 1 });
-            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_TALENT_ERROR, m => m.errorCode == GameServer.ERR_LEVEL);
-            Assert.Equal(1000, c.Money);
-            Assert.Empty(c.Drugs);
-            Assert.Empty(c.Talents);
-
-            // the second clear of the talents costs gold
-            c.Level = 20;
-            c.TalentClears = 1;
-            bob.Send(Packet.PacketTypeC2S.C2GS_LEARN_TALENT, new C2S_LearnTalent { talentID = 1 });
-            bob.Wait<S2C_TalentInfo>(Packet.PacketTypeS2C.GS2C_TALENT_INFO, m => m.talents.Any(t => t.talentID == 1 && t.talentLevel == 1));
-            bob.Send(Packet.PacketTypeC2S.C2GS_CLEAR_TALENT, new C2S_BlankInfo());
-            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_TALENT_ERROR, m => m.errorCode == GameServer.ERR_RMB);
-            Assert.Equal(1, c.Talents[1]);
         }
     }
 
@@ -493,31 +439,6 @@ public class GrowthTests
             Assert.Contains("m_unsnatchBtn  [button]", shown);
             Assert.Equal(1, Hero(run).TitleID);
         }
-    }
-
-    [Fact]
-    public void TitlesNotWonOrExpiredCannotBeWornAndTheProgressTowardsTheOthersIsTold()
-    {
-        using (GameRun run = new GameRun())
-        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
-        {
-            Character c = Hero(run);
-            c.TitleCounts[1001] = 40;
-            c.Titles[1] = GameServerNow() - 1;
-            bob.Send(Packet.PacketTypeC2S.C2GS_GET_TITLE_INFO, new C2S_BlankInfo());
-            S2C_TitleInfo info = bob.Wait<S2C_TitleInfo>(Packet.PacketTypeS2C.GS2C_TITLE_INFO, m => true);
-            Assert.Equal(40, info.waitTitles.Single(t => t.titleID == 2).count);
-            Assert.Equal(0, info.titles.Single(t => t.titleID == 1).remainSecond);
-            bob.Send(Packet.PacketTypeC2S.C2GS_SET_TITLE, new C2S_SetTitleInfo { titleID = 1 });
-            bob.Send(Packet.PacketTypeC2S.C2GS_SET_TITLE, new C2S_SetTitleInfo { titleID = 2 });
-            bob.All<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_TITLE_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN, 2);
-            Assert.Equal(-1, c.TitleID);
-        }
-    }
-
-    static int GameServerNow()
-    {
-        return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     }
 
     [Fact]

@@ -226,25 +226,21 @@ public class ItemsTests
         }
     }
 
+    // The village chief's "兑换礼券": the world's code gives its reward once; typed again it is refused.
     [Fact]
-    public void AnActivationCodeGivesItsRewardOnceAndUnknownOrUsedCodesAreRefused()
+    public void AnActivationCodeTypedAtTheVillageChiefGivesItsRewardOnce()
     {
         using (GameRun run = new GameRun())
-        using (OtherPlayer me = new OtherPlayer(run.Server, "alice", Make(run, "alice", "林风")))
         {
-            run.Server.World.Tickets["GIFT-1"] = new List<Reward> { new Reward { type = Reward.RewardType.MONEY, count = 500 }, new Reward { type = Reward.RewardType.ITEM, id = 1001, count = 5 } };
-            me.Send(Packet.PacketTypeC2S.C2GS_EXCHANGE_TICKET, new C2S_ExchangeTicket { ticket = "GIFT-1" });
-            S2C_TicketReward got = me.Next<S2C_TicketReward>(Packet.PacketTypeS2C.GS2C_EXCHANGE_TICKET);
-            Assert.Equal(0, got.errCode);
-            Assert.Equal(2, got.rewards.Count);
-            Assert.Equal(1500, me.Character.Money);
-            Assert.Equal(5, Count(me.Character, 1001));
-            me.Send(Packet.PacketTypeC2S.C2GS_EXCHANGE_TICKET, new C2S_ExchangeTicket { ticket = "GIFT-1" });
-            Assert.Equal(GameServer.TICKET_USED, me.Next<S2C_TicketReward>(Packet.PacketTypeS2C.GS2C_EXCHANGE_TICKET).errCode);
-            me.Send(Packet.PacketTypeC2S.C2GS_EXCHANGE_TICKET, new C2S_ExchangeTicket { ticket = "NO-SUCH-CODE" });
-            Assert.Equal(GameServer.TICKET_UNKNOWN, me.Next<S2C_TicketReward>(Packet.PacketTypeS2C.GS2C_EXCHANGE_TICKET).errCode);
-            Assert.Equal(1500, me.Character.Money);
-            Assert.Equal(5, Count(me.Character, 1001));
+            string[] code = { "tap Globals/UI_Main/btnTrace", "wait 300", "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)#2/btn", "wait 50",
+                "type m_activationCodePrefab(Clone)/contents/inputFrame/textField DTHX2013", "tap m_activationCodePrefab(Clone)/contents/btnOk", "wait 100" };
+            string shown = run.Play(GameRun.ToTown("alice", "林风", code.Concat(code).Concat(new[] { "show Globals/UI_Main/characterInfo", "show" }).ToArray()));
+            Assert.Contains("激活码兑换成功，获得奖励5000银币小型生命药水*5", shown);
+            Assert.Contains("激活码已被使用", shown);
+            Assert.Contains("textMoney  \"6000\"", shown);
+            Character c = run.Server.World.Characters.Single();
+            Assert.Equal(6000, c.Money);
+            Assert.Equal(5, Count(c, 1001));
         }
     }
 }

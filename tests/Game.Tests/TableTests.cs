@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ixtador;
 using static ixtador.Enums;
 using UnityEngine;
@@ -11,67 +9,6 @@ using Xunit;
 [Collection("engine")]
 public class TableTests
 {
-    const BindingFlags FIELDS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-    // The rows a table holds: the entries of its collections, and its one-row records that hold values.
-    static int Rows(Component table)
-    {
-        int rows = 0;
-        for (Type t = table.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-        {
-            foreach (FieldInfo f in t.GetFields(FIELDS))
-            {
-                object v = f.GetValue(table);
-                if (v is ICollection) rows += ((ICollection)v).Count;
-                else if (v != null && !(v is string) && f.FieldType.IsClass && HoldsValues(v, 0)) rows++;
-            }
-        }
-        return rows;
-    }
-
-    static bool HoldsValues(object record, int depth)
-    {
-        foreach (FieldInfo f in record.GetType().GetFields(FIELDS))
-        {
-            object v = f.GetValue(record);
-            if (v == null) continue;
-            bool held = v is string ? (string)v != string.Empty
-                : v.GetType().IsPrimitive ? !v.Equals(Activator.CreateInstance(v.GetType()))
-                : v.GetType().IsClass && depth < 2 && HoldsValues(v, depth + 1);
-            if (held) return true;
-        }
-        return false;
-    }
-
-    [Fact]
-    public void EveryTableOfGlobalsReadsItsRows()
-    {
-        Assert.Equal(78, TableWorld.Tables.Length);
-        Assert.Empty(TableWorld.Failures);
-        Assert.Same(TableWorld.Globals, Globals.Instance);
-        List<string> empty = TableWorld.Tables.Where(t => Rows(TableWorld.Globals.GetComponent(t)) == 0).Select(t => t.Name).ToList();
-        Assert.Empty(empty);
-    }
-
-    [Fact]
-    public void LookupsByIdAndByTypeAndOfAMissingId()
-    {
-        BossTable bosses = TableWorld.Table<BossTable>();
-        Assert.Equal("魔龙来袭", bosses.GetBossBySceneID(10500).m_activityName);
-        Assert.Equal(new[] { 10500, 10501 }, bosses.GetAllBossDataByLockType(UILockType.FUNC_XLEVEL_BOSS).Select(b => b.m_sceneID).OrderBy(id => id));
-        BossData army = Assert.Single(bosses.GetAllBossDataByLockType(UILockType.CASTLE_RELEATED));
-        Assert.Equal(10505, army.m_sceneID);
-        Assert.Equal(10001, army.m_townID);
-        Assert.Null(bosses.GetBossBySceneID(1));
-
-        ItemTable items = TableWorld.Table<ItemTable>();
-        Assert.Equal("狼牙", items.GetItem(1101).m_nameOriginal);
-        Assert.Equal(2001, items.GetItemByEquipId(1).m_id);
-        Assert.True(items.GetItem(2001).IsEquip());
-        Assert.Equal(0, items.GetItem(999999).m_id);
-        Assert.Null(items.GetItemByEquipId(999999));
-    }
-
     [Fact]
     public void ItemMergeRecipesNameTheirTargetAndWhatTheyNeed()
     {

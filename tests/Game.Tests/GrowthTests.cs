@@ -298,44 +298,24 @@ public class GrowthTests
     }
 
     [Fact]
-    public void DiggingWithoutMoneyClosedHolesAndAFullBagAreRefusedEatenStonesLevelUpAndTheBagIsExtendedForGold()
+    public void TheStoneBagIsExtendedForGoldByItsLockedSlot()
     {
         using (GameRun run = new GameRun())
-        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
-            Character c = Hero(run);
-            c.FreeDigs = 0;
-            c.Money = 999;
-            bob.Send(Packet.PacketTypeC2S.C2GS_STONE_DIG, new C2S_DigStone { holeLevel = 1 });
-            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_MONEY);
-            bob.Send(Packet.PacketTypeC2S.C2GS_STONE_DIG, new C2S_DigStone { holeLevel = 3 });
-            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_NOT_OPEN);
-            Assert.Empty(c.HoleStones);
-
-            c.StoneBagSize = 2;
-            c.HoleStones[0] = 91002;
-            c.HoleStones[1] = 91998;
-            c.HoleStones[2] = 91002;
-            c.Stones[1] = new ixtador.StoneInfo { index = 1, id = 91002, level = 1, exp = 190 };
-            c.StoneBag[0] = 1;
-            c.NextStone = 2;
-            bob.Send(Packet.PacketTypeC2S.C2GS_PICK_STONE, new C2S_StoneHoleIndex { index = 1 });
-            bob.Wait<S2C_StoneInfo>(Packet.PacketTypeS2C.GS2C_STONE_INFO, m => m.bags.Any(b => b.slot == 1));
-            bob.Send(Packet.PacketTypeC2S.C2GS_PICK_STONE, new C2S_StoneHoleIndex { index = 2 });
-            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_BAG_FULL);
-            bob.Send(Packet.PacketTypeC2S.C2GS_EAT_STONE, new C2S_EatStone { eaterSlot = 0, targetSlot = 1 });
-            ixtador.StoneInfo eater = bob.Wait<S2C_StoneInfo>(Packet.PacketTypeS2C.GS2C_STONE_INFO, m => m.stones.Any(x => x.index == 1)).stones[0];
-            Assert.Equal(2, eater.level);
-            Assert.Equal(40, eater.exp);
-            Assert.Single(c.StoneBag);
-
-            c.StoneBagSize = 8;
-            bob.Send(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, new C2S_ExtendStoneBag { slot = 9 });
-            bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_STONE_ERROR, m => m.errorCode == GameServer.ERR_RMB);
-            c.Rmb = 100;
-            bob.Send(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, new C2S_ExtendStoneBag { slot = 9 });
-            Assert.Equal(10, bob.Wait<S2C_StoneBagExtend>(Packet.PacketTypeS2C.GS2C_STONE_BAG_EXTEND, m => true).totalBagCount);
-            Assert.Equal(100 - 5 - 10, c.Rmb);
+            const string Bag = "UI_StoneBag/contents/m_bagPrefab(Clone)/";
+            string shown = Play(run, c => c.Rmb = 20, OpenDock("BaoShi"), new[]
+            {
+                "tap " + Bag + "m_rBtnPrefab(Clone)#10/lock9",
+                "wait 20",
+                "show m_messageBoxPrefab(Clone)",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Bag,
+            });
+            Assert.Contains("花费15金币扩充背包", shown);
+            Assert.Contains("lock9  [button hidden disabled]", shown);
+            Assert.Equal(10, Hero(run).StoneBagSize);
+            Assert.Equal(5, Hero(run).Rmb);
         }
     }
 

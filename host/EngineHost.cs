@@ -1,6 +1,6 @@
 // The start: the engine's part and no more. It loads the first scene ("PreStart"), runs the frame loop and takes
-// commands, one a line: show [PATH], tap PATH, type PATH TEXT, wait N, quit (a PATH names objects from a root down,
-// "name#N" the Nth of that name).
+// commands, one a line: show [PATH], tap PATH, touch PATH, type PATH TEXT, wait N, quit (a PATH names objects from a
+// root down, "name#N" the Nth of that name). An exception the game's code throws is logged, as Unity logs it.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -47,10 +47,15 @@ public class EngineHost
         {
             return Command(line);
         }
-        catch (ArgumentException e)
+        catch (ArgumentException e) when (e.TargetSite.DeclaringType == typeof(EngineHost))
         {
             m_out.WriteLine(e.Message);
             return true;
+        }
+        catch (Exception e)
+        {
+            UnityEngine.Debug.LogException(e);
+            return !Application.HasQuit;
         }
     }
 
@@ -65,6 +70,9 @@ public class EngineHost
                 break;
             case "tap":
                 Tap(parts[1]);
+                break;
+            case "touch":
+                Touch(parts[1]);
                 break;
             case "type":
                 Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty);
@@ -119,6 +127,7 @@ public class EngineHost
         IUIObject control = null;
         for (Transform t = go.transform; t != null && control == null; t = t.parent) control = t.GetComponent<IUIObject>();
         if (control == null) throw new ArgumentException("no control at " + path);
+        if (!Seen(((Component)control).gameObject)) throw new ArgumentException("not seen: " + path);
         Vector2 scale = UIManager.s_ScreenScale;
         Vector3 gui = go.transform.position + new Vector3(1f, -1f, 0f);
         POINTER_INFO ptr = new POINTER_INFO();
@@ -127,6 +136,32 @@ public class EngineHost
         ptr.devicePos = new Vector3((gui.x / scale.x + Screen.width * 0.5f) * scale.x, (gui.y / scale.y + Screen.height * 0.5f) * scale.y, 0f);
         ptr.origPos = ptr.devicePos;
         control.OnInput(ptr);
+    }
+
+    // An object is seen when a camera draws its layer.
+    static bool Seen(GameObject go)
+    {
+        foreach (GameObject root in SceneGraph.Roots())
+            foreach (Camera cam in root.GetComponentsInChildren<Camera>())
+                if ((cam.cullingMask & (1 << go.layer)) != 0) return true;
+        return false;
+    }
+
+    // A touch on the screen where the object at path is (seen by the main camera), held for one frame as a finger.
+    public void Touch(string path)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(Find(path).transform.position);
+        if (p.z <= 0f || p.x < 0f || p.x > Screen.width || p.y < 0f || p.y > Screen.height) throw new ArgumentException("not on the screen: " + path);
+        Input.mousePosition = p;
+        Input.touches = new[] { new Touch { position = new Vector2(p.x, p.y), phase = TouchPhase.Began } };
+        try
+        {
+            Frames(1);
+        }
+        finally
+        {
+            Input.touches = new Touch[0];
+        }
     }
 
     public void Type(string path, string text)

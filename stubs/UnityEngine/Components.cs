@@ -147,11 +147,16 @@ namespace UnityEngine
             get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); }
         }
 
-        // A ray against the axis-aligned box in world space (the slab method).
         public override bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
+            return Cast(this, ray, out hitInfo, distance);
+        }
+
+        // A ray against the axis-aligned box of a collider's bounds in world space (the slab method).
+        internal static bool Cast(Collider col, Ray ray, out RaycastHit hitInfo, float distance)
+        {
             hitInfo = new RaycastHit();
-            Bounds b = bounds;
+            Bounds b = col.bounds;
             float tmin = 0f, tmax = distance;
             for (int i = 0; i < 3; i++)
             {
@@ -169,7 +174,7 @@ namespace UnityEngine
             }
             hitInfo.point = ray.GetPoint(tmin);
             hitInfo.distance = tmin;
-            hitInfo.collider = this;
+            hitInfo.collider = col;
             return true;
         }
     }
@@ -188,7 +193,19 @@ namespace UnityEngine
         public float radius = 0.5f;
         public Vector3 center;
 
-        // A move down stops where the bottom of the capsule meets the first solid collider below it.
+        // The capsule, for rays, as the box around it.
+        public override Bounds bounds
+        {
+            get { return new Bounds(transform.TransformPoint(center), new Vector3(radius * 2f, height, radius * 2f)); }
+        }
+
+        public override bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+        {
+            return BoxCollider.Cast(this, ray, out hitInfo, distance);
+        }
+
+        // A move down stops where the bottom of the capsule meets the first solid collider below it (characters do not
+        // stand on each other).
         public CollisionFlags Move(Vector3 motion)
         {
             Vector3 to = transform.position + motion;
@@ -199,7 +216,7 @@ namespace UnityEngine
             if (motion.y < 0f)
                 foreach (GameObject root in SceneGraph.Roots())
                     foreach (Component c in root.GetComponentsInChildren(typeof(Collider), false))
-                        if (c != this && ((Collider)c).enabled && !((Collider)c).isTrigger && ((Collider)c).Raycast(down, out h, -motion.y) && h.point.y > ground) ground = h.point.y;
+                        if (!(c is CharacterController) && ((Collider)c).enabled && !((Collider)c).isTrigger && ((Collider)c).Raycast(down, out h, -motion.y) && h.point.y > ground) ground = h.point.y;
             if (float.IsNegativeInfinity(ground))
             {
                 transform.position = to;

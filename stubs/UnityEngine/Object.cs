@@ -134,20 +134,32 @@ namespace UnityEngine
             return null;
         }
 
-        // A prefab that no file holds (missing art): a blank placeholder asset, outside the scene.
-        public static GameObject Placeholder(string name) { return GameObject.Placeholder(name, null); }
+        // A prefab that no file holds (missing art): a blank placeholder asset, outside the scene, with the scripts
+        // the scenes' facts give an asset of that name.
+        public static GameObject Placeholder(string name)
+        {
+            ReadScenes();
+            GameObject go = GameObject.Placeholder(name, null);
+            foreach (string[] a in ms_assets)
+                if (a[1] == name)
+                    for (int i = 2; i < a.Length; i++) go.AddComponent(FindType(a[i]));
+            return go;
+        }
 
         // A level: a root named after it holding the MonoBehaviour of that name, if the game has one.
         static Dictionary<string, string> ms_rootClasses;
-        static List<string[]> ms_objects, ms_prefabs, ms_values;
+        static List<string[]> ms_objects, ms_prefabs, ms_values, ms_assets;
 
         // What only the Unity scenes held (they are not here), from the files Scenes/*.txt beside the program, a line each:
         // "level NAME CLASS": the script on the root object of level NAME, where it is not a class named NAME;
         // "object LEVEL PATH CLASS...": an object of level LEVEL (at root path PATH) holding these scripts;
         // "prefab PATH FIELD CLASS[:NAME]...": the prefab(s) in FIELD of a script on the object whose path ends in PATH
-        // hold these scripts (one for a field, one an element for an array);
+        // hold these scripts (one for a field, one an element for an array); "asset NAME CLASS...": the prefab loaded by
+        // the name NAME holds these scripts;
         // "value PATH FIELD VALUE": a number, "x,y[,z]" vector or "x,y,w,h" rect in FIELD (for an array of records or scene
-        // objects: how many; "layer": the object's layer; "position": its place); "layer N NAME": the project's name of layer N.
+        // objects: how many; "FIELD[i].NAME": a field of its i-th record; "layer": the object's layer; "position": its
+        // place; "rotation": its angles; "tag": its tag);
+        // "layer N NAME": the project's name of layer N.
         internal static void ReadScenes()
         {
             if (ms_rootClasses != null) return;
@@ -155,6 +167,7 @@ namespace UnityEngine
             ms_objects = new List<string[]>();
             ms_prefabs = new List<string[]>();
             ms_values = new List<string[]>();
+            ms_assets = new List<string[]>();
             string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "Scenes");
             if (!System.IO.Directory.Exists(dir)) return;
             foreach (string file in System.IO.Directory.GetFiles(dir, "*.txt"))
@@ -165,6 +178,7 @@ namespace UnityEngine
                 else if (parts.Length >= 3 && parts[0] == "object") ms_objects.Add(parts);
                 else if (parts.Length >= 4 && parts[0] == "prefab") ms_prefabs.Add(parts);
                 else if (parts.Length == 4 && parts[0] == "value") ms_values.Add(parts);
+                else if (parts.Length >= 3 && parts[0] == "asset") ms_assets.Add(parts);
                 else if (parts.Length == 3 && parts[0] == "layer") LayerMask.Names[int.Parse(parts[1])] = parts[2];
             }
         }
@@ -218,9 +232,26 @@ namespace UnityEngine
             {
                 if (!At(path, v[1])) continue;
                 if (v[2] == "layer") c.gameObject.layer = int.Parse(v[3]);
+                if (v[2] == "tag")
+                {
+                    c.gameObject.tag = v[3];
+                    continue;
+                }
                 float[] n = Array.ConvertAll(v[3].Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
                 if (v[2] == "position") c.transform.position = new Vector3(n[0], n[1], n[2]);
-                FieldInfo f = c.GetType().GetField(v[2]);
+                if (v[2] == "rotation") c.transform.rotation = Quaternion.Euler(n[0], n[1], n[2]);
+                // "FIELD[i].NAME": field NAME of the i-th record of the array in FIELD
+                object o = c;
+                string field = v[2];
+                int dot = field.IndexOf("].");
+                if (dot > 0)
+                {
+                    FieldInfo arr = c.GetType().GetField(field.Substring(0, field.IndexOf('[')));
+                    if (arr == null) continue;
+                    o = ((Array)arr.GetValue(c)).GetValue(int.Parse(field.Substring(field.IndexOf('[') + 1, dot - field.IndexOf('[') - 1)));
+                    field = field.Substring(dot + 2);
+                }
+                FieldInfo f = o.GetType().GetField(field);
                 if (f == null) continue;
                 if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
                 {
@@ -238,10 +269,10 @@ namespace UnityEngine
                     f.SetValue(c, a);
                     continue;
                 }
-                if (f.FieldType == typeof(Vector2)) f.SetValue(c, new Vector2(n[0], n[1]));
-                else if (f.FieldType == typeof(Vector3)) f.SetValue(c, new Vector3(n[0], n[1], n[2]));
-                else if (f.FieldType == typeof(Rect)) f.SetValue(c, new Rect(n[0], n[1], n[2], n[3]));
-                else f.SetValue(c, Convert.ChangeType(n[0], f.FieldType));
+                if (f.FieldType == typeof(Vector2)) f.SetValue(o, new Vector2(n[0], n[1]));
+                else if (f.FieldType == typeof(Vector3)) f.SetValue(o, new Vector3(n[0], n[1], n[2]));
+                else if (f.FieldType == typeof(Rect)) f.SetValue(o, new Rect(n[0], n[1], n[2], n[3]));
+                else f.SetValue(o, Convert.ChangeType(n[0], f.FieldType));
             }
         }
 

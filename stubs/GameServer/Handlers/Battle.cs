@@ -156,8 +156,6 @@ public partial class GameServer
         m_battleClock = new System.Threading.Timer(o => BattleClock(), null, 1000, 1000);
         OnEnterGame(s =>
         {
-            // a stage entered at login starts over: the client's triggers are all set again
-            s.Character.BattleStage = 0;
             if (s.Character.SceneID >= 20000) SendStageMonsters(s);
             if (s.Character.Sweep != null) SendSweep(s, new List<AutoBattleRecord>());
             s.Character.Resting = false;
@@ -215,19 +213,16 @@ public partial class GameServer
         return ids;
     }
 
-    // The monsters of the stage the character is in that are still to be fought, where its spawner's slots hold them.
+    // The monsters of the stage the character enters (or is in at login), where its spawner's slots hold them: a stage
+    // entered starts over, as the client sets all its triggers again.
     public void SendStageMonsters(Session s)
     {
         Character c = s.Character;
-        if (c.BattleStage != c.SceneID)
-        {
-            c.BattleStage = c.SceneID;
-            c.BattlesWon.Clear();
-        }
+        c.BattleStage = c.SceneID;
+        c.BattlesWon.Clear();
         S2C_SceneMonsterInfo info = new S2C_SceneMonsterInfo();
         foreach (int battle in StageBattles(c.SceneID))
         {
-            if (c.BattlesWon.Contains(battle)) continue;
             foreach (Fighter f in StageMonsters(c.SceneID, battle))
                 info.monsters.Add(new MonsterInfo { monsterID = f.Id, jobid = f.MonsterJob, hp = f.MaxHp, slot = f.Pos });
         }

@@ -141,9 +141,8 @@ public class EngineHost
     // An object is seen when a camera draws its layer.
     static bool Seen(GameObject go)
     {
-        foreach (GameObject root in SceneGraph.Roots())
-            foreach (Camera cam in root.GetComponentsInChildren<Camera>())
-                if ((cam.cullingMask & (1 << go.layer)) != 0) return true;
+        foreach (Camera cam in Camera.allCameras)
+            if ((cam.cullingMask & (1 << go.layer)) != 0) return true;
         return false;
     }
 

@@ -322,6 +322,19 @@ namespace UnityEngine
             }
         }
 
+        // The cameras of the scene (a blank one, made for a reference to a camera, is none).
+        public static Camera[] allCameras
+        {
+            get
+            {
+                List<Camera> list = new List<Camera>();
+                foreach (GameObject root in SceneGraph.Roots())
+                    foreach (Component c in root.GetComponentsInChildren(typeof(Camera), false))
+                        if (((Camera)c).enabled && !c.m_blank) list.Add((Camera)c);
+                return list.ToArray();
+            }
+        }
+
         float m_aspect;
 
         public float aspect

@@ -511,8 +511,11 @@ namespace UnityEngine
             Component found = FindComponent(type);
             if (found != null) return found;
             if (m_placeholder && !m_destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                return AddComponent(type);
-            return null;
+            {
+                found = AddComponent(type);
+                found.m_blank = true;
+            }
+            return found;
         }
 
         public T GetComponentInChildren<T>() where T : class { return GetComponentInChildren(typeof(T)) as T; }
@@ -687,6 +690,7 @@ namespace UnityEngine
         internal GameObject m_gameObject;
         internal List<KeyValuePair<System.Reflection.FieldInfo, GameObject>> m_placed;
         internal bool m_unfilled;   // its fields were left for a copy to fill (placeholders nested too deep)
+        internal bool m_blank;      // added by asking a blank placeholder for it
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }

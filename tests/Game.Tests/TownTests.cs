@@ -7,6 +7,16 @@ public class TownTests
 {
     const string TRACE = "tap Globals/UI_Main/btnTrace";
     const string TALK_LINK = "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn";
+    const string CHIEF = "touch Actors/NpcProto(Clone)#1";
+    const string UNLOCK_OK = "tap m_unlockPrefab(Clone)/contents/btnOk";
+
+    // In the first stage: the first battle is fought on entering; a touch walks to the second battle's trigger, and
+    // once it is won a touch opens the chest, and the win page's button leads back to the town.
+    static readonly string[] ClearFirstStage =
+    {
+        "wait 1000", "touch BattleTrigger2", "wait 1300", "touch treasurechest(Clone)", "wait 200", "show m_battleWinPrefab(Clone)",
+        "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 300",
+    };
 
     static Character Find(GameRun run, string name)
     {
@@ -44,51 +54,54 @@ public class TownTests
     }
 
     [Fact]
-    public void ANpcGivesAQuestAndRewardsItWhenDone()
+    public void APlayerWalksWhereTheGroundIsTouchedAndTalksToTheNpcTouched()
     {
         using (GameRun run = new GameRun())
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
-            string accepted = run.Play(GameRun.ToTown("alice", "林风", TRACE, "wait 300", "show m_npcTalkPrefab(Clone)",
-                TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", "show Actors"));
-            Assert.Contains("初入村庄 (可接)", accepted);
-            Assert.Contains("NFTask", accepted);
-            Character c = Find(run, "林风");
-            Assert.Equal((int)SD.QuestState.QUEST_ACCEPT, c.Quests[100001]);
-
-            c.Quests[100001] = (int)SD.QuestState.QUEST_COMPLETE;
-            string done = run.Play(GameRun.Login("alice", "wait 50", TRACE, "wait 300", "show m_npcTalkPrefab(Clone)",
-                TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", "show Globals/UI_Main/characterInfo", TRACE, "wait 50", "show UI_Quest"));
-            Assert.Contains("初入村庄 (已完成)", done);
-            Assert.Contains("textMoney  \"1100\"", done);
-            Assert.Contains("驱逐野狼(2级可接)", done);
-            Assert.Contains(100001, c.DoneQuests);
-            Assert.Equal(50, c.Exp);
-            Assert.Equal(2, c.Bag.Values.Where(i => i.itemID == 1001).Sum(i => i.itemNum));
+            string town = run.Play(GameRun.ToTown("alice", "林风", "touch Ground", "wait 200",
+                "touch Actors/NpcProto(Clone)#2", "wait 300", "show m_npcTalkPrefab(Clone)/contents", TALK_LINK, "wait 100", "show UI_Shop",
+                "touch Portal", "wait 200", "touch Portal", "wait 50", "tap UI_Instance/contents/list/m_itemPrefab(Clone)/btn",
+                "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/JiNeng", "wait 100", "tap UI_Skill/contents/base/UpBtn",
+                "show Globals/UI_Main/characterInfo/lv"));
+            int alice = Find(run, "林风").Uid;
+            int start = C2SUtil.C2S(new UnityEngine.Vector3(0f, 0f, -8f)).y;
+            Assert.NotNull(bob.Wait<S2C_Walk>(Packet.PacketTypeS2C.GS2C_MOVE, m => m.uid == alice && m.point.y > start));
+            Assert.Contains("药水、药剂，应有尽有！", town);
+            Assert.Contains("name  \"小型生命药水\"", town);
+            // the portal walked to and touched opens the stages; a new player's sweep button is not seen
+            Assert.Contains("not seen: UI_Instance/contents/list/m_itemPrefab(Clone)/btn", town);
+            // the skill page's upgrade with no skill: the fault is logged and the program goes on
+            Assert.Contains("lv  \"1\"", town);
         }
     }
 
     [Fact]
-    public void TheQuestsStageIsEnteredFromTheInstancePagePlaysItsCutsceneAndIsClearedWhenItsBattlesAreWon()
+    public void TheQuestsStageIsPlayedThroughByTouchAndCompletesTheQuest()
     {
         using (GameRun run = new GameRun())
         {
-            string stage = run.Play(GameRun.ToTown("alice", "林风", TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
-                "tap Globals/UI_Main/btnTrace2", "wait 300", "show UI_Instance", "tap UI_Instance/contents/list/m_itemPrefab(Clone)",
-                "wait 150", "show Globals/GUI/Fader", "wait 300", "show"));
-            Assert.Contains("text  \"森林小径\"", stage);
-            Assert.Contains("很久以前，魔物从北方的森林中涌来……", stage);
-            Assert.Contains("btnLeave  [button]", stage);
+            string played = run.Play(GameRun.ToTown("alice", "林风", new[]
+            {
+                CHIEF, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
+                "touch Portal", "wait 200", "touch Portal", "wait 50", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 150", "show Globals/GUI/Fader",
+            }.Concat(ClearFirstStage).Concat(new[]
+            {
+                "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 300", UNLOCK_OK, "wait 100",
+                CHIEF, "wait 300", "show m_npcTalkPrefab(Clone)", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", "show Globals/UI_Main/characterInfo",
+            }).ToArray()));
+            Assert.Contains("很久以前，魔物从北方的森林中涌来……", played);
+            Assert.Contains("value  \" + 180\"", played);
+            Assert.Contains("技能", played);
+            Assert.Contains("初入村庄 (已完成)", played);
+            Assert.Contains("textMoney  \"1280\"", played);
             Character c = Find(run, "林风");
-            Assert.Equal(20010, c.SceneID);
-            Assert.Equal(1, c.CGID);
-
-            c.StageWon = true;
-            string back = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 300", "show"));
-            Assert.Contains("Town001", back);
-            Assert.Contains("ReTask", back);
             Assert.Equal(10001, c.SceneID);
+            Assert.Equal(1, c.CGID);
             Assert.Contains(20010, c.ClearedStages);
-            Assert.Equal((int)SD.QuestState.QUEST_COMPLETE, c.Quests[100001]);
+            Assert.Contains((int)Enums.UILockType.Enhance, c.Unlocks);
+            Assert.Contains(100001, c.DoneQuests);
+            Assert.Equal(2, c.Bag.Values.Where(i => i.itemID == 1001).Sum(i => i.itemNum));
         }
     }
 
@@ -153,11 +166,11 @@ public class TownTests
             c.DoneQuests.AddRange(new[] { 100001, 100002 });
             c.Quests[100003] = (int)SD.QuestState.QUEST_COMPLETE;
             c.SceneID = 20010;
-            c.StageWon = true;
-            const string OK = "tap m_unlockPrefab(Clone)/contents/btnOk";
-            string played = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)",
-                "wait 300", "show m_unlockPrefab(Clone)", OK, "wait 300", "show m_unlockPrefab(Clone)", OK, "wait 100",
-                TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100"));
+            string played = run.Play(GameRun.Login("alice", ClearFirstStage.Concat(new[]
+            {
+                "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 300", "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 100",
+                TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
+            }).ToArray()));
             Assert.Contains("技能", played);
             Assert.Contains("装备强化", played);
             Assert.Contains((int)Enums.UILockType.Enhance, c.Unlocks);
@@ -193,14 +206,12 @@ public class TownTests
             c.DoneQuests.AddRange(new[] { 100001, 100002, 100003, 100004, 200001 });
             c.Quests[250001] = (int)SD.QuestState.QUEST_ACCEPT;
             string elite = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnTrace2", "wait 100", "show m_jingYingFuBenPrefab(Clone)",
-                "tap m_jingYingFuBenPrefab(Clone)/contents/list/m_itemPrefab(Clone)", "wait 300", "show Globals/UI_Main"));
+                "tap m_jingYingFuBenPrefab(Clone)/contents/list/m_itemPrefab(Clone)", "wait 300", "show Globals/UI_Main",
+                "wait 700", "touch treasurechest(Clone)", "wait 200", "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 300"));
             Assert.Contains("m_townName  \"寒风堡\"", elite);
             Assert.Contains("text  \"精英·寒风要塞\"", elite);
             Assert.Contains("btnLeave  [button]", elite);
-            Assert.Equal(27030, c.SceneID);
-
-            c.StageWon = true;
-            run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 200"));
+            // its one battle, fought on entering, won: the chest, the win page, the town
             Assert.Equal(10001, c.SceneID);
             Assert.Equal(new[] { 27030 }, c.EliteCleared);
             Assert.Equal(27030, c.EliteStage);

@@ -64,15 +64,12 @@ public class BattleTests
             c.Quests.Clear();
             c.DoneQuests.Add(100001);
             c.Quests[100002] = (int)SD.QuestState.QUEST_ACCEPT;
-            string traced = run.Play(GameRun.Login("hunter", "wait 1000", "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)",
-                "wait 200", "tap Globals/UI_Main/btnTrace", "wait 300", "show UI_Instance/contents/text"));
+            // the stage left and entered again starts over: its first battle is fought again
+            string[] again = { "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 200",
+                "tap Globals/UI_Main/btnTrace", "wait 300", "show UI_Instance/contents/text", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 1000" };
+            string traced = run.Play(GameRun.Login("hunter", Then(Then(new[] { "wait 1000" }, again), again)));
             Assert.Contains("去击败野狼(1/3)", traced);
-            Assert.Equal(1, c.QuestKills[100002]);
-            Assert.Equal((int)SD.QuestState.QUEST_ACCEPT, c.Quests[100002]);
-
-            c.QuestKills[100002] = 2;
-            c.SceneID = 20010;
-            run.Play(GameRun.Login("hunter", "wait 1000"));
+            Assert.Contains("去击败野狼(2/3)", traced);
             Assert.Equal(3, c.QuestKills[100002]);
             Assert.Equal((int)SD.QuestState.QUEST_COMPLETE, c.Quests[100002]);
         }

@@ -41,7 +41,7 @@ public partial class World
 
     readonly Dictionary<string, Account> m_accounts = new Dictionary<string, Account>();
     readonly Dictionary<int, Character> m_characters = new Dictionary<int, Character>();
-    int m_nextUid = 1;
+    int m_nextUid = PlayerManager.PLAYER_MIN + 1;     // the ids the client knows as players' (their pets': the negative)
     int m_nextSession = 1;
 
     public int NewSessionID() { return m_nextSession++; }

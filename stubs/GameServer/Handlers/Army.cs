@@ -24,6 +24,7 @@ public partial class Army
 public partial class Character
 {
     public int ArmyID;
+    public string ArmyName = string.Empty;
     public ArmyTitle ArmyTitle;
     public int ArmyWeekPoint;
     public int ArmyTotalPoint;
@@ -84,6 +85,7 @@ public partial class World
         foreach (Army other in Armies) other.Applies.Remove(c.Uid);
         a.Members.Add(c.Uid);
         c.ArmyID = a.ID;
+        c.ArmyName = a.Name;
         c.ArmyTitle = title;
         c.ArmyWeekPoint = c.ArmyTotalPoint = 0;
     }
@@ -92,6 +94,7 @@ public partial class World
     {
         a.Members.Remove(c.Uid);
         c.ArmyID = 0;
+        c.ArmyName = string.Empty;
         c.ArmyTitle = ArmyTitle.MEMBER;
     }
 

@@ -196,15 +196,13 @@ public partial class GameServer
     public static Fighter PlayerFighter(Character c, BattleActor.BattleSide side)
     {
         int hp = 100 * c.Level;
-        return new Fighter
+        Fighter f = new Fighter
         {
             Id = c.Uid, Side = side, Pos = (int)BattlePos.MiddleFront, Hp = hp, MaxHp = hp, Atk = 20 + 10 * c.Level, Skill = c.Job,
-            Player = new ScenePlayerInfo
-            {
-                uid = c.Uid, name = c.Name, jobid = c.Job, lv = c.Level, maxHp = hp, pet = -1, titleID = -1, armyName = string.Empty,
-                scenePos = new ScenePosition { sceneID = c.SceneID, position = new Point { x = SceneManager.UNDEFINE_POSITION, y = SceneManager.UNDEFINE_POSITION } },
-            },
+            Player = SceneInfoOf(c),
         };
+        f.Player.scenePos.position = new Point { x = SceneManager.UNDEFINE_POSITION, y = SceneManager.UNDEFINE_POSITION };
+        return f;
     }
 
     public static List<int> StageBattles(int stage)
@@ -488,7 +486,7 @@ public partial class GameServer
         List<Fighter> fighters = new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT) };
         int[] jobs = { row.FL, row.FM, row.FR, row.BL, row.BM, row.BR };
         for (int i = 0; i < jobs.Length; i++)
-            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + i, jobs[i], i));
+            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + 1 + i, jobs[i], i));
         return Fight(ixtador.BattleRecord.BattleType.TOWER, fighters);
     }
 
@@ -1205,7 +1203,7 @@ public partial class GameServer
         }
         int[] jobs = { row.FL, row.FM, row.FR, row.BL, row.BM, row.BR };
         for (int i = 0; i < jobs.Length; i++)
-            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + i, jobs[i], i));
+            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + 1 + i, jobs[i], i));
         ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.TEAM_PVE, fighters);
         bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
         World.PveTeams.Remove(t);

@@ -126,11 +126,18 @@ public partial class GameServer
             jobid = c.Job,
             lv = c.Level,
             maxHp = 100 * c.Level,
-            armyName = string.Empty,
-            titleID = -1,
-            pet = -1,
+            armyName = c.ArmyName,
+            titleID = c.TitleID,
+            pet = BattlePetID(c),
             scenePos = new ScenePosition { sceneID = c.SceneID, position = c.Position },
         };
+    }
+
+    // The partner the character takes into battle (-1: none).
+    static int BattlePetID(Character c)
+    {
+        GrowthPet p = c.Pets.Values.FirstOrDefault(x => x.State == Pet.PetState.BATTLE);
+        return p == null ? -1 : p.Id;
     }
 
     // The character is in its scene: it is told who else is there, and they are told of it.

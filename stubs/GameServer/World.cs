@@ -33,7 +33,7 @@ public partial class World
     // Login answers (LoginReturn.errCode).
     public const int HAS_CHARACTER = 1;
     public const int NEW_ACCOUNT = 2;
-    public const int WRONG_PASSWORD = -3;
+    public const int WRONG_PASSWORD = (int)Enums.LoginErrorCode.USER_IS_FROZEN;   // the refusal the login page shows (also for no name)
 
     // Common errors (S2C_CommErrorReturn.errorCode).
     public const int NAME_TAKEN = -1201;
@@ -65,6 +65,11 @@ public partial class World
     public Account Login(string name, string password, out int errCode)
     {
         Account a;
+        if (string.IsNullOrEmpty(name))
+        {
+            errCode = WRONG_PASSWORD;
+            return null;
+        }
         if (!m_accounts.TryGetValue(name, out a))
         {
             a = new Account { Name = name, Password = password ?? string.Empty };

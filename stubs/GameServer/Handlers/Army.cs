@@ -63,6 +63,7 @@ public partial class World
     public const int ARMY_NOT_ALLOWED = -4103;
     public const int ARMY_FULL = -4104;
     public const int ARMY_NOT_FOUND = -4105;
+    public const int ARMY_BAD_NAME = -4106;
 
     public readonly List<Army> Armies = new List<Army>();
     int m_nextArmyID = 1;
@@ -311,7 +312,12 @@ public partial class GameServer
             ArmyError(s, World.ARMY_ALREADY_IN);
             return;
         }
-        if (string.IsNullOrEmpty(m.name) || World.Armies.Exists(a => a.Name == m.name))
+        if (string.IsNullOrEmpty(m.name))
+        {
+            ArmyError(s, World.ARMY_BAD_NAME);
+            return;
+        }
+        if (World.Armies.Exists(a => a.Name == m.name))
         {
             ArmyError(s, World.ARMY_NAME_TAKEN);
             return;

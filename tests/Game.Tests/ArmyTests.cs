@@ -80,7 +80,7 @@ public class ArmyTests
                 "wait 50",
                 "show m_messageBoxPrefab(Clone)")));
             Assert.Contains("无效的公会名", poor);
-            Assert.Contains("not enough money", poor);
+            Assert.Contains("银币不足", poor);
             Assert.Empty(run.Server.World.Armies);
 
             int err;
@@ -202,12 +202,17 @@ public class ArmyTests
                 MESSAGE_OK,
                 "wait 50",
                 "show m_qianDaoPrefab(Clone)/contents/day0",
-                "show Globals/UI_Main/characterInfo"));
+                "show Globals/UI_Main/characterInfo",
+                "tap Globals/UI_Main/dock/btnOpen",
+                "tap Globals/UI_Main/dock/buttons/BeiBao",
+                "wait 100",
+                "tap UI_BeiBao/m_bagPrefab(Clone)/tab0",
+                "show UI_BeiBao/m_bagPrefab(Clone)/gridlist"));
             Assert.Contains("btnSmall  [button]", signed);
             Assert.Contains("btnSmall  [button hidden", signed);
             Assert.Contains("textMoney  \"2000\"", signed);
             Character c = Named(run, "林风");
-            Assert.Equal(5, c.Granted[1001]);
+            Assert.Contains("count  \"5\"", signed);
             Assert.Equal(1, c.SignInDays);
         }
     }
@@ -261,7 +266,7 @@ public class ArmyTests
                 "tap UI_ZhaoCaiShenFu(Clone)/contents/btn",
                 "wait 100",
                 "show m_messageBoxPrefab(Clone)"));
-            Assert.Contains("not enough rmb", poor);
+            Assert.Contains("金币不足", poor);
             Assert.Equal(1000, Named(run, "林风").Money);
         }
     }
@@ -297,10 +302,10 @@ public class ArmyTests
             Assert.Contains("您成功的护送了商队,获得了", escorted);
             Assert.Contains("今日还可护送次数 3", escorted);
             Assert.Contains("冷却时间：9时59分", escorted);
-            Assert.Contains("not enough rmb", escorted);
+            Assert.Contains("金币不足", escorted);
             Assert.Equal(1100, c.Money);
             Assert.Equal(5, c.Rmb);
-            Assert.Single(c.Granted);
+            Assert.Single(c.Bag);
             Assert.True(c.GuardReadyTime > 0);
         }
     }

@@ -132,7 +132,7 @@ public class ItemsTests
             Assert.Contains("price  \"银币：4950\"", shown);
             Assert.Contains("did  \"已购买\"", shown);
             Assert.Contains("\"600\"", shown);
-            Assert.Contains("not enough money", shown);
+            Assert.Contains("银币不足", shown);
             Assert.Equal(1, Count(c, 2005));
             Assert.Equal(600, c.Money);
             Assert.Equal(0, c.Rmb);

@@ -30,9 +30,6 @@ public partial class Character
     public int ArmyTotalPoint;
     public int ArmyLoginTime;
 
-    // Items these jobs hand out (id -> count), for the bag.
-    public readonly Dictionary<int, int> Granted = new Dictionary<int, int>();
-
     // Daily counts (GetDailyInfo): used today and, from yesterday, left to get back, by daily type.
     public int DailyDay;
     public readonly Dictionary<int, int> DailyUsed = new Dictionary<int, int>();
@@ -41,13 +38,6 @@ public partial class Character
     // Registration sign-in (UI_QianDao): days signed in a row, and the day of the last.
     public int SignInDays;
     public int SignInDay = -1;
-
-    public void Grant(int itemID, int count)
-    {
-        int n;
-        Granted.TryGetValue(itemID, out n);
-        Granted[itemID] = n + count;
-    }
 }
 
 public partial class World
@@ -489,7 +479,7 @@ public partial class GameServer
             return;
         }
         a.Rewards[m.itemID] = count - 1;
-        p.Grant(m.itemID, 1);
+        Grant(p, m.itemID, 1);
         a.Logs.Insert(0, new ixtador.ArmyLog { uid = p.Uid, name = p.Name, logType = ixtador.ArmyLog.ArmyLogType.ALT_USE_INCENSE, num = m.itemID, time = Now() });
         S2C_ArmyReward rewards = new S2C_ArmyReward();
         foreach (KeyValuePair<int, int> r in a.Rewards)
@@ -733,10 +723,11 @@ public partial class GameServer
             c.Money += row.money;
             c.Rmb += row.rmb;
             c.Stamina += row.stamina;
-            if (row.item1 > 0) c.Grant(row.item1, row.item1Count);
-            if (row.item2 > 0) c.Grant(row.item2, row.item2Count);
-            if (row.item3 > 0) c.Grant(row.item3, row.item3Count);
+            if (row.item1 > 0) Grant(c, row.item1, row.item1Count);
+            if (row.item2 > 0) Grant(c, row.item2, row.item2Count);
+            if (row.item3 > 0) Grant(c, row.item3, row.item3Count);
         }
+        SendStamina(s);
         DailyReward(s, World.DAILY_SIGN_IN, day);
     }
 
@@ -972,7 +963,7 @@ public partial class GameServer
         int slot = c.GuardLockSlot >= 0 ? c.GuardLockSlot : ms_dailyRandom.Next(c.GuardItems.Count);
         S2C_GuardReturn ret = new S2C_GuardReturn { itemID = c.GuardItems[slot], itemCount = c.GuardCounts[slot], addMoney = money };
         c.Money += money;
-        c.Grant(ret.itemID, ret.itemCount);
+        Grant(c, ret.itemID, ret.itemCount);
         c.DailyUsed[World.DAILY_GUARD] = used + 1;
         c.GuardReadyTime = Now() + count.coolDown * 60;
         c.GuardMerchant = 1;

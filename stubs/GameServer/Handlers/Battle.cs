@@ -1517,9 +1517,7 @@ public partial class GameServer
             records.Add(r);
         }
         if (records.Count == 0 && w.Done < w.Battles.Count) return;
-        S2C_RefreshAttr power = new S2C_RefreshAttr();
-        power.refreshAttrs.Add(new RefreshAttr { attrName = 100, attrValue = c.Stamina * 1000 });
-        s.Send(Packet.PacketTypeS2C.GS2C_REFRESH_ATTR, power);
+        SendStamina(s);
         SendSweep(s, records);
         if (w.Done >= w.Battles.Count) c.Sweep = null;
     }

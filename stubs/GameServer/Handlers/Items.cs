@@ -198,6 +198,14 @@ public partial class GameServer
         return changed;
     }
 
+    // Items a job hands out: into the bag (nothing when it has no room), and the bag's change to the character's client if online.
+    void Grant(Character c, int itemID, int count)
+    {
+        List<Item> given = GiveItem(c, itemID, count);
+        Session s = SessionOf(c);
+        if (given != null && s != null) SendBought(s, given);
+    }
+
     // Takes count of an item from the bag, from the first slots that hold it. The slots changed.
     static List<Item> TakeItem(Character c, int itemID, int count)
     {

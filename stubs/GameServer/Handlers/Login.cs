@@ -71,6 +71,13 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_LOGIN_END, new S2C_LoginEnd());
     }
 
+    void SendStamina(Session s)
+    {
+        S2C_RefreshAttr power = new S2C_RefreshAttr();
+        power.refreshAttrs.Add(new RefreshAttr { attrName = 100, attrValue = s.Character.Stamina * 1000 });
+        s.Send(Packet.PacketTypeS2C.GS2C_REFRESH_ATTR, power);
+    }
+
     void SendWallet(Session s)
     {
         Character c = s.Character;

@@ -475,11 +475,16 @@ public class GrowthTests
     }
 
     [Fact]
-    public void ATitleWonIsWornFromThePlayerInfoPanel()
+    public void ATitleWonByFinishingTheFirstQuestIsWornFromThePlayerInfoPanel()
     {
         using (GameRun run = new GameRun())
         {
-            string shown = Play(run, c => { c.Unlocks.Add((int)Enums.UILockType.UNLOCK_TITLE); c.Titles[1] = 0; }, OpenPanel, new[]
+            // the first quest's stage won (its battles are not yet played from the host); the quest is handed in by play
+            const string Talk = "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn";
+            string shown = Play(run, c => c.Quests[100001] = (int)SD.QuestState.QUEST_COMPLETE, new[]
+            {
+                "wait 50", "tap Globals/UI_Main/btnTrace", "wait 300", Talk, Talk, Talk, "wait 100",
+            }, OpenPanel, new[]
             {
                 "tap " + Panel + "m_tabPrefabs0(Clone)/m_playerInfoPrefab(Clone)/TitleBtn",
                 "wait 80",

@@ -908,6 +908,24 @@ public partial class GameServer
         return info;
     }
 
+    // Play towards the titles (TitleConfig.var: 0 a quest finished, else the monster beaten): a title is won at its
+    // achieveCount, for its validMinute (0: for good), and the client told.
+    void CountTitles(Session s, int var, int count)
+    {
+        Character c = s.Character;
+        int had;
+        c.TitleCounts.TryGetValue(var, out had);
+        c.TitleCounts[var] = had + count;
+        S2C_NewTitleInfo won = new S2C_NewTitleInfo();
+        foreach (TitleConfig row in Rows<TitleConfig>("TitleConfig"))
+        {
+            if (row.var != var || c.Titles.ContainsKey(row.id) || had + count < row.achieveCount) continue;
+            c.Titles[row.id] = row.validMinute == 0 ? 0 : Now() + row.validMinute * 60;
+            won.titleIDs.Add(row.id);
+        }
+        if (won.titleIDs.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_NEW_TITLE_INFO, won);
+    }
+
     void SetTitle(Session s, C2S_SetTitleInfo m)
     {
         Character c = s.Character;

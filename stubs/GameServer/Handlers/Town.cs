@@ -324,6 +324,7 @@ public partial class GameServer
         c.Quests.Remove(q.id);
         c.QuestKills.Remove(q.id);
         c.DoneQuests.Add(q.id);
+        CountTitles(s, 0, 1);
         Unlock(s, l => l.finishQuestID == q.id);
         c.Money += q.rewardMoney;
         S2C_QuestReward reward = new S2C_QuestReward { reward = new BattleReward() };
@@ -361,10 +362,11 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
     }
 
-    // Monsters beaten count for the kill quests taken; one that reaches its number is complete.
+    // Monsters beaten count for the titles and the kill quests taken; a quest that reaches its number is complete.
     void CountKills(Session s, List<Fighter> monsters)
     {
         Character c = s.Character;
+        foreach (IGrouping<int, Fighter> kind in monsters.GroupBy(f => f.MonsterJob)) CountTitles(s, kind.Key, kind.Count());
         S2C_QuestList list = new S2C_QuestList();
         foreach (int id in c.Quests.Keys.ToList())
         {

@@ -1,3 +1,4 @@
+using ixtador;
 using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
@@ -65,6 +66,25 @@ public class SocialTests
             Assert.Contains("info  \"欢迎来到刀塔幻想，林风。\"", output);
             Assert.DoesNotContain("m_mailBtnPrefab", output.Substring(output.LastIndexOf("m_mailBox")));
             Assert.Empty(run.Server.World.FindCharacter("林风").Mailbox);
+        }
+    }
+
+    [Fact]
+    public async Task AMailToAPlayerInTheGameIsThereAfterARelogin()
+    {
+        using (GameRun run = new GameRun())
+        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "小明"))
+        {
+            Character alice = Make(run, "alice", "林风");
+            Task<string> online = Task.Run(() => run.Play(GameRun.Login("alice", "wait 300", "show Globals/UI_Main/m_mailBox")));
+            bob.Wait<S2C_EnterSceneInfo>(Packet.PacketTypeS2C.GS2C_ENTER_SCENE, m => m.player.uid == alice.Uid);
+            bob.Send(Packet.PacketTypeC2S.C2GS_GIVE_DIAMOND, new C2S_GiveDiamond { targetUid = alice.Uid, type = 1 });
+            Assert.Contains("m_mailBtnPrefab(Clone)  [button]", await online);
+
+            string again = run.Play(GameRun.Login("alice", "tap Globals/UI_Main/m_mailBox/m_mailBtnPrefab(Clone)", "wait 5", "show " + MSGBOX));
+            Assert.Contains("info  \"刚才小明送给你1朵鲜花，获得荣誉200，声望10\"", again);
+            Assert.Equal(200, alice.Honor);
+            Assert.Equal(10, alice.Fame);
         }
     }
 

@@ -44,6 +44,28 @@ public class TownTests
     }
 
     [Fact]
+    public void AnotherPlayersWalkAndExitAreFollowedOnScreen()
+    {
+        using (GameRun run = new GameRun())
+        {
+            System.Threading.Tasks.Task<string> alice = System.Threading.Tasks.Task.Run(() => run.Play(GameRun.ToTown("alice", "林风",
+                "wait 300", "show 3DUIParent", TRACE, "wait 400", "show 3DUIParent")));
+            while (run.Server.World.FindCharacter("林风") == null) System.Threading.Thread.Sleep(50);
+            System.Threading.Thread.Sleep(1000);
+            using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
+            {
+                bob.Send(Packet.PacketTypeC2S.C2GS_MOVE, new C2S_Walk { point = new Point { x = 10, y = 10 } });
+                // alice walks to the quest's NPC once she has seen bob
+                bob.Wait<S2C_Walk>(Packet.PacketTypeS2C.GS2C_MOVE, m => m.uid == Find(run, "林风").Uid);
+            }
+            string seen = alice.Result;
+            Assert.True(Find(run, "Bob").Uid > PlayerManager.PLAYER_MIN);
+            Assert.Contains("\"Bob\"", seen.Substring(0, seen.LastIndexOf("3DUIParent")));
+            Assert.DoesNotContain("\"Bob\"", seen.Substring(seen.LastIndexOf("3DUIParent")));
+        }
+    }
+
+    [Fact]
     public void ANpcGivesAQuestAndRewardsItWhenDone()
     {
         using (GameRun run = new GameRun())

@@ -8,7 +8,7 @@ using ixtador;
 public partial class Character
 {
     public readonly Dictionary<int, int> Settings = new Dictionary<int, int>();
-    public readonly List<Message> Mailbox = new List<Message>();        // mails not yet delivered
+    public readonly List<Message> Mailbox = new List<Message>();        // mails not yet delivered at a login
     public readonly List<int> Follows = new List<int>();
     public readonly List<int> Blocked = new List<int>();
     public readonly List<int> Recent = new List<int>();
@@ -72,6 +72,8 @@ public partial class GameServer
     // Flower kinds 1..3 (C2S_GiveDiamond.type): flowers given, cost in rmb (kind 1 is free).
     static readonly int[] FLOWER_COUNT = { 1, 9, 99 };
     static readonly int[] FLOWER_COST = { 0, 9, 99 };
+    static readonly int[] FLOWER_FAME = { 10, 100, 500 };       // what the receiver gets (SendFlowerUI)
+    static readonly int[] FLOWER_HONOR = { 200, 500, 1500 };
     const int BROADCAST_DURATION = 300;
     const int BROADCAST_REPEAT = 60;
 
@@ -110,7 +112,7 @@ public partial class GameServer
         if (!c.Welcomed)
         {
             c.Welcomed = true;
-            SendMail(c, Mail(World.MAIL_TEXT, 119, "欢迎来到刀塔幻想，" + c.Name));
+            c.Mailbox.Add(Mail(World.MAIL_TEXT, 119, "欢迎来到刀塔幻想，" + c.Name));
             Broadcast("&" + World.BROADCAST_WELCOME + "$" + c.Name + "$$");
         }
         if (c.Mailbox.Count > 0)
@@ -148,15 +150,13 @@ public partial class GameServer
         return m;
     }
 
-    // A mail goes to the character now if it is in the game, else waits in its mailbox.
+    // A mail waits in the character's mailbox for its next login (the client never says a mail was read), and goes to it
+    // now too if it is in the game.
     void SendMail(Character to, Message mail)
     {
+        to.Mailbox.Add(mail);
         Session o = SessionOf(to);
-        if (o == null)
-        {
-            to.Mailbox.Add(mail);
-            return;
-        }
+        if (o == null) return;
         S2C_Mail mails = new S2C_Mail();
         mails.messages.Add(mail);
         o.Send(Packet.PacketTypeS2C.GS2C_MAIL, mails);
@@ -304,8 +304,11 @@ public partial class GameServer
         c.FlowersGiven++;
         int count = FLOWER_COUNT[m.type - 1];
         t.FlowerTotal += count;
+        t.Honor += FLOWER_HONOR[m.type - 1];
+        t.Fame += FLOWER_FAME[m.type - 1];
         t.FlowersGot.Insert(0, new DiamondSendInfo { name = c.Name, num = count, time = Now() });
-        SendMail(t, Mail(World.MAIL_FLOWER, 109, c.Name, 110, count));
+        SendMail(t, Mail(World.MAIL_FLOWER, 109, c.Name, 110, count, 121, FLOWER_HONOR[m.type - 1], 104, FLOWER_FAME[m.type - 1]));
+        if (SessionOf(t) != null) SendWallet(SessionOf(t));
         SendWallet(s);
         SendFlowersLeft(s);
         s.Send(Packet.PacketTypeS2C.GS2C_SOCIAL_RETURN, new S2C_SocialReturn { errcode = 0, type = (int)SocialType.PeopleReqFlower, people = Socialist(t) });

@@ -254,7 +254,7 @@ public class ArmyTests
     }
 
     [Fact]
-    public void TheMoneyTreeWantsGold()
+    public void TheMoneyTreeWantsGoldAndCanBeShakenAgainAfterARefusal()
     {
         using (GameRun run = new GameRun())
         {
@@ -265,8 +265,12 @@ public class ArmyTests
                 "wait 20",
                 "tap UI_ZhaoCaiShenFu(Clone)/contents/btn",
                 "wait 100",
-                "show m_messageBoxPrefab(Clone)"));
+                "show m_messageBoxPrefab(Clone)",
+                MESSAGE_OK,
+                "wait 50",
+                "show UI_ZhaoCaiShenFu(Clone)/contents"));
             Assert.Contains("金币不足", poor);
+            Assert.Contains("btn  [button]", poor);
             Assert.Equal(1000, Named(run, "林风").Money);
         }
     }

@@ -625,31 +625,32 @@ public partial class GameServer
     {
         Character c = s.Character;
         NewDay(c);
-        if (m.dailyType == World.DAILY_SIGN_IN ? c.SignInDay == World.Today() : DailyLeft(c, m.dailyType) <= 0)
-        {
-            DailyError(s, World.DAILY_USED_UP);
-            return;
-        }
-        switch (m.dailyType)
+        // the day's count comes after a refusal too: the pages wait for it
+        bool done = !(m.dailyType == World.DAILY_SIGN_IN ? c.SignInDay == World.Today() : DailyLeft(c, m.dailyType) <= 0);
+        if (!done) DailyError(s, World.DAILY_USED_UP);
+        else switch (m.dailyType)
         {
             case World.DAILY_LOGIN_REWARD:
                 LoginReward(s);
                 break;
             case World.DAILY_MONEY_TREE:
-                if (!MoneyTree(s)) return;
+                done = MoneyTree(s);
                 break;
             case World.DAILY_SIGN_IN:
                 SignIn(s);
                 break;
             case World.DAILY_LOTTERY:
-                if (!Lottery(s)) return;
+                done = Lottery(s);
                 break;
             default:
                 DailyError(s, World.DAILY_USED_UP);
                 return;
         }
-        c.DailyUsed[m.dailyType] = DailyUsed(c, m.dailyType) + 1;
-        SendWallet(s);
+        if (done)
+        {
+            c.DailyUsed[m.dailyType] = DailyUsed(c, m.dailyType) + 1;
+            SendWallet(s);
+        }
         SendDaily(s, false, m.dailyType);
     }
 

@@ -22,11 +22,8 @@ public partial class Character
 
 public partial class World
 {
-    // Activation codes: each gives its rewards once.
-    public Dictionary<string, List<Reward>> Tickets = new Dictionary<string, List<Reward>>
-    {
-        { "DTHX2013", new List<Reward> { new Reward { type = Reward.RewardType.MONEY, count = 5000 }, new Reward { type = Reward.RewardType.ITEM, id = 1001, count = 5 } } },
-    };
+    // Activation codes: each gives its rewards once. The world starts with none.
+    public Dictionary<string, List<Reward>> Tickets = new Dictionary<string, List<Reward>>();
     public HashSet<string> UsedTickets = new HashSet<string>();
     public List<SecretBuyData> SecretBuys = new List<SecretBuyData>();  // the latest secret shop purchases, newest first
     public List<DiscountTime> DiscountTimes = new List<DiscountTime>(); // when discounts are held

@@ -990,7 +990,7 @@ public partial class GameServer
     void SetCostume(Session s, int costumeID, bool random)
     {
         Character c = s.Character;
-        int level = Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Find(v => v.level == 0).costumeLevel;
+        int level = Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Find(v => v.level == VipLevel(c)).costumeLevel;
         List<CostumeConfig> costumes = Rows<CostumeConfig>("CostumeConfig").FindAll(r => r.level <= level);
         CostumeConfig row = random ? (costumes.Count > 0 ? costumes[ms_random.Next(costumes.Count)] : null) : costumes.Find(r => r.id == costumeID);
         if (!c.Dancing || row == null)

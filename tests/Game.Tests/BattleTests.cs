@@ -219,13 +219,16 @@ public class BattleTests
                 "show " + DUEL + "/m_rankT", "tap " + DUEL + "/m_rivalPrefab(Clone)/m_btn", "wait 800", "show m_pvpWinPrefab(Clone)",
                 "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show " + DUEL,
                 "tap UI_Duel(Clone)/m_rbt1", "wait 20", "tap UI_Duel(Clone)/m_duelUpPrefab(Clone)/m_upBtn", "wait 20",
-                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50", "tap UI_Duel(Clone)/m_rbt0", "wait 20", "show " + DUEL + "/m_sceneNameT")));
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50", "tap UI_Duel(Clone)/m_rbt0", "wait 20", "show " + DUEL + "/m_sceneNameT",
+                "show " + DUEL + "/m_rivalPrefab(Clone)")));
             Assert.Contains("\"排名：青铜论武场2名\"", duel);
             Assert.Contains("战斗胜利！\n获得1000银币,10荣誉", duel);
             Assert.Contains("\"排名：青铜论武场1名\"", duel);
             Assert.Contains("\"可进阶至白银论武场\"", duel);
             Assert.Contains("当前剩余可角斗次数：4", duel);
             Assert.Contains("m_sceneNameT  \"白银论武场\"", duel);
+            // alone in the new grade: the old grade's rival is no longer offered
+            Assert.DoesNotContain("对手", duel.Substring(duel.LastIndexOf("m_sceneNameT")));
             Assert.Equal(2, c.DuelGrade);
             Assert.Equal(2000, c.Money);
             Assert.Equal(10, c.Honor);

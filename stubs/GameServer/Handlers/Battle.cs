@@ -627,6 +627,7 @@ public partial class GameServer
         c.PvpCoolEnd = DateTime.UtcNow.AddSeconds(World.PVP_COOLDOWN);
         Fighter defender = PlayerFighter(o, BattleActor.BattleSide.RIGHT);
         ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.PVP, new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT), defender });
+        InBattle(c, rec);
         bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
         if (win && m.rank < rank)
         {
@@ -771,6 +772,8 @@ public partial class GameServer
             currentGradePlayer = DuelPlayer(c, ladder[0]), lowGradePlayer = DuelPlayer(c, lower.Count > 0 ? lower[0] : null),
         };
         foreach (int uid in c.DuelRivals) info.players.Add(DuelPlayer(c, World.CharacterOf(uid)));
+        // alone in the grade: the client reads one at least (DuelInfo.Parse keeps the last list, or none, for an empty one)
+        if (info.players.Count == 0) info.players.Add(info.currentGradePlayer);
         s.Send(Packet.PacketTypeS2C.GS2C_DUAL_INFO, info);
     }
 
@@ -808,6 +811,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.DUAL, new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT), PlayerFighter(o, BattleActor.BattleSide.RIGHT) });
+        InBattle(c, rec);
         bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
         c.DuelElo = Math.Max(0, c.DuelElo + (win ? World.DUEL_WIN_POINTS : -World.DUEL_LOSE_POINTS));
         S2C_DualBattleRecord reply = new S2C_DualBattleRecord { record = rec };
@@ -1590,6 +1594,13 @@ public partial class GameServer
             c.Resting = false;
             s.Send(Packet.PacketTypeS2C.GS2C_REST_SERVER_STOP, new S2C_BlankInfo());
         }
+    }
+
+    // A battle the player's client plays from the town: not idle in town (no rest) until it is over.
+    void InBattle(Character c, ixtador.BattleRecord rec)
+    {
+        StopRest(c);
+        c.StillSince = c.StillSince.AddMilliseconds(rec.events.Count == 0 ? 0 : rec.events[rec.events.Count - 1].time);
     }
 
     // The player moved or closed the rest: it stands still from now.

@@ -24,7 +24,8 @@ public partial class Character
 
 public partial class World
 {
-    // The town buffs the game runs now (events: richer rewards, a bounty on a monster), for every player.
+    // The town buffs the game runs now (events: richer rewards, a bounty on a monster), for every player. Nothing in the
+    // client or its tables starts one (no request, no schedule): none unless put here by a call of the server's keeper.
     public readonly List<TownBuffOn> TownBuffs = new List<TownBuffOn>();
 }
 

@@ -221,7 +221,7 @@ public partial class GameServer
 
     Socialist Socialist(Character t)
     {
-        return new Socialist { uid = t.Uid, name = t.Name, job = t.Job, armyName = string.Empty, isOnline = SessionOf(t) != null };
+        return new Socialist { uid = t.Uid, name = t.Name, job = t.Job, armyName = t.ArmyName, isOnline = SessionOf(t) != null };
     }
 
     void SendSocialInfo(Session s)

@@ -44,7 +44,7 @@ public partial class World
     // Login answers (LoginReturn.errCode).
     public const int HAS_CHARACTER = 1;
     public const int NEW_ACCOUNT = 2;
-    public const int WRONG_PASSWORD = -3;
+    public const int WRONG_PASSWORD = (int)Enums.LoginErrorCode.USER_IS_FROZEN;   // the refusal the login page shows (also for no name)
 
     // Common errors (S2C_CommErrorReturn.errorCode).
     public const int NAME_TAKEN = -1201;
@@ -52,7 +52,7 @@ public partial class World
 
     readonly Dictionary<string, Account> m_accounts = new Dictionary<string, Account>();
     readonly Dictionary<int, Character> m_characters = new Dictionary<int, Character>();
-    int m_nextUid = 1;
+    int m_nextUid = PlayerManager.PLAYER_MIN + 1;     // the ids the client knows as players' (their pets': the negative)
     int m_nextSession = 1;
 
     public int NewSessionID() { return m_nextSession++; }
@@ -76,6 +76,11 @@ public partial class World
     public Account Login(string name, string password, out int errCode)
     {
         Account a;
+        if (string.IsNullOrEmpty(name))
+        {
+            errCode = WRONG_PASSWORD;
+            return null;
+        }
         if (!m_accounts.TryGetValue(name, out a))
         {
             a = new Account { Name = name, Password = password ?? string.Empty };

@@ -132,7 +132,7 @@ public class ItemsTests
             Assert.Contains("price  \"银币：4950\"", shown);
             Assert.Contains("did  \"已购买\"", shown);
             Assert.Contains("\"600\"", shown);
-            Assert.Contains("not enough money", shown);
+            Assert.Contains("银币不足", shown);
             Assert.Equal(1, Count(c, 2005));
             Assert.Equal(600, c.Money);
             Assert.Equal(0, c.Rmb);
@@ -226,12 +226,13 @@ public class ItemsTests
         }
     }
 
-    // The village chief's "兑换礼券": the world's code gives its reward once; typed again it is refused.
+    // The village chief's "兑换礼券": a code the world holds (put there by the test) gives its reward once; typed again it is refused.
     [Fact]
     public void AnActivationCodeTypedAtTheVillageChiefGivesItsRewardOnce()
     {
         using (GameRun run = new GameRun())
         {
+            run.Server.World.Tickets["DTHX2013"] = new List<Reward> { new Reward { type = Reward.RewardType.MONEY, count = 5000 }, new Reward { type = Reward.RewardType.ITEM, id = 1001, count = 5 } };
             string[] code = { "tap Globals/UI_Main/btnTrace", "wait 300", "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)#2/btn", "wait 50",
                 "type m_activationCodePrefab(Clone)/contents/inputFrame/textField DTHX2013", "tap m_activationCodePrefab(Clone)/contents/btnOk", "wait 100" };
             string shown = run.Play(GameRun.ToTown("alice", "林风", code.Concat(code).Concat(new[] { "show Globals/UI_Main/characterInfo", "show" }).ToArray()));

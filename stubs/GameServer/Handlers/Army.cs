@@ -24,13 +24,11 @@ public partial class Army
 public partial class Character
 {
     public int ArmyID;
+    public string ArmyName = string.Empty;
     public ArmyTitle ArmyTitle;
     public int ArmyWeekPoint;
     public int ArmyTotalPoint;
     public int ArmyLoginTime;
-
-    // Items these jobs hand out (id -> count), for the bag.
-    public readonly Dictionary<int, int> Granted = new Dictionary<int, int>();
 
     // Daily counts (GetDailyInfo): used today and, from yesterday, left to get back, by daily type.
     public int DailyDay;
@@ -40,13 +38,6 @@ public partial class Character
     // Registration sign-in (UI_QianDao): days signed in a row, and the day of the last.
     public int SignInDays;
     public int SignInDay = -1;
-
-    public void Grant(int itemID, int count)
-    {
-        int n;
-        Granted.TryGetValue(itemID, out n);
-        Granted[itemID] = n + count;
-    }
 }
 
 public partial class World
@@ -62,6 +53,7 @@ public partial class World
     public const int ARMY_NOT_ALLOWED = -4103;
     public const int ARMY_FULL = -4104;
     public const int ARMY_NOT_FOUND = -4105;
+    public const int ARMY_BAD_NAME = -4106;
 
     public readonly List<Army> Armies = new List<Army>();
     int m_nextArmyID = 1;
@@ -84,6 +76,7 @@ public partial class World
         foreach (Army other in Armies) other.Applies.Remove(c.Uid);
         a.Members.Add(c.Uid);
         c.ArmyID = a.ID;
+        c.ArmyName = a.Name;
         c.ArmyTitle = title;
         c.ArmyWeekPoint = c.ArmyTotalPoint = 0;
     }
@@ -92,6 +85,7 @@ public partial class World
     {
         a.Members.Remove(c.Uid);
         c.ArmyID = 0;
+        c.ArmyName = string.Empty;
         c.ArmyTitle = ArmyTitle.MEMBER;
     }
 
@@ -308,7 +302,12 @@ public partial class GameServer
             ArmyError(s, World.ARMY_ALREADY_IN);
             return;
         }
-        if (string.IsNullOrEmpty(m.name) || World.Armies.Exists(a => a.Name == m.name))
+        if (string.IsNullOrEmpty(m.name))
+        {
+            ArmyError(s, World.ARMY_BAD_NAME);
+            return;
+        }
+        if (World.Armies.Exists(a => a.Name == m.name))
         {
             ArmyError(s, World.ARMY_NAME_TAKEN);
             return;
@@ -474,7 +473,7 @@ public partial class GameServer
             return;
         }
         a.Rewards[m.itemID] = count - 1;
-        p.Grant(m.itemID, 1);
+        Grant(p, m.itemID, 1);
         a.Logs.Insert(0, new ixtador.ArmyLog { uid = p.Uid, name = p.Name, logType = ixtador.ArmyLog.ArmyLogType.ALT_USE_INCENSE, num = m.itemID, time = Now() });
         S2C_ArmyReward rewards = new S2C_ArmyReward();
         foreach (KeyValuePair<int, int> r in a.Rewards)
@@ -620,31 +619,32 @@ public partial class GameServer
     {
         Character c = s.Character;
         NewDay(c);
-        if (m.dailyType == World.DAILY_SIGN_IN ? c.SignInDay == World.Today() : DailyLeft(c, m.dailyType) <= 0)
-        {
-            DailyError(s, World.DAILY_USED_UP);
-            return;
-        }
-        switch (m.dailyType)
+        // the day's count comes after a refusal too: the pages wait for it
+        bool done = !(m.dailyType == World.DAILY_SIGN_IN ? c.SignInDay == World.Today() : DailyLeft(c, m.dailyType) <= 0);
+        if (!done) DailyError(s, World.DAILY_USED_UP);
+        else switch (m.dailyType)
         {
             case World.DAILY_LOGIN_REWARD:
                 LoginReward(s);
                 break;
             case World.DAILY_MONEY_TREE:
-                if (!MoneyTree(s)) return;
+                done = MoneyTree(s);
                 break;
             case World.DAILY_SIGN_IN:
                 SignIn(s);
                 break;
             case World.DAILY_LOTTERY:
-                if (!Lottery(s)) return;
+                done = Lottery(s);
                 break;
             default:
                 DailyError(s, World.DAILY_USED_UP);
                 return;
         }
-        c.DailyUsed[m.dailyType] = DailyUsed(c, m.dailyType) + 1;
-        SendWallet(s);
+        if (done)
+        {
+            c.DailyUsed[m.dailyType] = DailyUsed(c, m.dailyType) + 1;
+            SendWallet(s);
+        }
         SendDaily(s, false, m.dailyType);
     }
 
@@ -708,10 +708,11 @@ public partial class GameServer
             c.Money += row.money;
             c.Rmb += row.rmb;
             c.Stamina += row.stamina;
-            if (row.item1 > 0) c.Grant(row.item1, row.item1Count);
-            if (row.item2 > 0) c.Grant(row.item2, row.item2Count);
-            if (row.item3 > 0) c.Grant(row.item3, row.item3Count);
+            if (row.item1 > 0) Grant(c, row.item1, row.item1Count);
+            if (row.item2 > 0) Grant(c, row.item2, row.item2Count);
+            if (row.item3 > 0) Grant(c, row.item3, row.item3Count);
         }
+        SendStamina(s);
         DailyReward(s, World.DAILY_SIGN_IN, day);
     }
 
@@ -929,7 +930,7 @@ public partial class GameServer
         int slot = c.GuardLockSlot >= 0 ? c.GuardLockSlot : ms_dailyRandom.Next(c.GuardItems.Count);
         S2C_GuardReturn ret = new S2C_GuardReturn { itemID = c.GuardItems[slot], itemCount = c.GuardCounts[slot], addMoney = money };
         c.Money += money;
-        c.Grant(ret.itemID, ret.itemCount);
+        Grant(c, ret.itemID, ret.itemCount);
         c.DailyUsed[World.DAILY_GUARD] = used + 1;
         c.GuardReadyTime = Now() + count.coolDown * 60;
         c.GuardMerchant = 1;

@@ -194,15 +194,13 @@ public partial class GameServer
     public static Fighter PlayerFighter(Character c, BattleActor.BattleSide side)
     {
         int hp = 100 * c.Level;
-        return new Fighter
+        Fighter f = new Fighter
         {
             Id = c.Uid, Side = side, Pos = (int)BattlePos.MiddleFront, Hp = hp, MaxHp = hp, Atk = 20 + 10 * c.Level, Skill = c.Job,
-            Player = new ScenePlayerInfo
-            {
-                uid = c.Uid, name = c.Name, jobid = c.Job, lv = c.Level, maxHp = hp, pet = -1, titleID = -1, armyName = string.Empty,
-                scenePos = new ScenePosition { sceneID = c.SceneID, position = new Point { x = SceneManager.UNDEFINE_POSITION, y = SceneManager.UNDEFINE_POSITION } },
-            },
+            Player = SceneInfoOf(c),
         };
+        f.Player.scenePos.position = new Point { x = SceneManager.UNDEFINE_POSITION, y = SceneManager.UNDEFINE_POSITION };
+        return f;
     }
 
     public static List<int> StageBattles(int stage)
@@ -483,7 +481,7 @@ public partial class GameServer
         List<Fighter> fighters = new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT) };
         int[] jobs = { row.FL, row.FM, row.FR, row.BL, row.BM, row.BR };
         for (int i = 0; i < jobs.Length; i++)
-            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + i, jobs[i], i));
+            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + 1 + i, jobs[i], i));
         return Fight(ixtador.BattleRecord.BattleType.TOWER, fighters);
     }
 
@@ -622,6 +620,7 @@ public partial class GameServer
         c.PvpCoolEnd = DateTime.UtcNow.AddSeconds(World.PVP_COOLDOWN);
         Fighter defender = PlayerFighter(o, BattleActor.BattleSide.RIGHT);
         ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.PVP, new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT), defender });
+        InBattle(c, rec);
         bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
         if (win && m.rank < rank)
         {
@@ -765,6 +764,8 @@ public partial class GameServer
             currentGradePlayer = DuelPlayer(c, ladder[0]), lowGradePlayer = DuelPlayer(c, lower.Count > 0 ? lower[0] : null),
         };
         foreach (int uid in c.DuelRivals) info.players.Add(DuelPlayer(c, World.CharacterOf(uid)));
+        // alone in the grade: the client reads one at least (DuelInfo.Parse keeps the last list, or none, for an empty one)
+        if (info.players.Count == 0) info.players.Add(info.currentGradePlayer);
         s.Send(Packet.PacketTypeS2C.GS2C_DUAL_INFO, info);
     }
 
@@ -801,6 +802,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.DUAL, new List<Fighter> { PlayerFighter(c, BattleActor.BattleSide.LEFT), PlayerFighter(o, BattleActor.BattleSide.RIGHT) });
+        InBattle(c, rec);
         bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
         c.DuelElo = Math.Max(0, c.DuelElo + (win ? World.DUEL_WIN_POINTS : -World.DUEL_LOSE_POINTS));
         S2C_DualBattleRecord reply = new S2C_DualBattleRecord { record = rec };
@@ -1191,7 +1193,7 @@ public partial class GameServer
         }
         int[] jobs = { row.FL, row.FM, row.FR, row.BL, row.BM, row.BR };
         for (int i = 0; i < jobs.Length; i++)
-            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + i, jobs[i], i));
+            if (jobs[i] > 0) fighters.Add(MonsterFighter(MONSTER_ID_BASE + 1 + i, jobs[i], i));
         ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.TEAM_PVE, fighters);
         bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
         World.PveTeams.Remove(t);
@@ -1503,9 +1505,7 @@ public partial class GameServer
             records.Add(r);
         }
         if (records.Count == 0 && w.Done < w.Battles.Count) return;
-        S2C_RefreshAttr power = new S2C_RefreshAttr();
-        power.refreshAttrs.Add(new RefreshAttr { attrName = 100, attrValue = c.Stamina * 1000 });
-        s.Send(Packet.PacketTypeS2C.GS2C_REFRESH_ATTR, power);
+        SendStamina(s);
         SendSweep(s, records);
         if (w.Done >= w.Battles.Count) c.Sweep = null;
     }
@@ -1577,6 +1577,13 @@ public partial class GameServer
             c.Resting = false;
             s.Send(Packet.PacketTypeS2C.GS2C_REST_SERVER_STOP, new S2C_BlankInfo());
         }
+    }
+
+    // A battle the player's client plays from the town: not idle in town (no rest) until it is over.
+    void InBattle(Character c, ixtador.BattleRecord rec)
+    {
+        StopRest(c);
+        c.StillSince = c.StillSince.AddMilliseconds(rec.events.Count == 0 ? 0 : rec.events[rec.events.Count - 1].time);
     }
 
     // The player moved or closed the rest: it stands still from now.

@@ -56,8 +56,9 @@ public partial class GameServer
             exp = c.Exp,
             hp = 100 * c.Level,
             stamina = c.Stamina,
-            titleID = -1,
-            pet = -1,
+            titleID = c.TitleID,
+            cg_id = c.CGID,
+            pet = BattlePetID(c),
             masterRecordUrl = m_settings.Address,
             masterRecordPort = HttpPort.ToString(),
             rmbToGold = TopUpOffers(c),
@@ -68,6 +69,13 @@ public partial class GameServer
         SendWallet(s);
         foreach (Action<Session> push in m_enterGame) push(s);
         s.Send(Packet.PacketTypeS2C.GS2C_LOGIN_END, new S2C_LoginEnd());
+    }
+
+    void SendStamina(Session s)
+    {
+        S2C_RefreshAttr power = new S2C_RefreshAttr();
+        power.refreshAttrs.Add(new RefreshAttr { attrName = 100, attrValue = s.Character.Stamina * 1000 });
+        s.Send(Packet.PacketTypeS2C.GS2C_REFRESH_ATTR, power);
     }
 
     void SendWallet(Session s)

@@ -24,7 +24,8 @@ public partial class Character
 
 public partial class World
 {
-    // The town buffs the game runs now (events: richer rewards, a bounty on a monster), for every player.
+    // The town buffs the game runs now (events: richer rewards, a bounty on a monster), for every player. Nothing in the
+    // client or its tables starts one (no request, no schedule): none unless put here by a call of the server's keeper.
     public readonly List<TownBuffOn> TownBuffs = new List<TownBuffOn>();
 }
 
@@ -126,11 +127,18 @@ public partial class GameServer
             jobid = c.Job,
             lv = c.Level,
             maxHp = 100 * c.Level,
-            armyName = string.Empty,
-            titleID = -1,
-            pet = -1,
+            armyName = c.ArmyName,
+            titleID = c.TitleID,
+            pet = BattlePetID(c),
             scenePos = new ScenePosition { sceneID = c.SceneID, position = c.Position },
         };
+    }
+
+    // The partner the character takes into battle (-1: none).
+    static int BattlePetID(Character c)
+    {
+        GrowthPet p = c.Pets.Values.FirstOrDefault(x => x.State == Pet.PetState.BATTLE);
+        return p == null ? -1 : p.Id;
     }
 
     // The character is in its scene: it is told who else is there, and they are told of it.
@@ -317,6 +325,7 @@ public partial class GameServer
         c.Quests.Remove(q.id);
         c.QuestKills.Remove(q.id);
         c.DoneQuests.Add(q.id);
+        CountTitles(s, 0, 1);
         Unlock(s, l => l.finishQuestID == q.id);
         c.Money += q.rewardMoney;
         S2C_QuestReward reward = new S2C_QuestReward { reward = new BattleReward() };
@@ -354,10 +363,11 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
     }
 
-    // Monsters beaten count for the kill quests taken; one that reaches its number is complete.
+    // Monsters beaten count for the titles and the kill quests taken; a quest that reaches its number is complete.
     void CountKills(Session s, List<Fighter> monsters)
     {
         Character c = s.Character;
+        foreach (IGrouping<int, Fighter> kind in monsters.GroupBy(f => f.MonsterJob)) CountTitles(s, kind.Key, kind.Count());
         S2C_QuestList list = new S2C_QuestList();
         foreach (int id in c.Quests.Keys.ToList())
         {

@@ -18,6 +18,9 @@ public class ServerSettings
     public int HttpPort;
     public int GamePort;
     public string ServerName = "Local";
+    public DateTime? StartTime;         // the world's time at the start (then running on); none: the machine's
+    public int StartMoney = 1000;       // the silver and level a new character starts with
+    public int StartLevel = 1;
 
     public static ServerSettings Load(string path)
     {
@@ -40,6 +43,7 @@ public partial class GameServer
     public GameServer(ServerSettings settings)
     {
         m_settings = settings;
+        World.Clock = settings.StartTime;
         RegisterHandlers();
     }
 
@@ -88,6 +92,7 @@ public partial class GameServer
         RegisterGrowth();
         RegisterSocial();
         RegisterBattle();
+        RegisterSign();
     }
 
     // Handlers: one a request type, reading the request message the client's Packet.Build* method sends.

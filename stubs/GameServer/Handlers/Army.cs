@@ -1254,9 +1254,9 @@ public partial class World
     public const int ARMY_LEVEL_LOW = -4107;
 
     // Army war (PVPState): sign-up all week; the war on Sunday from 21:00 for an hour (China time).
-    public static int ArmyWarState()
+    public int ArmyWarState()
     {
-        DateTime now = DateTime.UtcNow.AddHours(8);
+        DateTime now = Clock ?? DateTime.UtcNow.AddHours(8);
         return now.DayOfWeek == DayOfWeek.Sunday && now.Hour == 21 ? (int)PVPState.PVPState_Fanbisaizhong : (int)PVPState.PVPState_SignIn;
     }
 

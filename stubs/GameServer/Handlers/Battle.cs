@@ -481,6 +481,7 @@ public partial class GameServer
         {
             layer = c.TowerLayer, stage = c.TowerStage, maxLayer = c.TowerMaxLayer, canAutoBattle = c.TowerLayer < c.TowerMaxLayer,
         });
+        SendCrystal(s);
     }
 
     static ixtador.BattleRecord TowerFight(Character c, TowerConfig row)

@@ -22,6 +22,7 @@ public partial class Character
     public Dictionary<int, int> HoleStones = new Dictionary<int, int>();  // place in the mine -> stone id
     public Dictionary<int, ixtador.StoneInfo> Stones = new Dictionary<int, ixtador.StoneInfo>();   // stone index -> stone
     public Dictionary<int, int> StoneBag = new Dictionary<int, int>();    // bag slot -> stone index
+    public Dictionary<int, Dictionary<int, int>> StoneEquips = new Dictionary<int, Dictionary<int, int>>();   // equipment index -> slot -> stone index
     public int StoneBagSize = 8;
     public int Clips;
     public int NextStone = 1;
@@ -44,7 +45,14 @@ public partial class Character
 
 public partial class World
 {
-    public DateTime? Clock;                                             // the world's time, when not the machine's
+    TimeSpan? m_clockShift;
+
+    // the world's time, when not the machine's: set, it runs on from there
+    public DateTime? Clock
+    {
+        get { return DateTime.Now + m_clockShift; }
+        set { m_clockShift = value - DateTime.Now; }
+    }
 }
 
 // A partner: its level, state (Pet.PetState), skill levels and trained attributes (PATK, MATK, HIT, CRI, PEN, SPEED).
@@ -121,6 +129,10 @@ public partial class GameServer
         On<C2S_SellStone>(Packet.PacketTypeC2S.C2GS_SELL_STONE, SellStone);
         On<C2S_EatStone>(Packet.PacketTypeC2S.C2GS_EAT_STONE, EatStone);
         On<C2S_ExtendStoneBag>(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, ExtendStoneBag);
+        On<C2S_EatStone>(Packet.PacketTypeC2S.C2GS_STONE_MOVE, MoveStone);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_AUTO_EAT_STONE, (s, m) => AutoEatStone(s));
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_AUTO_STONE_DIG, (s, m) => AutoDigStone(s));
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_USE_LADAR, (s, m) => UseLadar(s));
         OnEnterGame(s =>
         {
             SendStarLevel(s);
@@ -588,6 +600,12 @@ public partial class GameServer
             info.stones.Add(c.Stones[b.Value]);
             info.bags.Add(new StoneSlotInfo { slot = b.Key, stoneIndex = b.Value });
         }
+        foreach (KeyValuePair<int, Dictionary<int, int>> e in c.StoneEquips)
+            foreach (KeyValuePair<int, int> b in e.Value)
+            {
+                info.stones.Add(c.Stones[b.Value]);
+                info.equips.Add(new StoneEquipInfo { equipIndex = e.Key, slot = b.Key, stoneIndex = b.Value });
+            }
         return info;
     }
 
@@ -619,15 +637,54 @@ public partial class GameServer
             StoneError(s, ERR_MONEY);
             return;
         }
-        // deeper holes give the better stones more often; the next hole opens half the time
+        Dig(c, m.holeLevel);
+        SendHole(s);
+    }
+
+    // deeper holes give the better stones more often; the next hole opens half the time
+    static void Dig(Character c, int holeLevel)
+    {
         List<StoneConfig> stones = Rows<StoneConfig>("StoneConfig");
         List<StoneConfig> good = stones.FindAll(r => r.quality > 1);
         List<StoneConfig> common = stones.FindAll(r => r.quality == 1);
-        List<StoneConfig> from = good.Count > 0 && ms_random.Next(10) < 2 * m.holeLevel ? good : common;
+        List<StoneConfig> from = good.Count > 0 && ms_random.Next(10) < 2 * holeLevel ? good : common;
         int place = 0;
         while (c.HoleStones.ContainsKey(place)) place++;
         c.HoleStones[place] = from[ms_random.Next(from.Count)].id;
-        c.HoleLevel = ms_random.Next(2) == 0 ? Math.Min(m.holeLevel + 1, Rows<HoleConfig>("HoleConfig").Count) : 1;
+        c.HoleLevel = ms_random.Next(2) == 0 ? Math.Min(holeLevel + 1, Rows<HoleConfig>("HoleConfig").Count) : 1;
+    }
+
+    // Digging on, each time in the hole reached, until the mine is full or the free digs and the money run out.
+    void AutoDigStone(Session s)
+    {
+        Character c = s.Character;
+        List<HoleConfig> holes = Rows<HoleConfig>("HoleConfig");
+        int dug = 0;
+        while (c.HoleStones.Count < HOLE_MAX_STONES && (c.FreeDigs > 0 || c.Money >= holes[c.HoleLevel - 1].needMoney))
+        {
+            if (c.FreeDigs > 0) c.FreeDigs--;
+            else c.Money -= holes[c.HoleLevel - 1].needMoney;
+            Dig(c, c.HoleLevel);
+            dug++;
+        }
+        if (dug == 0)
+        {
+            StoneError(s, c.HoleStones.Count < HOLE_MAX_STONES ? ERR_MONEY : ERR_NOT_OPEN);
+            return;
+        }
+        SendWallet(s);
+        SendHole(s);
+    }
+
+    // The radar (for gold) finds the deepest hole at once.
+    void UseLadar(Session s)
+    {
+        if (!Pay(s, 0, Rows<PayConfig>("PayConfig")[0].stoneRadarRmb))
+        {
+            StoneError(s, ERR_RMB);
+            return;
+        }
+        s.Character.HoleLevel = Rows<HoleConfig>("HoleConfig").Count;
         SendHole(s);
     }
 
@@ -730,18 +787,84 @@ public partial class GameServer
             StoneError(s, ERR_NOT_OPEN);
             return;
         }
-        main.exp += food.exp + rows.Find(r => r.id == food.id).eatExp;
+        Eat(c, main, mainRow, target);
+        c.StoneBag.Remove(m.targetSlot);
+        S2C_StoneInfo info = new S2C_StoneInfo();
+        info.stones.Add(main);
+        info.bags.Add(new StoneSlotInfo { slot = m.targetSlot, stoneIndex = 0 });
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+    }
+
+    static void Eat(Character c, ixtador.StoneInfo main, StoneConfig mainRow, int target)
+    {
+        ixtador.StoneInfo food = c.Stones[target];
+        main.exp += food.exp + Rows<StoneConfig>("StoneConfig").Find(r => r.id == food.id).eatExp;
         while (main.level < STONE_MAX_LEVEL && main.exp >= (1 << (main.level - 1)) * mainRow.needExp)
         {
             main.exp -= (1 << (main.level - 1)) * mainRow.needExp;
             main.level++;
         }
-        c.StoneBag.Remove(m.targetSlot);
         c.Stones.Remove(target);
+    }
+
+    // The bag's best stone (quality, then level) eats all the others of the bag.
+    void AutoEatStone(Session s)
+    {
+        Character c = s.Character;
+        List<StoneConfig> rows = Rows<StoneConfig>("StoneConfig");
+        KeyValuePair<int, int> best = c.StoneBag.OrderByDescending(b => rows.Find(r => r.id == c.Stones[b.Value].id).quality).ThenByDescending(b => c.Stones[b.Value].level).FirstOrDefault();
+        ixtador.StoneInfo main = c.StoneBag.Count > 1 ? c.Stones[best.Value] : null;
+        StoneConfig mainRow = main == null ? null : rows.Find(r => r.id == main.id);
+        if (main == null || mainRow.needExp == 0 || main.level >= STONE_MAX_LEVEL)
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
         S2C_StoneInfo info = new S2C_StoneInfo();
+        foreach (KeyValuePair<int, int> b in c.StoneBag.ToList())
+        {
+            if (b.Key == best.Key) continue;
+            Eat(c, main, mainRow, b.Value);
+            c.StoneBag.Remove(b.Key);
+            info.bags.Add(new StoneSlotInfo { slot = b.Key, stoneIndex = 0 });
+        }
         info.stones.Add(main);
-        info.bags.Add(new StoneSlotInfo { slot = m.targetSlot, stoneIndex = 0 });
         s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+    }
+
+    // A stone moved between the bag (index 0) and an equipment's slots (inlaid, taken off), swapped with the one there.
+    void MoveStone(Session s, C2S_EatStone m)
+    {
+        Character c = s.Character;
+        Dictionary<int, int> from = StonePlaces(c, m.eaterIndex), to = StonePlaces(c, m.targetIndex);
+        int stone, other;
+        if (from == null || to == null || !from.TryGetValue(m.eaterSlot, out stone) || (to == c.StoneBag && m.targetSlot >= c.StoneBagSize))
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
+        from.Remove(m.eaterSlot);
+        if (to.TryGetValue(m.targetSlot, out other)) from[m.eaterSlot] = other;
+        to[m.targetSlot] = stone;
+        S2C_StoneInfo info = new S2C_StoneInfo();
+        info.stones.Add(c.Stones[stone]);
+        foreach (int[] place in new[] { new[] { m.eaterIndex, m.eaterSlot }, new[] { m.targetIndex, m.targetSlot } })
+        {
+            int at;
+            StonePlaces(c, place[0]).TryGetValue(place[1], out at);
+            if (place[0] == 0) info.bags.Add(new StoneSlotInfo { slot = place[1], stoneIndex = at });
+            else info.equips.Add(new StoneEquipInfo { equipIndex = place[0], slot = place[1], stoneIndex = at });
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+    }
+
+    // The stones of the bag (0) or of an equipment the character has.
+    static Dictionary<int, int> StonePlaces(Character c, int equipIndex)
+    {
+        if (equipIndex == 0) return c.StoneBag;
+        if (!c.Equips.ContainsKey(equipIndex)) return null;
+        if (!c.StoneEquips.ContainsKey(equipIndex)) c.StoneEquips[equipIndex] = new Dictionary<int, int>();
+        return c.StoneEquips[equipIndex];
     }
 
     // The bag opened up to this slot, each new slot dearer (PayConfig.stoneExtendRmb).

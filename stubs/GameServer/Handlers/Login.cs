@@ -40,6 +40,8 @@ public partial class GameServer
             s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = World.NAME_TAKEN });
             return;
         }
+        s.Character.Money = m_settings.StartMoney;
+        s.Character.Level = m_settings.StartLevel;
         EnterGame(s);
     }
 

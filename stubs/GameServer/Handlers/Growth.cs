@@ -152,6 +152,7 @@ public partial class GameServer
         On<C2S_SetCostume>(Packet.PacketTypeC2S.C2GS_SET_COSTUME, (s, m) => SetCostume(s, m.costumeID, false));
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_RANDOM_COSTUME, (s, m) => SetCostume(s, 0, true));
         On<C2S_GetRankTopInfo>(Packet.PacketTypeC2S.C2GS_DANCE_RANK_INFO, DanceRanks);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DANCE_BATTLE, (s, m) => DanceBattle(s));
     }
 
 
@@ -1112,6 +1113,61 @@ public partial class GameServer
         c.CostumeID = row.id;
         c.DanceHp = row.hp;
         if (c.DanceWins < 0) c.DanceWins = 0;
+        SendDancer(s);
+    }
+
+    static GameServer.Fighter CostumeFighter(int id, CostumeConfig row, int hp, BattleActor.BattleSide side)
+    {
+        return new GameServer.Fighter { Id = id, Side = side, Pos = (int)BattlePos.MiddleFront, Hp = hp, MaxHp = row.hp, Atk = row.atk, Skill = row.norSkill };
+    }
+
+    // A dance battle in costume against another dancer of the ball (else a guest in a costume of the table): the hp
+    // left is kept for the next; a win adds to the wins in a row and its rewards grow with them (DanceTable's
+    // formulas), a loss ends the run with the loser's rewards and the costume's hp back.
+    void DanceBattle(Session s)
+    {
+        Character c = s.Character;
+        List<CostumeConfig> costumes = Rows<CostumeConfig>("CostumeConfig");
+        CostumeConfig mine = costumes.Find(r => r.id == c.CostumeID);
+        if (!DanceOpen() || !c.Dancing || mine == null || c.DanceHp <= 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = DanceOpen() ? ERR_NOT_OPEN : ERR_NOT_NOW });
+            return;
+        }
+        List<Character> rivals = World.Characters.Where(o => o != c && o.Dancing && o.CostumeID > 0).ToList();
+        Character rival = rivals.Count > 0 ? rivals[ms_random.Next(rivals.Count)] : null;
+        CostumeConfig theirs = rival != null ? costumes.Find(r => r.id == rival.CostumeID) : costumes[ms_random.Next(costumes.Count)];
+        List<GameServer.Fighter> fighters = new List<GameServer.Fighter>
+        {
+            CostumeFighter(c.Uid, mine, c.DanceHp, BattleActor.BattleSide.LEFT),
+            CostumeFighter(rival != null ? rival.Uid : MONSTER_ID_BASE, theirs, theirs.hp, BattleActor.BattleSide.RIGHT),
+        };
+        fighters[0].Player = PlayerFighter(c, BattleActor.BattleSide.LEFT).Player;
+        if (rival != null) fighters[1].Player = PlayerFighter(rival, BattleActor.BattleSide.RIGHT).Player;
+        ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.DANCE, fighters);
+        bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
+        DanceConfig d = Rows<DanceConfig>("DanceConfig")[0];
+        int wins = Math.Min(c.DanceWins, 30) + 4, lv = c.Level;
+        int needExp = Tables.Rows<ExpConfig>("ExpConfig.protodata").Where(r => r.level == lv).Select(r => r.needExp).FirstOrDefault();
+        int honor = win ? (int)(lv * (d.k1 + wins * d.b1.ToFloat())) : (int)(lv * d.k1 * 0.5);
+        int money = win ? lv * (d.k2 + wins * d.b2) : (int)(lv * d.k2 * 0.5);
+        int fame = win ? (int)(40 * (d.k3 + wins * d.b3.ToFloat())) : 20 * d.k3;
+        int exp = win ? (int)(needExp * (d.k4.ToFloat() + wins * d.b4.ToFloat()) + lv * d.c4) : (int)(needExp * d.k4.ToFloat() * 0.5 + lv * d.c4 * 0.5);
+        s.Send(Packet.PacketTypeS2C.GS2C_DANCE_BATTLE, new S2C_DanceBattleRecord { record = rec });
+        S2C_DanceBattleReward reward = new S2C_DanceBattleReward { bWin = win ? 1 : 0 };
+        reward.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = money });
+        reward.rewards.Add(new Reward { type = Reward.RewardType.HONOR, count = honor });
+        reward.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = exp });
+        reward.rewards.Add(new Reward { type = Reward.RewardType.FAME, count = fame });
+        s.Send(Packet.PacketTypeS2C.GS2C_DANCE_BATTLE_REWARD, reward);
+        c.Money += money;
+        c.Honor += honor;
+        c.Fame += fame;
+        GiveExp(s, exp);
+        SendWallet(s);
+        c.DanceWins = win ? c.DanceWins + 1 : 0;
+        c.DanceBestWins = Math.Max(c.DanceBestWins, c.DanceWins);
+        c.DanceHp = win ? fighters[0].Hp : mine.hp;
         SendDancer(s);
     }
 

@@ -31,6 +31,7 @@ public partial class World
     public List<SecretBuyData> SecretBuys = new List<SecretBuyData>();  // the latest secret shop purchases, newest first
     public List<DiscountTime> DiscountTimes = new List<DiscountTime>(); // when discounts are held
     public S2C_DiscountStateInfo Discount;                              // the discount announced, if any (DiscountTool server types)
+    public Dictionary<int, int> ShownEquips = new Dictionary<int, int>();   // equipment index shown in chat -> its owner's uid, the latest
 
     // The percent paid now for a kind of spending (100 without a discount).
     public int DiscountPercent(int serverType, int now)
@@ -56,6 +57,7 @@ public partial class GameServer
     public const int TICKET_UNKNOWN = -6007;
     public const int TICKET_USED = -6008;
     public const int SECRET_BOUGHT = -6009;
+    public const int SHOWN_EQUIP_GONE = -3500;
 
     const int ENHANCE_COOL_LIMIT = 1200;        // a cooldown past this locks strengthening (UI_Tab_Strengthen's bar)
     const int ENHANCE_COOL_LOCKED = 100000;     // added to a locked cooldown's time (NetReceiver.SelfEquipList)
@@ -113,6 +115,7 @@ public partial class GameServer
         On<C2S_ExtendBag>(Packet.PacketTypeC2S.C2GS_EXTEND_BAG, ExtendBag);
         On<C2S_MergeItem>(Packet.PacketTypeC2S.C2GS_MERGE_ITEM, MergeItem);
         On<C2S_ShowItem>(Packet.PacketTypeC2S.C2GS_SHOW_ITEM, ShowItem);
+        On<C2S_GetShowEquip>(Packet.PacketTypeC2S.C2GS_GET_SHOW_EQUIP_DETAIL, GetShowEquipDetail);
         On<C2S_ChangeEquip>(Packet.PacketTypeC2S.C2GS_CHANGE_EQUIP, ChangeEquip);
         On<C2S_EnhanceEquip>(Packet.PacketTypeC2S.C2GS_ENHANCE_EQUIP, EnhanceEquip);
         On<C2S_ClearEnhanceCoolDown>(Packet.PacketTypeC2S.C2GS_CLEAR_EQUIP_COOLDOWN, ClearEquipCoolDown);
@@ -391,9 +394,33 @@ public partial class GameServer
             if (IsEquip(itemID)) index = item.itemNum;
         }
         S2C_ShowItem show = new S2C_ShowItem { fromUid = c.Uid, fromUserName = c.Name, itemID = itemID, bEquip = index >= 0, equipIndex = index };
+        if (index >= 0) World.ShownEquips[index] = c.Uid;
         List<Session> all;
         lock (m_sessions) all = m_sessions.Where(o => o.Character != null).ToList();
         foreach (Session o in all) o.Send(Packet.PacketTypeS2C.GS2C_SHOW_ITEM_INFO, show);
+    }
+
+    // The detail of an equipment shown in chat, as its owner has it now: level, strengthening, stones and signs.
+    void GetShowEquipDetail(Session s, C2S_GetShowEquip m)
+    {
+        int uid;
+        Character o = World.ShownEquips.TryGetValue(m.equipIndex, out uid) ? World.FindCharacter(uid) : null;
+        ixtador.EquipData e;
+        if (o == null || !o.Equips.TryGetValue(m.equipIndex, out e))
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = SHOWN_EQUIP_GONE });
+            return;
+        }
+        S2C_ShowEquipDetail detail = new S2C_ShowEquipDetail { playerLevel = o.Level, equipIndex = e.index, itemID = ItemTables.ItemOfEquip(e.equipID).id, equipLevel = e.equipLv };
+        Dictionary<int, int> stones;
+        if (o.StoneEquips.TryGetValue(e.index, out stones))
+            foreach (KeyValuePair<int, int> b in stones)
+            {
+                detail.stones.Add(o.Stones[b.Value]);
+                detail.stoneEquips.Add(new StoneEquipInfo { equipIndex = e.index, slot = b.Key, stoneIndex = b.Value });
+            }
+        if (o.Signs.ContainsKey(e.index)) detail.sinfos.Add(o.Signs[e.index]);
+        s.Send(Packet.PacketTypeS2C.GS2C_SHOW_EQUIP_DETAIL, detail);
     }
 
     // ---- equipment and strengthening

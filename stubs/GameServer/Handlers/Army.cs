@@ -1231,6 +1231,7 @@ public partial class Army
     public int CakePoints;
     public readonly List<ixtador.CakeLog> CakeLogs = new List<ixtador.CakeLog>();
     public int BossWeekDay;
+    public readonly Dictionary<int, WorldBoss> Bosses = new Dictionary<int, WorldBoss>();   // the army's own boss, by scene
     public bool WarRegistered;
     public int InspireCount;
 }

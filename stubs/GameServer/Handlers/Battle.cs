@@ -390,6 +390,7 @@ public partial class World
     public const int DUEL_WIN_POINTS = 100;
     public const int DUEL_LOSE_POINTS = 50;
     public const int DAILY_BOSS1 = 1002;
+    public const int DAILY_ARMY_BOSS = 1016;
     public const int BOSS_ROUNDS = 5;
     public const int BOSS_COOLDOWN = 30;
     public const int BOSS_MARK = 49001;
@@ -459,6 +460,7 @@ public partial class GameServer
         List<BossConfig> bosses = Tables.Rows<BossConfig>("BossConfig.protodata");
         for (int i = 0; i < bosses.Count; i++)
             daily.infos.Add(new GetDailyInfo { type = World.DAILY_BOSS1 + i, cnt = OpenBoss(bosses[i].sceneID) != null ? 1 : 0 });
+        daily.infos.Add(new GetDailyInfo { type = World.DAILY_ARMY_BOSS, cnt = OpenBoss(ArmyBossScene(), c) != null ? 1 : 0 });
         s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, daily);
     }
 
@@ -918,20 +920,25 @@ public partial class GameServer
         return Tables.Rows<BossConfig>("BossConfig.protodata").Find(r => r.sceneID == scene);
     }
 
-    // The boss of a scene if it is open now and alive (a new one each day).
-    WorldBoss OpenBoss(int scene)
+    // The boss of a scene if it is open now and alive (a new one each day); the army's boss (ArmyBossConfig) is the
+    // army's own, open on the weekday its leader set (1 Monday .. 7 Sunday).
+    WorldBoss OpenBoss(int scene, Character who = null)
     {
         BossConfig row = BossRow(scene);
-        if (row == null) return null;
+        ArmyBossConfig armyRow = Tables.Rows<ArmyBossConfig>("ArmyBossConfig.protodata").Find(r => r.sceneID == scene);
+        Army army = who == null ? null : World.FindArmy(who.ArmyID);
         DateTime now = (World.Clock ?? DateTime.Now);
+        if (row == null && (armyRow == null || army == null || army.BossWeekDay != ((int)now.DayOfWeek + 6) % 7 + 1)) return null;
         double hour = now.TimeOfDay.TotalHours;
-        if (hour < row.startTime.ToFloat() || hour >= row.startTime.ToFloat() + row.duration.ToFloat()) return null;
+        double start = row != null ? row.startTime.ToFloat() : armyRow.startTime.ToFloat(), duration = row != null ? row.duration.ToFloat() : armyRow.duration.ToFloat();
+        if (hour < start || hour >= start + duration) return null;
+        Dictionary<int, WorldBoss> bosses = row != null ? World.Bosses : army.Bosses;
         WorldBoss boss;
-        if (!World.Bosses.TryGetValue(scene, out boss) || boss.Day != now.Date)
+        if (!bosses.TryGetValue(scene, out boss) || boss.Day != now.Date)
         {
-            int lv = Monster(row.bossID).level;
+            int lv = Monster(row != null ? row.bossID : armyRow.bossID).level;
             boss = new WorldBoss { Scene = scene, Day = now.Date, Level = lv, MaxHp = 100 * lv, Hp = 100 * lv };
-            World.Bosses[scene] = boss;
+            bosses[scene] = boss;
             foreach (Character c in World.Characters) c.BossInspires = c.BossRevives = 0;
         }
         return boss.Hp > 0 ? boss : null;
@@ -963,11 +970,17 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_BOSS_BATTLE_SINGLE_INFO, new S2C_BossBattleSingleInfo { coolDown = cool, damage = damage, inspireCnt = c.BossInspires, reviveCnt = c.BossRevives });
     }
 
-    // Into the boss's scene (a town of its own) while it is open.
+    static int ArmyBossScene()
+    {
+        return Tables.Rows<ArmyBossConfig>("ArmyBossConfig.protodata")[0].sceneID;
+    }
+
+    // Into the boss's scene (a town of its own) while it is open; the army's boss when no scene is named.
     void EnterBossScene(Session s, C2S_EnterBossScene m)
     {
         Character c = s.Character;
-        WorldBoss boss = OpenBoss(m.sceneID);
+        if (m.sceneID == 0) m.sceneID = ArmyBossScene();
+        WorldBoss boss = OpenBoss(m.sceneID, c);
         s.Send(Packet.PacketTypeS2C.GS2C_ENTER_BOSS_SCENE_RETURN, new S2C_ErrorCode { errCode = boss == null ? World.NOT_OPEN : 0 });
         if (boss == null)
         {
@@ -993,7 +1006,7 @@ public partial class GameServer
     void BossFight(Session s, C2S_DailyEnterBossBattle m)
     {
         Character c = s.Character;
-        WorldBoss boss = c.SceneID == m.bossSceneID ? OpenBoss(m.bossSceneID) : null;
+        WorldBoss boss = c.SceneID == m.bossSceneID ? OpenBoss(m.bossSceneID, c) : null;
         int error = boss == null ? World.NOT_OPEN : c.BossCoolEnd > DateTime.UtcNow ? World.COOLING_DOWN : 0;
         if (error != 0)
         {
@@ -1031,7 +1044,7 @@ public partial class GameServer
     void BossInspire(Session s, C2S_BossRevive m)
     {
         Character c = s.Character;
-        WorldBoss boss = OpenBoss(m.bossSceneID);
+        WorldBoss boss = OpenBoss(m.bossSceneID, c);
         int error = boss == null ? World.NOT_OPEN : c.BossInspires >= 5 ? World.NO_COUNT_LEFT
             : m.special ? (c.Rmb < World.BOSS_INSPIRE_RMB ? World.BATTLE_NOT_ENOUGH_RMB : 0) : (c.Honor < World.BOSS_INSPIRE_HONOR ? World.NOT_ENOUGH_HONOR : 0);
         if (error != 0)
@@ -1050,7 +1063,7 @@ public partial class GameServer
     void BossRevive(Session s, C2S_BossRevive m)
     {
         Character c = s.Character;
-        WorldBoss boss = OpenBoss(m.bossSceneID);
+        WorldBoss boss = OpenBoss(m.bossSceneID, c);
         int cost = m.special ? (c.BossRevives < 5 ? World.BOSS_SPECIAL_REVIVE_RMB[c.BossRevives] : -1) : World.BOSS_REVIVE_RMB;
         int error = boss == null ? World.NOT_OPEN : c.BossCoolEnd <= DateTime.UtcNow || cost < 0 ? World.NO_SUCH_BATTLE : c.Rmb < cost ? World.BATTLE_NOT_ENOUGH_RMB : 0;
         if (error != 0)

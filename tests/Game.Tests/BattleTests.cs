@@ -427,13 +427,13 @@ public class BattleTests
             Assert.Contains("当前活动阶段：服内争霸赛已经结束", god);
             Assert.Contains("我的参赛情况：服内争霸赛天神榜冠军", god);
             Assert.Contains("round  \"天神榜决赛\"", god);
-            Assert.Contains("score  \"1:0\"", god);
+            Assert.Contains("score  \"3:0\"", god);
             Assert.Equal(1000 + World.GOD_PAYOUT * 10, rival.Money);
 
-            byte[] file = run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_14_0");
+            byte[] file = run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_14_1");
             ixtador.S2C_GodBattleRecord replay = (ixtador.S2C_GodBattleRecord)ixtador.Packet.m_serializer.Deserialize(new System.IO.MemoryStream(file), null, typeof(ixtador.S2C_GodBattleRecord));
             Assert.Equal(new[] { rival.Uid, c.Uid }, replay.record.actors.Select(a => a.id));
-            Assert.Null(run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_12_0"));
+            Assert.Null(run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_12_1"));
         }
     }
 

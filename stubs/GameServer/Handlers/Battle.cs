@@ -66,14 +66,15 @@ public class Sweep
     public int Done;
 }
 
-// A match of the god battle: its players, the round's state (GodInfo.state) and its record.
+// A match of the god battle: its players, the round's state (GodInfo.state) and the records of its bouts (none
+// before it is fought; the first to win three takes the match).
 public class GodMatch
 {
     public int Left;
     public int Right;
     public int State;
-    public ixtador.BattleRecord Record;
-    public bool LeftWon { get { return Record.result == ixtador.BattleRecord.BattleResult.WIN; } }
+    public List<ixtador.BattleRecord> Records;
+    public bool LeftWon { get { return Records.FindAll(r => r.result == ixtador.BattleRecord.BattleResult.WIN).Count >= 3; } }
 }
 
 // A team of a team instance: its leader and up to two members.
@@ -416,6 +417,9 @@ public partial class World
     public readonly List<int> GodRegistered = new List<int>();
     public readonly Dictionary<int, KeyValuePair<int, int>> GodBets = new Dictionary<int, KeyValuePair<int, int>>();
     public readonly List<GodMatch> GodMatches = new List<GodMatch>();
+    public readonly List<int> GodLeft = new List<int>();               // the players still in, before the round to fight
+    public const int GOD_ROUND_MINUTES = 5;
+    public const int GOD_WINS = 3;
 
     public const int STAMINA_A_STAGE = 5;
     public const int SWEEP_SECONDS = 10;
@@ -1274,9 +1278,10 @@ public partial class GameServer
 
 public partial class GameServer
 {
-    // ---- The god battle (天神争霸), this server's part: registration from the 10th of the month at 10:00, then on
-    // the 12th the registered fight it out in knockout rounds, the last one the final (state 14); there is no other
-    // server here, so no cross-server part follows.
+    // ---- The god battle (天神争霸), this server's part: registration from the 10th of the month at 10:00, then from
+    // the 12th the registered fight it out in knockout rounds, one every few minutes, the last one the final (state
+    // 14); bets are taken on the matches of a round not yet fought. There is no other server here, so no
+    // cross-server part follows.
 
     int GodState()
     {
@@ -1288,37 +1293,57 @@ public partial class GameServer
             World.GodRegistered.Clear();
             World.GodBets.Clear();
             World.GodMatches.Clear();
+            World.GodLeft.Clear();
         }
         if (now < month.AddDays(9).AddHours(10)) return World.GOD_NOT_STARTED;
         if (now < month.AddDays(11)) return World.GOD_REGISTER;
-        if (World.GodMatches.Count == 0 && World.GodRegistered.Count > 1) GodTournament();
-        return World.GOD_INNER_OVER;
+        if (World.GodMatches.Count == 0 && World.GodRegistered.Count > 1)
+        {
+            int rounds = 0;
+            for (int n = World.GodRegistered.Count; n > 1; n = (n + 1) / 2) rounds++;
+            World.GodLeft.AddRange(World.GodRegistered);
+            GodDraw(14 - 2 * (rounds - 1));
+        }
+        GodMatch pending;
+        while ((pending = World.GodMatches.Find(g => g.Records == null)) != null
+            && now >= month.AddDays(11).AddMinutes(World.GOD_ROUND_MINUTES * ((pending.State - World.GodMatches[0].State) / 2 + 1)))
+            GodRound(pending.State);
+        return pending != null ? pending.State : World.GOD_INNER_OVER;
     }
 
-    // Knockout rounds in the order of registration (an odd one out goes on); the final is state 14, the rounds
-    // before it 12, 10, ...; the bets on the champion paid.
-    void GodTournament()
+    // A round's matches drawn from the players still in, in the order of registration (an odd one out goes on).
+    void GodDraw(int state)
     {
-        List<int> left = new List<int>(World.GodRegistered);
-        int rounds = 0;
-        for (int n = left.Count; n > 1; n = (n + 1) / 2) rounds++;
-        for (int r = 0; r < rounds; r++)
-        {
-            int state = 14 - 2 * (rounds - 1 - r);
-            List<int> next = new List<int>();
-            for (int i = 0; i + 1 < left.Count; i += 2)
-            {
-                Character a = World.CharacterOf(left[i]), b = World.CharacterOf(left[i + 1]);
-                GodMatch m = new GodMatch { Left = a.Uid, Right = b.Uid, State = state, Record = Fight(ixtador.BattleRecord.BattleType.PVP, new List<Fighter> { PlayerFighter(a, BattleActor.BattleSide.LEFT), PlayerFighter(b, BattleActor.BattleSide.RIGHT) }) };
-                World.GodMatches.Add(m);
-                next.Add(m.LeftWon ? a.Uid : b.Uid);
-            }
-            if (left.Count % 2 == 1) next.Add(left[left.Count - 1]);
-            left = next;
-        }
+        for (int i = 0; i + 1 < World.GodLeft.Count; i += 2)
+            World.GodMatches.Add(new GodMatch { Left = World.GodLeft[i], Right = World.GodLeft[i + 1], State = state });
+    }
+
+    // A round fought: bouts until one side has won three; the bets on its matches settled (the winner's paid),
+    // the next round drawn until the final (state 14) is fought.
+    void GodRound(int state)
+    {
+        List<int> next = new List<int>();
         List<GodGuessConfig> stakes = Tables.Rows<GodGuessConfig>("GodGuessConfig.protodata");
-        foreach (KeyValuePair<int, KeyValuePair<int, int>> bet in World.GodBets)
-            if (bet.Value.Key == left[0]) World.CharacterOf(bet.Key).Money += World.GOD_PAYOUT * stakes.Find(g => g.level == bet.Value.Value).money;
+        foreach (GodMatch m in World.GodMatches.FindAll(g => g.State == state))
+        {
+            Character a = World.CharacterOf(m.Left), b = World.CharacterOf(m.Right);
+            m.Records = new List<ixtador.BattleRecord>();
+            while (m.Records.FindAll(r => r.result == ixtador.BattleRecord.BattleResult.WIN).Count < World.GOD_WINS
+                && m.Records.FindAll(r => r.result != ixtador.BattleRecord.BattleResult.WIN).Count < World.GOD_WINS)
+                m.Records.Add(Fight(ixtador.BattleRecord.BattleType.PVP, new List<Fighter> { PlayerFighter(a, BattleActor.BattleSide.LEFT), PlayerFighter(b, BattleActor.BattleSide.RIGHT) }));
+            int winner = m.LeftWon ? a.Uid : b.Uid;
+            next.Add(winner);
+            foreach (KeyValuePair<int, KeyValuePair<int, int>> bet in new List<KeyValuePair<int, KeyValuePair<int, int>>>(World.GodBets))
+            {
+                if (bet.Value.Key != m.Left && bet.Value.Key != m.Right) continue;
+                if (bet.Value.Key == winner) World.CharacterOf(bet.Key).Money += World.GOD_PAYOUT * stakes.Find(g => g.level == bet.Value.Value).money;
+                World.GodBets.Remove(bet.Key);
+            }
+        }
+        if (World.GodLeft.Count % 2 == 1) next.Add(World.GodLeft[World.GodLeft.Count - 1]);
+        World.GodLeft.Clear();
+        World.GodLeft.AddRange(next);
+        if (next.Count > 1) GodDraw(state + 2);
     }
 
     // The round a player reached: the state of the match lost, or 15 for the champion (the state after the final).
@@ -1330,7 +1355,7 @@ public partial class GameServer
         {
             if (m.Left != c.Uid && m.Right != c.Uid) continue;
             state = m.State;
-            if ((m.Left == c.Uid) == m.LeftWon && m.State == 14) state = World.GOD_INNER_OVER;
+            if (m.Records != null && (m.Left == c.Uid) == m.LeftWon && m.State == 14) state = World.GOD_INNER_OVER;
         }
         return state;
     }
@@ -1340,7 +1365,7 @@ public partial class GameServer
         Character c = s.Character;
         int state = GodState();
         KeyValuePair<int, int> bet;
-        World.GodBets.TryGetValue(c.Uid, out bet);
+        if (!World.GodBets.TryGetValue(c.Uid, out bet)) bet = new KeyValuePair<int, int>(-1, 0);
         S2C_GodInfo info = new S2C_GodInfo
         {
             state = state, bRegister = World.GodRegistered.Contains(c.Uid), ownFirst = true, ownState = GodOwnState(c), guessUid = bet.Key, guessType = bet.Value,
@@ -1364,10 +1389,10 @@ public partial class GameServer
             S2C_GodOwnInfo own = new S2C_GodOwnInfo();
             foreach (GodMatch g in World.GodMatches)
             {
-                if (g.Left != c.Uid && g.Right != c.Uid) continue;
+                if (g.Left != c.Uid && g.Right != c.Uid || g.Records == null) continue;
                 int opp = g.Left == c.Uid ? g.Right : g.Left;
                 GodOwnInfo o = new GodOwnInfo { ownUid = c.Uid, oppUid = opp, oppName = World.CharacterOf(opp).Name, state = g.State, bFirst = true };
-                o.result.Add((g.Left == c.Uid) == g.LeftWon ? 1 : 0);
+                foreach (ixtador.BattleRecord r in g.Records) o.result.Add((g.Left == c.Uid) == (r.result == ixtador.BattleRecord.BattleResult.WIN) ? 1 : 0);
                 own.infos.Add(o);
             }
             s.Send(Packet.PacketTypeS2C.GS2C_GOD_OWN_RECORD, own);
@@ -1384,7 +1409,7 @@ public partial class GameServer
             GodCupRound round = cup.cups.Find(r => r.state == g.State);
             if (round == null) cup.cups.Add(round = new GodCupRound { state = g.State });
             GodDataInfo d = new GodDataInfo { leftUid = g.Left, rightUid = g.Right };
-            d.result.Add(g.LeftWon ? 1 : 0);
+            if (g.Records != null) foreach (ixtador.BattleRecord r in g.Records) d.result.Add(r.result == ixtador.BattleRecord.BattleResult.WIN ? 1 : 0);
             round.datas.Add(d);
         }
         s.Send(Packet.PacketTypeS2C.GS2C_GOD_CUP_RECORD, cup);
@@ -1403,12 +1428,13 @@ public partial class GameServer
         SendGodInfo(s);
     }
 
-    // A bet (id: the stake's level, GodGuessConfig) on a registered player, before the matches; once a month.
+    // A bet (id: the stake's level, GodGuessConfig) on a player of a match not yet fought; one open at a time.
     void GodGuess(Session s, C2S_GodGuess m)
     {
         Character c = s.Character;
         GodGuessConfig stake = Tables.Rows<GodGuessConfig>("GodGuessConfig.protodata").Find(g => g.level == m.id);
-        int error = GodState() != World.GOD_REGISTER || stake == null || !World.GodRegistered.Contains(m.uid) ? World.NOT_OPEN
+        GodState();
+        int error = stake == null || !World.GodMatches.Exists(g => g.Records == null && (g.Left == m.uid || g.Right == m.uid)) ? World.NOT_OPEN
             : World.GodBets.ContainsKey(c.Uid) ? World.REGISTERED : c.Money < stake.money ? World.BATTLE_NOT_ENOUGH_MONEY : 0;
         if (error != 0)
         {
@@ -1429,10 +1455,11 @@ public partial class GameServer
         int left, right, state;
         if (p.Length != 5 || p[0] != "god" || !int.TryParse(p[1], out left) || !int.TryParse(p[2], out right) || !int.TryParse(p[3], out state)) return null;
         GodMatch g;
+        int round;
         lock (World) g = World.GodMatches.Find(x => x.State == state && ((x.Left == left && x.Right == right) || (x.Left == right && x.Right == left)));
-        if (g == null) return null;
+        if (g == null || g.Records == null || !int.TryParse(p[4], out round) || round < 1 || round > g.Records.Count) return null;
         MemoryStream ms = new MemoryStream();
-        Packet.m_serializer.Serialize(ms, new S2C_GodBattleRecord { record = g.Record });
+        Packet.m_serializer.Serialize(ms, new S2C_GodBattleRecord { record = g.Records[round - 1] });
         return ms.ToArray();
     }
 }

@@ -35,7 +35,7 @@ public partial class GameServer
     readonly ServerSettings m_settings;
     readonly Dictionary<int, KeyValuePair<Type, Action<Session, object>>> m_handlers = new Dictionary<int, KeyValuePair<Type, Action<Session, object>>>();
     readonly List<Session> m_sessions = new List<Session>();
-    TcpListener m_http, m_game;
+    TcpListener m_http, m_game, m_records;
     volatile bool m_running;
 
     public readonly World World = new World();
@@ -58,8 +58,12 @@ public partial class GameServer
         m_game = new TcpListener(address, m_settings.GamePort);
         m_http.Start();
         m_game.Start();
+        // the record server (battle replays), where the client looks for it: the game port + 1000 (BattleRecord.cs)
+        m_records = new TcpListener(address, GamePort + 1000);
+        m_records.Start();
         m_running = true;
-        StartThread(AcceptHttp);
+        StartThread(() => AcceptHttp(m_http));
+        StartThread(() => AcceptHttp(m_records));
         StartThread(AcceptGame);
         StartThread(HeartBeats);
     }
@@ -69,6 +73,7 @@ public partial class GameServer
         m_running = false;
         m_http.Stop();
         m_game.Stop();
+        m_records.Stop();
         lock (m_sessions)
             foreach (Session s in m_sessions) s.Close();
     }
@@ -114,12 +119,12 @@ public partial class GameServer
         return JsonConvert.SerializeObject(new { List = new[] { server } });
     }
 
-    void AcceptHttp()
+    void AcceptHttp(TcpListener listener)
     {
         while (m_running)
         {
             TcpClient client;
-            try { client = m_http.AcceptTcpClient(); }
+            try { client = listener.AcceptTcpClient(); }
             catch (SocketException) { return; }
             catch (ObjectDisposedException) { return; }
             StartThread(() => ServeHttp(client));
@@ -136,14 +141,16 @@ public partial class GameServer
             if (requestLine == null) return;    // a connection that asked nothing (run.sh waiting for the port)
             string header;
             while (!string.IsNullOrEmpty(header = reader.ReadLine())) { }
-            // a god battle's replay file ("/god_..."), else the server list
+            // a god battle's replay file ("/god_..."), a battle's replay ("/pvp_...", "/army-..."), else the server list
             string[] parts = requestLine.Split(' ');
             string path = parts.Length > 1 ? parts[1] : string.Empty;
             byte[] body;
             string type = "application/json";
-            if (path.StartsWith("/god_"))
+            IExtensible replay;
+            lock (World) World.Replays.TryGetValue(path.TrimStart('/'), out replay);
+            if (path.StartsWith("/god_") || replay != null)
             {
-                body = GodBattleRecordFile(path.Substring(1));
+                body = replay == null ? GodBattleRecordFile(path.Substring(1)) : ReplayFile(replay);
                 type = "application/octet-stream";
             }
             else
@@ -157,6 +164,13 @@ public partial class GameServer
             stream.Write(headBytes, 0, headBytes.Length);
             stream.Write(body, 0, body.Length);
         }
+    }
+
+    static byte[] ReplayFile(IExtensible replay)
+    {
+        MemoryStream ms = new MemoryStream();
+        Packet.m_serializer.Serialize(ms, replay);
+        return ms.ToArray();
     }
 
     void AcceptGame()

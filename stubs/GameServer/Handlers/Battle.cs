@@ -2,7 +2,6 @@
 // One battle computation serves them all: two sides take turns with their normal attacks until one side falls.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using ixtador;
 
 public partial class Character
@@ -401,6 +400,7 @@ public partial class World
     public static readonly int[] BOSS_SPECIAL_REVIVE_RMB = { 5, 10, 15, 20, 25 };
 
     public readonly Dictionary<int, WorldBoss> Bosses = new Dictionary<int, WorldBoss>();
+    public readonly Dictionary<string, ProtoBuf.IExtensible> Replays = new Dictionary<string, ProtoBuf.IExtensible>();   // the record server's files by name
 
     public const int DAILY_PVE = 1013;
     public const int PVE_MEMBERS = 2;
@@ -648,6 +648,7 @@ public partial class GameServer
             replayID = "pvp_" + c.Uid + "_" + o.Uid + "_" + c.PvpCount, attackID = c.Uid, attackName = c.Name, attackRank = World.ArenaRanks.IndexOf(c.Uid),
             defendID = o.Uid, defendName = o.Name, defendRank = World.ArenaRanks.IndexOf(o.Uid), attackWin = win,
         };
+        World.Replays[b.replayID] = rec;
         c.PvpBattles.Insert(0, new KeyValuePair<DateTime, RecentBattle>(DateTime.UtcNow, b));
         o.PvpBattles.Insert(0, new KeyValuePair<DateTime, RecentBattle>(DateTime.UtcNow, b));
         S2C_PvpBattleRecord reply = new S2C_PvpBattleRecord { record = rec };
@@ -1458,9 +1459,7 @@ public partial class GameServer
         int round;
         lock (World) g = World.GodMatches.Find(x => x.State == state && ((x.Left == left && x.Right == right) || (x.Left == right && x.Right == left)));
         if (g == null || g.Records == null || !int.TryParse(p[4], out round) || round < 1 || round > g.Records.Count) return null;
-        MemoryStream ms = new MemoryStream();
-        Packet.m_serializer.Serialize(ms, new S2C_GodBattleRecord { record = g.Records[round - 1] });
-        return ms.ToArray();
+        return ReplayFile(new S2C_GodBattleRecord { record = g.Records[round - 1] });
     }
 }
 

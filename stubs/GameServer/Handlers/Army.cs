@@ -1254,6 +1254,13 @@ public partial class World
     public const int ARMY_DONE_TODAY = -4106;
     public const int ARMY_LEVEL_LOW = -4107;
 
+    // The war's bracket as the client reads it (S2C_ArmyBattleResult16.match): 16 slots, then each round's winners,
+    // the list's length at the end of each round in ARMY_WAR_ROUND_ENDS; the winners of the round under way by index.
+    public static readonly int[] ARMY_WAR_ROUND_ENDS = { 16, 24, 28, 30, 31 };
+    public readonly List<int> ArmyWar = new List<int>();
+    public readonly Dictionary<int, int> ArmyWarWinners = new Dictionary<int, int>();
+    public DateTime ArmyWarDay;
+
     // Army war (PVPState): sign-up all week; the war on Sunday from 21:00 for an hour (China time).
     public int ArmyWarState()
     {
@@ -1468,24 +1475,87 @@ public partial class GameServer
         return side;
     }
 
-    // Into the war's field during the war: the army and the one it meets (the next signed up in the bracket).
+    // The signed-up armies spread over the bracket's 16 slots, so that byes bring them to the same round.
+    List<int> ArmyWarSlots()
+    {
+        List<Army> armies = World.Armies.FindAll(x => x.WarRegistered);
+        int stride = World.ARMY_WAR_ARMIES;
+        while (stride > 1 && World.ARMY_WAR_ARMIES / stride < armies.Count) stride /= 2;
+        List<int> slots = new List<int>();
+        for (int i = 0; i < World.ARMY_WAR_ARMIES; i++) slots.Add(i % stride == 0 && i / stride < armies.Count ? armies[i / stride].ID : 0);
+        return slots;
+    }
+
+    // The bracket drawn when the war opens (once a war day), the byes decided at once.
+    void ArmyWarBracket()
+    {
+        DateTime day = (World.Clock ?? DateTime.UtcNow.AddHours(8)).Date;
+        if (World.ArmyWarState() != (int)PVPState.PVPState_Fanbisaizhong || World.ArmyWarDay == day) return;
+        World.ArmyWarDay = day;
+        World.ArmyWar.Clear();
+        World.ArmyWarWinners.Clear();
+        World.ArmyWar.AddRange(ArmyWarSlots());
+        ArmyWarAdvance();
+    }
+
+    // The next round's winners added while every match of the round under way is decided (a bye at once).
+    void ArmyWarAdvance()
+    {
+        List<int> m = World.ArmyWar;
+        int round;
+        while ((round = Array.IndexOf(World.ARMY_WAR_ROUND_ENDS, m.Count)) >= 0 && round < World.ARMY_WAR_ROUND_ENDS.Length - 1)
+        {
+            List<int> winners = new List<int>();
+            for (int i = round == 0 ? 0 : World.ARMY_WAR_ROUND_ENDS[round - 1]; i < m.Count; i += 2)
+            {
+                int w;
+                if (m[i] == 0 || m[i + 1] == 0) w = m[i] + m[i + 1];
+                else if (!World.ArmyWarWinners.TryGetValue(m.Count + winners.Count, out w)) return;
+                winners.Add(w);
+            }
+            m.AddRange(winners);
+        }
+    }
+
+    // Into the war's field during the war: the army's match of the round under way, fought at once member against
+    // member in their order (the loser out, the winner on to the next) until one army has none left; each battle
+    // told as it ends, the match's winner into the bracket and its battles to the record server.
     void EnterArmyBattle(Session s, C2S_EnterArmyScene m)
     {
         Character c = s.Character;
-        Army a = World.FindArmy(c.ArmyID);
-        List<Army> bracket = World.Armies.FindAll(x => x.WarRegistered);
-        int slot = a == null ? -1 : bracket.IndexOf(a);
-        if (slot < 0 || World.ArmyWarState() != (int)PVPState.PVPState_Fanbisaizhong || (slot ^ 1) >= bracket.Count)
+        Army a = World.FindArmy(c.ArmyID), b = null;
+        ArmyWarBracket();
+        int round = Array.IndexOf(World.ARMY_WAR_ROUND_ENDS, World.ArmyWar.Count), page = -1;
+        List<int> w = World.ArmyWar;
+        for (int i = round <= 0 ? 0 : World.ARMY_WAR_ROUND_ENDS[round - 1], p = 0; a != null && round >= 0 && i + 1 < w.Count; i += 2, p++)
+            if ((w[i] == a.ID || w[i + 1] == a.ID) && w[i] != 0 && w[i + 1] != 0 && !World.ArmyWarWinners.ContainsKey(w.Count + p))
+            {
+                b = World.FindArmy(w[i] == a.ID ? w[i + 1] : w[i]);
+                page = p;
+            }
+        if (b == null || World.ArmyWarState() != (int)PVPState.PVPState_Fanbisaizhong)
         {
             ArmyError(s, World.ARMY_NOT_ALLOWED);
             return;
         }
-        s.Send(Packet.PacketTypeS2C.GS2C_ARMY_BATTLE_INFO, new S2C_ArmyBattleInfo
+        s.Send(Packet.PacketTypeS2C.GS2C_ARMY_BATTLE_INFO, new S2C_ArmyBattleInfo { leftArmy = ArmyBattleSide(a), rightArmy = ArmyBattleSide(b), round = round, selfInspireCnt = c.ArmyInspireCount });
+        S2C_TeamPVPBattleRecords records = new S2C_TeamPVPBattleRecords();
+        int left = 0, right = 0;
+        while (left < a.Members.Count && right < b.Members.Count)
         {
-            leftArmy = ArmyBattleSide(a),
-            rightArmy = ArmyBattleSide(bracket[slot ^ 1]),
-            selfInspireCnt = c.ArmyInspireCount,
-        });
+            Fighter l = PlayerFighter(World.FindCharacter(a.Members[left]), BattleActor.BattleSide.LEFT), r = PlayerFighter(World.FindCharacter(b.Members[right]), BattleActor.BattleSide.RIGHT);
+            l.Atk = l.Atk * (100 + a.InspireCount) / 100;
+            r.Atk = r.Atk * (100 + b.InspireCount) / 100;
+            ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.TEAM_PVP, new List<Fighter> { l, r });
+            records.records.Add(rec);
+            S2C_ArmyBattleInfoAfterRecord after = new S2C_ArmyBattleInfoAfterRecord { round = round, battleCount = records.records.Count };
+            after.deadPlayer.Add(rec.result == ixtador.BattleRecord.BattleResult.WIN ? b.Members[right++] : a.Members[left++]);
+            s.Send(Packet.PacketTypeS2C.GS2C_ARMY_BATTLE_RECORD, new S2C_TeamPvPBattleRecord());
+            s.Send(Packet.PacketTypeS2C.GS2C_ARMY_BATTLE_INFO_AFTER_RECORD, after);
+        }
+        World.ArmyWarWinners[w.Count + page] = left < a.Members.Count ? a.ID : b.ID;
+        World.Replays["army-" + World.ArmyWarDay.ToString("yyyyMMdd") + "-" + round + "-" + page] = records;
+        ArmyWarAdvance();
     }
 
     // The lists of the activity pages: the feast's log, the war's sign-ups and its bracket.
@@ -1518,9 +1588,15 @@ public partial class GameServer
             }
             case GetArmyType.MATCH_RESULT:
             {
-                S2C_ArmyBattleResult16 result = new S2C_ArmyBattleResult16 { lastSunday = string.Empty };
-                for (int i = 0; i < bracket.Count; i++)
-                    result.armys.Add(new ixtador.ArmyBattleResultInfo { armyID = bracket[i].ID, armyName = bracket[i].Name, slot = i });
+                // the last war's bracket, else the one to be drawn
+                ArmyWarBracket();
+                S2C_ArmyBattleResult16 result = new S2C_ArmyBattleResult16 { lastSunday = World.ArmyWarDay.ToString("yyyyMMdd") };
+                result.match.AddRange(World.ArmyWar.Count > 0 ? World.ArmyWar : ArmyWarSlots());
+                for (int i = 0; i < World.ARMY_WAR_ARMIES; i++)
+                {
+                    Army r = World.FindArmy(result.match[i]);
+                    if (r != null) result.armys.Add(new ixtador.ArmyBattleResultInfo { armyID = r.ID, armyName = r.Name, slot = i });
+                }
                 s.Send(Packet.PacketTypeS2C.GS2C_ARMY_BATTLE_TOTAL_RESULT, result);
                 break;
             }

@@ -589,4 +589,42 @@ public class GrowthTests
             Assert.Equal(new[] { "林风", "Bob" }, ranks.ranks.Select(r => r.name).ToArray());
         }
     }
+
+    // The equipment is worn from the bag, as a person does, before the page that works on it.
+    static readonly string[] WearFirstEquipment =
+    {
+        "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/BeiBao", "wait 100", "tap UI_BeiBao/m_bagPrefab(Clone)/tab2",
+        "tap UI_BeiBao/m_bagPrefab(Clone)/gridlist/m_itemPrefab(Clone)", "tap UI_BeiBao/contents/btn2", "wait 100", "tap UI_BeiBao/closeBtn", "wait 5",
+    };
+
+    // (The engraving's reels do not turn: the page waits for its lock toggles' state "Unnamed", a name of the
+    // prefab's, and keeps its tabs off until then; the wash is made on the page opened again.)
+    [Fact]
+    public void AnEngravingGivesTheWornEquipmentThreeSignsAndAWashDrawsOneAgain()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Sign = "UI_Sign/content/";
+            string shown = Play(run, c =>
+            {
+                GameServer.GiveItem(c, 2001, 1);
+                c.Level = 10;
+                c.Crystal = 2;
+            }, WearFirstEquipment, OpenDock("KeYing"), new[] { "tap " + Sign + "BaseSign/btn1", "wait 10", "tap " + MsgOk, "wait 100", "show " + Sign + "BaseSignAuto" });
+            Character hero = Hero(run);
+            ixtador.SignInfo signs = hero.Signs.Values.Single();
+            Assert.Equal(new[] { 1, 2, 3 }, signs.data.Select(d => d.slot).OrderBy(x => x).ToArray());
+            Assert.Contains("attr0  \"" + new[] { "力量", "生命" }[signs.data.Find(d => d.slot == 1).signID - 1] + " +" + signs.data.Find(d => d.slot == 1).value + "\"", shown);
+
+            shown = run.Play(GameRun.Login("alice", Then(OpenDock("KeYing"), new[]
+            {
+                "tap " + Sign + "btn3", "wait 20", "show " + Sign + "BaseWash/pay", "tap " + Sign + "BaseWash/wash", "wait 10", "tap " + MsgOk, "wait 100",
+                "show " + Sign + "BaseWash/btn0",
+            })));
+            Assert.Contains("本次洗练将消耗2水晶币 1000银币", shown);
+            Assert.Contains("text  \"" + new[] { "力量", "生命" }[signs.data.Find(d => d.slot == 1).signID - 1] + " +" + signs.data.Find(d => d.slot == 1).value + " (", shown);
+            Assert.Equal(0, hero.Crystal);
+            Assert.Equal(0, hero.Money);
+        }
+    }
 }

@@ -627,4 +627,27 @@ public class GrowthTests
             Assert.Equal(0, hero.Money);
         }
     }
+
+    [Fact]
+    public void AStoneOfTheBagIsInlaidInTheWornEquipment()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c =>
+            {
+                GameServer.GiveItem(c, 2001, 1);
+                c.Level = 20;        // the first stone slot opens at level 20 (StoneEquipPrefab.GetFreeSlot)
+                c.Stones[1] = new ixtador.StoneInfo { index = 1, id = 91002, level = 1 };
+                c.StoneBag[0] = 1;
+                c.NextStone = 2;
+            }, WearFirstEquipment, OpenDock("BaoShi"), new[]
+            {
+                "tap UI_StoneBag/contents/m_bagPrefab(Clone)/m_rBtnPrefab(Clone)", "wait 20", "tap UI_StoneBag/contents/m_stoneMessPrefab(Clone)/btnXQ",
+                "wait 100",
+            });
+            Character hero = Hero(run);
+            Assert.Empty(hero.StoneBag);
+            Assert.Equal(1, hero.StoneEquips.Values.Single().Values.Single());
+        }
+    }
 }

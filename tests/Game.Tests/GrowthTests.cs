@@ -577,7 +577,7 @@ public class GrowthTests
             bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, m => m.errorCode == GameServer.ERR_NOT_OPEN);
             c.Money = 10000;
             bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 1 });
-            bob.Wait<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.costumeID == 1 && m.winCnt == 0 && m.bReady);
+            bob.Wait<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.costumeID == 1 && m.winCnt == 0);
             Assert.Equal(0, c.Money);
 
             run.Play(GameRun.ToTown("alice", "林风"));
@@ -648,6 +648,43 @@ public class GrowthTests
             Character hero = Hero(run);
             Assert.Empty(hero.StoneBag);
             Assert.Equal(1, hero.StoneEquips.Values.Single().Values.Single());
+        }
+    }
+
+    [Fact]
+    public void ADanceBattleIsFoughtInCostumeAndRewarded()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Ball = "m_costumeBall(Clone)/";
+            run.Server.World.Clock = new DateTime(2026, 1, 1, 19, 30, 0);
+            string shown = Play(run, c =>
+            {
+                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.FUNC_YUNYIN_HUODONG_COSTUMEBALL, (int)Enums.UILockType.UILockType_DailyActivity });
+                c.Rmb = 20;
+            }, new[]
+            {
+                "wait 50",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 50",
+                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#2/m_btnTrans/btn_CanYu(Clone)",
+                "wait 80",
+                "tap " + Ball + "contents/m_tabPrefabs0(Clone)/randomBtn",
+                "wait 20",
+                "tap " + MsgOk,
+                "wait 80",
+                "tap " + Ball + "tabs/tab2",
+                "wait 20",
+                "show " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
+                "tap " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
+                "wait 30",
+                "show",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("startBtn  [button]", shown);
+            Assert.Contains("Costume_01(Clone)", shown);
+            Assert.True(hero.Fame >= 20 && hero.Honor > 0);
+            Assert.Equal(hero.DanceWins, hero.DanceBestWins);
         }
     }
 }

@@ -1049,18 +1049,22 @@ public partial class GameServer
     public const int DAILY_DANCE = 1026;
     public const int DANCE_RANK_PAGE = 10;
 
-    bool DanceOpen()
+    public const int DAILY_DANCE_MATCH = 1027;
+    public const double DANCE_MATCH_LATE = 5 / 60.0;                   // the battles begin five minutes in (MatchPrefab)
+
+    bool DanceOpen(double late = 0)
     {
         DanceConfig dance = Rows<DanceConfig>("DanceConfig")[0];
         DateTime now = World.Clock ?? DateTime.Now;
         double hour = now.Hour + now.Minute / 60.0, start = dance.startTime.ToFloat();
-        return hour >= start && hour < start + dance.duration.ToFloat();
+        return hour >= start + late && hour < start + dance.duration.ToFloat();
     }
 
     void SendDanceDaily(Session s)
     {
         S2C_Get_Daily_Info info = new S2C_Get_Daily_Info();
         info.infos.Add(new GetDailyInfo { type = DAILY_DANCE, cnt = DanceOpen() ? 1 : 0 });
+        info.infos.Add(new GetDailyInfo { type = DAILY_DANCE_MATCH, cnt = DanceOpen(DANCE_MATCH_LATE) ? 1 : 0 });
         s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, info);
     }
 
@@ -1077,7 +1081,7 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, new S2C_DancePlayerInfo
         {
             costumeID = c.CostumeID, winCnt = c.DanceWins, winHigh = c.DanceBestWins, currHp = c.DanceHp, oldMaxHp = c.DanceHp,
-            rank = DanceRank(c), bReady = c.Dancing && c.CostumeID > 0,
+            rank = DanceRank(c), bReady = false,            // never waiting for a match: a dance battle is fought at once
         });
     }
 
@@ -1129,9 +1133,9 @@ public partial class GameServer
         Character c = s.Character;
         List<CostumeConfig> costumes = Rows<CostumeConfig>("CostumeConfig");
         CostumeConfig mine = costumes.Find(r => r.id == c.CostumeID);
-        if (!DanceOpen() || !c.Dancing || mine == null || c.DanceHp <= 0)
+        if (!DanceOpen(DANCE_MATCH_LATE) || !c.Dancing || mine == null || c.DanceHp <= 0)
         {
-            s.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = DanceOpen() ? ERR_NOT_OPEN : ERR_NOT_NOW });
+            s.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = DanceOpen(DANCE_MATCH_LATE) ? ERR_NOT_OPEN : ERR_NOT_NOW });
             return;
         }
         List<Character> rivals = World.Characters.Where(o => o != c && o.Dancing && o.CostumeID > 0).ToList();

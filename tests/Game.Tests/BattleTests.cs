@@ -482,4 +482,23 @@ public class BattleTests
             Assert.False(c.Resting);
         }
     }
+
+    [Fact]
+    public void AnArenaBattlesReportIsReplayedFromTheRecordServer()
+    {
+        using (GameRun run = new GameRun())
+        {
+            MakeRival(run);
+            Character c = MakeCharacter(run, "hal", "回放", World.FIRST_TOWN, UILockType.UI_JINGJJC, UILockType.UILockType_DailyTask);
+            c.Level = 3;
+            const string REPORT = "Globals/UI_Coliseum/contents/TiaoZhan/report/";
+            string arena = run.Play(GameRun.Login("hal", Then(OpenDailyTask(ARENA_LINE),
+                "tap " + FIRST_RIVAL, "wait 800", "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300",
+                "tap " + REPORT + "m_reportPrefab(Clone)", "tap " + REPORT + "btnLook", "wait 200", "show")));
+            // the replay, downloaded from the game port + 1000, plays on the arena's stage with both sides
+            Assert.Contains("\nStage604\n", arena);
+            Assert.Contains("m_battleMainPrefab(Clone)", arena);
+            Assert.Contains("m_textPrefab(Clone)  \"对手\"", arena);
+        }
+    }
 }

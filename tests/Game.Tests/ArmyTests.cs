@@ -390,4 +390,38 @@ public class ArmyTests
             Assert.Equal(200, c.ArmyWeekPoint);
         }
     }
+
+    [Fact]
+    public void TheArmyWarIsFoughtOnEnteringTheFieldAndItsWinnerBracketed()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            run.Play(GameRun.ToTown("bob", "石头"));
+            World w = run.Server.World;
+            Army mine = w.CreateArmy(Named(run, "林风"), "青龙会"), theirs = w.CreateArmy(Named(run, "石头"), "白虎堂");
+            mine.WarRegistered = theirs.WarRegistered = true;
+            w.Clock = new System.DateTime(2026, 3, 8, 21, 10, 0);     // a Sunday, in the war's hour
+            string war = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#3/m_btnTrans/btn_CanYu(Clone)",
+                "wait 50",
+                "tap m_warRulePrefab(Clone)/contents/btn5",
+                "wait 100",
+                "tap m_warRulePrefab(Clone)/contents/btn3",
+                "wait 100",
+                "show UI_ArmyLookBattle/contents",
+                "tap UI_ArmyLookBattle/contents/btn",
+                "wait 300",
+                "show"));
+            Assert.Equal(World.ARMY_WAR_ROUND_ENDS[4], w.ArmyWar.Count);
+            Assert.Contains(w.ArmyWar[30], new[] { mine.ID, theirs.ID });
+            // the bracket opens at the final (two armies), its match decided: the replay button is on
+            Assert.Contains("tab3  [radio on]", war);
+            Assert.Contains("btn  [button]", war);
+            // and the match's battles play, downloaded from the record server
+            Assert.Contains("m_battleMainPrefab(Clone)", war);
+        }
+    }
 }

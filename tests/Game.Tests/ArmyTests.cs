@@ -424,4 +424,30 @@ public class ArmyTests
             Assert.Contains("m_battleMainPrefab(Clone)", war);
         }
     }
+
+    [Fact]
+    public void TheArmysBossIsEnteredOnItsDayAndFought()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.Level = 3;
+            Army army = run.Server.World.CreateArmy(c, "青龙会");
+            army.Level = World.ARMY_BOSS_LEVEL;
+            army.BossWeekDay = 6;
+            run.Server.World.Clock = new System.DateTime(2026, 3, 7, 20, 40, 0);      // a Saturday, in the boss's half hour
+            string boss = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                "show UI_RiChangHuoDong(Clone)/m_list",
+                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#4/m_btnTrans/btn_CanYu(Clone)",
+                "wait 1500",
+                "show Globals/UI_Main/m_bossUiPrefab(Clone)"));
+            Assert.Contains("m_text  \"公会BOSS", boss);
+            Assert.Contains("你对BOSS造成伤害 ", boss);
+            Assert.Equal(10505, c.SceneID);
+            Assert.True(army.Bosses[10505].Damage[c.Uid] > 0);
+        }
+    }
 }

@@ -501,4 +501,30 @@ public class BattleTests
             Assert.Contains("m_textPrefab(Clone)  \"对手\"", arena);
         }
     }
+
+    [Fact]
+    public void ABetOnAGodBattleMatchNotYetFoughtIsPaidWhenItIsWon()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            Character c = MakeCharacter(run, "pete", "押注", World.FIRST_TOWN, UILockType.UILockType_DailyActivity);
+            c.Level = 3;
+            World w = run.Server.World;
+            w.Clock = new System.DateTime(2026, 3, 10, 12, 0, 0);
+            w.GodMonth = new System.DateTime(2026, 3, 1);
+            w.GodRegistered.AddRange(new[] { c.Uid, rival.Uid });
+            w.Clock = new System.DateTime(2026, 3, 12, 0, 1, 0);      // the final drawn, to be fought at 00:05
+            const string VIEW = "BattleAgainstViewtPrefab(Clone)/contents/";
+            string bet = run.Play(GameRun.Login("pete", Then(OpenGodBattle, "tap " + GOD + "/btn5", "wait 80", "show " + VIEW,
+                "tap " + VIEW + "list4/list/m_itemPrefab(Clone)/BtnStake0", "wait 20", "tap BattleStakePrefab(Clone)/contents/okBtn", "wait 50")));
+            Assert.Contains("BtnStake0  [button]", bet);
+            Assert.Equal(new KeyValuePair<int, int>(c.Uid, 1), w.GodBets[c.Uid]);
+            Assert.Equal(1000 - 10, c.Money);
+            w.Clock = new System.DateTime(2026, 3, 12, 0, 6, 0);
+            run.Play(GameRun.Login("pete", Then(OpenGodBattle, "tap " + GOD + "/btn5", "wait 80")));
+            Assert.Empty(w.GodBets);
+            Assert.Equal(1000 - 10 + World.GOD_PAYOUT * 10, c.Money);
+        }
+    }
 }

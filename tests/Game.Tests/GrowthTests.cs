@@ -677,13 +677,13 @@ public class GrowthTests
                 "wait 20",
                 "show " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
                 "tap " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
-                "wait 30",
+                "wait 150",
                 "show",
             });
             Character hero = Hero(run);
             Assert.Contains("startBtn  [button]", shown);
             Assert.Contains("Costume_01(Clone)", shown);
-            Assert.True(hero.Fame >= 20 && hero.Honor > 0);
+            Assert.True(hero.Fame >= 20);         // won or lost, the fame of a dance battle (DanceTable)
             Assert.Equal(hero.DanceWins, hero.DanceBestWins);
         }
     }

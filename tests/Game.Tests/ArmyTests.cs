@@ -399,4 +399,64 @@ public class ArmyTests
             Assert.Equal(200, c.ArmyWeekPoint);
         }
     }
+
+    [Fact]
+    public void TheArmyWarIsFoughtOnEnteringTheFieldAndItsWinnerBracketed()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            run.Play(GameRun.ToTown("bob", "石头"));
+            World w = run.Server.World;
+            Army mine = w.CreateArmy(Named(run, "林风"), "青龙会"), theirs = w.CreateArmy(Named(run, "石头"), "白虎堂");
+            mine.WarRegistered = theirs.WarRegistered = true;
+            w.Clock = new System.DateTime(2026, 3, 8, 21, 10, 0);     // a Sunday, in the war's hour
+            string war = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#3/m_btnTrans/btn_CanYu(Clone)",
+                "wait 50",
+                "tap m_warRulePrefab(Clone)/contents/btn5",
+                "wait 100",
+                "tap m_warRulePrefab(Clone)/contents/btn3",
+                "wait 100",
+                "show UI_ArmyLookBattle/contents",
+                "tap UI_ArmyLookBattle/contents/btn",
+                "wait 300",
+                "show"));
+            Assert.Equal(World.ARMY_WAR_ROUND_ENDS[4], w.ArmyWar.Count);
+            Assert.Contains(w.ArmyWar[30], new[] { mine.ID, theirs.ID });
+            // the bracket opens at the final (two armies), its match decided: the replay button is on
+            Assert.Contains("tab3  [radio on]", war);
+            Assert.Contains("btn  [button]", war);
+            // and the match's battles play, downloaded from the record server
+            Assert.Contains("m_battleMainPrefab(Clone)", war);
+        }
+    }
+
+    [Fact]
+    public void TheArmysBossIsEnteredOnItsDayAndFought()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Play(GameRun.ToTown("alice", "林风"));
+            Character c = Named(run, "林风");
+            c.Level = 3;
+            Army army = run.Server.World.CreateArmy(c, "青龙会");
+            army.Level = World.ARMY_BOSS_LEVEL;
+            army.BossWeekDay = 6;
+            run.Server.World.Clock = new System.DateTime(2026, 3, 7, 20, 40, 0);      // a Saturday, in the boss's half hour
+            string boss = run.Play(GameRun.Login("alice",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                "show UI_RiChangHuoDong(Clone)/m_list",
+                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#4/m_btnTrans/btn_CanYu(Clone)",
+                "wait 1500",
+                "show Globals/UI_Main/m_bossUiPrefab(Clone)"));
+            Assert.Contains("m_text  \"公会BOSS", boss);
+            Assert.Contains("你对BOSS造成伤害 ", boss);
+            Assert.Equal(10505, c.SceneID);
+            Assert.True(army.Bosses[10505].Damage[c.Uid] > 0);
+        }
+    }
 }

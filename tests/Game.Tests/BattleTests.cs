@@ -409,13 +409,13 @@ public class BattleTests
             Assert.Contains("当前活动阶段：服内争霸赛已经结束", god);
             Assert.Contains("我的参赛情况：服内争霸赛天神榜冠军", god);
             Assert.Contains("round  \"天神榜决赛\"", god);
-            Assert.Contains("score  \"1:0\"", god);
+            Assert.Contains("score  \"3:0\"", god);
             Assert.Equal(1000 + World.GOD_PAYOUT * 10, rival.Money);
 
-            byte[] file = run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_14_0");
+            byte[] file = run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_14_1");
             ixtador.S2C_GodBattleRecord replay = (ixtador.S2C_GodBattleRecord)ixtador.Packet.m_serializer.Deserialize(new System.IO.MemoryStream(file), null, typeof(ixtador.S2C_GodBattleRecord));
             Assert.Equal(new[] { rival.Uid, c.Uid }, replay.record.actors.Select(a => a.id));
-            Assert.Null(run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_12_0"));
+            Assert.Null(run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_12_1"));
         }
     }
 
@@ -462,6 +462,51 @@ public class BattleTests
             Assert.True(c.RestExp > 0 && c.RestExp % 5 == 0);
             Assert.Equal(c.RestExp, c.Exp);
             Assert.False(c.Resting);
+        }
+    }
+
+    [Fact]
+    public void AnArenaBattlesReportIsReplayedFromTheRecordServer()
+    {
+        using (GameRun run = new GameRun())
+        {
+            MakeRival(run);
+            Character c = MakeCharacter(run, "hal", "回放", World.FIRST_TOWN, UILockType.UI_JINGJJC, UILockType.UILockType_DailyTask);
+            c.Level = 3;
+            const string REPORT = "Globals/UI_Coliseum/contents/TiaoZhan/report/";
+            string arena = run.Play(GameRun.Login("hal", Then(OpenDailyTask(ARENA_LINE),
+                "tap " + FIRST_RIVAL, "wait 800", "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300",
+                "tap " + REPORT + "m_reportPrefab(Clone)", "tap " + REPORT + "btnLook", "wait 200", "show")));
+            // the replay, downloaded from the game port + 1000, plays on the arena's stage with both sides
+            Assert.Contains("\nStage604\n", arena);
+            Assert.Contains("m_battleMainPrefab(Clone)", arena);
+            Assert.Contains("m_textPrefab(Clone)  \"对手\"", arena);
+        }
+    }
+
+    [Fact]
+    public void ABetOnAGodBattleMatchNotYetFoughtIsPaidWhenItIsWon()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Character rival = MakeRival(run);
+            Character c = MakeCharacter(run, "pete", "押注", World.FIRST_TOWN, UILockType.UILockType_DailyActivity);
+            c.Level = 3;
+            World w = run.Server.World;
+            w.Clock = new System.DateTime(2026, 3, 10, 12, 0, 0);
+            w.GodMonth = new System.DateTime(2026, 3, 1);
+            w.GodRegistered.AddRange(new[] { c.Uid, rival.Uid });
+            w.Clock = new System.DateTime(2026, 3, 12, 0, 1, 0);      // the final drawn, to be fought at 00:05
+            const string VIEW = "BattleAgainstViewtPrefab(Clone)/contents/";
+            string bet = run.Play(GameRun.Login("pete", Then(OpenGodBattle, "tap " + GOD + "/btn5", "wait 80", "show " + VIEW,
+                "tap " + VIEW + "list4/list/m_itemPrefab(Clone)/BtnStake0", "wait 20", "tap BattleStakePrefab(Clone)/contents/okBtn", "wait 50")));
+            Assert.Contains("BtnStake0  [button]", bet);
+            Assert.Equal(new KeyValuePair<int, int>(c.Uid, 1), w.GodBets[c.Uid]);
+            Assert.Equal(1000 - 10, c.Money);
+            w.Clock = new System.DateTime(2026, 3, 12, 0, 6, 0);
+            run.Play(GameRun.Login("pete", Then(OpenGodBattle, "tap " + GOD + "/btn5", "wait 80")));
+            Assert.Empty(w.GodBets);
+            Assert.Equal(1000 - 10 + World.GOD_PAYOUT * 10, c.Money);
         }
     }
 }

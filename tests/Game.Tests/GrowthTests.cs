@@ -485,7 +485,7 @@ public class GrowthTests
             bob.Wait<S2C_CommErrorReturn>(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, m => m.errorCode == GameServer.ERR_NOT_OPEN);
             c.Money = 10000;
             bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 1 });
-            bob.Wait<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.costumeID == 1 && m.winCnt == 0 && m.bReady);
+            bob.Wait<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.costumeID == 1 && m.winCnt == 0);
             Assert.Equal(0, c.Money);
 
             run.Play(GameRun.ToTown("alice", "林风"));
@@ -495,6 +495,104 @@ public class GrowthTests
             bob.Send(Packet.PacketTypeC2S.C2GS_DANCE_RANK_INFO, new C2S_GetRankTopInfo { page = 0 });
             S2C_DanceRankInfo ranks = bob.Wait<S2C_DanceRankInfo>(Packet.PacketTypeS2C.GS2C_DANCE_RANK_INFO, m => true);
             Assert.Equal(new[] { "林风", "Bob" }, ranks.ranks.Select(r => r.name).ToArray());
+        }
+    }
+
+    // The equipment is worn from the bag, as a person does, before the page that works on it.
+    static readonly string[] WearFirstEquipment =
+    {
+        "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/BeiBao", "wait 100", "tap UI_BeiBao/m_bagPrefab(Clone)/tab2",
+        "tap UI_BeiBao/m_bagPrefab(Clone)/gridlist/m_itemPrefab(Clone)", "tap UI_BeiBao/contents/btn2", "wait 100", "tap UI_BeiBao/closeBtn", "wait 5",
+    };
+
+    // (The engraving's reels do not turn: the page waits for its lock toggles' state "Unnamed", a name of the
+    // prefab's, and keeps its tabs off until then; the wash is made on the page opened again.)
+    [Fact]
+    public void AnEngravingGivesTheWornEquipmentThreeSignsAndAWashDrawsOneAgain()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Sign = "UI_Sign/content/";
+            string shown = Play(run, c =>
+            {
+                GameServer.GiveItem(c, 2001, 1);
+                c.Level = 10;
+                c.Crystal = 2;
+            }, WearFirstEquipment, OpenDock("KeYing"), new[] { "tap " + Sign + "BaseSign/btn1", "wait 10", "tap " + MsgOk, "wait 100", "show " + Sign + "BaseSignAuto" });
+            Character hero = Hero(run);
+            ixtador.SignInfo signs = hero.Signs.Values.Single();
+            Assert.Equal(new[] { 1, 2, 3 }, signs.data.Select(d => d.slot).OrderBy(x => x).ToArray());
+            Assert.Contains("attr0  \"" + new[] { "力量", "生命" }[signs.data.Find(d => d.slot == 1).signID - 1] + " +" + signs.data.Find(d => d.slot == 1).value + "\"", shown);
+
+            shown = run.Play(GameRun.Login("alice", Then(OpenDock("KeYing"), new[]
+            {
+                "tap " + Sign + "btn3", "wait 20", "show " + Sign + "BaseWash/pay", "tap " + Sign + "BaseWash/wash", "wait 10", "tap " + MsgOk, "wait 100",
+                "show " + Sign + "BaseWash/btn0",
+            })));
+            Assert.Contains("本次洗练将消耗2水晶币 1000银币", shown);
+            Assert.Contains("text  \"" + new[] { "力量", "生命" }[signs.data.Find(d => d.slot == 1).signID - 1] + " +" + signs.data.Find(d => d.slot == 1).value + " (", shown);
+            Assert.Equal(0, hero.Crystal);
+            Assert.Equal(0, hero.Money);
+        }
+    }
+
+    [Fact]
+    public void AStoneOfTheBagIsInlaidInTheWornEquipment()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string shown = Play(run, c =>
+            {
+                GameServer.GiveItem(c, 2001, 1);
+                c.Level = 20;        // the first stone slot opens at level 20 (StoneEquipPrefab.GetFreeSlot)
+                c.Stones[1] = new ixtador.StoneInfo { index = 1, id = 91002, level = 1 };
+                c.StoneBag[0] = 1;
+                c.NextStone = 2;
+            }, WearFirstEquipment, OpenDock("BaoShi"), new[]
+            {
+                "tap UI_StoneBag/contents/m_bagPrefab(Clone)/m_rBtnPrefab(Clone)", "wait 20", "tap UI_StoneBag/contents/m_stoneMessPrefab(Clone)/btnXQ",
+                "wait 100",
+            });
+            Character hero = Hero(run);
+            Assert.Empty(hero.StoneBag);
+            Assert.Equal(1, hero.StoneEquips.Values.Single().Values.Single());
+        }
+    }
+
+    [Fact]
+    public void ADanceBattleIsFoughtInCostumeAndRewarded()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Ball = "m_costumeBall(Clone)/";
+            run.Server.World.Clock = new DateTime(2026, 1, 1, 19, 30, 0);
+            string shown = Play(run, c =>
+            {
+                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.FUNC_YUNYIN_HUODONG_COSTUMEBALL, (int)Enums.UILockType.UILockType_DailyActivity });
+                c.Rmb = 20;
+            }, new[]
+            {
+                "wait 50",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 50",
+                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#2/m_btnTrans/btn_CanYu(Clone)",
+                "wait 80",
+                "tap " + Ball + "contents/m_tabPrefabs0(Clone)/randomBtn",
+                "wait 20",
+                "tap " + MsgOk,
+                "wait 80",
+                "tap " + Ball + "tabs/tab2",
+                "wait 20",
+                "show " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
+                "tap " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
+                "wait 150",
+                "show",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("startBtn  [button]", shown);
+            Assert.Contains("Costume_01(Clone)", shown);
+            Assert.True(hero.Fame >= 20);         // won or lost, the fame of a dance battle (DanceTable)
+            Assert.Equal(hero.DanceWins, hero.DanceBestWins);
         }
     }
 }

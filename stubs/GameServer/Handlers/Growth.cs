@@ -22,6 +22,7 @@ public partial class Character
     public Dictionary<int, int> HoleStones = new Dictionary<int, int>();  // place in the mine -> stone id
     public Dictionary<int, ixtador.StoneInfo> Stones = new Dictionary<int, ixtador.StoneInfo>();   // stone index -> stone
     public Dictionary<int, int> StoneBag = new Dictionary<int, int>();    // bag slot -> stone index
+    public Dictionary<int, Dictionary<int, int>> StoneEquips = new Dictionary<int, Dictionary<int, int>>();   // equipment index -> slot -> stone index
     public int StoneBagSize = 8;
     public int Clips;
     public int NextStone = 1;
@@ -44,7 +45,14 @@ public partial class Character
 
 public partial class World
 {
-    public DateTime? Clock;                                             // the world's time, when not the machine's
+    TimeSpan? m_clockShift;
+
+    // the world's time, when not the machine's: set, it runs on from there
+    public DateTime? Clock
+    {
+        get { return DateTime.Now + m_clockShift; }
+        set { m_clockShift = value - DateTime.Now; }
+    }
 }
 
 // A partner: its level, state (Pet.PetState), skill levels and trained attributes (PATK, MATK, HIT, CRI, PEN, SPEED).
@@ -109,6 +117,10 @@ public partial class GameServer
         On<C2S_SellStone>(Packet.PacketTypeC2S.C2GS_SELL_STONE, SellStone);
         On<C2S_EatStone>(Packet.PacketTypeC2S.C2GS_EAT_STONE, EatStone);
         On<C2S_ExtendStoneBag>(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, ExtendStoneBag);
+        On<C2S_EatStone>(Packet.PacketTypeC2S.C2GS_STONE_MOVE, MoveStone);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_AUTO_EAT_STONE, (s, m) => AutoEatStone(s));
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_AUTO_STONE_DIG, (s, m) => AutoDigStone(s));
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_USE_LADAR, (s, m) => UseLadar(s));
         OnEnterGame(s =>
         {
             SendStarLevel(s);
@@ -128,6 +140,7 @@ public partial class GameServer
         On<C2S_SetCostume>(Packet.PacketTypeC2S.C2GS_SET_COSTUME, (s, m) => SetCostume(s, m.costumeID, false));
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_RANDOM_COSTUME, (s, m) => SetCostume(s, 0, true));
         On<C2S_GetRankTopInfo>(Packet.PacketTypeC2S.C2GS_DANCE_RANK_INFO, DanceRanks);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DANCE_BATTLE, (s, m) => DanceBattle(s));
     }
 
 
@@ -576,6 +589,12 @@ public partial class GameServer
             info.stones.Add(c.Stones[b.Value]);
             info.bags.Add(new StoneSlotInfo { slot = b.Key, stoneIndex = b.Value });
         }
+        foreach (KeyValuePair<int, Dictionary<int, int>> e in c.StoneEquips)
+            foreach (KeyValuePair<int, int> b in e.Value)
+            {
+                info.stones.Add(c.Stones[b.Value]);
+                info.equips.Add(new StoneEquipInfo { equipIndex = e.Key, slot = b.Key, stoneIndex = b.Value });
+            }
         return info;
     }
 
@@ -607,15 +626,53 @@ public partial class GameServer
             StoneError(s, ERR_MONEY);
             return;
         }
-        // deeper holes give the better stones more often; the next hole opens half the time
+        Dig(c, m.holeLevel);
+        SendHole(s);
+    }
+
+    // deeper holes give the better stones more often; the next hole opens half the time
+    static void Dig(Character c, int holeLevel)
+    {
         List<StoneConfig> stones = Rows<StoneConfig>("StoneConfig");
         List<StoneConfig> good = stones.FindAll(r => r.quality > 1);
         List<StoneConfig> common = stones.FindAll(r => r.quality == 1);
-        List<StoneConfig> from = good.Count > 0 && ms_random.Next(10) < 2 * m.holeLevel ? good : common;
+        List<StoneConfig> from = good.Count > 0 && ms_random.Next(10) < 2 * holeLevel ? good : common;
         int place = 0;
         while (c.HoleStones.ContainsKey(place)) place++;
         c.HoleStones[place] = from[ms_random.Next(from.Count)].id;
-        c.HoleLevel = ms_random.Next(2) == 0 ? Math.Min(m.holeLevel + 1, Rows<HoleConfig>("HoleConfig").Count) : 1;
+        c.HoleLevel = ms_random.Next(2) == 0 ? Math.Min(holeLevel + 1, Rows<HoleConfig>("HoleConfig").Count) : 1;
+    }
+
+    // Digging on, each time in the hole reached, until the mine is full or the free digs and the money run out.
+    void AutoDigStone(Session s)
+    {
+        Character c = s.Character;
+        List<HoleConfig> holes = Rows<HoleConfig>("HoleConfig");
+        int dug = 0;
+        while (c.HoleStones.Count < HOLE_MAX_STONES && (c.FreeDigs > 0 || c.Pay(holes[c.HoleLevel - 1].needMoney, 0) == 0))
+        {
+            if (c.FreeDigs > 0) c.FreeDigs--;
+            Dig(c, c.HoleLevel);
+            dug++;
+        }
+        if (dug == 0)
+        {
+            StoneError(s, c.HoleStones.Count < HOLE_MAX_STONES ? ERR_MONEY : ERR_NOT_OPEN);
+            return;
+        }
+        SendWallet(s);
+        SendHole(s);
+    }
+
+    // The radar (for gold) finds the deepest hole at once.
+    void UseLadar(Session s)
+    {
+        if (!Pay(s, 0, Rows<PayConfig>("PayConfig")[0].stoneRadarRmb))
+        {
+            StoneError(s, ERR_RMB);
+            return;
+        }
+        s.Character.HoleLevel = Rows<HoleConfig>("HoleConfig").Count;
         SendHole(s);
     }
 
@@ -718,18 +775,84 @@ public partial class GameServer
             StoneError(s, ERR_NOT_OPEN);
             return;
         }
-        main.exp += food.exp + rows.Find(r => r.id == food.id).eatExp;
+        Eat(c, main, mainRow, target);
+        c.StoneBag.Remove(m.targetSlot);
+        S2C_StoneInfo info = new S2C_StoneInfo();
+        info.stones.Add(main);
+        info.bags.Add(new StoneSlotInfo { slot = m.targetSlot, stoneIndex = 0 });
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+    }
+
+    static void Eat(Character c, ixtador.StoneInfo main, StoneConfig mainRow, int target)
+    {
+        ixtador.StoneInfo food = c.Stones[target];
+        main.exp += food.exp + Rows<StoneConfig>("StoneConfig").Find(r => r.id == food.id).eatExp;
         while (main.level < STONE_MAX_LEVEL && main.exp >= (1 << (main.level - 1)) * mainRow.needExp)
         {
             main.exp -= (1 << (main.level - 1)) * mainRow.needExp;
             main.level++;
         }
-        c.StoneBag.Remove(m.targetSlot);
         c.Stones.Remove(target);
+    }
+
+    // The bag's best stone (quality, then level) eats all the others of the bag.
+    void AutoEatStone(Session s)
+    {
+        Character c = s.Character;
+        List<StoneConfig> rows = Rows<StoneConfig>("StoneConfig");
+        KeyValuePair<int, int> best = c.StoneBag.OrderByDescending(b => rows.Find(r => r.id == c.Stones[b.Value].id).quality).ThenByDescending(b => c.Stones[b.Value].level).FirstOrDefault();
+        ixtador.StoneInfo main = c.StoneBag.Count > 1 ? c.Stones[best.Value] : null;
+        StoneConfig mainRow = main == null ? null : rows.Find(r => r.id == main.id);
+        if (main == null || mainRow.needExp == 0 || main.level >= STONE_MAX_LEVEL)
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
         S2C_StoneInfo info = new S2C_StoneInfo();
+        foreach (KeyValuePair<int, int> b in c.StoneBag.ToList())
+        {
+            if (b.Key == best.Key) continue;
+            Eat(c, main, mainRow, b.Value);
+            c.StoneBag.Remove(b.Key);
+            info.bags.Add(new StoneSlotInfo { slot = b.Key, stoneIndex = 0 });
+        }
         info.stones.Add(main);
-        info.bags.Add(new StoneSlotInfo { slot = m.targetSlot, stoneIndex = 0 });
         s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+    }
+
+    // A stone moved between the bag (index 0) and an equipment's slots (inlaid, taken off), swapped with the one there.
+    void MoveStone(Session s, C2S_EatStone m)
+    {
+        Character c = s.Character;
+        Dictionary<int, int> from = StonePlaces(c, m.eaterIndex), to = StonePlaces(c, m.targetIndex);
+        int stone, other;
+        if (from == null || to == null || !from.TryGetValue(m.eaterSlot, out stone) || (to == c.StoneBag && m.targetSlot >= c.StoneBagSize))
+        {
+            StoneError(s, ERR_NOT_OPEN);
+            return;
+        }
+        from.Remove(m.eaterSlot);
+        if (to.TryGetValue(m.targetSlot, out other)) from[m.eaterSlot] = other;
+        to[m.targetSlot] = stone;
+        S2C_StoneInfo info = new S2C_StoneInfo();
+        info.stones.Add(c.Stones[stone]);
+        foreach (int[] place in new[] { new[] { m.eaterIndex, m.eaterSlot }, new[] { m.targetIndex, m.targetSlot } })
+        {
+            int at;
+            StonePlaces(c, place[0]).TryGetValue(place[1], out at);
+            if (place[0] == 0) info.bags.Add(new StoneSlotInfo { slot = place[1], stoneIndex = at });
+            else info.equips.Add(new StoneEquipInfo { equipIndex = place[0], slot = place[1], stoneIndex = at });
+        }
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+    }
+
+    // The stones of the bag (0) or of an equipment the character has.
+    static Dictionary<int, int> StonePlaces(Character c, int equipIndex)
+    {
+        if (equipIndex == 0) return c.StoneBag;
+        if (!c.Equips.ContainsKey(equipIndex)) return null;
+        if (!c.StoneEquips.ContainsKey(equipIndex)) c.StoneEquips[equipIndex] = new Dictionary<int, int>();
+        return c.StoneEquips[equipIndex];
     }
 
     // The bag opened up to this slot, each new slot dearer (PayConfig.stoneExtendRmb).
@@ -931,18 +1054,22 @@ public partial class GameServer
     public const int DAILY_DANCE = 1026;
     public const int DANCE_RANK_PAGE = 10;
 
-    bool DanceOpen()
+    public const int DAILY_DANCE_MATCH = 1027;
+    public const double DANCE_MATCH_LATE = 5 / 60.0;                   // the battles begin five minutes in (MatchPrefab)
+
+    bool DanceOpen(double late = 0)
     {
         DanceConfig dance = Rows<DanceConfig>("DanceConfig")[0];
         DateTime now = World.Clock ?? DateTime.Now;
         double hour = now.Hour + now.Minute / 60.0, start = dance.startTime.ToFloat();
-        return hour >= start && hour < start + dance.duration.ToFloat();
+        return hour >= start + late && hour < start + dance.duration.ToFloat();
     }
 
     void SendDanceDaily(Session s)
     {
         S2C_Get_Daily_Info info = new S2C_Get_Daily_Info();
         info.infos.Add(new GetDailyInfo { type = DAILY_DANCE, cnt = DanceOpen() ? 1 : 0 });
+        info.infos.Add(new GetDailyInfo { type = DAILY_DANCE_MATCH, cnt = DanceOpen(DANCE_MATCH_LATE) ? 1 : 0 });
         s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, info);
     }
 
@@ -959,7 +1086,7 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, new S2C_DancePlayerInfo
         {
             costumeID = c.CostumeID, winCnt = c.DanceWins, winHigh = c.DanceBestWins, currHp = c.DanceHp, oldMaxHp = c.DanceHp,
-            rank = DanceRank(c), bReady = c.Dancing && c.CostumeID > 0,
+            rank = DanceRank(c), bReady = false,            // never waiting for a match: a dance battle is fought at once
         });
     }
 
@@ -995,6 +1122,61 @@ public partial class GameServer
         c.CostumeID = row.id;
         c.DanceHp = row.hp;
         if (c.DanceWins < 0) c.DanceWins = 0;
+        SendDancer(s);
+    }
+
+    static GameServer.Fighter CostumeFighter(int id, CostumeConfig row, int hp, BattleActor.BattleSide side)
+    {
+        return new GameServer.Fighter { Id = id, Side = side, Pos = (int)BattlePos.MiddleFront, Hp = hp, MaxHp = row.hp, Atk = row.atk, Skill = row.norSkill };
+    }
+
+    // A dance battle in costume against another dancer of the ball (else a guest in a costume of the table): the hp
+    // left is kept for the next; a win adds to the wins in a row and its rewards grow with them (DanceTable's
+    // formulas), a loss ends the run with the loser's rewards and the costume's hp back.
+    void DanceBattle(Session s)
+    {
+        Character c = s.Character;
+        List<CostumeConfig> costumes = Rows<CostumeConfig>("CostumeConfig");
+        CostumeConfig mine = costumes.Find(r => r.id == c.CostumeID);
+        if (!DanceOpen(DANCE_MATCH_LATE) || !c.Dancing || mine == null || c.DanceHp <= 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = DanceOpen(DANCE_MATCH_LATE) ? ERR_NOT_OPEN : ERR_NOT_NOW });
+            return;
+        }
+        List<Character> rivals = World.Characters.Where(o => o != c && o.Dancing && o.CostumeID > 0).ToList();
+        Character rival = rivals.Count > 0 ? rivals[ms_random.Next(rivals.Count)] : null;
+        CostumeConfig theirs = rival != null ? costumes.Find(r => r.id == rival.CostumeID) : costumes[ms_random.Next(costumes.Count)];
+        List<GameServer.Fighter> fighters = new List<GameServer.Fighter>
+        {
+            CostumeFighter(c.Uid, mine, c.DanceHp, BattleActor.BattleSide.LEFT),
+            CostumeFighter(rival != null ? rival.Uid : MONSTER_ID_BASE, theirs, theirs.hp, BattleActor.BattleSide.RIGHT),
+        };
+        fighters[0].Player = PlayerFighter(c, BattleActor.BattleSide.LEFT).Player;
+        if (rival != null) fighters[1].Player = PlayerFighter(rival, BattleActor.BattleSide.RIGHT).Player;
+        ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.DANCE, fighters);
+        bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
+        DanceConfig d = Rows<DanceConfig>("DanceConfig")[0];
+        int wins = Math.Min(c.DanceWins, 30) + 4, lv = c.Level;
+        int needExp = Tables.Rows<ExpConfig>("ExpConfig.protodata").Where(r => r.level == lv).Select(r => r.needExp).FirstOrDefault();
+        int honor = win ? (int)(lv * (d.k1 + wins * d.b1.ToFloat())) : (int)(lv * d.k1 * 0.5);
+        int money = win ? lv * (d.k2 + wins * d.b2) : (int)(lv * d.k2 * 0.5);
+        int fame = win ? (int)(40 * (d.k3 + wins * d.b3.ToFloat())) : 20 * d.k3;
+        int exp = win ? (int)(needExp * (d.k4.ToFloat() + wins * d.b4.ToFloat()) + lv * d.c4) : (int)(needExp * d.k4.ToFloat() * 0.5 + lv * d.c4 * 0.5);
+        s.Send(Packet.PacketTypeS2C.GS2C_DANCE_BATTLE, new S2C_DanceBattleRecord { record = rec });
+        S2C_DanceBattleReward reward = new S2C_DanceBattleReward { bWin = win ? 1 : 0 };
+        reward.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = money });
+        reward.rewards.Add(new Reward { type = Reward.RewardType.HONOR, count = honor });
+        reward.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = exp });
+        reward.rewards.Add(new Reward { type = Reward.RewardType.FAME, count = fame });
+        s.Send(Packet.PacketTypeS2C.GS2C_DANCE_BATTLE_REWARD, reward);
+        c.Money += money;
+        c.Honor += honor;
+        c.Fame += fame;
+        GiveExp(s, exp);
+        SendWallet(s);
+        c.DanceWins = win ? c.DanceWins + 1 : 0;
+        c.DanceBestWins = Math.Max(c.DanceBestWins, c.DanceWins);
+        c.DanceHp = win ? fighters[0].Hp : mine.hp;
         SendDancer(s);
     }
 

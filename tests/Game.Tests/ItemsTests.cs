@@ -194,34 +194,31 @@ public class ItemsTests
         }
     }
 
-    // Requests as the pages send them, on a connection of the test's own.
+    // The grocer's shop, opened by touching him: an item bought, one the player cannot pay refused, sold from the bag, bought back.
     [Fact]
-    public void TheShopTakesThePriceAndBuysBackWhatWasSoldAndRefusesWhatCannotBePaid()
+    public void TheGrocersShopSellsBuysFromTheBagAndBuysBackWhatWasSold()
     {
         using (GameRun run = new GameRun())
-        using (OtherPlayer me = new OtherPlayer(run.Server, "alice", Make(run, "alice", "林风")))
         {
-            Character c = me.Character;
-            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUY, new C2S_ShopBuy { npcType = (int)Enums.NPCFuncType.NFT_SHOP, townID = 10001, itemID = 1001, bagSlot = -1 });
-            Assert.Equal(0, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
-            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUY, new C2S_ShopBuy { npcType = (int)Enums.NPCFuncType.NFT_SHOP, townID = 10001, itemID = 3001, bagSlot = -1 });
-            Assert.Equal(GameServer.ITEM_NO_MONEY, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
-            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUY, new C2S_ShopBuy { npcType = (int)Enums.NPCFuncType.NFT_SHOP, townID = 10001, itemID = 2001, bagSlot = -1 });
-            Assert.Equal(GameServer.ITEM_NOT_SOLD, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
+            const string SHOP = "UI_Shop/contents/";
+            const string GOODS = "tap " + SHOP + "m_shopPrefab(Clone)/gridlist/m_itemPrefab(Clone)";
+            string shown = run.Play(GameRun.ToTown("alice", "林风", "touch Actors/NpcProto(Clone)#2", "wait 300",
+                "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn", "wait 100",
+                GOODS + "#2", "tap " + SHOP + "btnBuy", "wait 100", GOODS, "tap " + SHOP + "btnBuy", "wait 100",
+                "tap " + SHOP + "m_bagPrefab(Clone)/tab0", "tap " + SHOP + "m_bagPrefab(Clone)/gridlist/m_itemPrefab(Clone)", "tap " + SHOP + "btnSale", "wait 100",
+                "show " + SHOP + "m_moneyPrefab(Clone)", "tap " + SHOP + "m_shopPrefab(Clone)/tab1", "wait 50", "show " + SHOP + "m_shopPrefab(Clone)",
+                GOODS, "tap " + SHOP + "btnGet", "wait 100", "show " + SHOP));
+            Assert.Contains("value  \"1000\"  \"960\"", shown);
+            string back = shown.Substring(shown.IndexOf("m_shopPrefab(Clone)"));
+            Assert.Contains("name  \"小型生命药水\"", back);
+            Assert.Contains("money  \"银币：10\"", back);
+            string after = shown.Substring(shown.LastIndexOf("contents"));
+            Assert.Contains("count  \"1/60\"", after);
+            Assert.Contains("value  \"1000\"  \"950\"", after);
+            Character c = run.Server.World.Characters.Single();
             Assert.Equal(950, c.Money);
             Assert.Equal(1, Count(c, 1001));
-
-            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_SELL, new C2S_ShopSell { npcType = (int)Enums.NPCFuncType.NFT_SHOP, townID = 10001, bagSlot = 0 });
-            Assert.Equal(0, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
-            Assert.Equal(960, c.Money);
-            Assert.Equal(0, Count(c, 1001));
-            me.Send(Packet.PacketTypeC2S.C2GS_GET_BUYBACK_DATA, new C2S_BlankInfo());
-            Item sold = me.Next<S2C_BuyBackInfo>(Packet.PacketTypeS2C.GS2C_BUY_BACK_INFO).items.Single();
-            Assert.Equal(1001, sold.itemID);
-            me.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUYBACK, new C2S_ShopBuyBack { index = sold.pos });
-            Assert.Equal(0, me.Next<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN).errCode);
-            Assert.Equal(950, c.Money);
-            Assert.Equal(1, Count(c, 1001));
+            Assert.Equal(0, Count(c, 1002));
             Assert.Empty(c.BuyBack);
         }
     }

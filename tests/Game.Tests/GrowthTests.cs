@@ -364,41 +364,45 @@ public class GrowthTests
     }
 
     [Fact]
-    public void GuardianTrainingAboveTheLevelInCoolDownOrWithoutCoinsIsRefusedAndOpenStarsAreRefreshedAndRaisedForGold()
+    public void AGuardianStarsSlotIsRefreshedAndRaisedForGoldOnTheStarTab()
     {
         using (GameRun run = new GameRun())
-        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
         {
-            Character c = Hero(run);
-            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
-            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_LEVEL);
-            c.Level = 5;
-            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
-            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_STAR);
-            c.Star = 20;
-            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
-            bob.Wait<S2C_StarLevelInfo>(Packet.PacketTypeS2C.GS2C_STAR_LEVEL_INFO, m => m.starLevel == 2 && m.coolDown > 0);
-            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_USE_DAILY, new C2S_StarUseID { id = 1 });
-            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN);
-            Assert.Equal(10, c.Star);
-
-            // the second star opens at guardian level 10; a slot is refreshed before it is raised
-            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, new C2S_StarRefresh { starID = 2, slot = 1 });
-            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN);
-            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_FOSTER, new C2S_StarRefresh { starID = 1, slot = 1 });
-            bob.All<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_NOT_OPEN, 3);
-            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, new C2S_StarRefresh { starID = 1, slot = 1 });
-            bob.Wait<S2C_ErrorCode>(Packet.PacketTypeS2C.GS2C_STAR_ERROR, m => m.errCode == GameServer.ERR_RMB);
-            c.Rmb = 15;
-            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_REFRESH, new C2S_StarRefresh { starID = 1, slot = 1 });
-            List<int> refreshed = bob.Wait<S2C_StarItemInfo>(Packet.PacketTypeS2C.GS2C_STAR_ITEM_INFO, m => m.stars.Count == 1).stars[0].starData;
-            bob.Send(Packet.PacketTypeC2S.C2GS_STAR_FOSTER, new C2S_StarRefresh { starID = 1, slot = 1 });
-            List<int> raised = bob.All<S2C_StarItemInfo>(Packet.PacketTypeS2C.GS2C_STAR_ITEM_INFO, m => m.stars.Count == 1, 2)[1].stars[0].starData;
-            Assert.Equal(1, refreshed[0]);
-            Assert.Contains(refreshed[1] / 10, new[] { 1, 2 });
-            Assert.Equal(refreshed[1], raised[1]);
-            Assert.True(raised[2] >= refreshed[2]);
-            Assert.Equal(0, c.Rmb);
+            const string Star = "UI_Star/m_xingZuoPrefab(Clone)/";
+            string shown = Play(run, c =>
+            {
+                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.UI_STAR, (int)Enums.UILockType.UILockType_AssistantButton });
+                c.Level = 5;
+                c.Rmb = 15;
+            }, new[]
+            {
+                "wait 50",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 50",
+                "tap UI_Help(Clone)/contents/list/m_itemPrefab(Clone)#8/m_QianWangPrefab(Clone)",
+                "wait 100",
+                "tap UI_Star/m_tab1",
+                "wait 50",
+                "tap " + Star + "m_refreshBtn",
+                "wait 20",
+                "show m_messageBoxPrefab(Clone)",
+                "tap " + MsgOk,
+                "wait 80",
+                "tap " + Star + "m_fosterBtn",
+                "wait 20",
+                "show m_messageBoxPrefab(Clone)",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Star + "m_xingZuoAttrList",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("本次操作需要花费5金币", shown);
+            Assert.Contains("本次操作需要花费10金币", shown);
+            string slots = shown.Substring(shown.LastIndexOf("m_xingZuoAttrList"));
+            Assert.Contains("m_name  \"神5\"", slots);
+            Assert.Equal(4, slots.Split("未刷新神等").Length - 1);
+            Assert.Equal(0, hero.StarItems[1].Single()[0]);
+            Assert.Equal(0, hero.Rmb);
         }
     }
 

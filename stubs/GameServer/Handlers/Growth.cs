@@ -849,7 +849,7 @@ public partial class GameServer
         List<int[]> slots;
         if (!c.StarItems.TryGetValue(m.starID, out slots)) slots = new List<int[]>();
         int[] slot = slots.Find(x => x[0] == m.slot);
-        if (star == null || star.lockLevel > c.StarLevel || m.slot < 1 || m.slot > star.starCount || (foster && slot == null))
+        if (star == null || star.lockLevel > c.StarLevel || m.slot < 0 || m.slot >= star.starCount || (foster && slot == null))
         {
             StarError(s, ERR_NOT_OPEN);
             return;

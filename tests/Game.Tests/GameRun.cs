@@ -70,6 +70,14 @@ public sealed class GameRun : IDisposable
         return script.ToArray();
     }
 
+    // In the first stage: the first battle is fought on entering; a touch walks to the second battle's trigger, and
+    // once it is won a touch opens the chest, and the win page's button leads back to the town.
+    public static readonly string[] ClearFirstStage =
+    {
+        "wait 1000", "touch BattleTrigger2", "wait 1300", "touch treasurechest(Clone)", "wait 200", "show m_battleWinPrefab(Clone)",
+        "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 300",
+    };
+
     public void Dispose()
     {
         Server.Stop();

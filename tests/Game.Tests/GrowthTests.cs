@@ -407,24 +407,31 @@ public class GrowthTests
     }
 
     [Fact]
-    public void ATitleWonByFinishingTheFirstQuestIsWornFromThePlayerInfoPanel()
+    public void ATitleWonByPlayingTheFirstQuestThroughIsWornFromThePlayerInfoPanel()
     {
         using (GameRun run = new GameRun())
         {
-            // the first quest's stage won (its battles are not yet played from the host); the quest is handed in by play
+            // the first quest taken from the village chief, its stage played through and the quest handed in
+            const string Trace = "tap Globals/UI_Main/btnTrace";
             const string Talk = "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn";
-            string shown = Play(run, c => c.Quests[100001] = (int)SD.QuestState.QUEST_COMPLETE, new[]
+            const string UnlockOk = "tap m_unlockPrefab(Clone)/contents/btnOk";
+            string shown = run.Play(GameRun.ToTown("alice", "林风", Then(new[]
             {
-                "wait 50", "tap Globals/UI_Main/btnTrace", "wait 300", Talk, Talk, Talk, "wait 100",
+                Trace, "wait 300", Talk, Talk, Talk, "wait 100", "touch Portal", "wait 200", "touch Portal", "wait 50", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 150",
+            }, GameRun.ClearFirstStage, new[]
+            {
+                UnlockOk, "wait 300", UnlockOk, "wait 100", Trace, "wait 300", Talk, Talk, Talk, "wait 100",
             }, OpenPanel, new[]
             {
+                "tap UI_JBPMQ/tabs/tab1",
+                "wait 20",
                 "tap " + Panel + "m_tabPrefabs0(Clone)/m_playerInfoPrefab(Clone)/TitleBtn",
                 "wait 80",
                 "tap UI_TitlePrefab(Clone)/m_useBtn",
                 "wait 80",
                 "show UI_TitlePrefab(Clone)/m_attr1",
                 "show UI_TitlePrefab(Clone)/m_unsnatchBtn",
-            });
+            })));
             Assert.Contains("m_text0  \"当前称号：\"", shown);
             Assert.Contains("m_name  \"初出茅庐 \"", shown);
             Assert.Contains("m_unsnatchBtn  [button]", shown);

@@ -10,14 +10,6 @@ public class TownTests
     const string CHIEF = "touch Actors/NpcProto(Clone)#1";
     const string UNLOCK_OK = "tap m_unlockPrefab(Clone)/contents/btnOk";
 
-    // In the first stage: the first battle is fought on entering; a touch walks to the second battle's trigger, and
-    // once it is won a touch opens the chest, and the win page's button leads back to the town.
-    static readonly string[] ClearFirstStage =
-    {
-        "wait 1000", "touch BattleTrigger2", "wait 1300", "touch treasurechest(Clone)", "wait 200", "show m_battleWinPrefab(Clone)",
-        "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 300",
-    };
-
     static Character Find(GameRun run, string name)
     {
         return run.Server.World.Characters.First(c => c.Name == name);
@@ -107,7 +99,7 @@ public class TownTests
             {
                 CHIEF, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
                 "touch Portal", "wait 200", "touch Portal", "wait 50", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 150", "show Globals/GUI/Fader",
-            }.Concat(ClearFirstStage).Concat(new[]
+            }.Concat(GameRun.ClearFirstStage).Concat(new[]
             {
                 "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 300", UNLOCK_OK, "wait 100",
                 CHIEF, "wait 300", "show m_npcTalkPrefab(Clone)", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", "show Globals/UI_Main/characterInfo",
@@ -188,7 +180,7 @@ public class TownTests
             c.DoneQuests.AddRange(new[] { 100001, 100002 });
             c.Quests[100003] = (int)SD.QuestState.QUEST_COMPLETE;
             c.SceneID = 20010;
-            string played = run.Play(GameRun.Login("alice", ClearFirstStage.Concat(new[]
+            string played = run.Play(GameRun.Login("alice", GameRun.ClearFirstStage.Concat(new[]
             {
                 "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 80", "show 3DUIParent", "wait 220", "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 100",
                 TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",

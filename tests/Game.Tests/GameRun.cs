@@ -51,7 +51,7 @@ public sealed class GameRun : IDisposable
     {
         List<string> script = new List<string>
         {
-            "wait 30",
+            "wait 100",
             "tap UI_Login/ServerList/ChoiceServerPrefab/list/m_itemPrefab(Clone)",
             "type UI_Login/contents/txtUsername " + account,
             "type UI_Login/contents/txtPassword secret",

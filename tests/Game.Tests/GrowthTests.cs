@@ -440,7 +440,7 @@ public class GrowthTests
     }
 
     [Fact]
-    public void AtTheCostumeBallARandomCostumeIsPutOnForGoldAndTheRankingShown()
+    public void AtTheCostumeBallARandomCostumeIsPutOnForGoldADanceBattleFoughtInItAndTheRankingShown()
     {
         using (GameRun run = new GameRun())
         {
@@ -465,12 +465,21 @@ public class GrowthTests
                 "tap " + Ball + "tabs/tab3",
                 "wait 80",
                 "show " + Ball + "contents/m_tabPrefabs2(Clone)/winMatchInfoList",
+                "tap " + Ball + "tabs/tab2",
+                "wait 20",
+                "show " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
+                "tap " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
+                "wait 150",
+                "show",
             });
             Character hero = Hero(run);
             Assert.Contains("value  \"30\"  \"10\"", shown);
             Assert.Contains("text1  \"林风\"", shown);
             Assert.Equal(1, hero.CostumeID);
-            Assert.Equal(0, hero.DanceWins);
+            Assert.Contains("startBtn  [button]", shown);
+            Assert.Contains("Costume_01(Clone)", shown);
+            Assert.True(hero.Fame >= 20);         // won or lost, the fame of a dance battle (DanceTable)
+            Assert.Equal(hero.DanceWins, hero.DanceBestWins);
         }
     }
 
@@ -567,43 +576,6 @@ public class GrowthTests
             Character hero = Hero(run);
             Assert.Empty(hero.StoneBag);
             Assert.Equal(1, hero.StoneEquips.Values.Single().Values.Single());
-        }
-    }
-
-    [Fact]
-    public void ADanceBattleIsFoughtInCostumeAndRewarded()
-    {
-        using (GameRun run = new GameRun())
-        {
-            const string Ball = "m_costumeBall(Clone)/";
-            run.Server.World.Clock = new DateTime(2026, 1, 1, 19, 30, 0);
-            string shown = Play(run, c =>
-            {
-                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.FUNC_YUNYIN_HUODONG_COSTUMEBALL, (int)Enums.UILockType.UILockType_DailyActivity });
-                c.Rmb = 20;
-            }, new[]
-            {
-                "wait 50",
-                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
-                "wait 50",
-                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#2/m_btnTrans/btn_CanYu(Clone)",
-                "wait 80",
-                "tap " + Ball + "contents/m_tabPrefabs0(Clone)/randomBtn",
-                "wait 20",
-                "tap " + MsgOk,
-                "wait 80",
-                "tap " + Ball + "tabs/tab2",
-                "wait 20",
-                "show " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
-                "tap " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
-                "wait 150",
-                "show",
-            });
-            Character hero = Hero(run);
-            Assert.Contains("startBtn  [button]", shown);
-            Assert.Contains("Costume_01(Clone)", shown);
-            Assert.True(hero.Fame >= 20);         // won or lost, the fame of a dance battle (DanceTable)
-            Assert.Equal(hero.DanceWins, hero.DanceBestWins);
         }
     }
 }

@@ -1,5 +1,5 @@
 // The start: the engine's part and no more. It loads the first scene ("PreStart"), runs the frame loop and takes
-// commands, one a line: show [PATH], tap PATH, touch PATH, type PATH TEXT, wait N, quit (a PATH names objects from a
+// commands, one a line: show [PATH], tap PATH [WORDS], touch PATH, type PATH TEXT, wait N, quit (a PATH names objects from a
 // root down, "name#N" the Nth of that name). An exception the game's code throws is logged, as Unity logs it.
 using System;
 using System.Collections.Generic;
@@ -69,7 +69,7 @@ public class EngineHost
                 m_out.Write(Show(parts.Length > 1 ? parts[1] : null));
                 break;
             case "tap":
-                Tap(parts[1]);
+                Tap(parts[1], parts.Length > 2 ? parts[2] : null);
                 break;
             case "touch":
                 Touch(parts[1]);
@@ -120,8 +120,9 @@ public class EngineHost
     }
 
     // A tap on the object at path: the control that takes it is the object's or its nearest parent's, and the
-    // pointer is on the object (just inside its top-left corner), as a finger on the screen would be.
-    public void Tap(string path)
+    // pointer is on the object (just inside its top-left corner, or on the words given of a label's text), as a
+    // finger on the screen would be.
+    public void Tap(string path, string words = null)
     {
         GameObject go = Find(path);
         IUIObject control = null;
@@ -130,11 +131,19 @@ public class EngineHost
         if (!Seen(((Component)control).gameObject)) throw new ArgumentException("not seen: " + path);
         Vector2 scale = UIManager.s_ScreenScale;
         Vector3 gui = go.transform.position + new Vector3(1f, -1f, 0f);
+        if (words != null)
+        {
+            MWSuperLabel label = go.GetComponent<MWSuperLabel>();
+            int at = label == null ? -1 : label.DisplayString.IndexOf(words);
+            if (at < 0) throw new ArgumentException("no \"" + words + "\" at " + path);
+            gui = label.GetInsertionPointPos(at) + new Vector3(1f, label.characterSize * 0.5f, 0f);
+        }
         POINTER_INFO ptr = new POINTER_INFO();
         ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
         ptr.targetObj = control;
         ptr.devicePos = new Vector3((gui.x / scale.x + Screen.width * 0.5f) * scale.x, (gui.y / scale.y + Screen.height * 0.5f) * scale.y, 0f);
         ptr.origPos = ptr.devicePos;
+        ptr.ray = new Ray(gui - Vector3.forward, Vector3.forward);
         control.OnInput(ptr);
     }
 

@@ -49,6 +49,27 @@ public class SocialTests
         }
     }
 
+    // Bob buys the smith's sword and shows it in the chat; its link opens the sword's detail on alice's screen.
+    [Fact]
+    public void AnEquipmentShownInTheChatOpensItsDetailOnAnotherPlayersScreen()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Task<string> alice = Task.Run(() => run.Play(GameRun.ToTown("alice", "林风", "wait 600", "tap Globals/UI_Main/chat/btn", "wait 50",
+                "tap UI_Chat/contents/chatView/list/m_itemPrefab(Clone)#3/m_text 新手剑", "wait 100", "show UI_Chat/m_itmMessPrefab(Clone)")));
+            while (run.Server.World.FindCharacter("林风") == null) System.Threading.Thread.Sleep(50);
+            using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "小明"))
+            {
+                bob.Send(Packet.PacketTypeC2S.C2GS_SHOP_BUY, new C2S_ShopBuy { npcType = 3, townID = 10001, itemID = 2001, bagSlot = -1 });
+                bob.Wait<S2C_ShopReturn>(Packet.PacketTypeS2C.GS2C_SHOP_RETURN, m => true);
+                bob.Send(Packet.PacketTypeC2S.C2GS_SHOW_ITEM, new C2S_ShowItem { inEquip = false, slot = 0 });
+                string seen = alice.Result;
+                Assert.Contains("name  \"新手剑\"", seen);
+                Assert.Contains("text3  \"青铜 1级\"", seen);
+            }
+        }
+    }
+
     [Fact]
     public void TheWorldsWelcomeMailIsReadAndLeavesTheMailbox()
     {

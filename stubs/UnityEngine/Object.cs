@@ -237,6 +237,12 @@ namespace UnityEngine
                     c.gameObject.tag = v[3];
                     continue;
                 }
+                FieldInfo names = c.GetType().GetField(v[2]);
+                if (names != null && names.FieldType == typeof(string[]))
+                {
+                    names.SetValue(c, v[3].Split(','));
+                    continue;
+                }
                 float[] n = Array.ConvertAll(v[3].Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
                 if (v[2] == "position") c.transform.position = new Vector3(n[0], n[1], n[2]);
                 if (v[2] == "rotation") c.transform.rotation = Quaternion.Euler(n[0], n[1], n[2]);

@@ -505,8 +505,7 @@ public class GrowthTests
         "tap UI_BeiBao/m_bagPrefab(Clone)/gridlist/m_itemPrefab(Clone)", "tap UI_BeiBao/contents/btn2", "wait 100", "tap UI_BeiBao/closeBtn", "wait 5",
     };
 
-    // (The engraving's reels do not turn: the page waits for its lock toggles' state "Unnamed", a name of the
-    // prefab's, and keeps its tabs off until then; the wash is made on the page opened again.)
+    // The reels turn (3 to 5 s) to the signs drawn, then the page's buttons and tabs are on again for the wash.
     [Fact]
     public void AnEngravingGivesTheWornEquipmentThreeSignsAndAWashDrawsOneAgain()
     {
@@ -518,19 +517,20 @@ public class GrowthTests
                 GameServer.GiveItem(c, 2001, 1);
                 c.Level = 10;
                 c.Crystal = 2;
-            }, WearFirstEquipment, OpenDock("KeYing"), new[] { "tap " + Sign + "BaseSign/btn1", "wait 10", "tap " + MsgOk, "wait 100", "show " + Sign + "BaseSignAuto" });
+            }, WearFirstEquipment, OpenDock("KeYing"), new[]
+            {
+                "tap " + Sign + "BaseSign/btn1", "wait 10", "tap " + MsgOk, "wait 600", "show " + Sign + "BaseSign",
+                "tap " + Sign + "btn3", "wait 20", "show " + Sign + "BaseWash/pay", "tap " + Sign + "BaseWash/wash", "wait 10", "tap " + MsgOk, "wait 100",
+                "show " + Sign + "BaseWash/btn0",
+            });
             Character hero = Hero(run);
             ixtador.SignInfo signs = hero.Signs.Values.Single();
             Assert.Equal(new[] { 1, 2, 3 }, signs.data.Select(d => d.slot).OrderBy(x => x).ToArray());
-            Assert.Contains("attr0  \"" + new[] { "力量", "生命" }[signs.data.Find(d => d.slot == 1).signID - 1] + " +" + signs.data.Find(d => d.slot == 1).value + "\"", shown);
-
-            shown = run.Play(GameRun.Login("alice", Then(OpenDock("KeYing"), new[]
-            {
-                "tap " + Sign + "btn3", "wait 20", "show " + Sign + "BaseWash/pay", "tap " + Sign + "BaseWash/wash", "wait 10", "tap " + MsgOk, "wait 100",
-                "show " + Sign + "BaseWash/btn0",
-            })));
+            string first = new[] { "力量", "生命" }[signs.data.Find(d => d.slot == 1).signID - 1];
+            Assert.Matches("box0  \\[toggle Unnamed \"" + first + " \\+\\d+ \\( ", shown);
+            Assert.Contains("btn1  [button]", shown);
             Assert.Contains("本次洗练将消耗2水晶币 1000银币", shown);
-            Assert.Contains("text  \"" + new[] { "力量", "生命" }[signs.data.Find(d => d.slot == 1).signID - 1] + " +" + signs.data.Find(d => d.slot == 1).value + " (", shown);
+            Assert.Contains("text  \"" + first + " +" + signs.data.Find(d => d.slot == 1).value + " (", shown.Substring(shown.IndexOf("pay  ")));
             Assert.Equal(0, hero.Crystal);
             Assert.Equal(0, hero.Money);
         }

@@ -426,6 +426,8 @@ public class ArmyTests
                 "show"));
             Assert.Equal(World.ARMY_WAR_ROUND_ENDS[4], w.ArmyWar.Count);
             Assert.Contains(w.ArmyWar[30], new[] { mine.ID, theirs.ID });
+            // entering the field opens the war page (ARMY_BATTLE_INFO)
+            Assert.Contains("m_junTuanZhanPrefab(Clone)", war);
             // the bracket opens at the final (two armies), its match decided: the replay button is on
             Assert.Contains("tab3  [radio on]", war);
             Assert.Contains("btn  [button]", war);

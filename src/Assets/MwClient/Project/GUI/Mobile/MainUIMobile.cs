@@ -72,6 +72,7 @@ public class MainUIMobile : MWGUIPageMobile
 	private ISubscriber m_subQuestRefresh;
 	private ISubscriber m_subDockOpenClose;
 	private ISubscriber m_subSystemReset;
+	private ISubscriber m_subArmyBattleEnter;
 	private int m_currentRmb = -1;
 	private int m_currentMoney = -1;
 	private int m_currentTili = -1;
@@ -200,6 +201,8 @@ public class MainUIMobile : MWGUIPageMobile
 		m_subMail.Handler = OnMail;
 		m_subDailyRewardReturn = EventManager.Subscribe("net:daily_reward_return");
 		m_subDailyRewardReturn.Handler = OnDailyRewardReturn;
+		m_subArmyBattleEnter = EventManager.Subscribe("net:army_battle_enter");
+		m_subArmyBattleEnter.Handler = delegate(object[] args) { Create_JunTuanZhan().SetBattleInfo((ixtador.S2C_ArmyBattleInfo)args[0]); };
 		m_subDockOpenClose = EventManager.Subscribe("gui:dock_open_close");
 		m_subDockOpenClose.Handler = OnDockOpenClose;
 		m_subSystemReset = EventManager.Subscribe("system:reset");

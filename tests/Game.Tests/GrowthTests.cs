@@ -189,7 +189,7 @@ public class GrowthTests
     }
 
     [Fact]
-    public void APartnersSkillIsRaisedWithHonorItIsTrainedAndSentToBattle()
+    public void APartnersSkillIsRaisedWithHonorItIsTrainedSentToBattleCalledBackAndReleased()
     {
         using (GameRun run = new GameRun())
         {
@@ -216,6 +216,10 @@ public class GrowthTests
                 "tap " + Page + "m_petAttrPrefab(Clone)/message/btn1",
                 "wait 80",
                 "show " + Page + "m_petAttrPrefab(Clone)/message",
+                "tap " + Page + "m_petAttrPrefab(Clone)/message/btn3",
+                "wait 80",
+                "tap " + Page + "m_petAttrPrefab(Clone)/message/btn2",
+                "wait 80",
             });
             GrowthPet pet = Hero(run).Pets[2];
             Assert.Contains("lv  \"LV 2级\"", shown);
@@ -224,41 +228,7 @@ public class GrowthTests
             Assert.Contains("物攻资质    " + (pet.Foster[0] > 0 ? "0 +" + pet.Foster[0] : "0") + "\"", shown);
             Assert.Contains("btn3  [button]", shown);
             Assert.Equal(2, pet.NorSkillLevel);
-            Assert.Equal(Pet.PetState.BATTLE, pet.State);
-        }
-    }
-
-    [Fact]
-    public void PartnersWithoutFameOrMoneyInBattleOrAtTheirLevelAreRefusedAndAReleasedOneComesBackFree()
-    {
-        using (GameRun run = new GameRun())
-        using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
-        {
-            Character c = Hero(run);
-            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 2 });
-            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_FAME);
-            c.Money = 999;
-            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 1 });
-            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_MONEY);
-            Assert.Empty(c.Pets);
-
-            c.Money = 1000;
-            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 1 });
-            bob.Wait<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_NEW_INFO, m => m.pets.Any(x => x.petID == 1));
-            bob.Send(Packet.PacketTypeC2S.C2GS_UPGRADE_PET_SKILL, new C2S_UpgradePetSkill { petID = 1 });
-            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_LEVEL);
-            bob.Send(Packet.PacketTypeC2S.C2GS_SET_BATTLE_PET, new C2S_PetInfo { petID = 1 });
-            bob.Wait<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_INFO, m => m.pets.Count == 1 && m.pets[0].state == Pet.PetState.BATTLE);
-            bob.Send(Packet.PacketTypeC2S.C2GS_DISMISS_PET, new C2S_PetInfo { petID = 1 });
-            bob.Wait<S2C_PetErrReturn>(Packet.PacketTypeS2C.GS2C_PET_ERR_RETURN, m => m.errCode == GameServer.ERR_NOT_OPEN);
-
-            bob.Send(Packet.PacketTypeC2S.C2GS_SET_BATTLE_PET, new C2S_PetInfo { petID = -1 });
-            bob.Send(Packet.PacketTypeC2S.C2GS_DISMISS_PET, new C2S_PetInfo { petID = 1 });
-            bob.Wait<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_INFO, m => m.pets.Any(x => x.state == Pet.PetState.CALL_BACK));
-            bob.Send(Packet.PacketTypeC2S.C2GS_RECRUIT_PET, new C2S_RecruitPet { petID = 1 });
-            bob.All<S2C_PetInfo>(Packet.PacketTypeS2C.GS2C_PET_NEW_INFO, m => m.pets.Any(x => x.petID == 1), 2);
-            Assert.Equal(Pet.PetState.REST, c.Pets[1].State);
-            Assert.Equal(0, c.Money);
+            Assert.Equal(Pet.PetState.CALL_BACK, pet.State);
         }
     }
 

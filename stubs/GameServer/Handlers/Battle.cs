@@ -73,7 +73,7 @@ public class GodMatch
     public int Right;
     public int State;
     public List<ixtador.BattleRecord> Records;
-    public bool LeftWon { get { return Records.FindAll(r => r.result == ixtador.BattleRecord.BattleResult.WIN).Count >= 3; } }
+    public bool LeftWon { get { return Records.FindAll(r => r.result == ixtador.BattleRecord.BattleResult.WIN).Count >= World.GOD_WINS; } }
 }
 
 // A team of a team instance: its leader and up to two members.

@@ -457,11 +457,7 @@ public partial class GameServer
                 PetError(s, ERR_FAME);
                 return;
             }
-            if (!Pay(s, row.needMoney, 0))
-            {
-                PetError(s, ERR_MONEY);
-                return;
-            }
+            if (!Pay(s, row.needMoney, 0, PetError)) return;
             p = new GrowthPet { Id = row.id };
             c.Pets[row.id] = p;
         }
@@ -621,11 +617,7 @@ public partial class GameServer
             return;
         }
         if (c.FreeDigs > 0) c.FreeDigs--;
-        else if (!Pay(s, hole.needMoney, 0))
-        {
-            StoneError(s, ERR_MONEY);
-            return;
-        }
+        else if (!Pay(s, hole.needMoney, 0, StoneError)) return;
         Dig(c, m.holeLevel);
         SendHole(s);
     }
@@ -667,11 +659,7 @@ public partial class GameServer
     // The radar (for gold) finds the deepest hole at once.
     void UseLadar(Session s)
     {
-        if (!Pay(s, 0, Rows<PayConfig>("PayConfig")[0].stoneRadarRmb))
-        {
-            StoneError(s, ERR_RMB);
-            return;
-        }
+        if (!Pay(s, 0, Rows<PayConfig>("PayConfig")[0].stoneRadarRmb, StoneError)) return;
         s.Character.HoleLevel = Rows<HoleConfig>("HoleConfig").Count;
         SendHole(s);
     }
@@ -866,11 +854,7 @@ public partial class GameServer
             StoneError(s, ERR_NOT_OPEN);
             return;
         }
-        if (!Pay(s, 0, rmb))
-        {
-            StoneError(s, ERR_RMB);
-            return;
-        }
+        if (!Pay(s, 0, rmb, StoneError)) return;
         c.StoneBagSize = m.slot + 1;
         s.Send(Packet.PacketTypeS2C.GS2C_STONE_BAG_EXTEND, new S2C_StoneBagExtend { totalBagCount = c.StoneBagSize });
     }
@@ -953,11 +937,7 @@ public partial class GameServer
             StarError(s, ERR_NOT_OPEN);
             return;
         }
-        if (!Pay(s, 0, (left + 59) / 60))
-        {
-            StarError(s, ERR_RMB);
-            return;
-        }
+        if (!Pay(s, 0, (left + 59) / 60, StarError)) return;
         c.StarCoolUntil = 0;
         s.Send(Packet.PacketTypeS2C.GS2C_STAR_COOL_INFO, new S2C_StarCoolInfo());
     }
@@ -977,11 +957,7 @@ public partial class GameServer
             StarError(s, ERR_NOT_OPEN);
             return;
         }
-        if (!Pay(s, 0, foster ? cost.fosterStarCost : cost.refreshCost))
-        {
-            StarError(s, ERR_RMB);
-            return;
-        }
+        if (!Pay(s, 0, foster ? cost.fosterStarCost : cost.refreshCost, StarError)) return;
         List<StarGroupConfig> groups = Rows<StarGroupConfig>("StarGroupConfig");
         if (slot == null)
         {

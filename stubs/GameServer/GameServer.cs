@@ -21,6 +21,7 @@ public class ServerSettings
     public DateTime? StartTime;         // the world's time at the start (then running on); none: the machine's
     public int StartMoney = 1000;       // the silver and level a new character starts with
     public int StartLevel = 1;
+    public int StartArmyLevel = 1;      // the level a new army starts at
 
     public static ServerSettings Load(string path)
     {

@@ -437,28 +437,42 @@ public class ArmyTests
     }
 
     [Fact]
-    public void TheArmysBossIsEnteredOnItsDayAndFought()
+    public void TheLeaderSetsTheArmysBossDayAndTheArmyFightsItThen()
     {
-        using (GameRun run = new GameRun())
+        // server.json's settings: a Saturday before the boss's half hour, the money, level and army level it needs
+        ServerSettings settings = new ServerSettings { Address = "127.0.0.1", StartTime = new System.DateTime(2026, 3, 7, 20, 0, 0),
+            StartMoney = 100000, StartLevel = 3, StartArmyLevel = World.ARMY_BOSS_LEVEL };
+        using (GameRun run = new GameRun(settings))
         {
-            run.Play(GameRun.ToTown("alice", "林风"));
+            const string LIST = "UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#4";
+            string set = run.Play(GameRun.ToTown("alice", "林风", Then(OPEN_ARMY,
+                "tap UI_JunTuan/tabs/tab2",
+                "type UI_JunTuan/contents/CreateArmy(Clone)/value 青龙会",
+                "tap UI_JunTuan/contents/CreateArmy(Clone)/okBtn",
+                "wait 80",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                "tap " + LIST + "/m_btnTrans/btn_CanYu(Clone)",
+                "tap m_bossSettingPrefab(Clone)/contents/tab5",
+                "tap m_bossSettingPrefab(Clone)/contents/btn",
+                "wait 50",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                "show " + LIST)));
+            Assert.Contains("本周六20:30开启", set);
+            Assert.DoesNotContain("Exception", set);
             Character c = Named(run, "林风");
-            c.Level = 3;
-            Army army = run.Server.World.CreateArmy(c, "青龙会");
-            army.Level = World.ARMY_BOSS_LEVEL;
-            army.BossWeekDay = 6;
-            run.Server.World.Clock = new System.DateTime(2026, 3, 7, 20, 40, 0);      // a Saturday, in the boss's half hour
+            run.Server.World.Clock = new System.DateTime(2026, 3, 7, 20, 40, 0);      // in the boss's half hour
             string boss = run.Play(GameRun.Login("alice",
                 "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
                 "wait 20",
-                "show UI_RiChangHuoDong(Clone)/m_list",
-                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#4/m_btnTrans/btn_CanYu(Clone)",
+                "tap " + LIST + "/m_btnTrans/btn_CanYu(Clone)",
                 "wait 1500",
                 "show Globals/UI_Main/m_bossUiPrefab(Clone)"));
-            Assert.Contains("m_text  \"公会BOSS", boss);
+            Assert.Contains("m_bossName  \"公会魔像\"", boss);
             Assert.Contains("你对BOSS造成伤害 ", boss);
             Assert.Equal(10505, c.SceneID);
-            Assert.True(army.Bosses[10505].Damage[c.Uid] > 0);
+            Assert.True(run.Server.World.FindArmy(c.ArmyID).Bosses[10505].Damage[c.Uid] > 0);
         }
     }
 }

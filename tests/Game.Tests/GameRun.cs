@@ -14,11 +14,13 @@ using Xunit;
 // script against the server stand-in, which runs in the test on ports of its own.
 public sealed class GameRun : IDisposable
 {
-    public readonly GameServer Server = new GameServer(new ServerSettings { Address = "127.0.0.1" });
+    public readonly GameServer Server;
     readonly string m_dataRoot = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
-    public GameRun()
+    // The server with the settings of its server.json (none: the defaults).
+    public GameRun(ServerSettings settings = null)
     {
+        Server = new GameServer(settings ?? new ServerSettings { Address = "127.0.0.1" });
         Server.Start();
     }
 

@@ -151,6 +151,7 @@ public partial class GameServer
         Session s = SessionOf(c);
         if (s == null) return;
         Army a = World.FindArmy(c.ArmyID);
+        SendArmyActivityInfo(s);    // first: the client reads the activity info of a member with a title (TopIconMobile_RiChangHuoDong)
         s.Send(Packet.PacketTypeS2C.GS2C_ARMY_PLAYER_INFO, new S2C_ArmyPlayerInfo
         {
             armyID = c.ArmyID,
@@ -158,7 +159,6 @@ public partial class GameServer
             armyTitle = c.ArmyTitle,
             pointRemain = c.ArmyTotalPoint,
         });
-        SendArmyActivityInfo(s);
     }
 
     S2C_ArmyBase ArmyBase(Army a)
@@ -313,7 +313,7 @@ public partial class GameServer
             return;
         }
         if (!Pay(s, cost, 0, ArmyError)) return;
-        World.CreateArmy(c, m.name);
+        World.CreateArmy(c, m.name).Level = m_settings.StartArmyLevel;
         SendArmyPlayerInfo(c);
     }
 

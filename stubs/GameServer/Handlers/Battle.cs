@@ -36,6 +36,7 @@ public partial class Character
     public DateTime BossCoolEnd;
     public int BossInspires;
     public int BossRevives;
+    public int BossesOpen;              // the bosses open when the daily counts were last sent, a bit each
     // Team instances: the stages (PveConfig.stage) cleared today, whether today's were reset, whether the team
     // instance page is open (it is told of the teams' changes).
     public List<int> PveCleared = new List<int>();
@@ -454,11 +455,22 @@ public partial class GameServer
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_PVP, cnt = World.PVP_DAILY, useCnt = c.PvpCount + 1 });
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_DUEL, cnt = c.DuelFree, useCnt = c.DuelFree > 0 ? 0 : c.DuelPaid + 1 });
         daily.infos.Add(new GetDailyInfo { type = World.DAILY_PVE, cnt = PveRows().Count - c.PveCleared.Count });
-        List<BossConfig> bosses = Tables.Rows<BossConfig>("BossConfig.protodata");
-        for (int i = 0; i < bosses.Count; i++)
-            daily.infos.Add(new GetDailyInfo { type = World.DAILY_BOSS1 + i, cnt = OpenBoss(bosses[i].sceneID) != null ? 1 : 0 });
-        daily.infos.Add(new GetDailyInfo { type = World.DAILY_ARMY_BOSS, cnt = OpenBoss(ArmyBossScene(), c) != null ? 1 : 0 });
+        int bosses = Tables.Rows<BossConfig>("BossConfig.protodata").Count;
+        c.BossesOpen = OpenBosses(c);
+        for (int i = 0; i < bosses; i++)
+            daily.infos.Add(new GetDailyInfo { type = World.DAILY_BOSS1 + i, cnt = c.BossesOpen >> i & 1 });
+        daily.infos.Add(new GetDailyInfo { type = World.DAILY_ARMY_BOSS, cnt = c.BossesOpen >> bosses & 1 });
         s.Send(Packet.PacketTypeS2C.GS2C_GET_DAILY_INFO, daily);
+    }
+
+    // The bosses open now for a character, a bit each: BossConfig's rows, then the army's.
+    int OpenBosses(Character c)
+    {
+        List<BossConfig> bosses = Tables.Rows<BossConfig>("BossConfig.protodata");
+        int open = OpenBoss(ArmyBossScene(), c) != null ? 1 << bosses.Count : 0;
+        for (int i = 0; i < bosses.Count; i++)
+            if (OpenBoss(bosses[i].sceneID) != null) open |= 1 << i;
+        return open;
     }
 
     // ---- The tower: its stages in table order, each a battle against the row's monsters.
@@ -1472,6 +1484,8 @@ public partial class GameServer
                 if (s.Character == null) continue;
                 if (s.Character.Sweep != null) SweepTo(s, DateTime.UtcNow);
                 Rest(s);
+                // a boss opening or closing changes the daily counts by which the client offers its entry
+                if (OpenBosses(s.Character) != s.Character.BossesOpen) SendBattleDaily(s);
             }
         }
     }

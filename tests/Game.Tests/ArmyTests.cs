@@ -462,13 +462,18 @@ public class ArmyTests
             Assert.Contains("本周六20:30开启", set);
             Assert.DoesNotContain("Exception", set);
             Character c = Named(run, "林风");
-            run.Server.World.Clock = new System.DateTime(2026, 3, 7, 20, 40, 0);      // in the boss's half hour
-            string boss = run.Play(GameRun.Login("alice",
+            System.DateTime before = c.StillSince;
+            System.Threading.Tasks.Task<string> play = System.Threading.Tasks.Task.Run(() => run.Play(GameRun.Login("alice",
+                "wait 500",
                 "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
                 "wait 20",
                 "tap " + LIST + "/m_btnTrans/btn_CanYu(Clone)",
                 "wait 1500",
-                "show Globals/UI_Main/m_bossUiPrefab(Clone)"));
+                "show Globals/UI_Main/m_bossUiPrefab(Clone)")));
+            // in the town, the boss's half hour comes: the entry is offered then
+            while (c.StillSince == before) System.Threading.Thread.Sleep(50);
+            run.Server.World.Clock = new System.DateTime(2026, 3, 7, 20, 40, 0);
+            string boss = play.Result;
             Assert.Contains("m_bossName  \"公会魔像\"", boss);
             Assert.Contains("你对BOSS造成伤害 ", boss);
             Assert.Equal(10505, c.SceneID);

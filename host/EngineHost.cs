@@ -155,7 +155,7 @@ public class EngineHost
         return false;
     }
 
-    // A touch on the screen where the object at path is (seen by the main camera), held for one frame as a finger.
+    // A touch on the screen where the object at path is (seen by the main camera): a finger down for a frame, lifted the next.
     public void Touch(string path)
     {
         Vector3 p = Camera.main.WorldToScreenPoint(Find(path).transform.position);
@@ -164,6 +164,8 @@ public class EngineHost
         Input.touches = new[] { new Touch { position = new Vector2(p.x, p.y), phase = TouchPhase.Began } };
         try
         {
+            Frames(1);
+            Input.touches = new[] { new Touch { position = new Vector2(p.x, p.y), phase = TouchPhase.Ended } };
             Frames(1);
         }
         finally

@@ -56,7 +56,8 @@ public class SocialTests
         using (GameRun run = new GameRun())
         {
             Task<string> alice = Task.Run(() => run.Play(GameRun.ToTown("alice", "林风", "wait 600", "tap Globals/UI_Main/chat/btn", "wait 50",
-                "tap UI_Chat/contents/chatView/list/m_itemPrefab(Clone)#3/m_text 新手剑", "wait 100", "show UI_Chat/m_itmMessPrefab(Clone)")));
+                "tap UI_Chat/contents/chatView/list/m_itemPrefab(Clone)#3/m_text 新手剑", "wait 100", "show UI_Chat/m_itmMessPrefab(Clone)",
+                "touch Ground", "wait 20", "show UI_Chat")));
             while (run.Server.World.FindCharacter("林风") == null) System.Threading.Thread.Sleep(50);
             using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "小明"))
             {
@@ -66,6 +67,8 @@ public class SocialTests
                 string seen = alice.Result;
                 Assert.Contains("name  \"新手剑\"", seen);
                 Assert.Contains("text3  \"青铜 1级\"", seen);
+                // a touch outside the detail closes it
+                Assert.DoesNotContain("m_itmMessPrefab", seen.Substring(seen.LastIndexOf("UI_Chat\n")));
             }
         }
     }

@@ -357,8 +357,6 @@ namespace ixtador
             NEW = 3,
             // released before, can be called back
             CALL_BACK = 4,
-            // not owned, fame too low
-            CannotRecruit = 5,
             UNLOCK = 6,
             Active_delay = 7,
 
@@ -372,7 +370,9 @@ namespace ixtador
             PS_War = BATTLE,
             IN_BATTLE = BATTLE,
             Fighting = BATTLE,
+            // the recruiter lists the partners to hire (its page shows the fame wanted) and those to call back
             CanRecruit = NEW,
+            CannotRecruit = CALL_BACK,
             Active = NEW,
             STAND_BY = NEW,
             SENT_LINGERING = CALL_BACK,

@@ -189,7 +189,7 @@ public class GrowthTests
     }
 
     [Fact]
-    public void APartnersSkillIsRaisedWithHonorItIsTrainedSentToBattleCalledBackAndReleased()
+    public void APartnersSkillIsRaisedWithHonorItIsTrainedSentToBattleCalledBackReleasedAndHiredBack()
     {
         using (GameRun run = new GameRun())
         {
@@ -220,6 +220,14 @@ public class GrowthTests
                 "wait 80",
                 "tap " + Page + "m_petAttrPrefab(Clone)/message/btn2",
                 "wait 80",
+                "tap UI_Pet/closeBtn",
+                "touch Actors/NpcProto(Clone)#6",
+                "wait 400",
+                "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn",
+                "wait 100",
+                "tap UI_PetRecruit/contents/m_petMessPrefab(Clone)/btn1",
+                "wait 80",
+                "show UI_PetRecruit/contents/petCount",
             });
             GrowthPet pet = Hero(run).Pets[2];
             Assert.Contains("lv  \"LV 2级\"", shown);
@@ -228,7 +236,9 @@ public class GrowthTests
             Assert.Contains("物攻资质    " + (pet.Foster[0] > 0 ? "0 +" + pet.Foster[0] : "0") + "\"", shown);
             Assert.Contains("btn3  [button]", shown);
             Assert.Equal(2, pet.NorSkillLevel);
-            Assert.Equal(Pet.PetState.CALL_BACK, pet.State);
+            // released, it is hired back at the recruiter for nothing
+            Assert.Contains("petCount  \"伙伴数    1/9\"", shown);
+            Assert.Equal(Pet.PetState.REST, pet.State);
         }
     }
 

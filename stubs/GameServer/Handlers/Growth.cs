@@ -398,7 +398,7 @@ public partial class GameServer
         return info;
     }
 
-    // The partners not recruited: recruitable when the fame is there; released ones can be called back.
+    // The partners not recruited (the client checks the fame they want); released ones can be called back.
     static S2C_PetInfo Recruitable(Character c)
     {
         S2C_PetInfo info = new S2C_PetInfo();
@@ -410,7 +410,7 @@ public partial class GameServer
                 if (p.State == Pet.PetState.CALL_BACK) info.pets.Add(PetOf(p));
                 continue;
             }
-            info.pets.Add(PetOf(new GrowthPet { Id = row.id, State = c.Fame >= row.needFame ? Pet.PetState.NEW : Pet.PetState.CannotRecruit }));
+            info.pets.Add(PetOf(new GrowthPet { Id = row.id, State = Pet.PetState.NEW }));
         }
         return info;
     }
@@ -422,7 +422,7 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_PET_INFO, PetInfo(new List<GrowthPet>(c.Pets.Values).ToArray()));
         if (!c.Unlocks.Contains((int)Enums.UILockType.com_pet)) return;
         S2C_PetInfo news = Recruitable(c);
-        news.pets.RemoveAll(p => p.state != Pet.PetState.NEW);
+        news.pets.RemoveAll(p => p.state != Pet.PetState.NEW || Rows<PetConfig>("PetConfig").Find(r => r.id == p.petID).needFame > c.Fame);
         if (news.pets.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_PET_NEW_INFO, news);
     }
 

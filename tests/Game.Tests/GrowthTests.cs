@@ -526,6 +526,38 @@ public class GrowthTests
         }
     }
 
+    // A VIP 5 (1000 gold topped up) engraves ten times at once, for 5 crystals, and keeps the fourth set drawn.
+    [Fact]
+    public void AnAutoEngravingOffersTenSetsAndTheChosenOneIsKept()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Auto = "UI_Sign/content/BaseSignAuto/content/";
+            string shown = Play(run, c =>
+            {
+                GameServer.GiveItem(c, 2001, 1);
+                c.Level = 10;
+                c.VipPoint = 1000;
+                c.Crystal = 5;
+            }, WearFirstEquipment, OpenDock("KeYing"), new[]
+            {
+                "tap UI_Sign/content/BaseSign/btn1", "wait 10", "tap " + MsgOk, "wait 600", "tap UI_Sign/content/BaseSign/btn2", "wait 10",
+                "tap " + Auto + "btn2", "wait 10", "tap " + MsgOk, "wait 100", "show " + Auto + "values",
+                "tap " + Auto + "values/btn3", "tap " + Auto + "btn1", "wait 100", "show UI_Sign/content/BaseSignAuto",
+            });
+            Character hero = Hero(run);
+            string[] kept = hero.Signs.Values.Single().data.OrderBy(d => d.slot).Select(d => new[] { "力量", "生命" }[d.signID - 1] + " +" + d.value).ToArray();
+            int page = shown.IndexOf("BaseSignAuto");
+            for (int i = 0; i < kept.Length; i++)
+            {
+                Assert.Contains("text3" + i + "  \"" + kept[i] + "\"", shown.Substring(0, page));
+                Assert.Contains("attr" + i + "  \"" + kept[i] + "\"", shown.Substring(page));
+            }
+            Assert.Empty(hero.SignOffers);
+            Assert.Equal(0, hero.Crystal);
+        }
+    }
+
     [Fact]
     public void AStoneOfTheBagIsInlaidInTheWornEquipment()
     {

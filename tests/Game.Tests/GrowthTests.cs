@@ -270,6 +270,35 @@ public class GrowthTests
     }
 
     [Fact]
+    public void AStoneOfTheExchangeIsBoughtWithClipsIntoTheBag()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Exchange = "m_stoneExchangePrefab(Clone)/contents/";
+            string shown = Play(run, c => c.Clips = 25, OpenDock("BaoShi"), new[]
+            {
+                "tap UI_StoneBag/contents/btnDH",
+                "wait 20",
+                "show " + Exchange + "needClip",
+                "tap " + Exchange + "btnExchange",
+                "wait 80",
+                "show " + Exchange + "clip",
+                "tap " + Exchange + "btnBag",
+                "wait 20",
+                "tap UI_StoneBag/contents/m_bagPrefab(Clone)/m_rBtnPrefab(Clone)",
+                "wait 20",
+                "show UI_StoneBag/contents/m_stoneMessPrefab(Clone)/name",
+            });
+            Character hero = Hero(run);
+            Assert.Contains("needClip  \"需求碎片：10\"", shown);     // the first stone of the exchange, 红宝石
+            Assert.Contains("clip  \"宝石碎片  15\"", shown);
+            Assert.Contains("name  \"红宝石 LV1\"", shown);
+            Assert.Equal(15, hero.Clips);
+            Assert.Equal(91001, hero.Stones[hero.StoneBag[0]].id);
+        }
+    }
+
+    [Fact]
     public void TheStoneBagIsExtendedForGoldByItsLockedSlot()
     {
         using (GameRun run = new GameRun())
@@ -450,6 +479,46 @@ public class GrowthTests
             Assert.Contains("Costume_01(Clone)", shown);
             Assert.True(hero.Fame >= 20);         // won or lost, the fame of a dance battle (DanceTable)
             Assert.Equal(hero.DanceWins, hero.DanceBestWins);
+        }
+    }
+
+    [Fact]
+    public void AtTheBallTheDancersHpIsRefilledForGold()
+    {
+        using (GameRun run = new GameRun())
+        {
+            const string Match = "m_costumeBall(Clone)/contents/m_tabPrefabs1(Clone)/";
+            run.Server.World.Clock = new DateTime(2026, 1, 1, 19, 30, 0);
+            string shown = Play(run, c =>
+            {
+                c.CostumeID = 1;             // a costume put on, and a battle won with 40 hp of its 100 left
+                c.DanceWins = 1;
+                c.DanceHp = 40;
+                c.Rmb = 12;
+            }, new[]
+            {
+                "wait 50",
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 50",
+                "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#2/m_btnTrans/btn_CanYu(Clone)",
+                "wait 80",
+                "tap m_costumeBall(Clone)/tabs/tab2",
+                "wait 20",
+                "show " + Match,
+                "tap " + Match + "recoverBtn",
+                "wait 20",
+                "show m_messageBoxPrefab(Clone)",
+                "tap " + MsgOk,
+                "wait 80",
+                "show " + Match,
+            });
+            Character hero = Hero(run);
+            Assert.Contains("花费5金币补满当前血量", shown);       // DanceFullConfig, the first refill
+            Assert.Matches("bloodNum  \"\\d+\\(\\d\\d%\\)\"", shown);
+            Assert.Contains("(100%)\"", shown);
+            Assert.Contains("recoverBtn  [button disabled]", shown);
+            Assert.Equal(100, hero.DanceHp);
+            Assert.Equal(7, hero.Rmb);
         }
     }
 

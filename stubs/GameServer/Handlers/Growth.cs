@@ -41,6 +41,7 @@ public partial class Character
     public int DanceWins = -1;                                          // -1: no costume yet
     public int DanceBestWins;
     public int DanceHp;
+    public int DanceRecovers, DanceRecoverDay;                          // the hp refills of that day's ball
 }
 
 public partial class World
@@ -88,7 +89,7 @@ public partial class GameServer
 
     void RegisterGrowth()
     {
-        OnEnterGame(s => SendVipFix(s, "fosterLevel", "drugRmb", "costumeLevel"));
+        OnEnterGame(s => SendVipFix(s, "fosterLevel", "drugRmb", "costumeLevel", "costumeRefreshHp"));
         OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_INFO, FosterInfo(s.Character)));
         OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_DRUG_INFO, DrugInfo(s.Character, null)));
         On<C2S_GetFoster>(Packet.PacketTypeC2S.C2GS_GET_FOSTER, GetFoster);
@@ -118,6 +119,7 @@ public partial class GameServer
         On<C2S_EatStone>(Packet.PacketTypeC2S.C2GS_EAT_STONE, EatStone);
         On<C2S_ExtendStoneBag>(Packet.PacketTypeC2S.C2GS_EXTEND_STONE_BAG, ExtendStoneBag);
         On<C2S_EatStone>(Packet.PacketTypeC2S.C2GS_STONE_MOVE, MoveStone);
+        On<C2S_BuyStone>(Packet.PacketTypeC2S.C2GS_BUY_STONE, BuyStone);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_AUTO_EAT_STONE, (s, m) => AutoEatStone(s));
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_AUTO_STONE_DIG, (s, m) => AutoDigStone(s));
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_USE_LADAR, (s, m) => UseLadar(s));
@@ -141,6 +143,7 @@ public partial class GameServer
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_RANDOM_COSTUME, (s, m) => SetCostume(s, 0, true));
         On<C2S_GetRankTopInfo>(Packet.PacketTypeC2S.C2GS_DANCE_RANK_INFO, DanceRanks);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DANCE_BATTLE, (s, m) => DanceBattle(s));
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DANCE_RECOVER_HP, (s, m) => DanceRecoverHp(s));
     }
 
 
@@ -680,15 +683,8 @@ public partial class GameServer
         S2C_StoneInfo info = new S2C_StoneInfo();
         foreach (int place in places)
         {
-            int slot = 0;
-            while (slot < c.StoneBagSize && c.StoneBag.ContainsKey(slot)) slot++;
-            if (slot >= c.StoneBagSize) break;
-            ixtador.StoneInfo stone = new ixtador.StoneInfo { index = c.NextStone++, id = c.HoleStones[place], level = 1 };
-            c.Stones[stone.index] = stone;
-            c.StoneBag[slot] = stone.index;
+            if (!GiveStone(c, c.HoleStones[place], info)) break;
             c.HoleStones.Remove(place);
-            info.stones.Add(stone);
-            info.bags.Add(new StoneSlotInfo { slot = slot, stoneIndex = stone.index });
         }
         if (info.stones.Count == 0)
         {
@@ -697,6 +693,36 @@ public partial class GameServer
         }
         s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
         SendHole(s);
+    }
+
+    // A new stone of this id into the first free slot of the bag, added to the answer; false when the bag is full.
+    static bool GiveStone(Character c, int id, S2C_StoneInfo info)
+    {
+        int slot = 0;
+        while (slot < c.StoneBagSize && c.StoneBag.ContainsKey(slot)) slot++;
+        if (slot >= c.StoneBagSize) return false;
+        ixtador.StoneInfo stone = new ixtador.StoneInfo { index = c.NextStone++, id = id, level = 1 };
+        c.Stones[stone.index] = stone;
+        c.StoneBag[slot] = stone.index;
+        info.stones.Add(stone);
+        info.bags.Add(new StoneSlotInfo { slot = slot, stoneIndex = stone.index });
+        return true;
+    }
+
+    // A stone of the exchange (StoneConfig.needClip) bought with clips into the bag.
+    void BuyStone(Session s, C2S_BuyStone m)
+    {
+        Character c = s.Character;
+        StoneConfig row = Rows<StoneConfig>("StoneConfig").Find(r => r.id == m.stoneID && r.needClip > 0);
+        S2C_StoneInfo info = new S2C_StoneInfo();
+        if (row == null || c.Clips < row.needClip || !GiveStone(c, row.id, info))
+        {
+            StoneError(s, row == null || c.Clips < row.needClip ? ERR_NOT_OPEN : ERR_BAG_FULL);
+            return;
+        }
+        c.Clips -= row.needClip;
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_INFO, info);
+        s.Send(Packet.PacketTypeS2C.GS2C_STONE_CLIP_INFO, new S2C_StoneClipInfo { count = c.Clips });
     }
 
     // The stone at this place of the mine (-1: every common one) sold for its price.
@@ -1061,8 +1087,9 @@ public partial class GameServer
         Character c = s.Character;
         s.Send(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, new S2C_DancePlayerInfo
         {
-            costumeID = c.CostumeID, winCnt = c.DanceWins, winHigh = c.DanceBestWins, currHp = c.DanceHp, oldMaxHp = c.DanceHp,
-            rank = DanceRank(c), bReady = false,            // never waiting for a match: a dance battle is fought at once
+            costumeID = c.CostumeID, winCnt = c.DanceWins, winHigh = c.DanceBestWins, currHp = c.DanceHp,
+            oldMaxHp = Rows<CostumeConfig>("CostumeConfig").Where(r => r.id == c.CostumeID).Select(r => r.hp).FirstOrDefault(),   // of it, the hp missing shown
+            rank = DanceRank(c), recoverCnt = DanceRecovers(c) + 1, bReady = false,            // never waiting for a match: a dance battle is fought at once
         });
     }
 
@@ -1153,6 +1180,33 @@ public partial class GameServer
         c.DanceWins = win ? c.DanceWins + 1 : 0;
         c.DanceBestWins = Math.Max(c.DanceBestWins, c.DanceWins);
         c.DanceHp = win ? fighters[0].Hp : mine.hp;
+        SendDancer(s);
+    }
+
+    // today's refills (the ball is held once a day)
+    static int DanceRecovers(Character c)
+    {
+        return c.DanceRecoverDay == World.Today() ? c.DanceRecovers : 0;
+    }
+
+    // The dancer's hp refilled for gold (a VIP right, VIPUpgradeConfig.costumeRefreshHp), dearer each time of the
+    // day (DanceFullConfig by the refill's count, the last price after).
+    void DanceRecoverHp(Session s)
+    {
+        Character c = s.Character;
+        CostumeConfig mine = Rows<CostumeConfig>("CostumeConfig").Find(r => r.id == c.CostumeID);
+        List<DanceFullConfig> prices = Rows<DanceFullConfig>("DanceFullConfig");
+        int count = DanceRecovers(c) + 1;
+        if (!c.Dancing || mine == null || c.DanceHp >= mine.hp || Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Find(v => v.level == VipLevel(c)).costumeRefreshHp == 0)
+        {
+            s.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = ERR_NOT_OPEN });
+            return;
+        }
+        if (!Pay(s, 0, (prices.Find(r => r.count == count) ?? prices.Find(r => r.count == -1)).rmb,
+            (x, code) => x.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = code }))) return;
+        c.DanceRecovers = count;
+        c.DanceRecoverDay = World.Today();
+        c.DanceHp = mine.hp;
         SendDancer(s);
     }
 

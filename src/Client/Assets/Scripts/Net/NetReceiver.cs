@@ -3635,6 +3635,7 @@ public class NetReceiver
         Debug.Log("SelfDancePlayerInfo");
 
         Globals.SW.ReleaseWait(ServerWait.WaitType.WAITTYPE_CostumeChoice);
+        Globals.SW.ReleaseWait(ServerWait.WaitType.WAITTYPE_CostumeAddHp);
 
         var pm = Globals.PPM;
 
@@ -3665,6 +3666,7 @@ public class NetReceiver
     {
         Debug.Log("SelfDanceErrorReturn");
         Globals.SW.ReleaseWait(ServerWait.WaitType.WAITTYPE_CostumeChoice);
+        Globals.SW.ReleaseWait(ServerWait.WaitType.WAITTYPE_CostumeAddHp);
         FailTipPublisher.Instance().NotifyFailTip(info.errorCode, SE.DES.ERR_55);
     }
 

@@ -838,7 +838,7 @@ public partial class GameServer
     // The VIP level: by gold topped up, and a top-up never comes back paid.
     static int VipLevel(Character c)
     {
-        return 0;
+        return ItemTables.VipLevel(c.VipPoint);
     }
 
     // A refresh of the merchant (GuardRefreshTable by refreshes made, the last price after): a chance of a higher one;

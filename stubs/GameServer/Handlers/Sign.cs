@@ -79,7 +79,7 @@ public partial class GameServer
         Character c = s.Character;
         PayConfig pay = Rows<PayConfig>("PayConfig")[0];
         int equipIndex = m.equipSlot >= 0 && m.equipSlot < c.EquipSlots.Length ? c.EquipSlots[m.equipSlot] : -1;
-        bool may = !auto || Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Exists(r => r.level == ItemTables.VipLevel(c.VipPoint) && r.autoSign > 0);
+        bool may = !auto || Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Exists(r => r.level == VipLevel(c) && r.autoSign > 0);
         if (equipIndex < 0 || m.equipSlot >= c.TowerMaxLayer || m.lockSlots.Count >= SIGN_SLOTS || !may)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = ERR_NOT_OPEN });

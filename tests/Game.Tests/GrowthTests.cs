@@ -449,44 +449,42 @@ public class GrowthTests
     }
 
     [Fact]
-    public void AtTheCostumeBallARandomCostumeIsPutOnForGoldADanceBattleFoughtInItAndTheRankingShown()
+    public void AtTheCostumeBallACostumeIsBoughtForSilverADanceBattleFoughtInItAndTheRankingShown()
     {
-        using (GameRun run = new GameRun())
+        // server.json: the ball's hour, and the silver of the costume
+        ServerSettings settings = new ServerSettings { Address = "127.0.0.1", StartTime = new DateTime(2026, 1, 1, 19, 30, 0), StartMoney = 10000 };
+        using (GameRun run = new GameRun(settings))
         {
             const string Ball = "m_costumeBall(Clone)/";
-            run.Server.World.Clock = new DateTime(2026, 1, 1, 19, 30, 0);
-            string shown = Play(run, c =>
-            {
-                c.Unlocks.AddRange(new[] { (int)Enums.UILockType.FUNC_YUNYIN_HUODONG_COSTUMEBALL, (int)Enums.UILockType.UILockType_DailyActivity });
-                c.Rmb = 30;
-            }, new[]
-            {
-                "wait 50",
+            string shown = run.Play(GameRun.ToTown("alice", "林风",
                 "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
                 "wait 50",
                 "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#2/m_btnTrans/btn_CanYu(Clone)",
                 "wait 80",
-                "tap " + Ball + "contents/m_tabPrefabs0(Clone)/randomBtn",
-                "wait 20",
-                "tap " + MsgOk,
+                "tap " + Ball + "contents/m_tabPrefabs0(Clone)/list/m_itemPrefab(Clone)",
+                "tap " + Ball + "contents/m_tabPrefabs0(Clone)/chooseBtn",
                 "wait 80",
-                "show " + Ball + "m_RmbPrefab(Clone)",
+                "show Globals/UI_Main/characterInfo/textMoney",
                 "tap " + Ball + "tabs/tab3",
                 "wait 80",
                 "show " + Ball + "contents/m_tabPrefabs2(Clone)/winMatchInfoList",
                 "tap " + Ball + "tabs/tab2",
                 "wait 20",
-                "show " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
                 "tap " + Ball + "contents/m_tabPrefabs1(Clone)/startBtn",
-                "wait 150",
-                "show",
-            });
+                "wait 1500",
+                "show m_pvpWinPrefab(Clone)",
+                "show m_pvpFailPrefab(Clone)",
+                "tap m_pvpWinPrefab(Clone)/m_btnOk",
+                "tap m_pvpFailPrefab(Clone)/m_btnOk",
+                "wait 300",
+                "show"));
             Character hero = Hero(run);
-            Assert.Contains("value  \"30\"  \"10\"", shown);
+            Assert.Contains("textMoney  \"0\"", shown);
             Assert.Contains("text1  \"林风\"", shown);
             Assert.Equal(1, hero.CostumeID);
-            Assert.Contains("startBtn  [button]", shown);
-            Assert.Contains("Costume_01(Clone)", shown);
+            // the battle is fought, its rewards shown, and the way leads back to the town
+            Assert.Matches("获得\\d+银币,\\d+荣誉,\\d+经验,\\d+声望", shown);
+            Assert.DoesNotContain("Stage099", shown.Substring(shown.LastIndexOf("PreStart")));
             Assert.True(hero.Fame >= 20);         // won or lost, the fame of a dance battle (DanceTable)
             Assert.Equal(hero.DanceWins, hero.DanceBestWins);
         }
@@ -557,6 +555,10 @@ public class GrowthTests
             bob.Send(Packet.PacketTypeC2S.C2GS_SET_COSTUME, new C2S_SetCostume { costumeID = 1 });
             bob.Wait<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.costumeID == 1 && m.winCnt == 0);
             Assert.Equal(0, c.Money);
+            c.Rmb = 20;                       // DanceConfig.randomCost: a costume of the VIP's level by chance
+            bob.Send(Packet.PacketTypeC2S.C2GS_RANDOM_COSTUME, new C2S_BlankInfo());
+            bob.All<S2C_DancePlayerInfo>(Packet.PacketTypeS2C.GS2C_DANCE_PLAYER_INGO, m => m.costumeID == 1 && m.winCnt == 0, 2);
+            Assert.Equal(0, c.Rmb);
 
             run.Play(GameRun.ToTown("alice", "林风"));
             Character alice = run.Server.World.Characters.Single(x => x.Name == "林风");

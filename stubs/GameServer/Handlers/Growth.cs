@@ -1154,8 +1154,15 @@ public partial class GameServer
             CostumeFighter(c.Uid, mine, c.DanceHp, BattleActor.BattleSide.LEFT),
             CostumeFighter(rival != null ? rival.Uid : MONSTER_ID_BASE, theirs, theirs.hp, BattleActor.BattleSide.RIGHT),
         };
-        fighters[0].Player = PlayerFighter(c, BattleActor.BattleSide.LEFT).Player;
-        if (rival != null) fighters[1].Player = PlayerFighter(rival, BattleActor.BattleSide.RIGHT).Player;
+        // the client dresses each dancer by its info: the costume as its job, with the costume's hp
+        for (int i = 0; i < fighters.Count; i++)
+        {
+            CostumeConfig costume = i == 0 ? mine : theirs;
+            Character who = i == 0 ? c : rival;
+            fighters[i].Player = who != null ? SceneInfoOf(who) : new ScenePlayerInfo { uid = MONSTER_ID_BASE, name = costume.name, lv = c.Level };
+            fighters[i].Player.jobid = costume.id;
+            fighters[i].Player.maxHp = costume.hp;
+        }
         ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.DANCE, fighters);
         bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
         DanceConfig d = Rows<DanceConfig>("DanceConfig")[0];

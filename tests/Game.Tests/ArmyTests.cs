@@ -431,8 +431,11 @@ public class ArmyTests
             // the bracket opens at the final (two armies), its match decided: the replay button is on
             Assert.Contains("tab3  [radio on]", war);
             Assert.Contains("btn  [button]", war);
-            // and the match's battles play, downloaded from the record server
+            // the sides' members are listed on it
+            Assert.Contains("m_name  \"石头\"", war);
+            // and the match's battles play on the field, downloaded from the record server
             Assert.Contains("m_battleMainPrefab(Clone)", war);
+            Assert.Contains("RunningSkills", war);
         }
     }
 

@@ -84,6 +84,7 @@ public class BattleTests
             string lost = run.Play(GameRun.Login("carl", "wait 600", "show m_battleFailPrefab(Clone)",
                 "tap m_battleFailPrefab(Clone)/contents/btnClose", "wait 50", "show"));
             Assert.Contains("btnGo  [button]", lost);
+            Assert.Matches("text  \"[^\"]+：可以", lost);       // a way to grow stronger, described
             Assert.DoesNotContain("m_battleFailPrefab(Clone)\n", lost.Substring(lost.IndexOf("PreStart")));
             Assert.Contains("btnLeave  [button]", lost);
             Assert.Empty(c.BattlesWon);

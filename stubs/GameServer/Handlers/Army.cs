@@ -101,7 +101,6 @@ public partial class World
 public partial class GameServer
 {
     // The rows of a table file the game ships (Data/ClientProto/NAME.protodata beside the program).
-    static List<T> Table<T>(string name) { return Tables.Rows<T>(name + ".protodata"); }
 
     void RegisterArmy()
     {
@@ -296,7 +295,7 @@ public partial class GameServer
     void CreateArmy(Session s, C2S_ArmyCreate m)
     {
         Character c = s.Character;
-        int cost = Table<PayConfig>("PayConfig")[0].createArmyCost;
+        int cost = Rows<PayConfig>("PayConfig")[0].createArmyCost;
         if (c.ArmyID > 0)
         {
             ArmyError(s, World.ARMY_ALREADY_IN);
@@ -518,11 +517,11 @@ public partial class GameServer
     {
         switch (type)
         {
-            case World.DAILY_MONEY_TREE: return Table<VIPUpgradeConfig>("VIPUpgradeConfig").Find(r => r.level == VipLevel(c)).rmbToMoneyCount;
+            case World.DAILY_MONEY_TREE: return VipRow(c).rmbToMoneyCount;
             case World.DAILY_LOGIN_REWARD: return 1;
             case World.DAILY_SIGN_IN: return 1;
             case World.DAILY_LOTTERY: return 1;
-            case World.DAILY_GUARD: return Table<GuardCountConfig>("GuardCountConfig").Count;
+            case World.DAILY_GUARD: return Rows<GuardCountConfig>("GuardCountConfig").Count;
             case World.DAILY_ADVENTURE_POINT: return World.ADVENTURE_POINT_BUYS;
         }
         return 0;
@@ -653,7 +652,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         NewDay(c);
-        int back, cost = Table<PayConfig>("PayConfig")[0].getBackDailyReward;
+        int back, cost = Rows<PayConfig>("PayConfig")[0].getBackDailyReward;
         if (m.dailyType != World.DAILY_LOGIN_REWARD || !c.DailyBack.TryGetValue(m.dailyType, out back) || back <= 0)
         {
             DailyError(s, World.DAILY_USED_UP);
@@ -670,7 +669,7 @@ public partial class GameServer
     void LoginReward(Session s)
     {
         Character c = s.Character;
-        PayConfig pay = Table<PayConfig>("PayConfig")[0];
+        PayConfig pay = Rows<PayConfig>("PayConfig")[0];
         int money = Math.Max(1, (int)(pay.onlineRewardK.ToFloat() * (pay.onlineRewardB.ToFloat() + c.Level)));
         c.Money += money;
         DailyReward(s, World.DAILY_LOGIN_REWARD, c.Level, new Reward { type = Reward.RewardType.MONEY, count = money });
@@ -680,9 +679,9 @@ public partial class GameServer
     bool MoneyTree(Session s)
     {
         Character c = s.Character;
-        PayConfig pay = Table<PayConfig>("PayConfig")[0];
+        PayConfig pay = Rows<PayConfig>("PayConfig")[0];
         int used = DailyUsed(c, World.DAILY_MONEY_TREE), last = 0, lastRmb = 0, cost = -1;
-        foreach (RmbToMoneyConfig row in Table<RmbToMoneyConfig>("RmbToMoneyConfig"))
+        foreach (RmbToMoneyConfig row in Rows<RmbToMoneyConfig>("RmbToMoneyConfig"))
         {
             if (used > last && used < row.count) cost = lastRmb;
             if (used == row.count) cost = row.rmb;
@@ -702,7 +701,7 @@ public partial class GameServer
         int day = Math.Min(SignInRow(c), World.SIGN_IN_DAYS - 1) + 1;
         c.SignInDays = SignInRow(c) + 1;
         c.SignInDay = World.Today();
-        foreach (RegisterRewardConfig row in Table<RegisterRewardConfig>("RegisterRewardConfig"))
+        foreach (RegisterRewardConfig row in Rows<RegisterRewardConfig>("RegisterRewardConfig"))
         {
             if (row.id != day) continue;
             c.Money += row.money;
@@ -724,7 +723,7 @@ public partial class GameServer
         if (World.LotteryDay == World.Today()) return;
         World.LotteryDay = World.Today();
         World.LotteryRemain.Clear();
-        foreach (LotteryConfig row in Table<LotteryConfig>("LotteryConfig")) World.LotteryRemain.Add(row.count);
+        foreach (LotteryConfig row in Rows<LotteryConfig>("LotteryConfig")) World.LotteryRemain.Add(row.count);
         World.LotteryRecords.Clear();
     }
 
@@ -741,10 +740,10 @@ public partial class GameServer
     bool Lottery(Session s)
     {
         Character c = s.Character;
-        int cost = Table<PayConfig>("PayConfig")[0].lotteryRmb;
+        int cost = Rows<PayConfig>("PayConfig")[0].lotteryRmb;
         if (!Pay(s, 0, cost, DailyError)) return false;
         LotteryDay();
-        List<LotteryConfig> rows = Table<LotteryConfig>("LotteryConfig");
+        List<LotteryConfig> rows = Rows<LotteryConfig>("LotteryConfig");
         int last = rows.Count - 1, total = World.LOTTERY_OTHERS, grade = last;
         for (int i = 0; i < last; i++) total += World.LotteryRemain[i];
         int roll = ms_dailyRandom.Next(total);
@@ -808,7 +807,7 @@ public partial class GameServer
     // New materials to choose from: each a material of GuardItemTable, in one of the counts it prices.
     static void GuardNewItems(Character c)
     {
-        List<GuardItemConfig> items = Table<GuardItemConfig>("GuardItemConfig");
+        List<GuardItemConfig> items = Rows<GuardItemConfig>("GuardItemConfig");
         c.GuardItems.Clear();
         c.GuardCounts.Clear();
         for (int i = 0; i < World.GUARD_CHOICES; i++)
@@ -841,12 +840,18 @@ public partial class GameServer
         return ItemTables.VipLevel(c.VipPoint);
     }
 
+    // The VIP table's row of the character's level: what that level may do.
+    static VIPUpgradeConfig VipRow(Character c)
+    {
+        return Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Find(r => r.level == VipLevel(c));
+    }
+
     // A refresh of the merchant (GuardRefreshTable by refreshes made, the last price after): a chance of a higher one;
     // to the top merchant at once for the VIPs that may.
     void GuardMerchantUpgrade(Session s, C2S_GuardMerchant m)
     {
         Character c = s.Character;
-        int top = Table<GuardMerchantConfig>("GuardMerchantConfig").Count;
+        int top = Rows<GuardMerchantConfig>("GuardMerchantConfig").Count;
         if (m.bToMax && VipLevel(c) < World.GUARD_VIP_LEVEL)
         {
             GuardError(s, World.GUARD_VIP_ONLY);
@@ -857,11 +862,11 @@ public partial class GameServer
             GuardError(s, World.GUARD_TOP_MERCHANT);
             return;
         }
-        int cost = m.bToMax ? Table<PayConfig>("PayConfig")[0].guardFullCost : 0;
+        int cost = m.bToMax ? Rows<PayConfig>("PayConfig")[0].guardFullCost : 0;
         if (!m.bToMax)
         {
-            foreach (GuardRefreshConfig row in Table<GuardRefreshConfig>("GuardRefreshConfig")) cost = Math.Max(cost, row.cost);
-            GuardRefreshConfig priced = Table<GuardRefreshConfig>("GuardRefreshConfig").Find(r => r.id == c.GuardRefreshes);
+            foreach (GuardRefreshConfig row in Rows<GuardRefreshConfig>("GuardRefreshConfig")) cost = Math.Max(cost, row.cost);
+            GuardRefreshConfig priced = Rows<GuardRefreshConfig>("GuardRefreshConfig").Find(r => r.id == c.GuardRefreshes);
             if (priced != null) cost = priced.cost;
         }
         if (!Pay(s, 0, cost, GuardError)) return;
@@ -873,7 +878,7 @@ public partial class GameServer
 
     void GuardRefreshItem(Session s, C2S_BlankInfo m)
     {
-        if (!Pay(s, 0, Table<PayConfig>("PayConfig")[0].guardItemRefresh, GuardError)) return;
+        if (!Pay(s, 0, Rows<PayConfig>("PayConfig")[0].guardItemRefresh, GuardError)) return;
         GuardNewItems(s.Character);
         SendGuardInfo(s);
     }
@@ -888,7 +893,7 @@ public partial class GameServer
             return;
         }
         if (m.itemSlot < 0 || m.itemSlot >= c.GuardItems.Count) return;
-        GuardItemConfig item = Table<GuardItemConfig>("GuardItemConfig").Find(r => r.id == c.GuardItems[m.itemSlot]);
+        GuardItemConfig item = Rows<GuardItemConfig>("GuardItemConfig").Find(r => r.id == c.GuardItems[m.itemSlot]);
         int count = c.GuardCounts[m.itemSlot];
         if (!Pay(s, 0, count == 5 ? item.lockCost5 : count == 10 ? item.lockCost10 : item.lockCost20, GuardError)) return;
         c.GuardLockSlot = m.itemSlot;
@@ -922,11 +927,11 @@ public partial class GameServer
             GuardError(s, World.GUARD_COOLING);
             return;
         }
-        GuardCountConfig count = Table<GuardCountConfig>("GuardCountConfig").Find(r => r.id == used);
+        GuardCountConfig count = Rows<GuardCountConfig>("GuardCountConfig").Find(r => r.id == used);
         if (!Pay(s, 0, count.costRmb, GuardError)) return;
         if (c.GuardItems.Count == 0) GuardNewItems(c);
-        GuardMerchantConfig merchant = Table<GuardMerchantConfig>("GuardMerchantConfig").Find(r => r.id == c.GuardMerchant);
-        int money = (int)(c.Level * Table<PayConfig>("PayConfig")[0].guardMoneyK * (1 + merchant.addPercent.ToFloat()));
+        GuardMerchantConfig merchant = Rows<GuardMerchantConfig>("GuardMerchantConfig").Find(r => r.id == c.GuardMerchant);
+        int money = (int)(c.Level * Rows<PayConfig>("PayConfig")[0].guardMoneyK * (1 + merchant.addPercent.ToFloat()));
         int slot = c.GuardLockSlot >= 0 ? c.GuardLockSlot : ms_dailyRandom.Next(c.GuardItems.Count);
         S2C_GuardReturn ret = new S2C_GuardReturn { itemID = c.GuardItems[slot], itemCount = c.GuardCounts[slot], addMoney = money };
         c.Money += money;
@@ -989,7 +994,7 @@ public partial class GameServer
 
     static List<AdventureBlock> AdventureBlocks(int mapID)
     {
-        List<AdventureBlock> blocks = Table<AdventureBlock>("AdventureBlock").FindAll(b => b.mapID == mapID);
+        List<AdventureBlock> blocks = Rows<AdventureBlock>("AdventureBlock").FindAll(b => b.mapID == mapID);
         blocks.Sort((x, y) => x.blockID.CompareTo(y.blockID));
         return blocks;
     }
@@ -1000,7 +1005,7 @@ public partial class GameServer
         foreach (bool hunt in new[] { false, true })
         {
             int first = int.MaxValue;
-            foreach (AdventureBlock b in Table<AdventureBlock>("AdventureBlock"))
+            foreach (AdventureBlock b in Rows<AdventureBlock>("AdventureBlock"))
                 if ((b.mapID >= World.ADVENTURE_HUNT_MAP) == hunt) first = Math.Min(first, b.mapID);
             if (first != int.MaxValue && !new List<int>(c.Adventures.Keys).Exists(id => (id >= World.ADVENTURE_HUNT_MAP) == hunt))
                 c.Adventures[first] = new AdventureMap();
@@ -1061,7 +1066,7 @@ public partial class GameServer
         {
             if (c.AdventurePoint >= World.ADVENTURE_MAX_POINT) c.AdventurePointTime = Now();
             c.AdventurePoint -= block.point;
-            AdventureExtra extra = Table<AdventureExtra>("AdventureExtra").Find(e => e.adventureLv == map.ToolLevel);
+            AdventureExtra extra = Rows<AdventureExtra>("AdventureExtra").Find(e => e.adventureLv == map.ToolLevel);
             int money = (int)(block.moneyK.ToFloat() + c.Level * block.moneyB.ToFloat()) + (extra == null ? 0 : extra.extraMoney);
             c.Money += money;
             ret.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = money });
@@ -1101,14 +1106,14 @@ public partial class GameServer
     {
         Character c = s.Character;
         AdventureMap map;
-        int top = Table<AdventureExtra>("AdventureExtra").Count;
+        int top = Rows<AdventureExtra>("AdventureExtra").Count;
         if (!c.Adventures.TryGetValue(m.mapID, out map) || map.ToolLevel >= top)
         {
             AdventureError(s, World.ADVENTURE_NOT_READY);
             return;
         }
         int cost = 200, count = c.AdventureRefreshes + 1;
-        List<AdventureRefresh> prices = Table<AdventureRefresh>("AdventureRefresh");
+        List<AdventureRefresh> prices = Rows<AdventureRefresh>("AdventureRefresh");
         for (int i = 0; i < prices.Count; i++)
         {
             if (prices[i].count > count)
@@ -1135,9 +1140,9 @@ public partial class GameServer
         bool hunt = m.type == AdventureType.ADVENTURE_HUNT;
         List<int> held = new List<int>(c.Adventures.Keys).FindAll(id => (id >= World.ADVENTURE_HUNT_MAP) == hunt);
         int next = int.MaxValue;
-        foreach (AdventureBlock b in Table<AdventureBlock>("AdventureBlock"))
+        foreach (AdventureBlock b in Rows<AdventureBlock>("AdventureBlock"))
             if ((b.mapID >= World.ADVENTURE_HUNT_MAP) == hunt && !held.Contains(b.mapID)) next = Math.Min(next, b.mapID);
-        AdventureUpgrade price = Table<AdventureUpgrade>("AdventureUpgrade").Find(u => u.adventureUpgradeLv == held.Count);
+        AdventureUpgrade price = Rows<AdventureUpgrade>("AdventureUpgrade").Find(u => u.adventureUpgradeLv == held.Count);
         if (next == int.MaxValue || price == null)
         {
             AdventureError(s, World.ADVENTURE_NOT_READY);
@@ -1241,7 +1246,7 @@ public partial class GameServer
         {
             // the VIP levels' top-up and donation tiers, which the client's VIP table has from the server
             VipUpgradeInfo rmb = new VipUpgradeInfo { key = "rmb" }, donation = new VipUpgradeInfo { key = "armyDonation" };
-            foreach (VIPUpgradeConfig row in Table<VIPUpgradeConfig>("VIPUpgradeConfig"))
+            foreach (VIPUpgradeConfig row in Rows<VIPUpgradeConfig>("VIPUpgradeConfig"))
             {
                 rmb.value.Add(new VipUpgradeLevel { level = row.level, value = row.rmb });
                 donation.value.Add(new VipUpgradeLevel { level = row.level, value = row.armyDonation });
@@ -1313,8 +1318,8 @@ public partial class GameServer
     void ArmyDonate(Session s, Army a, int tier)
     {
         Character c = s.Character;
-        ArmyDonationConfig row = Table<ArmyDonationConfig>("ArmyDonationConfig").Find(r => r.id == tier);
-        int tiers = Table<VIPUpgradeConfig>("VIPUpgradeConfig").Find(r => r.level == VipLevel(c)).armyDonation;
+        ArmyDonationConfig row = Rows<ArmyDonationConfig>("ArmyDonationConfig").Find(r => r.id == tier);
+        int tiers = VipRow(c).armyDonation;
         if (row == null || tier > tiers || c.ArmyDonations[tier - 1] > 0)
         {
             ArmyError(s, World.ARMY_DONE_TODAY);
@@ -1335,7 +1340,7 @@ public partial class GameServer
     void ArmyFood(Session s, Army a, int id)
     {
         Character c = s.Character;
-        ArmyFoodConfig row = Table<ArmyFoodConfig>("ArmyFoodConfig").Find(r => r.id == id);
+        ArmyFoodConfig row = Rows<ArmyFoodConfig>("ArmyFoodConfig").Find(r => r.id == id);
         if (a.Level < World.ARMY_FOOD_LEVEL)
         {
             ArmyError(s, World.ARMY_LEVEL_LOW);

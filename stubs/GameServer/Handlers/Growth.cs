@@ -89,7 +89,7 @@ public partial class GameServer
 
     void RegisterGrowth()
     {
-        OnEnterGame(s => SendVipFix(s, "fosterLevel", "drugRmb", "costumeLevel", "costumeRefreshHp"));
+        OnEnterGame(s => SendVipFix(s, "fosterLevel", "drugRmb", "costumeLevel", "costumeRefreshHp", "autoSign"));
         OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_INFO, FosterInfo(s.Character)));
         OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_DRUG_INFO, DrugInfo(s.Character, null)));
         On<C2S_GetFoster>(Packet.PacketTypeC2S.C2GS_GET_FOSTER, GetFoster);
@@ -1108,7 +1108,7 @@ public partial class GameServer
     void SetCostume(Session s, int costumeID, bool random)
     {
         Character c = s.Character;
-        int level = Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Find(v => v.level == VipLevel(c)).costumeLevel;
+        int level = VipRow(c).costumeLevel;
         List<CostumeConfig> costumes = Rows<CostumeConfig>("CostumeConfig").FindAll(r => r.level <= level);
         CostumeConfig row = random ? (costumes.Count > 0 ? costumes[ms_random.Next(costumes.Count)] : null) : costumes.Find(r => r.id == costumeID);
         if (!c.Dancing || row == null)
@@ -1204,7 +1204,7 @@ public partial class GameServer
         CostumeConfig mine = Rows<CostumeConfig>("CostumeConfig").Find(r => r.id == c.CostumeID);
         List<DanceFullConfig> prices = Rows<DanceFullConfig>("DanceFullConfig");
         int count = DanceRecovers(c) + 1;
-        if (!c.Dancing || mine == null || c.DanceHp >= mine.hp || Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Find(v => v.level == VipLevel(c)).costumeRefreshHp == 0)
+        if (!c.Dancing || mine == null || c.DanceHp >= mine.hp || VipRow(c).costumeRefreshHp == 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_DANCE_ERROR, new S2C_CommErrorReturn { errorCode = ERR_NOT_OPEN });
             return;

@@ -674,8 +674,7 @@ public partial class GameServer
     void SecretShopRefresh(Session s, C2S_BlankInfo m)
     {
         Character c = s.Character;
-        int vip = ItemTables.VipLevel(c.VipPoint);
-        bool may = ItemTables.Rows<VIPUpgradeConfig>("VIPUpgradeConfig.protodata").Any(r => r.level == vip && r.secretShopRefresh > 0);
+        bool may = VipRow(c).secretShopRefresh > 0;
         int cost = ItemTables.Pay.secretShopRefreshRmb;
         int err = !may ? ITEM_CANNOT_USE : c.Pay(0, cost);
         if (err != 0)

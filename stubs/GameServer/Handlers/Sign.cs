@@ -27,7 +27,6 @@ public partial class GameServer
             info.sinfos.AddRange(s.Character.Signs.Values);
             s.Send(Packet.PacketTypeS2C.GS2C_SIGN_INFO, info);
             SendCrystal(s);
-            SendVipFix(s, "autoSign");
         });
         On<C2S_Sign>(Packet.PacketTypeC2S.C2GS_SIGN, (s, m) => Sign(s, m, false));
         On<C2S_Sign>(Packet.PacketTypeC2S.C2GS_AUTO_SIGH, (s, m) => Sign(s, m, true));
@@ -79,7 +78,7 @@ public partial class GameServer
         Character c = s.Character;
         PayConfig pay = Rows<PayConfig>("PayConfig")[0];
         int equipIndex = m.equipSlot >= 0 && m.equipSlot < c.EquipSlots.Length ? c.EquipSlots[m.equipSlot] : -1;
-        bool may = !auto || Rows<VIPUpgradeConfig>("VIPUpgradeConfig").Exists(r => r.level == VipLevel(c) && r.autoSign > 0);
+        bool may = !auto || VipRow(c).autoSign > 0;
         if (equipIndex < 0 || m.equipSlot >= c.TowerMaxLayer || m.lockSlots.Count >= SIGN_SLOTS || !may)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = ERR_NOT_OPEN });

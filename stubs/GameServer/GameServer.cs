@@ -44,7 +44,7 @@ public partial class GameServer
     public GameServer(ServerSettings settings)
     {
         m_settings = settings;
-        World.Clock = settings.StartTime;
+        if (settings.StartTime != null) World.Clock = settings.StartTime.Value;
         RegisterHandlers();
     }
 

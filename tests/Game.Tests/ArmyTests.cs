@@ -166,7 +166,7 @@ public class ArmyTests
         {
             run.Play(GameRun.ToTown("alice", "林风"));
             Character c = Named(run, "林风");
-            c.DailyDay = World.Today() - 1;
+            c.DailyDay = run.Server.World.Today() - 1;
             c.DailyUsed.Clear();
             c.DailyUsed[World.DAILY_LOGIN_REWARD] = 0;
             c.Rmb = 10;
@@ -192,10 +192,12 @@ public class ArmyTests
     {
         using (GameRun run = new GameRun())
         {
-            string signed = run.Play(GameRun.ToTown("alice", "林风",
-                "tap Globals/UI_Main/topbar/JiangLi(Clone)",
+            const string OPEN_SIGN_IN = "tap Globals/UI_Main/topbar/JiangLi(Clone)";
+            const string SIGN_IN = "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)/btn_MeiRiQianDao(Clone)";
+            System.Threading.Tasks.Task<string> play = System.Threading.Tasks.Task.Run(() => run.Play(GameRun.ToTown("alice", "林风",
+                OPEN_SIGN_IN,
                 "wait 20",
-                "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)/btn_MeiRiQianDao(Clone)",
+                SIGN_IN,
                 "wait 20",
                 "show m_qianDaoPrefab(Clone)/contents/day0",
                 "tap m_qianDaoPrefab(Clone)/contents/day0/btnSmall",
@@ -207,13 +209,36 @@ public class ArmyTests
                 "tap Globals/UI_Main/dock/buttons/BeiBao",
                 "wait 100",
                 "tap UI_BeiBao/m_bagPrefab(Clone)/tab0",
-                "show UI_BeiBao/m_bagPrefab(Clone)/gridlist"));
+                "show UI_BeiBao/m_bagPrefab(Clone)/gridlist",
+                "show UI_BeiBao/innerFrame3",
+                "tap UI_BeiBao/closeBtn",
+                "wait 300",
+                OPEN_SIGN_IN,
+                "wait 20",
+                SIGN_IN,
+                "wait 20",
+                "tap m_qianDaoPrefab(Clone)/contents/day1/btnSmall",
+                MESSAGE_OK,
+                "wait 50",
+                "tap m_qianDaoPrefab(Clone)/closeBtn",
+                "tap Globals/UI_Main/dock/btnOpen",
+                "tap Globals/UI_Main/dock/buttons/BeiBao",
+                "wait 100",
+                "show UI_BeiBao/innerFrame3")));
+            // the first day signed, the world's clock comes to the next day: the day's counts come again at once
+            Character c = null;
+            while ((c = run.Server.World.Characters.FirstOrDefault(x => x.Name == "林风")) == null || c.SignInDays == 0) System.Threading.Thread.Sleep(50);
+            lock (run.Server.World) run.Server.World.Clock = run.Server.World.Clock.AddDays(1);
+            string signed = play.Result;
             Assert.Contains("btnSmall  [button]", signed);
             Assert.Contains("btnSmall  [button hidden", signed);
             Assert.Contains("textMoney  \"2000\"", signed);
-            Character c = Named(run, "林风");
             Assert.Contains("count  \"5\"", signed);
-            Assert.Equal(1, c.SignInDays);
+            // the second day's row gives its honour (and fame) too
+            Assert.Contains("value  \"0\"", signed);
+            Assert.Contains("value  \"10\"", signed);
+            Assert.Equal(2, c.SignInDays);
+            Assert.Equal(10, c.Honor);
         }
     }
 
@@ -282,7 +307,7 @@ public class ArmyTests
         {
             run.Play(GameRun.ToTown("alice", "林风"));
             Character c = Named(run, "林风");
-            c.DailyDay = World.Today();
+            c.DailyDay = run.Server.World.Today();
             c.DailyUsed[World.DAILY_LOTTERY] = 1;
             c.DailyUsed[World.DAILY_ADVENTURE_POINT] = World.ADVENTURE_POINT_BUYS;
             c.Rmb = 10;
@@ -321,7 +346,7 @@ public class ArmyTests
         {
             run.Play(GameRun.ToTown("alice", "林风"));
             Character c = Named(run, "林风");
-            c.DailyDay = World.Today();
+            c.DailyDay = run.Server.World.Today();
             c.DailyUsed[World.DAILY_LOTTERY] = 1;
             c.Rmb = 10;
             c.AdventurePoint = 5;
@@ -410,8 +435,9 @@ public class ArmyTests
             World w = run.Server.World;
             Army mine = w.CreateArmy(Named(run, "林风"), "青龙会"), theirs = w.CreateArmy(Named(run, "石头"), "白虎堂");
             mine.WarRegistered = theirs.WarRegistered = true;
-            w.Clock = new System.DateTime(2026, 3, 8, 21, 10, 0);     // a Sunday, in the war's hour
-            string war = run.Play(GameRun.Login("alice",
+            w.Clock = new System.DateTime(2026, 3, 8, 20, 59, 0);     // a Sunday, just before the war's hour
+            System.Threading.Tasks.Task<string> play = System.Threading.Tasks.Task.Run(() => run.Play(GameRun.Login("alice",
+                "wait 300",
                 "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
                 "wait 20",
                 "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#3/m_btnTrans/btn_CanYu(Clone)",
@@ -423,7 +449,12 @@ public class ArmyTests
                 "show UI_ArmyLookBattle/contents",
                 "tap UI_ArmyLookBattle/contents/btn",
                 "wait 300",
-                "show"));
+                "show")));
+            // the leader in town when the war opens is told: the war page offers the field (btn5) with no other step
+            Character leader = Named(run, "林风");
+            while (leader.ArmyWarStateTold != (int)ixtador.PVPState.PVPState_SignIn) System.Threading.Thread.Sleep(50);
+            lock (w) w.Clock = new System.DateTime(2026, 3, 8, 21, 0, 0);
+            string war = play.Result;
             Assert.Equal(World.ARMY_WAR_ROUND_ENDS[4], w.ArmyWar.Count);
             Assert.Contains(w.ArmyWar[30], new[] { mine.ID, theirs.ID });
             // entering the field opens the war page (ARMY_BATTLE_INFO)
@@ -446,13 +477,14 @@ public class ArmyTests
         ServerSettings settings = new ServerSettings { Address = "127.0.0.1", StartTime = new System.DateTime(2026, 3, 7, 20, 0, 0),
             StartMoney = 100000, StartLevel = 3, StartArmyLevel = World.ARMY_BOSS_LEVEL };
         using (GameRun run = new GameRun(settings))
+        using (OtherPlayer member = new OtherPlayer(run.Server, "bob", "石头"))
         {
             const string LIST = "UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#4";
-            string set = run.Play(GameRun.ToTown("alice", "林风", Then(OPEN_ARMY,
+            System.Threading.Tasks.Task<string> setting = System.Threading.Tasks.Task.Run(() => run.Play(GameRun.ToTown("alice", "林风", Then(OPEN_ARMY,
                 "tap UI_JunTuan/tabs/tab2",
                 "type UI_JunTuan/contents/CreateArmy(Clone)/value 青龙会",
                 "tap UI_JunTuan/contents/CreateArmy(Clone)/okBtn",
-                "wait 80",
+                "wait 200",
                 "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
                 "wait 20",
                 "tap " + LIST + "/m_btnTrans/btn_CanYu(Clone)",
@@ -461,10 +493,15 @@ public class ArmyTests
                 "wait 50",
                 "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
                 "wait 20",
-                "show " + LIST)));
+                "show " + LIST))));
+            // an online member of the new army is told the day the leader sets
+            Character c = null;
+            while ((c = run.Server.World.Characters.FirstOrDefault(x => x.Name == "林风")) == null || c.ArmyID == 0) System.Threading.Thread.Sleep(50);
+            lock (run.Server.World) run.Server.World.JoinArmy(run.Server.World.FindArmy(c.ArmyID), Named(run, "石头"), ixtador.ArmyTitle.MEMBER);
+            string set = setting.Result;
             Assert.Contains("本周六20:30开启", set);
             Assert.DoesNotContain("Exception", set);
-            Character c = Named(run, "林风");
+            member.Wait<ixtador.S2C_ArmyActivityInfo>(ixtador.Packet.PacketTypeS2C.GS2C_ARMY_ACTIVITY_INFO, m => m.bossWeekDay == 6);
             System.DateTime before = c.StillSince;
             System.Threading.Tasks.Task<string> play = System.Threading.Tasks.Task.Run(() => run.Play(GameRun.Login("alice",
                 "wait 500",

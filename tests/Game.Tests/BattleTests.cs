@@ -411,7 +411,7 @@ public class BattleTests
             Assert.Contains("我的参赛情况：服内争霸赛天神榜冠军", god);
             Assert.Contains("round  \"天神榜决赛\"", god);
             Assert.Contains("score  \"3:0\"", god);
-            Assert.Equal(1000 + World.GOD_PAYOUT * 10, rival.Money);
+            Assert.Equal(1000 + World.GOD_PAYOUT * 10 * World.GOD_STAKE_UNIT, rival.Money);
 
             byte[] file = run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_14_1");
             ixtador.S2C_GodBattleRecord replay = (ixtador.S2C_GodBattleRecord)ixtador.Packet.m_serializer.Deserialize(new System.IO.MemoryStream(file), null, typeof(ixtador.S2C_GodBattleRecord));
@@ -493,6 +493,7 @@ public class BattleTests
             Character rival = MakeRival(run);
             Character c = MakeCharacter(run, "pete", "押注", World.FIRST_TOWN, UILockType.UILockType_DailyActivity);
             c.Level = 3;
+            c.Money = 150000;
             World w = run.Server.World;
             w.Clock = new System.DateTime(2026, 3, 10, 12, 0, 0);
             w.GodMonth = new System.DateTime(2026, 3, 1);
@@ -500,14 +501,19 @@ public class BattleTests
             w.Clock = new System.DateTime(2026, 3, 12, 0, 1, 0);      // the final drawn, to be fought at 00:05
             const string VIEW = "BattleAgainstViewtPrefab(Clone)/contents/";
             string bet = run.Play(GameRun.Login("pete", Then(OpenGodBattle, "tap " + GOD + "/btn5", "wait 80", "show " + VIEW,
-                "tap " + VIEW + "list4/list/m_itemPrefab(Clone)/BtnStake0", "wait 20", "tap BattleStakePrefab(Clone)/contents/okBtn", "wait 50")));
+                "tap " + VIEW + "list4/list/m_itemPrefab(Clone)/BtnStake0", "wait 20", "show BattleStakePrefab(Clone)/contents/tab0",
+                "tap BattleStakePrefab(Clone)/contents/okBtn", "wait 50")));
             Assert.Contains("BtnStake0  [button]", bet);
+            // the stake is taken as its label says: 10 万 (ten thousand) silver
+            Assert.Contains("text  \"10  万银币\"", bet);
             Assert.Equal(new KeyValuePair<int, int>(c.Uid, 1), w.GodBets[c.Uid]);
-            Assert.Equal(1000 - 10, c.Money);
+            Assert.Equal(50000, c.Money);
             w.Clock = new System.DateTime(2026, 3, 12, 0, 6, 0);
-            run.Play(GameRun.Login("pete", Then(OpenGodBattle, "tap " + GOD + "/btn5", "wait 80")));
+            string paid = run.Play(GameRun.Login("pete", Then(OpenGodBattle, "tap " + GOD + "/btn5", "wait 80", "show Globals/UI_Main/characterInfo")));
             Assert.Empty(w.GodBets);
-            Assert.Equal(1000 - 10 + World.GOD_PAYOUT * 10, c.Money);
+            Assert.Equal(50000 + World.GOD_PAYOUT * 10 * World.GOD_STAKE_UNIT, c.Money);
+            // the payout shows at once: the wallet comes when the match is fought
+            Assert.Contains("textMoney  \"55万\"", paid);
         }
     }
 }

@@ -502,9 +502,9 @@ public partial class World
     public readonly List<int> LotteryRemain = new List<int>();
     public readonly List<LotteryRecord> LotteryRecords = new List<LotteryRecord>();
 
-    public static int Today()
+    public int Today()
     {
-        return (int)(DateTime.UtcNow - DateTime.UnixEpoch).TotalDays;
+        return (int)(Clock.Date - DateTime.UnixEpoch).TotalDays;
     }
 }
 
@@ -528,7 +528,7 @@ public partial class GameServer
     }
 
     // A new day: yesterday's unused daily reward can be got back; the counts start again.
-    static void NewDay(Character c)
+    void NewDay(Character c)
     {
         int today = World.Today();
         if (c.DailyDay == today) return;
@@ -550,7 +550,7 @@ public partial class GameServer
         return Math.Max(0, DailyMax(c, type) - DailyUsed(c, type));
     }
 
-    static GetDailyInfo DailyInfo(Character c, int type)
+    GetDailyInfo DailyInfo(Character c, int type)
     {
         int back;
         c.DailyBack.TryGetValue(type, out back);
@@ -567,7 +567,7 @@ public partial class GameServer
     }
 
     // Days signed in a row before today (the row breaks when a day is missed).
-    static int SignInRow(Character c)
+    int SignInRow(Character c)
     {
         int today = World.Today();
         if (c.SignInDay == today) return c.SignInDays - 1;
@@ -707,6 +707,8 @@ public partial class GameServer
             c.Money += row.money;
             c.Rmb += row.rmb;
             c.Stamina += row.stamina;
+            c.Fame += row.fame;
+            c.Honor += row.honor;
             if (row.item1 > 0) Grant(c, row.item1, row.item1Count);
             if (row.item2 > 0) Grant(c, row.item2, row.item2Count);
             if (row.item3 > 0) Grant(c, row.item3, row.item3Count);
@@ -1000,7 +1002,7 @@ public partial class GameServer
     }
 
     // The maps a character has: the first of each kind from the start; hunting points come back with time.
-    static void AdventureUpdate(Character c)
+    void AdventureUpdate(Character c)
     {
         foreach (bool hunt in new[] { false, true })
         {
@@ -1196,6 +1198,7 @@ public partial class Character
     public readonly int[] ArmyDonations = new int[World.ARMY_DONATION_TIERS];
     public int ArmyFoodLevel;
     public int ArmyInspireCount;
+    public int ArmyWarStateTold = -1;                                   // the war's state last sent (PVPState)
 }
 
 public partial class World
@@ -1215,10 +1218,10 @@ public partial class World
     public readonly Dictionary<int, int> ArmyWarWinners = new Dictionary<int, int>();
     public DateTime ArmyWarDay;
 
-    // Army war (PVPState): sign-up all week; the war on Sunday from 21:00 for an hour (China time).
+    // Army war (PVPState): sign-up all week; the war on Sunday from 21:00 for an hour (the world's clock).
     public int ArmyWarState()
     {
-        DateTime now = Clock ?? DateTime.UtcNow.AddHours(8);
+        DateTime now = Clock;
         return now.DayOfWeek == DayOfWeek.Sunday && now.Hour == 21 ? (int)PVPState.PVPState_Fanbisaizhong : (int)PVPState.PVPState_SignIn;
     }
 
@@ -1259,7 +1262,7 @@ public partial class GameServer
     }
 
     // Today's counts of the army and of the character start again each day.
-    static void ArmyActivityDay(Army a, Character c)
+    void ArmyActivityDay(Army a, Character c)
     {
         int today = World.Today();
         if (a.ActivityDay != today)
@@ -1282,6 +1285,7 @@ public partial class GameServer
         Army a = World.FindArmy(c.ArmyID);
         if (a == null) return;
         ArmyActivityDay(a, c);
+        c.ArmyWarStateTold = World.ArmyWarState();
         s.Send(Packet.PacketTypeS2C.GS2C_ARMY_ACTIVITY_INFO, new S2C_ArmyActivityInfo
         {
             armyLevel = a.Level,
@@ -1293,7 +1297,7 @@ public partial class GameServer
             foodLevel = c.ArmyFoodLevel,
             foodCount = a.CakePoints,
             bossWeekDay = a.BossWeekDay,
-            pvpState = World.ArmyWarState(),
+            pvpState = c.ArmyWarStateTold,
             pvpPlayerReg = a.WarRegistered,
         });
     }
@@ -1384,7 +1388,11 @@ public partial class GameServer
             return;
         }
         a.BossWeekDay = m.day;
-        SendArmyActivityInfo(s);
+        foreach (int uid in a.Members)
+        {
+            Session o = SessionOf(World.FindCharacter(uid));
+            if (o != null) SendArmyActivityInfo(o);
+        }
     }
 
     // Inspiring the army in its war, for gold (JunTuanZhan's price).
@@ -1428,7 +1436,7 @@ public partial class GameServer
     // The bracket drawn when the war opens (once a war day), the byes decided at once.
     void ArmyWarBracket()
     {
-        DateTime day = (World.Clock ?? DateTime.UtcNow.AddHours(8)).Date;
+        DateTime day = World.Clock.Date;
         if (World.ArmyWarState() != (int)PVPState.PVPState_Fanbisaizhong || World.ArmyWarDay == day) return;
         World.ArmyWarDay = day;
         World.ArmyWar.Clear();

@@ -407,6 +407,7 @@ public partial class World
     public const int GOD_INNER_OVER = 15;
     public const int GOD_NO_CROSS_SERVER = 2;
     public const int GOD_PAYOUT = 5;
+    public const int GOD_STAKE_UNIT = 10000;                            // a stake's money is in 万 (ten thousand) silver, as the bet page shows it
     public DateTime GodMonth;
     public readonly List<int> GodRegistered = new List<int>();
     public readonly Dictionary<int, KeyValuePair<int, int>> GodBets = new Dictionary<int, KeyValuePair<int, int>>();
@@ -934,7 +935,7 @@ public partial class GameServer
         BossConfig row = BossRow(scene);
         ArmyBossConfig armyRow = Tables.Rows<ArmyBossConfig>("ArmyBossConfig.protodata").Find(r => r.sceneID == scene);
         Army army = who == null ? null : World.FindArmy(who.ArmyID);
-        DateTime now = (World.Clock ?? DateTime.Now);
+        DateTime now = World.Clock;
         if (row == null && (armyRow == null || army == null || army.BossWeekDay != ((int)now.DayOfWeek + 6) % 7 + 1)) return null;
         double hour = now.TimeOfDay.TotalHours;
         double start = row != null ? row.startTime.ToFloat() : armyRow.startTime.ToFloat(), duration = row != null ? row.duration.ToFloat() : armyRow.duration.ToFloat();
@@ -1285,7 +1286,7 @@ public partial class GameServer
 
     int GodState()
     {
-        DateTime now = (World.Clock ?? DateTime.Now);
+        DateTime now = World.Clock;
         DateTime month = new DateTime(now.Year, now.Month, 1);
         if (World.GodMonth != month)
         {
@@ -1336,8 +1337,12 @@ public partial class GameServer
             foreach (KeyValuePair<int, KeyValuePair<int, int>> bet in new List<KeyValuePair<int, KeyValuePair<int, int>>>(World.GodBets))
             {
                 if (bet.Value.Key != m.Left && bet.Value.Key != m.Right) continue;
-                if (bet.Value.Key == winner) World.CharacterOf(bet.Key).Money += World.GOD_PAYOUT * stakes.Find(g => g.level == bet.Value.Value).money;
                 World.GodBets.Remove(bet.Key);
+                if (bet.Value.Key != winner) continue;
+                Character bettor = World.CharacterOf(bet.Key);
+                bettor.Money += World.GOD_PAYOUT * stakes.Find(g => g.level == bet.Value.Value).money * World.GOD_STAKE_UNIT;
+                Session o = SessionOf(bettor);
+                if (o != null) SendWallet(o);
             }
         }
         if (World.GodLeft.Count % 2 == 1) next.Add(World.GodLeft[World.GodLeft.Count - 1]);
@@ -1435,7 +1440,7 @@ public partial class GameServer
         GodGuessConfig stake = Tables.Rows<GodGuessConfig>("GodGuessConfig.protodata").Find(g => g.level == m.id);
         GodState();
         int error = stake == null || !World.GodMatches.Exists(g => g.Records == null && (g.Left == m.uid || g.Right == m.uid)) ? World.NOT_OPEN
-            : World.GodBets.ContainsKey(c.Uid) ? World.REGISTERED : c.Pay(stake.money, 0) != 0 ? World.BATTLE_NOT_ENOUGH_MONEY : 0;
+            : World.GodBets.ContainsKey(c.Uid) ? World.REGISTERED : c.Pay(stake.money * World.GOD_STAKE_UNIT, 0) != 0 ? World.BATTLE_NOT_ENOUGH_MONEY : 0;
         if (error != 0)
         {
             s.Send(Packet.PacketTypeS2C.GS2C_GOD_ERROR, new S2C_ErrorCode { errCode = error });
@@ -1486,6 +1491,10 @@ public partial class GameServer
                 Rest(s);
                 // a boss opening or closing changes the daily counts by which the client offers its entry
                 if (OpenBosses(s.Character) != s.Character.BossesOpen) SendBattleDaily(s);
+                // a new day on the world's clock starts the day's counts again (rewards, sign-in, lottery)
+                if (s.Character.DailyDay != World.Today()) SendDaily(s, false, ms_dailyTypes);
+                // the army war opening or closing changes the state by which the client offers its sign-up or field
+                if (s.Character.ArmyID > 0 && World.ArmyWarState() != s.Character.ArmyWarStateTold) SendArmyActivityInfo(s);
             }
         }
     }

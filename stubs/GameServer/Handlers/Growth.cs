@@ -46,10 +46,10 @@ public partial class Character
 
 public partial class World
 {
-    TimeSpan? m_clockShift;
+    TimeSpan m_clockShift;
 
-    // the world's time, when not the machine's: set, it runs on from there
-    public DateTime? Clock
+    // the world's one clock: the machine's, or (set) running on from the time set
+    public DateTime Clock
     {
         get { return DateTime.Now + m_clockShift; }
         set { m_clockShift = value - DateTime.Now; }
@@ -1003,13 +1003,13 @@ public partial class GameServer
     }
 
     // Titles (称号): the titles won (some for a while) and the progress towards the others; one is worn.
-    static bool HasTitle(Character c, int titleID)
+    bool HasTitle(Character c, int titleID)
     {
         int until;
         return c.Titles.TryGetValue(titleID, out until) && (until == 0 || until > Now());
     }
 
-    static S2C_TitleInfo TitleInfo(Character c)
+    S2C_TitleInfo TitleInfo(Character c)
     {
         S2C_TitleInfo info = new S2C_TitleInfo();
         foreach (TitleConfig row in Rows<TitleConfig>("TitleConfig"))
@@ -1062,7 +1062,7 @@ public partial class GameServer
     bool DanceOpen(double late = 0)
     {
         DanceConfig dance = Rows<DanceConfig>("DanceConfig")[0];
-        DateTime now = World.Clock ?? DateTime.Now;
+        DateTime now = World.Clock;
         double hour = now.Hour + now.Minute / 60.0, start = dance.startTime.ToFloat();
         return hour >= start + late && hour < start + dance.duration.ToFloat();
     }
@@ -1191,7 +1191,7 @@ public partial class GameServer
     }
 
     // today's refills (the ball is held once a day)
-    static int DanceRecovers(Character c)
+    int DanceRecovers(Character c)
     {
         return c.DanceRecoverDay == World.Today() ? c.DanceRecovers : 0;
     }

@@ -440,7 +440,7 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_EQUIP_INFO, list);
     }
 
-    static int EnhanceCoolTime(Character c)
+    int EnhanceCoolTime(Character c)
     {
         int left = Math.Max(0, c.EnhanceCoolEnd - Now());
         if (left == 0) c.EnhanceLocked = false;

@@ -13,9 +13,10 @@ public partial class GameServer
         On<C2S_CreateCharacter>(Packet.PacketTypeC2S.C2GS_CREATE_CHARACTER, CreateCharacter);
     }
 
-    static int Now()
+    // the world's clock in unix time (the client shows it in its own time zone, as the world's clock reads)
+    int Now()
     {
-        return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        return (int)new DateTimeOffset(World.Clock).ToUnixTimeSeconds();
     }
 
     void Login(Session s, string name, string password)

@@ -57,13 +57,13 @@ public partial class World
 
     public int FlowersLeft(Character c)
     {
-        return c.FlowerDay == DateTime.Today ? FLOWERS_A_DAY - c.FlowersGiven : FLOWERS_A_DAY;
+        return c.FlowerDay == Clock.Date ? FLOWERS_A_DAY - c.FlowersGiven : FLOWERS_A_DAY;
     }
 
-    // Broadcast times count as the client counts them: seconds since 1970-01-01 08:00 on the machine's clock.
-    public static int BroadcastNow()
+    // Broadcast times count as the client counts them: seconds since 1970-01-01 08:00 on the world's clock.
+    public int BroadcastNow()
     {
-        return (int)(DateTime.Now - new DateTime(1970, 1, 1, 8, 0, 0)).TotalSeconds;
+        return (int)(Clock - new DateTime(1970, 1, 1, 8, 0, 0)).TotalSeconds;
     }
 }
 
@@ -295,9 +295,9 @@ public partial class GameServer
             SendFlowersLeft(s);
             return;
         }
-        if (c.FlowerDay != DateTime.Today)
+        if (c.FlowerDay != World.Clock.Date)
         {
-            c.FlowerDay = DateTime.Today;
+            c.FlowerDay = World.Clock.Date;
             c.FlowersGiven = 0;
         }
         c.FlowersGiven++;

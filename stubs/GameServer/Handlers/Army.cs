@@ -1208,7 +1208,7 @@ public partial class World
     public const int ARMY_BOSS_LEVEL = 4;
     public const int ARMY_INSPIRE_RMB = 100;
     public const int ARMY_WAR_ARMIES = 16;
-    public const int ARMY_DONE_TODAY = -4106;
+    public const int ARMY_DONE_TODAY = -4108;
     public const int ARMY_LEVEL_LOW = -4107;
 
     // The war's bracket as the client reads it (S2C_ArmyBattleResult16.match): 16 slots, then each round's winners,

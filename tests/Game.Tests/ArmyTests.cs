@@ -46,20 +46,33 @@ public class ArmyTests
             Assert.Contains("text1  \"林风\"", applied);
             Assert.Contains("text3  \"会长\"", applied);
 
-            string accepted = run.Play(GameRun.Login("alice", Then(OPEN_ARMY,
-                "tap " + MY_ARMY + "/tabs/tab4",
-                "wait 50",
-                "tap " + MY_ARMY + "/contents/Audit(Clone)/agreeBtn",
-                "wait 50",
-                "tap " + MY_ARMY + "/tabs/tab1",
-                "wait 50",
-                "show " + MY_ARMY)));
-            Assert.Contains("value3  \"2/20\"", accepted);
-            Assert.Contains("text1  \"石头\"", accepted);
-            Assert.Contains("text3  \"成员\"", accepted);
-            Army army = run.Server.World.Armies.Single();
-            Assert.Equal("青龙会", army.Name);
-            Assert.Equal(army.ID, Named(run, "石头").ArmyID);
+            // once accepted, a line said in the army channel reaches the member
+            using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", Named(run, "石头")))
+            {
+                string accepted = run.Play(GameRun.Login("alice", Then(OPEN_ARMY,
+                    "tap " + MY_ARMY + "/tabs/tab4",
+                    "wait 50",
+                    "tap " + MY_ARMY + "/contents/Audit(Clone)/agreeBtn",
+                    "wait 50",
+                    "tap " + MY_ARMY + "/tabs/tab1",
+                    "wait 50",
+                    "show " + MY_ARMY,
+                    "tap UI_MyArmy/closeBtn",
+                    "tap Globals/UI_Main/chat/btn",
+                    "wait 50",
+                    "tap UI_Chat/contents/chatBox/btnWorld",
+                    "tap UI_Chat/contents/chatBox/menuArmy",
+                    "type UI_Chat/contents/chatBox/textField 今晚八点集合",
+                    "tap UI_Chat/contents/chatBox/btnSend",
+                    "wait 50")));
+                Assert.Contains("value3  \"2/20\"", accepted);
+                Assert.Contains("text1  \"石头\"", accepted);
+                Assert.Contains("text3  \"成员\"", accepted);
+                Army army = run.Server.World.Armies.Single();
+                Assert.Equal("青龙会", army.Name);
+                Assert.Equal(army.ID, Named(run, "石头").ArmyID);
+                Assert.Equal(army.ID, bob.Wait<ixtador.S2C_Chat>(ixtador.Packet.PacketTypeS2C.GS2C_CHAT_MSG, m => m.chatMsg.msg == "今晚八点集合").chatMsg.id);
+            }
         }
     }
 

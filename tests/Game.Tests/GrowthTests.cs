@@ -61,24 +61,34 @@ public class GrowthTests
     }
 
     [Fact]
-    public void ADrugBoughtWithGoldRaisesItsCount()
+    public void ADrugFromTheBagOrBoughtWithGoldRaisesItsCount()
     {
         using (GameRun run = new GameRun())
         {
-            string shown = Play(run, c => { c.Unlocks.Add((int)Enums.UILockType.SHIDE); c.Rmb = 20; }, OpenPanel, new[]
+            string shown = Play(run, c => { c.Unlocks.Add((int)Enums.UILockType.SHIDE); c.Rmb = 20; GameServer.GiveItem(c, 3001, 1); }, OpenPanel, new[]
             {
                 "tap UI_JBPMQ/tabs/tab4",
                 "wait 20",
+                "tap " + Drug + "list/m_itemPrefab(Clone)/add",
+                "wait 80",
+                "show " + Drug,
+                "show m_messageBoxPrefab(Clone)",
+                "tap " + MsgOk,
                 "tap " + Drug + "list/m_itemPrefab(Clone)/add",
                 "wait 20",
                 "tap " + MsgOk,
                 "wait 80",
                 "show " + Drug,
             });
+            string fromBag = shown.Substring(0, shown.IndexOf("m_messageBoxPrefab"));
+            Assert.Contains("力量药剂  1/10", fromBag);
+            Assert.Contains("力量 +10", fromBag);
+            Assert.Contains("服用了力量药剂，增加10点力量", shown);
             Assert.Equal(8, Hero(run).Rmb);
-            Assert.Equal(1, Hero(run).Drugs[3001]);
-            Assert.Contains("力量药剂  1/10", shown);
-            Assert.Contains("力量 +10", shown);
+            Assert.Equal(2, Hero(run).Drugs[3001]);
+            Assert.Empty(Hero(run).Bag);
+            Assert.Contains("力量药剂  2/10", shown);
+            Assert.Contains("力量 +19", shown);
         }
     }
 

@@ -40,9 +40,10 @@ public class ItemsTests
             c.Rmb = 10;
             string shown = run.Play(GameRun.Login("alice", OpenBag(
                 "tap " + BAG + "/tab0", FIRST_ITEM, "show UI_BeiBao/m_itmMessPrefab(Clone)", "tap UI_BeiBao/contents/btn6", "wait 100",
-                "tap " + BAG + "/add", "wait 10", "show m_messageBoxPrefab(Clone)", OK, "wait 100", "show " + BAG,
+                "show m_messageBoxPrefab(Clone)", OK, "tap " + BAG + "/add", "wait 10", "show m_messageBoxPrefab(Clone)", OK, "wait 100", "show " + BAG,
                 FIRST_ITEM, "tap UI_BeiBao/contents/btn1", "wait 10", "show m_messageBoxPrefab(Clone)", OK, "wait 100", "show " + BAG)));
             Assert.Contains("\"力量药剂\"", shown);
+            Assert.Contains("服用了力量药剂，增加10点力量", shown);
             Assert.Contains("花费2金币扩充背包", shown);
             string used = shown.Substring(0, shown.IndexOf("确定丢弃"));
             Assert.Contains("count  \"2\"", used);
@@ -59,13 +60,15 @@ public class ItemsTests
     {
         using (GameRun run = new GameRun())
         {
-            Character c = Make(run, "alice", "林风");
-            GameServer.GiveItem(c, 2952, 1);
-            GameServer.GiveItem(c, 1001, 4);
-            string shown = run.Play(GameRun.Login("alice", OpenBag(
+            const string GOODS = "tap UI_Shop/contents/m_shopPrefab(Clone)/gridlist/m_itemPrefab(Clone)";
+            const string BUY = "tap UI_Shop/contents/btnBuy";
+            string[] grocer = { "touch Actors/NpcProto(Clone)#2", "wait 300", "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn", "wait 100",
+                GOODS + "#4", BUY, "wait 50", GOODS, BUY, "wait 50", BUY, "wait 50", BUY, "wait 50", BUY, "wait 50", "tap UI_Shop/closeBtn" };
+            string shown = run.Play(GameRun.ToTown("alice", "林风", grocer.Concat(OpenBag(
                 "tap " + BAG + "/tab2", FIRST_ITEM, "tap UI_BeiBao/contents/btnShow", "tap UI_BeiBao/contents/btn8", "wait 10",
                 "show UI_BeiBao/m_compoundPrefab(Clone)", "tap UI_BeiBao/m_compoundPrefab(Clone)/btn1", "wait 100",
-                "tap " + BAG + "/tab0", "show " + BAG, "tap UI_BeiBao/closeBtn", "wait 5", "show Globals/UI_Main/chat")));
+                "tap " + BAG + "/tab0", "show " + BAG, "tap UI_BeiBao/closeBtn", "wait 5", "show Globals/UI_Main/chat")).ToArray()));
+            Character c = run.Server.World.Characters.Single();
             Assert.Contains("name  \"小型生命药水\"", shown);
             Assert.Contains("job  \"体力药水\"", shown);
             Assert.Contains("count  \"2/60\"", shown);
@@ -74,6 +77,7 @@ public class ItemsTests
             Assert.Equal(0, Count(c, 2952));
             Assert.Equal(1, Count(c, 1001));
             Assert.Equal(1, Count(c, 1002));
+            Assert.Equal(700, c.Money);
         }
     }
 

@@ -56,7 +56,7 @@ public partial class World
     public const int ARMY_BAD_NAME = -4106;
 
     public readonly List<Army> Armies = new List<Army>();
-    int m_nextArmyID = 1;
+    int m_nextArmyID = WORLD_CHANNEL + 1;       // an army's id is its chat channel's (UI_Chat.OnSend): not the world's
 
     public Army FindArmy(int id)
     {
@@ -125,6 +125,12 @@ public partial class GameServer
             s.Character.ArmyLoginTime = Now();
             if (s.Character.ArmyID > 0) SendArmyPlayerInfo(s.Character);
         });
+    }
+
+    // The army channel's lines reach its members (Social's Chat).
+    partial void ArmyOf(Character c, ref int armyID)
+    {
+        armyID = c.ArmyID;
     }
 
     void ArmyError(Session s, int code)

@@ -244,6 +244,17 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_DRUG_INFO, DrugInfo(c, row));
     }
 
+    // A drug used from the bag (Items' UseItem) is taken as one bought, up to its eatCount.
+    partial void TakeDrug(Session s, int drugID, int num)
+    {
+        Character c = s.Character;
+        drugConfig row = Rows<drugConfig>("DrugConfig").Find(r => r.id == drugID);
+        int cnt;
+        c.Drugs.TryGetValue(drugID, out cnt);
+        c.Drugs[drugID] = Math.Min(row.eatCount, cnt + num);
+        s.Send(Packet.PacketTypeS2C.GS2C_DRUG_INFO, DrugInfo(c, row));
+    }
+
     // Skills: the job's plates open with their stage; learned (bought) at level 1, raised with honor up to the
     // character's level, one normal and one special chosen for battle.
     static int SkillLevel(Character c, SkillPlateConfig plate)

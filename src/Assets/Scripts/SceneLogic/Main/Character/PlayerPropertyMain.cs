@@ -947,6 +947,7 @@ public class PlayerPropertyMain : MonoBehaviour
         List<ItemSlotInfo> sortedList = new List<ItemSlotInfo>();
         sortedList.AddRange(m_classifyBags[(int)ItemType.IT_EQUIP]);
         sortedList.AddRange(m_classifyBags[(int)ItemType.IT_STONE]);
+        sortedList.RemoveAll(s => !s.itemData.IsEquip());     // the page holds recipes and stones too
         sortedList.Sort(CompareItemSlotInfo);
         return sortedList;
     }

@@ -357,8 +357,8 @@ namespace ixtador
         // Negative results of the login return (1 and 2 are success).
         public enum LoginErrorCode
         {
-            SERVER_FULL_REQUEST_ENQUEUE = -1,
-            USER_IS_FROZEN = -2,
+            SERVER_FULL_REQUEST_ENQUEUE = SD.AccountServerFullFail,
+            USER_IS_FROZEN = SD.AccountBeFreezed,
         }
 
         public enum TownID

@@ -23,7 +23,7 @@ public partial class Character
     public int Money = 1000;
     public int Rmb;
     public int SceneID = World.FIRST_TOWN;
-    public Point Position = new Point { x = 0, y = 0 };
+    public Point Position = new Point { x = NO_POSITION, y = NO_POSITION };     // the client puts it at the town's start
 
     // Takes silver (money) and gold (rmb) for something bought: 0, or (nothing taken) the FailTipConfig code of
     // what is short (World.NOT_ENOUGH_MONEY, World.NOT_ENOUGH_RMB).
@@ -44,7 +44,7 @@ public partial class World
     // Login answers (LoginReturn.errCode).
     public const int HAS_CHARACTER = 1;
     public const int NEW_ACCOUNT = 2;
-    public const int WRONG_PASSWORD = (int)Enums.LoginErrorCode.USER_IS_FROZEN;   // the refusal the login page shows (also for no name)
+    public const int WRONG_PASSWORD = SD.AccountLoginFail;   // also for no name
 
     // Common errors (S2C_CommErrorReturn.errorCode).
     public const int NAME_TAKEN = -1201;

@@ -234,6 +234,11 @@ public class ArmyTests
                 "wait 100",
                 "show UI_ZhaoCaiShenFu(Clone)",
                 "tap UI_ZhaoCaiShenFu(Clone)/closeBtn",
+                "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)",
+                "wait 20",
+                "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)#2/m_btn",
+                "wait 50",
+                "tap Globals/UI_Coliseum/closeBtn",
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 20",
                 "tap " + HelpButton(4, "m_QianWangPrefab(Clone)"),
@@ -244,6 +249,7 @@ public class ArmyTests
                 "wait 50",
                 "show m_messageBoxPrefab(Clone)"));
             Assert.Contains("今天还可以使用4次", used);
+            Assert.Contains("昨日竞技场结算排名: 1", used);     // the arena's ladder, joined on its page
             Assert.Contains("特等奖剩余量：1名(总1名)", used);
             Assert.Contains("恭喜你，你抽中", used);
             Assert.Equal(0, c.Rmb);

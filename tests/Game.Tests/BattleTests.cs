@@ -326,9 +326,23 @@ public class BattleTests
             rival.Level = 3;
             Character c = MakeTeamPlayer(run, "lena", "暮雪");
             run.Server.World.PveTeams.Add(new PveTeam { Stage = 1, Leader = c.Uid, Members = { rival.Uid } });
-            string pve = run.Play(GameRun.Login("lena", Then(OpenTeamPve, "show " + PVE + "/m_pveTeamMessagePrefab(Clone)",
-                "tap " + PVE + "/m_pveTeamMessagePrefab(Clone)/btnStart", "wait 1000", "show m_battleWinPrefab(Clone)",
-                "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 300", "show " + PVE + "/list0")));
+            run.Server.World.RestIdleSeconds = 8;
+            string pve;
+            using (OtherPlayer member = new OtherPlayer(run.Server, "rival", rival))
+            {
+                System.Threading.Tasks.Task<string> play = System.Threading.Tasks.Task.Run(() => run.Play(GameRun.Login("lena", Then(OpenTeamPve,
+                    "show " + PVE + "/m_pveTeamMessagePrefab(Clone)", "tap " + PVE + "/m_pveTeamMessagePrefab(Clone)/btnStart", "wait 1000",
+                    "show m_battleWinPrefab(Clone)", "tap m_battleWinPrefab(Clone)/contents/btnOk", "wait 300", "show " + PVE + "/list0"))));
+                // the member online plays the battle too: no one of the team starts a rest while it lasts
+                List<ixtador.S2C_TeamPveBattleRecord> battle;
+                while ((battle = member.All<ixtador.S2C_TeamPveBattleRecord>(ixtador.Packet.PacketTypeS2C.GS2C_TEAM_PVE_BATTLE_RECORD, m => true, 0)).Count == 0 && !play.IsCompleted)
+                    System.Threading.Thread.Sleep(10);
+                System.Func<int> rests = () => member.All<ixtador.S2C_ActorRest>(ixtador.Packet.PacketTypeS2C.GS2C_SCENE_REST, m => true, 0).Count;
+                int before = rests();
+                System.Threading.Thread.Sleep(battle[0].record.events.Last().time);
+                Assert.Equal(before, rests());
+                pve = play.Result;
+            }
             Assert.Contains("\"对手 3级\"", pve);
             Assert.Contains("value  \" + 5000\"", pve);
             Assert.Contains("\"荣誉勋章\"", pve);

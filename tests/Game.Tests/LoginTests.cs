@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 public class LoginTests
@@ -36,7 +38,12 @@ public class LoginTests
             Assert.DoesNotContain("UI_Main", refused);
 
             run.Play(GameRun.ToTown("alice", "林风"));
-            string again = run.Play(GameRun.Login("alice", "wait 100", "show"));
+            // a login with no name is a failed login (not a frozen account): the page stays and takes another try
+            List<string> retry = GameRun.Login("alice", "show", "type UI_Login/contents/txtUsername alice", "tap UI_Login/contents/btnLogin", "wait 250", "show").ToList();
+            retry[retry.IndexOf("type UI_Login/contents/txtUsername alice")] = "type UI_Login/contents/txtUsername";
+            string again = run.Play(retry.ToArray());
+            Assert.Contains("txtUsername  [field \"\"]", again);
+            Assert.DoesNotContain("账号被冻结", again);
             Assert.DoesNotContain("UI_BuildChar", again);
             Assert.Contains("\"林风\"", again);
             Assert.Contains("textMoney  \"1000\"", again);

@@ -550,7 +550,7 @@ public partial class GameServer
         return Math.Max(0, DailyMax(c, type) - DailyUsed(c, type));
     }
 
-    static GetDailyInfo DailyInfo(Character c, int type)
+    GetDailyInfo DailyInfo(Character c, int type)
     {
         int back;
         c.DailyBack.TryGetValue(type, out back);
@@ -562,7 +562,12 @@ public partial class GameServer
             info.cnt = World.SIGN_IN_DAYS - (signed ? Math.Min(c.SignInDays, World.SIGN_IN_DAYS) : Math.Min(SignInRow(c), World.SIGN_IN_DAYS - 1));
             info.useCnt = signed ? 0 : 1;
         }
-        if (type == World.DAILY_LOTTERY) info.useCnt = -1;
+        if (type == World.DAILY_LOTTERY)
+        {
+            // useCnt: the arena rank held, from 0 (the page shows it + 1); no rank, no draw (the page says "无排名")
+            info.useCnt = World.ArenaRanks.IndexOf(c.Uid);
+            if (info.useCnt < 0) info.cnt = 0;
+        }
         return info;
     }
 

@@ -543,6 +543,7 @@ public partial class GameServer
         if (!m.bAutoBattle)
         {
             ixtador.BattleRecord rec = TowerFight(c, row);
+            InBattle(c, rec);
             TowerReward reward = rec.result == ixtador.BattleRecord.BattleResult.WIN ? WinTowerStage(s, row) : null;
             s.Send(Packet.PacketTypeS2C.GS2C_TOWER_BATTLE_RECORD, new S2C_TowerBattleRecord { stageID = row.sceneId, record = rec, reward = reward });
         }
@@ -618,6 +619,7 @@ public partial class GameServer
         for (int r = Math.Max(0, rank - 5); r < World.ArenaRanks.Count && info.oppInfos.Count < 5; r++)
             if (r != rank) info.oppInfos.Add(RankInfo(World, r));
         s.Send(Packet.PacketTypeS2C.GS2C_GET_PVP_INFO, info);
+        SendDaily(s, false, World.DAILY_LOTTERY);     // the lottery's page shows the rank
     }
 
     void PvpBattle(Session s, C2S_PvpBattle m)
@@ -1234,6 +1236,7 @@ public partial class GameServer
         {
             Character member = World.CharacterOf(uid);
             Session ms = all.Find(o => o.Character == member);
+            InBattle(member, rec);
             if (win)
             {
                 member.PveCleared.Add(t.Stage);

@@ -1164,6 +1164,7 @@ public partial class GameServer
             fighters[i].Player.maxHp = costume.hp;
         }
         ixtador.BattleRecord rec = Fight(ixtador.BattleRecord.BattleType.DANCE, fighters);
+        InBattle(c, rec);
         bool win = rec.result == ixtador.BattleRecord.BattleResult.WIN;
         DanceConfig d = Rows<DanceConfig>("DanceConfig")[0];
         int wins = Math.Min(c.DanceWins, 30) + 4, lv = c.Level;

@@ -2029,6 +2029,10 @@ namespace ixtador
         public int costumeRefreshHp;
         [ProtoMember(35)]
         public int dailyRewardLevel;
+        [ProtoMember(36)]
+        public int guardFullRefresh;
+        [ProtoMember(37)]
+        public int guardLock;
     }
 
     [ProtoContract]

@@ -425,7 +425,7 @@ namespace SE
     // Fail tip ids (FailTipConfig) of errors the client finds itself; passed where an int id is taken.
     public static class ERROR_CODE
     {
-        public const int _ERR_HUMAN_SKILL_LEVEL_MAX = -1201;
+        public const int _ERR_HUMAN_SKILL_LEVEL_MAX = -1203;      // -1201 is the name taken (BuildCharMobile)
         public const int _ERR_HUMAN_HONOR_NOT_ENOUGH = -1202;
     }
 }

@@ -314,17 +314,21 @@ public class ArmyTests
         }
     }
 
+    // A hunting point bought for gold; the partner sent hunting with a tool one better (bought for gold, the second of
+    // five, +10%) brings what the window says.
     [Fact]
-    public void AHuntingPointCanBeBoughtOnTheAdventureMap()
+    public void AHuntingPointIsBoughtAndAPartnerSentHuntingOnTheAdventureMap()
     {
         using (GameRun run = new GameRun())
         {
+            const string WINDOW = "m_adventureWindowPrefab(Clone)/contents/";
             run.Play(GameRun.ToTown("alice", "林风"));
             Character c = Named(run, "林风");
             c.DailyDay = World.Today();
             c.DailyUsed[World.DAILY_LOTTERY] = 1;
-            c.Rmb = 10;
+            c.Rmb = 12;
             c.AdventurePoint = 5;
+            c.Pets[1] = new GrowthPet { Id = 1 };
             string bought = run.Play(GameRun.Login("alice",
                 "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
                 "wait 20",
@@ -336,12 +340,28 @@ public class ArmyTests
                 "wait 50",
                 "show UI_AdventureMap/contents/pointText",
                 "tap UI_AdventureMap/contents/base/btnMoney",
+                "wait 20",
+                "show " + WINDOW + "text1",
+                "tap " + WINDOW + "btn1",
+                MESSAGE_OK,
+                "wait 50",
+                "show " + WINDOW + "list",
+                "show " + WINDOW + "text0",
+                "show " + WINDOW + "text1",
+                "tap " + WINDOW + "btnXunBao",
+                "wait 80",
                 "show m_messageBoxPrefab(Clone)"));
             Assert.Contains("狩猎地点：林间空地", bought);
             Assert.Contains("狩猎奖励：1100", bought);
             Assert.Contains("狩猎点：6", bought);
-            Assert.Contains("没有可以狩猎的伙伴", bought);
-            Assert.Equal(6, c.AdventurePoint);
+            Assert.Contains("text1  \"狩猎奖励 1100银币\"", bought);
+            Assert.Contains("text  \"小狼 LV1\"", bought);
+            Assert.Contains("text0  \"狩猎目标 铁铲猎物\"", bought);
+            Assert.Contains("text1  \"狩猎奖励 1210银币\"", bought);
+            Assert.Contains("获得狩猎奖励1210银币！", bought);
+            Assert.Equal(1000 + 1210, c.Money);
+            Assert.Equal(5, c.AdventurePoint);
+            Assert.Equal(0, c.Adventures[101].ToolLevel);
             Assert.Equal(0, c.Rmb);
             Assert.Equal(1, c.DailyUsed[World.DAILY_ADVENTURE_POINT]);
         }

@@ -110,6 +110,8 @@ public class GrowthTests
             {
                 "tap UI_Skill/contents/base/UpBtn",
                 "wait 80",
+                "tap UI_Skill/contents/base/UpBtn",     // to level 3: 120 honor
+                "show m_messageBoxPrefab(Clone)/info",
                 "tap UI_Skill/contents/list/tab1",
                 "wait 20",
                 "tap UI_Skill/contents/base/ChoseSkillBtn",
@@ -121,6 +123,7 @@ public class GrowthTests
             Assert.Contains("SkillName  \"战吼\"", shown);
             Assert.Contains("ChoseSkillBtn  [button disabled]", shown);
             Assert.Contains("value  \"100\"  \"40\"", shown);
+            Assert.Contains("info  \"荣誉不足\"", shown);
             Assert.Equal(new Dictionary<int, int> { { 101, 2 }, { 102, 1 } }, hero.Skills);
             Assert.Equal(101, hero.NorSkill);
             Assert.Equal(102, hero.SpeSkill);
@@ -157,7 +160,7 @@ public class GrowthTests
     }
 
     [Fact]
-    public void APartnerIsRecruitedAtTheRecruiterForMoneyAndFame()
+    public void APartnerIsRecruitedAtTheRecruiterForMoneyAndOneNeedingMoreFameIsNot()
     {
         using (GameRun run = new GameRun())
         {
@@ -165,7 +168,7 @@ public class GrowthTests
             {
                 c.ClearedStages.Add(20020);
                 c.Unlocks.Add((int)Enums.UILockType.com_pet);
-                c.Fame = 100;
+                c.Fame = 99;
                 c.Money = 6000;
             }, new[]
             {
@@ -176,15 +179,21 @@ public class GrowthTests
                 "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn",
                 "wait 100",
                 "show UI_PetRecruit/contents/m_petMessPrefab(Clone)/name",
+                "tap UI_PetRecruit/contents/m_petMessPrefab(Clone)/btn",      // it needs 100 fame
+                "show m_messageBoxPrefab(Clone)/info",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)",
+                "tap UI_PetRecruit/contents/m_petListPrefab(Clone)/gridlist/PetReItem(Clone)#2",
                 "tap UI_PetRecruit/contents/m_petMessPrefab(Clone)/btn",
                 "wait 80",
                 "show UI_PetRecruit",
             });
             Assert.Contains("你有新的伙伴可以召唤", shown);
             Assert.Contains("name  \"火精灵\"", shown);
+            Assert.Contains("info  \"声望不足，无法招募该伙伴\"", shown);
             Assert.Contains("petCount  \"伙伴数    1/9\"", shown);
-            Assert.Contains("value  \"6000\"  \"1000\"", shown);
-            Assert.Equal(Pet.PetState.REST, Hero(run).Pets[2].State);
+            Assert.Contains("value  \"6000\"  \"5000\"", shown);
+            Assert.Equal(new[] { 1 }, Hero(run).Pets.Keys);
+            Assert.Equal(Pet.PetState.REST, Hero(run).Pets[1].State);
         }
     }
 
@@ -253,6 +262,8 @@ public class GrowthTests
                 "show UI_StoneBag/contents/StoneEquipPrefab(Clone)/list",
                 "tap UI_StoneBag/contents/btnGo",
                 "wait 80",
+                "show " + Hole + "btn0",
+                "show " + Hole + "vip",
                 "tap " + Hole + "grid/stone0/btn",
                 "wait 80",
                 "tap " + Hole + "holes/btn0",
@@ -270,6 +281,8 @@ public class GrowthTests
             Character hero = Hero(run);
             Assert.Contains("name  \"20级解锁\"", shown);     // the stone slots of the equipment
             Assert.Contains("今日你还可以免费狩猎 2 次", shown);
+            Assert.Contains("btn0  [button hidden]", shown);      // the auto dig and the radar: VIP rights
+            Assert.Contains("vip  [button hidden]", shown);
             Assert.Contains("name  \"蓝宝石 LV1\"", shown);
             Assert.Contains("clip  \"宝石碎片  4\"", shown);
             Assert.Single(hero.HoleStones);
@@ -429,7 +442,13 @@ public class GrowthTests
                 Trace, "wait 300", Talk, Talk, Talk, "wait 100", "touch Portal", "wait 200", "touch Portal", "wait 50", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 150",
             }, GameRun.ClearFirstStage, new[]
             {
-                UnlockOk, "wait 300", UnlockOk, "wait 100", Trace, "wait 300", Talk, Talk, Talk, "wait 100",
+                // the stage opened the first skill: learned at the skill master at once; not raised past the level
+                UnlockOk, "wait 300", UnlockOk, "wait 100", "touch Actors/NpcProto(Clone)#4", "wait 400", Talk, "wait 100",
+                "tap UI_SkillGet/contents/base/btn", "wait 80", "tap UI_SkillGet/closeBtn", "wait 10",
+            }, OpenDock("JiNeng"), new[]
+            {
+                "tap UI_Skill/contents/base/UpBtn", "wait 10", "show m_messageBoxPrefab(Clone)", "show m_messageBoxPrefab(Clone)#2", "tap UI_Skill/closeBtn", "wait 10",
+                Trace, "wait 300", Talk, Talk, Talk, "wait 100",
             }, OpenPanel, new[]
             {
                 "tap UI_JBPMQ/tabs/tab1",
@@ -445,6 +464,8 @@ public class GrowthTests
             Assert.Contains("m_name  \"初出茅庐 \"", shown);
             Assert.Contains("m_unsnatchBtn  [button]", shown);
             Assert.Equal(1, Hero(run).TitleID);
+            Assert.Equal(new Dictionary<int, int> { { 101, 1 } }, Hero(run).Skills);
+            Assert.Contains("技能等级不能超过人物等级", shown);
         }
     }
 
@@ -608,35 +629,53 @@ public class GrowthTests
         }
     }
 
-    // A VIP 5 (1000 gold topped up) engraves ten times at once, for 5 crystals, and keeps the fourth set drawn.
+    // A VIP 5 (1000 gold topped up, by the test: a top-up comes back unpaid) engraves ten times at once, for 5
+    // crystals, and keeps the fourth set drawn; washes a sign ten times at once and keeps the third value; digs the
+    // mine on its own (its free digs), where the radar is there too.
     [Fact]
-    public void AnAutoEngravingOffersTenSetsAndTheChosenOneIsKept()
+    public void AVipEngravesAndWashesTenTimesAtOnceAndDigsTheMineOnItsOwn()
     {
         using (GameRun run = new GameRun())
         {
             const string Auto = "UI_Sign/content/BaseSignAuto/content/";
+            const string Wash = "UI_Sign/content/BaseWashAuto/";
+            const string Hole = "m_stoneHoleWindow(Clone)/content/";
             string shown = Play(run, c =>
             {
                 GameServer.GiveItem(c, 2001, 1);
                 c.Level = 10;
                 c.VipPoint = 1000;
-                c.Crystal = 5;
+                c.Crystal = 15;
+                c.Money = 5000;
             }, WearFirstEquipment, OpenDock("KeYing"), new[]
             {
                 "tap UI_Sign/content/BaseSign/btn1", "wait 10", "tap " + MsgOk, "wait 600", "tap UI_Sign/content/BaseSign/btn2", "wait 10",
                 "tap " + Auto + "btn2", "wait 10", "tap " + MsgOk, "wait 100", "show " + Auto + "values",
                 "tap " + Auto + "values/btn3", "tap " + Auto + "btn1", "wait 100", "show UI_Sign/content/BaseSignAuto",
+                "tap UI_Sign/content/btn3", "wait 20", "show UI_Sign/content/BaseWash/autowash", "tap UI_Sign/content/BaseWash/autowash", "wait 10",
+                "tap " + Wash + "wash", "wait 10", "tap " + MsgOk, "wait 100", "show " + Wash + "values",
+                "tap " + Wash + "values/btn2", "tap " + Wash + "save", "wait 100", "tap UI_Sign/closeBtn", "wait 10",
+            }, OpenDock("BaoShi"), new[]
+            {
+                "tap UI_StoneBag/contents/btnGo", "wait 80", "show " + Hole + "vip", "tap " + Hole + "btn0", "wait 80", "show " + Hole + "count",
             });
             Character hero = Hero(run);
             string[] kept = hero.Signs.Values.Single().data.OrderBy(d => d.slot).Select(d => new[] { "力量", "生命" }[d.signID - 1] + " +" + d.value).ToArray();
             int page = shown.IndexOf("BaseSignAuto");
-            for (int i = 0; i < kept.Length; i++)
+            for (int i = 1; i < kept.Length; i++)       // the first sign is washed after
             {
                 Assert.Contains("text3" + i + "  \"" + kept[i] + "\"", shown.Substring(0, page));
                 Assert.Contains("attr" + i + "  \"" + kept[i] + "\"", shown.Substring(page));
             }
             Assert.Empty(hero.SignOffers);
+            Assert.Contains("autowash  [button]", shown);
+            Assert.Matches("btn2  \\[radio off \"" + System.Text.RegularExpressions.Regex.Escape(kept[0]) + "[\" ]", shown.Substring(shown.LastIndexOf("values")));
+            Assert.Empty(hero.WashOffers);
             Assert.Equal(0, hero.Crystal);
+            Assert.Equal(0, hero.Money);
+            Assert.Contains("vip  [button]", shown);
+            Assert.Equal(3, hero.HoleStones.Count);     // the free digs of the day
+            Assert.Contains("今日你还可以免费狩猎 0 次", shown);
         }
     }
 

@@ -783,7 +783,6 @@ public partial class World
     public const int GUARD_COOLING = -4301;
     public const int GUARD_TOP_MERCHANT = -4302;
     public const int GUARD_VIP_ONLY = -4303;
-    public const int GUARD_VIP_LEVEL = 3;
     public static readonly int[] GUARD_ITEM_COUNTS = { 5, 10, 20 };
 }
 
@@ -852,7 +851,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         int top = Rows<GuardMerchantConfig>("GuardMerchantConfig").Count;
-        if (m.bToMax && VipLevel(c) < World.GUARD_VIP_LEVEL)
+        if (m.bToMax && VipRow(c).guardFullRefresh == 0)
         {
             GuardError(s, World.GUARD_VIP_ONLY);
             return;
@@ -887,7 +886,7 @@ public partial class GameServer
     void GuardLockItem(Session s, C2S_GuardLockItem m)
     {
         Character c = s.Character;
-        if (VipLevel(c) < World.GUARD_VIP_LEVEL)
+        if (VipRow(c).guardLock == 0)
         {
             GuardError(s, World.GUARD_VIP_ONLY);
             return;
@@ -953,7 +952,7 @@ public partial class GameServer
 public class AdventureMap
 {
     public int MaxBlockID;      // the last block done (0: none yet)
-    public int ToolLevel = 1;
+    public int ToolLevel;       // the tool's AdventureExtra row, from 0 (the client's index of the table)
     public int ReadyTime;
 }
 
@@ -975,6 +974,7 @@ public partial class World
     public const int ADVENTURE_POINT_RMB = 10;
     public const int ADVENTURE_TO_MAX_RMB = 100;
     public const int ADVENTURE_HUNT_MAP = 100;
+    public static readonly int[] ADVENTURE_EXP_TIMES = { 1, 2, 4, 6, 8 };     // a wild map's experience by tool (as the client counts it)
     public const int ADVENTURE_NOT_READY = -4401;
     public const int ADVENTURE_NO_POINT = -4402;
     public const int ADVENTURE_FULL_POINT = -4403;
@@ -1066,14 +1066,15 @@ public partial class GameServer
         {
             if (c.AdventurePoint >= World.ADVENTURE_MAX_POINT) c.AdventurePointTime = Now();
             c.AdventurePoint -= block.point;
-            AdventureExtra extra = Rows<AdventureExtra>("AdventureExtra").Find(e => e.adventureLv == map.ToolLevel);
-            int money = (int)(block.moneyK.ToFloat() + c.Level * block.moneyB.ToFloat()) + (extra == null ? 0 : extra.extraMoney);
+            // the tool adds its extraMoney in ten-thousandths (AdventureExtraData.GetRewardNum)
+            float baseMoney = block.moneyK.ToFloat() + c.Level * block.moneyB.ToFloat();
+            int money = (int)(baseMoney * Rows<AdventureExtra>("AdventureExtra").Find(e => e.adventureLv == map.ToolLevel + 1).extraMoney / 10000f + baseMoney);
             c.Money += money;
             ret.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = money });
         }
         else
         {
-            int exp = (int)(block.expK.ToFloat() + c.Level * block.expB.ToFloat());
+            int exp = (int)((block.expK.ToFloat() + c.Level * block.expB.ToFloat()) * World.ADVENTURE_EXP_TIMES[map.ToolLevel]);
             int had;
             c.AdventurePetExp.TryGetValue(m.petID, out had);
             c.AdventurePetExp[m.petID] = had + exp;
@@ -1081,7 +1082,7 @@ public partial class GameServer
         }
         map.MaxBlockID = block.blockID == blocks[blocks.Count - 1].blockID ? 0 : block.blockID;
         map.ReadyTime = Now() + block.cooldown;
-        map.ToolLevel = 1;
+        map.ToolLevel = 0;
         SendWallet(s);
         s.Send(Packet.PacketTypeS2C.GS2C_ADVENTURE_RETURN, ret);
         SendAdventureInfo(s);
@@ -1106,7 +1107,7 @@ public partial class GameServer
     {
         Character c = s.Character;
         AdventureMap map;
-        int top = Rows<AdventureExtra>("AdventureExtra").Count;
+        int top = Rows<AdventureExtra>("AdventureExtra").Count - 1;
         if (!c.Adventures.TryGetValue(m.mapID, out map) || map.ToolLevel >= top)
         {
             AdventureError(s, World.ADVENTURE_NOT_READY);
@@ -1132,7 +1133,7 @@ public partial class GameServer
     void VipAdventureMap(Session s, C2S_AdventureVIPMap m)
     {
         Character c = s.Character;
-        if (VipLevel(c) < World.GUARD_VIP_LEVEL)
+        if (VipRow(c).adventureBuyMap == 0)
         {
             AdventureError(s, World.GUARD_VIP_ONLY);
             return;
@@ -1242,20 +1243,6 @@ public partial class GameServer
         On<C2S_ArmyBossSetDay>(Packet.PacketTypeC2S.C2GS_SET_ARMY_BOSS1_SET_DAY, ArmyBossSetDay);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_INSPIRE_ARMY_BATTLE, InspireArmyBattle);
         On<C2S_EnterArmyScene>(Packet.PacketTypeC2S.C2GS_ENTER_ARMY_BATTLE_SCECE, EnterArmyBattle);
-        OnEnterGame(s =>
-        {
-            // the VIP levels' top-up and donation tiers, which the client's VIP table has from the server
-            VipUpgradeInfo rmb = new VipUpgradeInfo { key = "rmb" }, donation = new VipUpgradeInfo { key = "armyDonation" };
-            foreach (VIPUpgradeConfig row in Rows<VIPUpgradeConfig>("VIPUpgradeConfig"))
-            {
-                rmb.value.Add(new VipUpgradeLevel { level = row.level, value = row.rmb });
-                donation.value.Add(new VipUpgradeLevel { level = row.level, value = row.armyDonation });
-            }
-            S2C_VipFixInfo fix = new S2C_VipFixInfo();
-            fix.upInfos.Add(rmb);
-            fix.upInfos.Add(donation);
-            s.Send(Packet.PacketTypeS2C.GS2C_VIP_FIX_INFO, fix);
-        });
     }
 
     // Today's counts of the army and of the character start again each day.

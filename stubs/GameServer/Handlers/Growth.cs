@@ -89,7 +89,6 @@ public partial class GameServer
 
     void RegisterGrowth()
     {
-        OnEnterGame(s => SendVipFix(s, "fosterLevel", "drugRmb", "costumeLevel", "costumeRefreshHp", "autoSign"));
         OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_FOSTER_INFO, FosterInfo(s.Character)));
         OnEnterGame(s => s.Send(Packet.PacketTypeS2C.GS2C_DRUG_INFO, DrugInfo(s.Character, null)));
         On<C2S_GetFoster>(Packet.PacketTypeC2S.C2GS_GET_FOSTER, GetFoster);
@@ -146,21 +145,6 @@ public partial class GameServer
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DANCE_RECOVER_HP, (s, m) => DanceRecoverHp(s));
     }
 
-
-    // What each VIP level allows, for the keys the growth pages read (the client's VIP table holds only what is sent).
-    static void SendVipFix(Session s, params string[] keys)
-    {
-        S2C_VipFixInfo info = new S2C_VipFixInfo();
-        List<VIPUpgradeConfig> rows = Rows<VIPUpgradeConfig>("VIPUpgradeConfig");
-        foreach (string key in keys)
-        {
-            VipUpgradeInfo up = new VipUpgradeInfo { key = key };
-            foreach (VIPUpgradeConfig row in rows)
-                up.value.Add(new VipUpgradeLevel { level = row.level, value = (int)typeof(VIPUpgradeConfig).GetField(key).GetValue(row) });
-            info.upInfos.Add(up);
-        }
-        s.Send(Packet.PacketTypeS2C.GS2C_VIP_FIX_INFO, info);
-    }
 
     // Training (培养): a paid random change of the three attributes, kept only when accepted.
     static S2C_FosterInfo FosterInfo(Character c)

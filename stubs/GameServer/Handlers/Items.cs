@@ -705,14 +705,15 @@ public partial class GameServer
         s.Send(Packet.PacketTypeS2C.GS2C_VIP_INFO, new S2C_VipInfo { bInit = init, point = s.Character.VipPoint, addRmb = added, chargePoint = added });
     }
 
-    // The VIP rights, the gold each VIP level needs and the VIP levels that may restock the secret shop, as this
-    // server holds them (VIPRightConfig, VIPUpgradeConfig).
+    // The VIP rights and what each VIP level allows (every column of VIPUpgradeConfig: the gold it needs, its counts
+    // and rights), as this server holds them (VIPRightConfig, VIPUpgradeConfig): the client's VIP table holds only
+    // what is sent.
     static S2C_VipFixInfo VipFixInfo()
     {
         S2C_VipFixInfo info = new S2C_VipFixInfo();
         foreach (VIPRightConfig r in ItemTables.Rows<VIPRightConfig>("VIPRightConfig.protodata"))
             info.rightInfos.Add(new VipRightInfo { level = r.level, num = r.num, des = r.des });
-        foreach (string key in new[] { "rmb", "secretShopRefresh" })
+        foreach (string key in typeof(VIPUpgradeConfig).GetFields().Select(f => f.Name).Where(n => n != "level"))
         {
             VipUpgradeInfo up = new VipUpgradeInfo { key = key };
             foreach (VIPUpgradeConfig r in ItemTables.Rows<VIPUpgradeConfig>("VIPUpgradeConfig.protodata").OrderBy(r => r.level))

@@ -502,5 +502,6 @@ public partial class GameServer
         }
         if (list.quests.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
         Unlock(s, l => l.stageID == stageID);
+        if (Rows<SkillPlateConfig>("SkillPlateConfig").Exists(p => p.jobid == c.Job && p.stageID == stageID)) s.Send(Packet.PacketTypeS2C.GS2C_SKILL_PLATE_INFO, SkillPlates(c));
     }
 }

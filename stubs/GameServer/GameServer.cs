@@ -251,6 +251,14 @@ public partial class GameServer
             catch (ObjectDisposedException) { }
         }
 
+        // drops the connection at once (a reset), as a server does with a refused login
+        public void Reset()
+        {
+            try { m_socket.LingerState = new LingerOption(true, 0); }
+            catch (ObjectDisposedException) { }
+            Close();
+        }
+
         byte[] Read(int count)
         {
             byte[] buf = new byte[count];

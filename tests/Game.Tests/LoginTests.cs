@@ -38,11 +38,13 @@ public class LoginTests
             Assert.DoesNotContain("UI_Main", refused);
 
             run.Play(GameRun.ToTown("alice", "林风"));
-            // a login with no name is a failed login (not a frozen account): the page stays and takes another try
-            List<string> retry = GameRun.Login("alice", "show", "type UI_Login/contents/txtUsername alice", "tap UI_Login/contents/btnLogin", "wait 250", "show").ToList();
+            // a login with no name is a failed login (not a frozen account): the server drops it, and the client asks
+            // for another try on a new login page
+            List<string> retry = GameRun.Login("alice", new[] { "show m_messageBoxPrefab(Clone)", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 100" }
+                .Concat(GameRun.Login("alice", "show")).ToArray()).ToList();
             retry[retry.IndexOf("type UI_Login/contents/txtUsername alice")] = "type UI_Login/contents/txtUsername";
             string again = run.Play(retry.ToArray());
-            Assert.Contains("txtUsername  [field \"\"]", again);
+            Assert.Contains("请重新登录", again);
             Assert.DoesNotContain("账号被冻结", again);
             Assert.DoesNotContain("UI_BuildChar", again);
             Assert.Contains("\"林风\"", again);

@@ -31,6 +31,7 @@ public partial class GameServer
         }
         s.Send(Packet.PacketTypeS2C.LS2C_LOGIN, ret);
         if (errCode == World.HAS_CHARACTER) EnterGame(s);
+        if (s.Account == null) System.Threading.Tasks.Task.Delay(1000).ContinueWith(t => s.Reset());
     }
 
     void CreateCharacter(Session s, C2S_CreateCharacter m)

@@ -147,12 +147,18 @@ public class EngineHost
         control.OnInput(ptr);
     }
 
-    // An object is seen when a camera draws its layer.
+    // An object is seen when a camera draws its layer and it lies within a camera's clip range (a page hides a panel
+    // by moving it far behind the cameras; the pages' own objects lie on the default layer, which the 3D camera draws).
     static bool Seen(GameObject go)
     {
+        bool drawn = false, inRange = false;
         foreach (Camera cam in Camera.allCameras)
-            if ((cam.cullingMask & (1 << go.layer)) != 0) return true;
-        return false;
+        {
+            float depth = cam.transform.InverseTransformPoint(go.transform.position).z;
+            drawn |= (cam.cullingMask & (1 << go.layer)) != 0;
+            inRange |= depth >= cam.near && depth <= cam.far;
+        }
+        return drawn && inRange;
     }
 
     // A touch on the screen where the object at path is (seen by the main camera): a finger down for a frame, lifted the next.
@@ -234,7 +240,7 @@ public class EngineHost
         if (c is UISlider) return "[slider" + hidden + " " + ((UISlider)c).Value + "]";
         if (c is UIButton) return "[button" + hidden + (((UIButton)c).controlIsEnabled ? string.Empty : " disabled") + Label((AutoSpriteControlBase)c) + "]";
         if (c is SpriteText) return string.IsNullOrEmpty(((SpriteText)c).Text) ? null : "\"" + Plain(((SpriteText)c).Text) + "\"" + hidden;
-        return null;
+        return c is SpriteRoot && hidden.Length > 0 ? "[sprite hidden]" : null;
     }
 
     static string Label(AutoSpriteControlBase c)

@@ -213,7 +213,7 @@ public class UI_Pet : MWGUIPageMobile
         int count = 0;
         foreach (var pair in Globals.PPM.m_pets)
         {
-            if (pair.Value.m_state == PetState.BAG || pair.Value.m_state == PetState.EXPLORE)
+            if (pair.Value.m_state == PetState.BAG || pair.Value.m_state == PetState.BATTLE || pair.Value.m_state == PetState.EXPLORE)
             {
                 count++;
             }

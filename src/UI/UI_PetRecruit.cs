@@ -132,7 +132,7 @@ public class UI_PetRecruit : MWGUIPageMobile
         int count = 0;
         foreach (var pair in Globals.PPM.m_pets)
         {
-            if (pair.Value.m_state == PetState.BAG || pair.Value.m_state == PetState.EXPLORE)
+            if (pair.Value.m_state == PetState.BAG || pair.Value.m_state == PetState.BATTLE || pair.Value.m_state == PetState.EXPLORE)
             {
                 count++;
             }

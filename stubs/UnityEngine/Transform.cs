@@ -189,6 +189,30 @@ namespace UnityEngine
         }
 
         static int ms_depth;
+        static readonly Dictionary<FieldInfo, bool> ms_setByOwnCode = new Dictionary<FieldInfo, bool>();
+
+        // A field that the component's own code sets (a stfld of it in a method of its class, a coroutine or callback
+        // of it included) is left empty by the scene: the code fills it, maybe later than Awake, and a script put
+        // there meanwhile would run on its own.
+        static bool SetByOwnCode(FieldInfo f)
+        {
+            bool set;
+            if (ms_setByOwnCode.TryGetValue(f, out set)) return set;
+            List<Type> types = new List<Type> { f.DeclaringType };
+            for (int i = 0; i < types.Count && !set; i++)
+            {
+                types.AddRange(types[i].GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic));
+                foreach (MethodInfo m in types[i].GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    MethodBody body = m.GetMethodBody();
+                    byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+                    for (int at = 0; at + 4 < il.Length && !set; at++)
+                        set = il[at] == 0x7D && BitConverter.ToInt32(il, at + 1) == f.MetadataToken && m.Module == f.Module;
+                }
+            }
+            ms_setByOwnCode[f] = set;
+            return set;
+        }
 
         // Before Awake every field is filled; after Awake (of the whole object tree that woke) a placeholder whose
         // field the component set itself is taken away again.
@@ -288,7 +312,7 @@ namespace UnityEngine
                                 if (l[i] == null) l[i] = Make(ft.GetGenericArguments()[0], f.Name + i, prefab ? null : c.transform);
                             continue;
                         }
-                        if ((!IsSceneObject(ft) && held == null) || f.GetValue(c) != null) continue;
+                        if ((!IsSceneObject(ft) && held == null) || f.GetValue(c) != null || (held == null && typeof(MonoBehaviour).IsAssignableFrom(ft) && SetByOwnCode(f))) continue;
                         object made = held != null ? MakeHeld(ft, held[0], f.Name) : Make(ft, f.Name, prefab ? null : c.transform);
                         f.SetValue(c, made);
                         if (prefab) continue;

@@ -430,6 +430,9 @@ public class ArmyTests
             Assert.Contains("m_junTuanZhanPrefab(Clone)", war);
             // the bracket opens at the final (two armies), its match decided: the replay button is on
             Assert.Contains("tab3  [radio on]", war);
+            Assert.Contains("name0  \"青龙会\"", war);
+            Assert.Contains("name1  \"白虎堂\"", war);
+            Assert.Contains(w.ArmyWar[30] == mine.ID ? "win1  [sprite hidden]" : "win0  [sprite hidden]", war);
             Assert.Contains("btn  [button]", war);
             // the sides' members are listed on it
             Assert.Contains("m_name  \"石头\"", war);

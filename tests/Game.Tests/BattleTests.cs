@@ -382,12 +382,14 @@ public class BattleTests
         {
             Character c = MakeCharacter(run, "nina", "星河", World.FIRST_TOWN, UILockType.UILockType_DailyActivity);
             run.Server.World.Clock = new System.DateTime(2026, 3, 10, 12, 0, 0);
-            string god = run.Play(GameRun.Login("nina", Then(OpenGodBattle, "show " + GOD, "tap " + GOD + "/btn1", "wait 50", "show " + GOD)));
+            string god = run.Play(GameRun.Login("nina", Then(OpenGodBattle, "show " + GOD, "tap " + GOD + "/btn1", "wait 50", "show " + GOD,
+                "tap " + GOD + "/btn4", "wait 50", "show BattleSchedulePrefab(Clone)/contents/list")));
             Assert.Contains("当前活动阶段：报名，当前已报名人数：0人", god);
             Assert.Contains("我的参赛情况：未参加", god);
             Assert.Contains("当前活动阶段：报名，当前已报名人数：1人", god);
             Assert.Contains("我的参赛情况：已报名", god);
             Assert.Contains("btn1  [button disabled]", god);
+            Assert.Contains("text  \"每月23号17:00：跨服争霸赛-决赛\"", god);
             Assert.Equal(new List<int> { c.Uid }, run.Server.World.GodRegistered);
         }
     }

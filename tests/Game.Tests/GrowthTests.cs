@@ -289,6 +289,7 @@ public class GrowthTests
             {
                 "tap UI_StoneBag/contents/btnDH",
                 "wait 20",
+                "show " + Exchange + "list",
                 "show " + Exchange + "needClip",
                 "tap " + Exchange + "btnExchange",
                 "wait 80",
@@ -301,6 +302,7 @@ public class GrowthTests
             });
             Character hero = Hero(run);
             Assert.Contains("needClip  \"需求碎片：10\"", shown);     // the first stone of the exchange, 红宝石
+            Assert.Contains("name  \"蓝宝石\"", shown);
             Assert.Contains("clip  \"宝石碎片  15\"", shown);
             Assert.Contains("name  \"红宝石 LV1\"", shown);
             Assert.Equal(15, hero.Clips);
@@ -430,8 +432,13 @@ public class GrowthTests
             }, GameRun.ClearFirstStage, new[]
             {
                 UnlockOk, "wait 300", UnlockOk, "wait 100", Trace, "wait 300", Talk, Talk, Talk, "wait 100",
+            }, OpenDock("JiNeng"), new[]
+            {
+                "tap UI_Skill/contents/base/UpBtn",
+                "tap UI_Skill/closeBtn",
             }, OpenPanel, new[]
             {
+                "show " + Panel + "m_tabPrefabs4(Clone)",
                 "tap UI_JBPMQ/tabs/tab1",
                 "wait 20",
                 "tap " + Panel + "m_tabPrefabs0(Clone)/m_playerInfoPrefab(Clone)/TitleBtn",
@@ -441,6 +448,11 @@ public class GrowthTests
                 "show UI_TitlePrefab(Clone)/m_attr1",
                 "show UI_TitlePrefab(Clone)/m_unsnatchBtn",
             })));
+            // the skills page with no skill moves its panel out of sight; the strengthen lesson opens its tab, whose
+            // equipment list is the one the page makes (no stand-in's placeholder for the field it sets)
+            Assert.Contains("not seen: UI_Skill/contents/base/UpBtn", shown);
+            Assert.Contains("name  \"武器\"", shown);
+            Assert.DoesNotContain("m_equipT", shown);
             Assert.Contains("m_text0  \"当前称号：\"", shown);
             Assert.Contains("m_name  \"初出茅庐 \"", shown);
             Assert.Contains("m_unsnatchBtn  [button]", shown);

@@ -125,12 +125,14 @@ public class ItemsTests
             string shown = run.Play(GameRun.Login("alice", "wait 700", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnQianWang(Clone)", "wait 400",
                 "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)/btn", "wait 100", "show " + SHOP,
                 "tap " + SHOP + "/item0/btn", "wait 100", "show " + SHOP + "/item0", "show UI_ShopSecret/m_moneyPrefab(Clone)",
+                "show UI_ShopSecret/contents/content/messList",
                 "tap " + SHOP + "/item1/btn", "wait 100", "show m_messageBoxPrefab(Clone)", OK,
                 "tap " + SHOP + "/time/vip/btn", "wait 10", OK, "wait 100"));
             Assert.Contains("name  \"布甲\"", shown);
             Assert.Contains("name  \"小型生命药水 x99\"", shown);
             Assert.Contains("price  \"银币：4950\"", shown);
             Assert.Contains("did  \"已购买\"", shown);
+            Assert.Contains("text  \"[林风]刚购买了[布甲]\"", shown);
             Assert.Contains("\"600\"", shown);
             Assert.Contains("银币不足", shown);
             Assert.Equal(1, Count(c, 2005));

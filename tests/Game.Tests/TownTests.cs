@@ -82,6 +82,7 @@ public class TownTests
             int start = C2SUtil.C2S(new UnityEngine.Vector3(0f, 0f, -8f)).y;
             Assert.NotNull(bob.Wait<S2C_Walk>(Packet.PacketTypeS2C.GS2C_MOVE, m => m.uid == alice && m.point.y > start));
             Assert.Contains("药水、药剂，应有尽有！", town);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(town, "button \"道具商店\""));
             Assert.Contains("name  \"小型生命药水\"", town);
             // the portal walked to and touched opens the stages; a new player's sweep button is not seen
             Assert.Contains("not seen: UI_Instance/contents/list/m_itemPrefab(Clone)/btn", town);

@@ -312,6 +312,7 @@ public class GrowthTests
             {
                 "tap UI_StoneBag/contents/btnDH",
                 "wait 20",
+                "show " + Exchange + "list",
                 "show " + Exchange + "needClip",
                 "tap " + Exchange + "btnExchange",
                 "wait 80",
@@ -324,6 +325,7 @@ public class GrowthTests
             });
             Character hero = Hero(run);
             Assert.Contains("needClip  \"需求碎片：10\"", shown);     // the first stone of the exchange, 红宝石
+            Assert.Contains("name  \"蓝宝石\"", shown);
             Assert.Contains("clip  \"宝石碎片  15\"", shown);
             Assert.Contains("name  \"红宝石 LV1\"", shown);
             Assert.Equal(15, hero.Clips);
@@ -452,8 +454,12 @@ public class GrowthTests
                 Trace, "wait 300", Talk, Talk, Talk, "wait 100", "touch Portal", "wait 200", "touch Portal", "wait 50", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 150",
             }, GameRun.ClearFirstStage, new[]
             {
+                UnlockOk, "wait 300", UnlockOk, "wait 100",
+            }, OpenDock("JiNeng"), new[]
+            {
+                "tap UI_Skill/contents/base/UpBtn", "tap UI_Skill/closeBtn", "wait 10",
                 // the stage opened the first skill: learned at the skill master at once; not raised past the level
-                UnlockOk, "wait 300", UnlockOk, "wait 100", "touch Actors/NpcProto(Clone)#4", "wait 400", Talk, "wait 100",
+                "touch Actors/NpcProto(Clone)#4", "wait 400", Talk, "wait 100",
                 "tap UI_SkillGet/contents/base/btn", "wait 80", "tap UI_SkillGet/closeBtn", "wait 10",
             }, OpenDock("JiNeng"), new[]
             {
@@ -461,6 +467,7 @@ public class GrowthTests
                 Trace, "wait 300", Talk, Talk, Talk, "wait 100",
             }, OpenPanel, new[]
             {
+                "show " + Panel + "m_tabPrefabs4(Clone)",
                 "tap UI_JBPMQ/tabs/tab1",
                 "wait 20",
                 "tap " + Panel + "m_tabPrefabs0(Clone)/m_playerInfoPrefab(Clone)/TitleBtn",
@@ -470,6 +477,11 @@ public class GrowthTests
                 "show UI_TitlePrefab(Clone)/m_attr1",
                 "show UI_TitlePrefab(Clone)/m_unsnatchBtn",
             })));
+            // the skills page with no skill yet moves its panel out of sight; the strengthen lesson opens its tab, whose
+            // equipment list is the one the page makes (no stand-in's placeholder for the field it sets)
+            Assert.Contains("not seen: UI_Skill/contents/base/UpBtn", shown);
+            Assert.Contains("name  \"武器\"", shown);
+            Assert.DoesNotContain("m_equipT", shown);
             Assert.Contains("m_text0  \"当前称号：\"", shown);
             Assert.Contains("m_name  \"初出茅庐 \"", shown);
             Assert.Contains("m_unsnatchBtn  [button]", shown);

@@ -127,8 +127,8 @@ namespace ixtador
             e_item_scroll = EQUIP_FRAGMENTS,
             TREASURE = ItemType_Specail1,
             IT_Gift = ItemType_Specail1,
+            e_item_pre_mission = ItemType_Specail1,     // the bag page's kind with a use button: the treasure box is opened by it
             IT_DuihuanQuan = ItemType_Specail3,
-            e_item_pre_mission = ItemType_Specail3,
             IT_EQUIP = 3,
             IT_STONE = 7,
         }

@@ -55,45 +55,6 @@ public class BattleTests
     }
 
     [Fact]
-    public void TheWolvesOfAWonBattleCountForTheKillQuestTaken()
-    {
-        using (GameRun run = new GameRun())
-        {
-            Character c = MakeCharacter(run, "hunter", "猎人", 20010);
-            c.Level = 2;
-            c.Quests.Clear();
-            c.DoneQuests.Add(100001);
-            c.Quests[100002] = (int)SD.QuestState.QUEST_ACCEPT;
-            // the stage left and entered again starts over: its first battle is fought again
-            string[] again = { "tap Globals/UI_Main/btnLeave", "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 200",
-                "tap Globals/UI_Main/btnTrace", "wait 300", "show UI_Instance/contents/text", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 1000" };
-            string traced = run.Play(GameRun.Login("hunter", Then(Then(new[] { "wait 1000" }, again), again)));
-            Assert.Contains("去击败野狼(1/3)", traced);
-            Assert.Contains("去击败野狼(2/3)", traced);
-            Assert.Equal(3, c.QuestKills[100002]);
-            Assert.Equal((int)SD.QuestState.QUEST_COMPLETE, c.Quests[100002]);
-        }
-    }
-
-    [Fact]
-    public void ALostBattleGivesNothingAndLeavesThePlayerInTheStage()
-    {
-        using (GameRun run = new GameRun())
-        {
-            Character c = MakeCharacter(run, "carl", "赤炎", 27010);
-            string lost = run.Play(GameRun.Login("carl", "wait 600", "show m_battleFailPrefab(Clone)",
-                "tap m_battleFailPrefab(Clone)/contents/btnClose", "wait 50", "show"));
-            Assert.Contains("btnGo  [button]", lost);
-            Assert.Matches("text  \"[^\"]+：可以", lost);       // a way to grow stronger, described
-            Assert.DoesNotContain("m_battleFailPrefab(Clone)\n", lost.Substring(lost.IndexOf("PreStart")));
-            Assert.Contains("btnLeave  [button]", lost);
-            Assert.Empty(c.BattlesWon);
-            Assert.Equal(1000, c.Money);
-            Assert.Equal(0, c.Exp);
-        }
-    }
-
-    [Fact]
     public void ATowerStageIsWonAndTheTowerIsReset()
     {
         using (GameRun run = new GameRun())
@@ -233,68 +194,6 @@ public class BattleTests
             Assert.Contains("m_coolTimeBtn  [button hidden]", duel);
             Assert.Equal(World.DUEL_FREE, c.DuelFree);
             Assert.Equal(7, c.Rmb);
-        }
-    }
-
-    // The daily activities page from the top bar, and the first world boss's button (open at noon).
-    static readonly string[] EnterBoss =
-    {
-        "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
-        "wait 30",
-        "tap UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)/m_btnTrans/btn_CanYu(Clone)",
-        "wait 150",
-    };
-
-    const string BOSS_UI = "Globals/UI_Main/m_bossUiPrefab(Clone)";
-
-    static Character MakeBossFighter(GameRun run, string account, string name)
-    {
-        run.Server.World.Clock = System.DateTime.Today.AddHours(12.5);
-        Character c = MakeCharacter(run, account, name, World.FIRST_TOWN, UILockType.FUNC_XLEVEL_BOSS, UILockType.UILockType_DailyActivity);
-        c.Level = 3;
-        return c;
-    }
-
-    [Fact]
-    public void TheWorldBossIsFoughtOnEnteringItsSceneAndInspiredWithHonor()
-    {
-        using (GameRun run = new GameRun())
-        {
-            Character c = MakeBossFighter(run, "june", "烈阳");
-            c.Honor = 20;
-            string boss = run.Play(GameRun.Login("june", Then(EnterBoss, "show " + BOSS_UI + "/m_bossName",
-                "tap " + BOSS_UI + "/m_btnRongYuGuWu", "wait 50", "show " + BOSS_UI + "/m_txtValue", "wait 1500", "show " + BOSS_UI, "show Globals/UI_Main/characterInfo")));
-            Assert.Contains("\"魔龙\"", boss);
-            Assert.Contains("伤害值提升：+20%", boss);
-            Assert.Contains("你对BOSS造成伤害 120", boss);
-            Assert.Contains("m_bossHpText  \"96%\"", boss);
-            Assert.Contains("m_btnChongSheng  [button]", boss);
-            Assert.Contains("textMoney  \"1120\"", boss);
-            WorldBoss dragon = run.Server.World.Bosses[10500];
-            Assert.Equal(2880, dragon.Hp);
-            Assert.Equal(120, dragon.Damage[c.Uid]);
-            Assert.Equal(1, c.BossInspires);
-            Assert.Equal(0, c.Honor);
-            Assert.Equal(10500, c.SceneID);
-        }
-    }
-
-    [Fact]
-    public void TheWorldBossDiesAtLastAndIsClosedOutOfItsHours()
-    {
-        using (GameRun run = new GameRun())
-        {
-            Character c = MakeBossFighter(run, "kate", "霜月");
-            run.Server.World.Bosses[10500] = new WorldBoss { Scene = 10500, Day = System.DateTime.Today, Level = 30, MaxHp = 3000, Hp = 50 };
-            string killed = run.Play(GameRun.Login("kate", Then(EnterBoss, "wait 1500", "show " + BOSS_UI + "/m_bossHpText")));
-            Assert.Contains("\"0%\"", killed);
-            Assert.Equal(0, run.Server.World.Bosses[10500].Hp);
-            Assert.Equal(c.Uid, run.Server.World.Bosses[10500].Killer);
-            Assert.Equal(1050, c.Money);
-
-            c.SceneID = World.FIRST_TOWN;
-            string closed = run.Play(GameRun.Login("kate", "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)", "wait 30", "show UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#1"));
-            Assert.DoesNotContain("btn_CanYu", closed);
         }
     }
 

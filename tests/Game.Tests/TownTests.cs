@@ -16,7 +16,7 @@ public class TownTests
     }
 
     [Fact]
-    public void PlayersInATownSeeEachOtherWalkAndChangeTownByTheWorldMap()
+    public void PlayersInATownSeeEachOtherWalkAndLeave()
     {
         using (GameRun run = new GameRun())
         using (OtherPlayer bob = new OtherPlayer(run.Server, "bob", "Bob"))
@@ -29,19 +29,6 @@ public class TownTests
             Assert.NotNull(bob.Wait<S2C_Walk>(Packet.PacketTypeS2C.GS2C_MOVE, m => m.uid == alice));
             // leaving the game leaves the town
             Assert.Equal(alice, bob.Wait<S2C_ExitSceneInfo>(Packet.PacketTypeS2C.GS2C_EXIT_SCENE, m => true).uid);
-
-            // the letter for the guard of the second town: the quest's NPC is in another town, so the world map opens
-            Character c = Find(run, "林风");
-            c.Level = 3;
-            c.DoneQuests.AddRange(new[] { 100001, 100002, 100003 });
-            c.Quests.Clear();
-            c.Quests[100004] = (int)SD.QuestState.QUEST_COMPLETE;
-            string map = run.Play(GameRun.Login("alice", "wait 50", TRACE, "wait 30", "show UI_WorldMap", "wait 400", "show m_npcTalkPrefab(Clone)"));
-            Assert.Contains("m_btns1  [button]", map);
-            Assert.Contains("m_btns6  [button disabled]", map);
-            Assert.Contains("落日城的来信 (已完成)", map);
-            Assert.Equal(10002, c.SceneID);
-            Assert.Equal(2, bob.All<S2C_ExitSceneInfo>(Packet.PacketTypeS2C.GS2C_EXIT_SCENE, m => m.uid == alice, 2).Count);
         }
     }
 
@@ -90,32 +77,119 @@ public class TownTests
         }
     }
 
-    [Fact]
-    public void TheQuestsStageIsPlayedThroughByTouchAndCompletesTheQuest()
+    const string TRACE2 = "tap Globals/UI_Main/btnTrace2";
+    const string LEAVE = "tap Globals/UI_Main/btnLeave";
+    const string MSG_OK = "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)";
+    const string STAGE = "tap UI_Instance/contents/list/m_itemPrefab(Clone)#";
+    const string ACTIVITIES = "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)";
+    const string FIRST_ACTIVITY = "UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#1";
+    const string BOSS_UI = "Globals/UI_Main/m_bossUiPrefab(Clone)";
+
+    static string[] Join(params string[][] parts)
     {
-        using (GameRun run = new GameRun())
+        return parts.SelectMany(p => p).ToArray();
+    }
+
+    // The Nth stage of the list the trace leads to, entered again: it starts over, its first battle fought on entering; then left.
+    static string[] FirstBattle(string trace, int stage)
+    {
+        return new[] { trace, "wait 300", "show UI_Instance/contents/text", STAGE + stage, "wait 1000", LEAVE, MSG_OK, "wait 200" };
+    }
+
+    [Fact]
+    public void TheQuestChainIsPlayedFromANewAccountToTheSecondTownAndTheWorldBoss()
+    {
+        // server.json: the clock at the world boss's hour (魔龙来袭, 12:00-13:00)
+        using (GameRun run = new GameRun(new ServerSettings { Address = "127.0.0.1", StartTime = new DateTime(2026, 3, 7, 12, 20, 0) }))
         {
-            string played = run.Play(GameRun.ToTown("alice", "林风", new[]
-            {
-                CHIEF, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
-                "touch Portal", "wait 200", "touch Portal", "wait 50", "tap UI_Instance/contents/list/m_itemPrefab(Clone)", "wait 150", "show Globals/GUI/Fader",
-            }.Concat(GameRun.ClearFirstStage).Concat(new[]
-            {
-                "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 300", UNLOCK_OK, "wait 100",
-                CHIEF, "wait 300", "show m_npcTalkPrefab(Clone)", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", "show Globals/UI_Main/characterInfo",
-            }).ToArray()));
+            string played = run.Play(GameRun.ToTown("alice", "林风", Join(
+                // 100001, from the chief: the first stage, by touch
+                new[] { CHIEF, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", "touch Portal", "wait 200", "touch Portal", "wait 50", STAGE + 1, "wait 150", "show Globals/GUI/Fader" },
+                GameRun.ClearFirstStage,
+                new[]
+                {
+                    "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 80", "show 3DUIParent", "wait 220", "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 100",
+                    TRACE, "wait 300", "show m_npcTalkPrefab(Clone)", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", "show Globals/UI_Main/characterInfo",
+                    // 100002, three wolves: the second stage cleared, then the first one's first battle twice
+                    TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", TRACE, "wait 300", STAGE + 2, "wait 150",
+                },
+                GameRun.ClearFirstStage,
+                new[] { UNLOCK_OK, "wait 300", UNLOCK_OK, "wait 100" },
+                FirstBattle(TRACE, 1),
+                FirstBattle(TRACE, 1),
+                new[]
+                {
+                    TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
+                    // 100003, two wolf fangs: the first battle of 狼王巢穴 drops one; its wolf king beats a player who has just
+                    // reached the stage's level (the fail page); the stage entered again, its first battle drops the second
+                    TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", TRACE2, "wait 300", STAGE + 3, "wait 1150", "show Globals/UI_Main/characterInfo/textMoney",
+                    "touch BattleTrigger3", "wait 1300", "show m_battleFailPrefab(Clone)", "tap m_battleFailPrefab(Clone)/contents/btnClose", "wait 50",
+                    "show Globals/UI_Main", LEAVE, MSG_OK, "wait 200",
+                },
+                FirstBattle(TRACE2, 3),
+                new[]
+                {
+                    // handed in at the smith, who offers 100004: the letter for the guard of 落日城, the world map opens on the way
+                    TRACE, "wait 300", "show m_npcTalkPrefab(Clone)/contents", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
+                    TALK_LINK, TALK_LINK, TALK_LINK, "wait 100", TRACE, "wait 30", "show UI_WorldMap", "wait 400", "show m_npcTalkPrefab(Clone)/contents",
+                    TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
+                    // 100003's treasure box opened in the bag
+                    "tap Globals/UI_Main/dock/btnOpen", "tap Globals/UI_Main/dock/buttons/BeiBao", "wait 100", "tap UI_BeiBao/m_bagPrefab(Clone)/gridlist/m_itemPrefab(Clone)",
+                    "show UI_BeiBao/m_itmMessPrefab(Clone)/job", "tap UI_BeiBao/contents/btn6", "wait 100", "show m_messageBoxPrefab(Clone)", MSG_OK, "tap UI_BeiBao/closeBtn", "wait 10",
+                    // the world boss, open since 100003, fought on entering its scene
+                    ACTIVITIES, "wait 30", "show " + FIRST_ACTIVITY, "tap " + FIRST_ACTIVITY + "/m_btnTrans/btn_CanYu(Clone)", "wait 1350", "show " + BOSS_UI, LEAVE, MSG_OK, "wait 200",
+                })));
+            Character c = Find(run, "林风");
             Assert.Contains("很久以前，魔物从北方的森林中涌来……", played);
             Assert.Contains("value  \" + 180\"", played);
             Assert.Contains("技能", played);
+            Assert.Contains("Unlock1(Clone)", played);      // the dock shows where the skills opened
+            Assert.Contains("装备强化", played);
             Assert.Contains("初入村庄 (已完成)", played);
             Assert.Contains("textMoney  \"1280\"", played);
-            Character c = Find(run, "林风");
-            Assert.Equal(10001, c.SceneID);
+            Assert.Contains("去击败野狼(1/3)", played);
+            Assert.Contains("去击败野狼(2/3)", played);
+            string lost = played.Substring(played.IndexOf("m_battleFailPrefab(Clone)\n"));
+            Assert.Contains("btnGo  [button]", lost);
+            Assert.Matches("text  \"[^\"]+：可以", lost);     // a way to grow stronger, described
+            string money = played.Substring(played.LastIndexOf("textMoney", played.IndexOf("m_battleFailPrefab(Clone)\n"))).Split('\n')[0];
+            string after = lost.Substring(lost.IndexOf("UI_Main\n"));
+            Assert.Contains(money, after.Substring(0, after.IndexOf("btnLeave  [button]")));     // the lost battle gave nothing
+            Assert.Contains("去狼王巢穴收集狼牙(1/2)", played);
+            Assert.Contains("狼王之牙 (已完成)", played);
+            Assert.Contains("m_btns1  [button]", played);
+            Assert.Contains("m_btns6  [button disabled]", played);
+            Assert.Contains("落日城的来信 (已完成)", played);
+            Assert.Contains("job  \"新手宝箱\"", played);
+            Assert.Contains("打开了新手宝箱，获得了1000银币", played);
+            Assert.Contains("魔龙来袭", played);
+            Assert.Contains("btn_CanYu(Clone)  [button]", played);
+            Assert.Contains("你对BOSS造成伤害 180", played);
+            Assert.Contains("m_bossHpText  \"94%\"", played);
             Assert.Equal(1, c.CGID);
-            Assert.Contains(20010, c.ClearedStages);
+            Assert.Equal(new[] { 20010, 20020 }, c.ClearedStages);
+            Assert.Contains((int)Enums.UILockType.com_skill_puton, c.Unlocks);
             Assert.Contains((int)Enums.UILockType.Enhance, c.Unlocks);
-            Assert.Contains(100001, c.DoneQuests);
-            Assert.Equal(2, c.Bag.Values.Where(i => i.itemID == 1001).Sum(i => i.itemNum));
+            Assert.Contains((int)Enums.UILockType.FUNC_XLEVEL_BOSS, c.Unlocks);
+            Assert.Equal(new[] { 100001, 100002, 100003, 100004 }, c.DoneQuests);
+            Assert.Equal(-1, c.Lessons[(int)Enums.LessonType.QIANGHUA]);
+            // the fangs handed in, the box opened into one of its potions (the two of 100001, the one of 100003)
+            Assert.DoesNotContain(c.Bag.Values, i => i.itemID == 1101 || i.itemID == 4001);
+            Assert.Equal(4, c.Bag.Values.Where(i => i.itemID == 1001 || i.itemID == 1002).Sum(i => i.itemNum));
+            Assert.Equal(10002, c.SceneID);     // back in the town the boss was entered from
+
+            // inspired with honor, the boss at its last hp dies; then it is no longer offered
+            c.Honor = 20;
+            run.Server.World.Bosses[10500].Hp = 50;
+            string killed = run.Play(GameRun.Login("alice", "wait 50", ACTIVITIES, "wait 30", "tap " + FIRST_ACTIVITY + "/m_btnTrans/btn_CanYu(Clone)", "wait 150",
+                "tap " + BOSS_UI + "/m_btnRongYuGuWu", "wait 50", "show " + BOSS_UI + "/m_txtValue", "wait 2500", "show " + BOSS_UI + "/m_bossHpText",
+                LEAVE, MSG_OK, "wait 200", ACTIVITIES, "wait 30", "show " + FIRST_ACTIVITY));
+            Assert.Contains("伤害值提升：+20%", killed);
+            Assert.Contains("m_bossHpText  \"0%\"", killed);
+            Assert.DoesNotContain("btn_CanYu", killed.Substring(killed.LastIndexOf("RiChangHuoDongItem")));
+            Assert.Equal(1, c.BossInspires);
+            Assert.Equal(0, c.Honor);
+            Assert.Equal(c.Uid, run.Server.World.Bosses[10500].Killer);
         }
     }
 
@@ -148,6 +222,10 @@ public class TownTests
             bob.Send(Packet.PacketTypeC2S.C2GS_FINISH_SCENE, new C2S_FinishScene());
             bob.Wait<S2C_PlayerLocation>(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, m => m.location.sceneID == 10001);
             Assert.Empty(c.ClearedStages);
+            // a collect quest is handed in only with its items in the bag
+            c.Quests[100003] = (int)SD.QuestState.QUEST_COMPLETE;
+            bob.Send(Packet.PacketTypeC2S.C2GS_FINISH_QUEST, new C2S_FinishQuest { npcID = 30003, questID = 100003 });
+            Assert.NotNull(bob.Wait<S2C_QuestReturn>(Packet.PacketTypeS2C.GS2C_QUEST_RETURN, m => m.questID == 100003 && m.result == GameServer.QUEST_NOT_COMPLETE));
 
             // an elite stage cleared today opens again after a reset, which costs gold
             c.Level = 5;
@@ -166,32 +244,6 @@ public class TownTests
             run.Play(GameRun.ToTown("alice", "林风"));
             bob.Send(Packet.PacketTypeC2S.C2GS_GET_DETAIL_CHAR_INFO, new C2S_GetPlayerDetailInfo { uid = Find(run, "林风").Uid });
             Assert.Equal("林风", bob.Wait<S2C_MoreCharInfo>(Packet.PacketTypeS2C.GS2C_GET_MORE_CHAR_INFO, m => true).otherCharInfo.name);
-        }
-    }
-
-    [Fact]
-    public void AClearedStageUnlocksFeaturesAndAFinishedQuestClosesItsLesson()
-    {
-        using (GameRun run = new GameRun())
-        {
-            run.Play(GameRun.ToTown("alice", "林风"));
-            Character c = Find(run, "林风");
-            c.Quests.Clear();
-            c.DoneQuests.AddRange(new[] { 100001, 100002 });
-            c.Quests[100003] = (int)SD.QuestState.QUEST_COMPLETE;
-            c.SceneID = 20010;
-            string played = run.Play(GameRun.Login("alice", GameRun.ClearFirstStage.Concat(new[]
-            {
-                "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 80", "show 3DUIParent", "wait 220", "show m_unlockPrefab(Clone)", UNLOCK_OK, "wait 100",
-                TRACE, "wait 300", TALK_LINK, TALK_LINK, TALK_LINK, "wait 100",
-            }).ToArray()));
-            Assert.Contains("技能", played);
-            Assert.Contains("Unlock1(Clone)", played);      // the dock shows where the skills opened
-            Assert.Contains("装备强化", played);
-            Assert.Contains((int)Enums.UILockType.Enhance, c.Unlocks);
-            Assert.Contains((int)Enums.UILockType.com_skill_puton, c.Unlocks);
-            Assert.Contains(100003, c.DoneQuests);
-            Assert.Equal(-1, c.Lessons[(int)Enums.LessonType.QIANGHUA]);
         }
     }
 

@@ -170,14 +170,21 @@ public partial class GameServer
         return Tables.Rows<MonsterConfig>("MonsterConfig.protodata").Find(m => m.id == job);
     }
 
-    // The monsters of a stage's battle: ids from MONSTER_ID_BASE, one a row of BattleSceneConfig.
+    // The monsters of a stage's battle: ids from MONSTER_ID_BASE, one a row of BattleSceneConfig; a boss or an elite
+    // (MonsterConfig isBoss, isElite) has half again the hp and attack of its level.
     static List<Fighter> StageMonsters(int stage, int battle)
     {
         List<Fighter> list = new List<Fighter>();
         foreach (BattleSceneConfig row in Tables.Rows<BattleSceneConfig>("BattleSceneConfig.protodata"))
         {
             if (row.sceneId != stage || row.battleID != battle) continue;
-            list.Add(MonsterFighter(MONSTER_ID_BASE + battle * 10 + list.Count, row.jobid, list.Count));
+            Fighter f = MonsterFighter(MONSTER_ID_BASE + battle * 10 + list.Count, row.jobid, list.Count);
+            if (Monster(row.jobid).isBoss != 0 || Monster(row.jobid).isElite != 0)
+            {
+                f.Hp = f.MaxHp = f.MaxHp * 3 / 2;
+                f.Atk = f.Atk * 3 / 2;
+            }
+            list.Add(f);
         }
         return list;
     }
@@ -286,7 +293,7 @@ public partial class GameServer
         if (rec.result == ixtador.BattleRecord.BattleResult.WIN)
         {
             c.BattlesWon.Add(m.battleID);
-            rec.battleReward = MonsterReward(monsters);
+            rec.battleReward = MonsterReward(monsters, c.SceneID);
             if (StageBattles(c.SceneID).TrueForAll(b => c.BattlesWon.Contains(b)))
             {
                 rec.stageReward = StageReward(Tables.Rows<StageConfig>("StageConfig.protodata").Find(r => r.id == c.SceneID));
@@ -299,8 +306,8 @@ public partial class GameServer
         if (rec.battleReward != null) CountKills(s, monsters);
     }
 
-    // Beating monsters: exp and money by their levels.
-    static BattleReward MonsterReward(List<Fighter> monsters)
+    // Beating monsters: exp and money by their levels; each drops one of every item whose row (ItemConfig sceneID) places it in the stage.
+    static BattleReward MonsterReward(List<Fighter> monsters, int stage)
     {
         int exp = 0, money = 0;
         foreach (Fighter f in monsters)
@@ -311,6 +318,8 @@ public partial class GameServer
         BattleReward r = new BattleReward();
         r.rewards.Add(new Reward { type = Reward.RewardType.EXP, count = exp });
         r.rewards.Add(new Reward { type = Reward.RewardType.MONEY, count = money });
+        foreach (ItemConfig item in Tables.Rows<ItemConfig>("ItemConfig.protodata").FindAll(i => i.sceneID == stage))
+            r.rewards.Add(new Reward { type = Reward.RewardType.ITEM, id = item.id, count = monsters.Count });
         return r;
     }
 
@@ -324,7 +333,8 @@ public partial class GameServer
         return r;
     }
 
-    // Rewards given to the character for real, and what the client shows of them.
+    // Rewards given to the character for real, and what the client shows of them; items into the bag (a collect
+    // quest may be complete then).
     void Give(Session s, BattleReward reward)
     {
         Character c = s.Character;
@@ -333,8 +343,10 @@ public partial class GameServer
             if (r.type == Reward.RewardType.MONEY) c.Money += r.count;
             else if (r.type == Reward.RewardType.GOLD) c.Rmb += r.count;
             else if (r.type == Reward.RewardType.EXP) GiveExp(s, r.count);
+            else if (r.type == Reward.RewardType.ITEM) Grant(c, r.id, r.count);
         }
         SendWallet(s);
+        CountCollects(s);
     }
 
     // Exp rises the level by ExpConfig: needExp of a level is what it takes to leave it.
@@ -994,6 +1006,7 @@ public partial class GameServer
             s.Send(Packet.PacketTypeS2C.GS2C_BOSS_BATTLE_ERROR, new S2C_BossBattleError { errCode = World.NOT_OPEN });
             return;
         }
+        if (SceneManager.isTown(c.SceneID)) c.TownID = c.SceneID;     // left for the town it was entered from
         c.SceneID = m.sceneID;
         c.Position = new Point { x = SceneManager.UNDEFINE_POSITION, y = SceneManager.UNDEFINE_POSITION };
         s.Send(Packet.PacketTypeS2C.GS2C_CHANGE_SCENE, new S2C_PlayerLocation { location = new ScenePosition { sceneID = c.SceneID, position = c.Position } });
@@ -1548,7 +1561,7 @@ public partial class GameServer
                 w.Done = w.Battles.Count;
                 break;
             }
-            AutoBattleRecord r = new AutoBattleRecord { stageCount = round, battleID = battle, battleReward = MonsterReward(monsters), expPercent = 100, moneyPercent = 100 };
+            AutoBattleRecord r = new AutoBattleRecord { stageCount = round, battleID = battle, battleReward = MonsterReward(monsters, stage), expPercent = 100, moneyPercent = 100 };
             Give(s, r.battleReward);
             if (StageBattles(stage)[StageBattles(stage).Count - 1] == battle)
             {

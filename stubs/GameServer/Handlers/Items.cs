@@ -271,7 +271,7 @@ public partial class GameServer
         SendBagReturn(s, 0, new[] { SetSlot(c, m.pos, item.itemID, 0) });
     }
 
-    // Items used from the bag: drugs (DrugConfig rows).
+    // Items used from the bag: drugs (DrugConfig rows) and treasure boxes (TreasureConfig rows).
     void UseItem(Session s, C2S_UseItem m)
     {
         Character c = s.Character;
@@ -280,6 +280,12 @@ public partial class GameServer
         if (item.itemNum < num || IsEquip(item.itemID))
         {
             SendBagReturn(s, ITEM_NOT_FOUND, null);
+            return;
+        }
+        TreasureConfig box = ItemTables.Rows<TreasureConfig>("TreasureConfig.protodata").FirstOrDefault(r => r.id == item.itemID);
+        if (box != null)
+        {
+            OpenTreasure(s, item, box);
             return;
         }
         if (!ItemTables.IsDrug(item.itemID))
@@ -291,6 +297,28 @@ public partial class GameServer
         SendBagReturn(s, 0, new[] { SetSlot(c, m.pos, itemID, item.itemNum - num) });
         TakeDrug(s, itemID, num);
         s.Send(Packet.PacketTypeS2C.GS2C_USE_ITEM_RETURN, new S2C_UseItemReturn { itemID = itemID, itemCount = num });
+    }
+
+    // A treasure box opened: its silver, honor and fame, and one of its items at random ("随机获得以下物品之一"), into the bag.
+    void OpenTreasure(Session s, Item item, TreasureConfig box)
+    {
+        Character c = s.Character;
+        int[] ids = new[] { box.itemID1, box.itemID2, box.itemID3, box.itemID4, box.itemID5, box.itemID6, box.itemID7 }.Where(i => i > 0).ToArray();
+        List<Item> changed = new List<Item> { SetSlot(c, item.pos, item.itemID, item.itemNum - 1) };
+        List<Item> given = ids.Length == 0 ? new List<Item>() : GiveItem(c, ids[ms_itemRandom.Next(ids.Length)], 1);
+        if (given == null)
+        {
+            SetSlot(c, item.pos, item.itemID, item.itemNum);
+            SendBagReturn(s, ITEM_BAG_FULL, null);
+            return;
+        }
+        c.Money += box.money;
+        c.Honor += box.honor;
+        c.Fame += box.fame;
+        changed.AddRange(given);
+        SendBagReturn(s, 0, changed);
+        SendWallet(s);
+        s.Send(Packet.PacketTypeS2C.GS2C_USE_ITEM_RETURN, new S2C_UseItemReturn { itemID = item.itemID, itemCount = 1 });
     }
 
     // Opens the bag slots up to extendPos; slot i costs (i - 59) * 2 gold (PayTable.GetExtendBagCost).

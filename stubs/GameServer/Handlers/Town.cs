@@ -304,8 +304,9 @@ public partial class GameServer
             QuestReturn(s, QUEST_CANNOT_ACCEPT, m.questID);
             return;
         }
-        // a talk is done by going to the NPC that ends it; a stage cleared before counts
-        bool done = q.taskType == SD.TaskType.TALK || q.taskType == SD.TaskType.TASK_LEVEL && c.ClearedStages.Contains(q.sceneID) && !TownTables.IsElite(q.sceneID);
+        // a talk is done by going to the NPC that ends it; a stage cleared before counts, and so do the items in the bag
+        bool done = q.taskType == SD.TaskType.TALK || q.taskType == SD.TaskType.TASK_LEVEL && c.ClearedStages.Contains(q.sceneID) && !TownTables.IsElite(q.sceneID)
+            || q.taskType == SD.TaskType.TASK_COLLECT && CountOf(c, q.collectID) >= q.collectNum;
         c.Quests[q.id] = (int)(done ? SD.QuestState.QUEST_COMPLETE : SD.QuestState.QUEST_ACCEPT);
         S2C_QuestList list = new S2C_QuestList();
         list.quests.Add(QuestOf(c, q.id));
@@ -317,11 +318,14 @@ public partial class GameServer
     {
         Character c = s.Character;
         TaskConfig q = TownTables.Quest(m.questID);
-        if (c == null || q == null || QuestStateOf(c, q.id) != (int)SD.QuestState.QUEST_COMPLETE || q.finNpc != m.npcID)
+        if (c == null || q == null || QuestStateOf(c, q.id) != (int)SD.QuestState.QUEST_COMPLETE || q.finNpc != m.npcID
+            || q.taskType == SD.TaskType.TASK_COLLECT && CountOf(c, q.collectID) < q.collectNum)
         {
             QuestReturn(s, QUEST_NOT_COMPLETE, m.questID);
             return;
         }
+        // the items collected are handed in
+        if (q.taskType == SD.TaskType.TASK_COLLECT) SendBagReturn(s, 0, TakeItem(c, q.collectID, q.collectNum));
         c.Quests.Remove(q.id);
         c.QuestKills.Remove(q.id);
         c.DoneQuests.Add(q.id);
@@ -377,6 +381,21 @@ public partial class GameServer
             c.QuestKills.TryGetValue(id, out kills);
             c.QuestKills[id] = Math.Min(kills + killed, q.killNum);
             if (c.QuestKills[id] == q.killNum) c.Quests[id] = (int)SD.QuestState.QUEST_COMPLETE;
+            list.quests.Add(QuestOf(c, id));
+        }
+        if (list.quests.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
+    }
+
+    // A collect quest taken is complete once the bag holds its number of the item.
+    void CountCollects(Session s)
+    {
+        Character c = s.Character;
+        S2C_QuestList list = new S2C_QuestList();
+        foreach (int id in c.Quests.Keys.ToList())
+        {
+            TaskConfig q = TownTables.Quest(id);
+            if (q.taskType != SD.TaskType.TASK_COLLECT || c.Quests[id] != (int)SD.QuestState.QUEST_ACCEPT || CountOf(c, q.collectID) < q.collectNum) continue;
+            c.Quests[id] = (int)SD.QuestState.QUEST_COMPLETE;
             list.quests.Add(QuestOf(c, id));
         }
         if (list.quests.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);

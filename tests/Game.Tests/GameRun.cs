@@ -24,7 +24,8 @@ public sealed class GameRun : IDisposable
         Server.Start();
     }
 
-    // Runs the script from the program's start; returns what the program printed.
+    // Runs the script from the program's start; returns what the program printed. An exception that the game's code
+    // threw (the engine logs it and goes on) fails the run.
     public string Play(params string[] script)
     {
         ProcessStartInfo psi = new ProcessStartInfo("dotnet", typeof(EngineHost).Assembly.Location)
@@ -38,12 +39,15 @@ public sealed class GameRun : IDisposable
         psi.Environment["GAME_DATA_ROOT"] = m_dataRoot;
         using (Process p = Process.Start(psi))
         {
-            p.ErrorDataReceived += (s, e) => { };
+            List<string> exceptions = new List<string>();
+            p.ErrorDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("Exception: ")) lock (exceptions) exceptions.Add(e.Data); };
             p.BeginErrorReadLine();
             p.StandardInput.WriteLine(string.Join("\n", script));
             p.StandardInput.WriteLine("quit");
             string output = p.StandardOutput.ReadToEnd();
             Assert.True(p.WaitForExit(120000), "the program did not end");
+            p.WaitForExit();
+            Assert.Empty(exceptions);
             return output;
         }
     }

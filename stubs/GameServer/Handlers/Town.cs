@@ -306,7 +306,7 @@ public partial class GameServer
         }
         // a talk is done by going to the NPC that ends it; a stage cleared before counts, and so do the items in the bag
         bool done = q.taskType == SD.TaskType.TALK || q.taskType == SD.TaskType.TASK_LEVEL && c.ClearedStages.Contains(q.sceneID) && !TownTables.IsElite(q.sceneID)
-            || q.taskType == SD.TaskType.TASK_COLLECT && CountOf(c, q.collectID) >= q.collectNum;
+            || q.taskType == SD.TaskType.TASK_COLLECT && Collected(c, q);
         c.Quests[q.id] = (int)(done ? SD.QuestState.QUEST_COMPLETE : SD.QuestState.QUEST_ACCEPT);
         S2C_QuestList list = new S2C_QuestList();
         list.quests.Add(QuestOf(c, q.id));
@@ -319,7 +319,7 @@ public partial class GameServer
         Character c = s.Character;
         TaskConfig q = TownTables.Quest(m.questID);
         if (c == null || q == null || QuestStateOf(c, q.id) != (int)SD.QuestState.QUEST_COMPLETE || q.finNpc != m.npcID
-            || q.taskType == SD.TaskType.TASK_COLLECT && CountOf(c, q.collectID) < q.collectNum)
+            || q.taskType == SD.TaskType.TASK_COLLECT && !Collected(c, q))
         {
             QuestReturn(s, QUEST_NOT_COMPLETE, m.questID);
             return;
@@ -386,6 +386,12 @@ public partial class GameServer
         if (list.quests.Count > 0) s.Send(Packet.PacketTypeS2C.GS2C_QUEST_LIST, list);
     }
 
+    // The bag holds a collect quest's number of its item.
+    static bool Collected(Character c, TaskConfig q)
+    {
+        return CountOf(c, q.collectID) >= q.collectNum;
+    }
+
     // A collect quest taken is complete once the bag holds its number of the item.
     void CountCollects(Session s)
     {
@@ -394,7 +400,7 @@ public partial class GameServer
         foreach (int id in c.Quests.Keys.ToList())
         {
             TaskConfig q = TownTables.Quest(id);
-            if (q.taskType != SD.TaskType.TASK_COLLECT || c.Quests[id] != (int)SD.QuestState.QUEST_ACCEPT || CountOf(c, q.collectID) < q.collectNum) continue;
+            if (q.taskType != SD.TaskType.TASK_COLLECT || c.Quests[id] != (int)SD.QuestState.QUEST_ACCEPT || !Collected(c, q)) continue;
             c.Quests[id] = (int)SD.QuestState.QUEST_COMPLETE;
             list.quests.Add(QuestOf(c, id));
         }

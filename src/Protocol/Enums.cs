@@ -281,15 +281,16 @@ namespace ixtador
             NONE = 0,
         }
 
-        // Ids of DailyItem (S2C_Get_Daily_Info); numbers the code uses directly are 1001..1031, 2002..2005, 19001..
+        // Ids of DailyItem (S2C_Get_Daily_Info); numbers the code uses directly are 1000..1033, 2002..2005, 19001..:
+        // those the pages send are numbered so (the arena's day reward, the stamina reward), the others apart from them
         public enum DailyEnum
         {
-            PVP_DAY_REWARD = 1002,
-            HALL_REAWARD = 1003,
+            PVP_DAY_REWARD = 1000,
+            HALL_REAWARD = 1034,
             CITY4_STEP = 1004,
             ONLINE_7_DAY = 1005,
-            OPEN_12_HP = 1012,
-            FOLD_RESOURCE = 1007,
+            OPEN_12_HP = 1024,
+            FOLD_RESOURCE = 1035,
             LOGIN_REWARD = 1008,
             NEWBIE_AWARD = 1009,
             ONLINE_AWARD = 1010,
@@ -298,9 +299,9 @@ namespace ixtador
             ARMY_FIGHT_INVITATION = 1019,
             SIGN_REWARD = 1020,
             SIGN_REPEAT = 1021,
-            ACH_ZHANGHAO = 1022,
-            XIANSHI_DISCOUNT = 1024,
-            ARMY_SCIENCE = 1027,
+            ACH_ZHANGHAO = 1036,
+            XIANSHI_DISCOUNT = 1037,
+            ARMY_SCIENCE = 1038,
             INVEST_1 = 3001,
             INVEST_2 = 3002,
             INVEST_3 = 3003,

@@ -530,6 +530,13 @@ public class ArmyTests
                 "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
                 "wait 20",
                 "tap " + LIST + "/m_btnTrans/btn_CanYu(Clone)",
+                "tap m_bossSettingPrefab(Clone)/contents/btn",
+                "wait 50",
+                "show m_messageBoxPrefab(Clone)",
+                MESSAGE_OK,
+                "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)",
+                "wait 20",
+                "tap " + LIST + "/m_btnTrans/btn_CanYu(Clone)",
                 "tap m_bossSettingPrefab(Clone)/contents/tab5",
                 "tap m_bossSettingPrefab(Clone)/contents/btn",
                 "wait 50",
@@ -541,6 +548,7 @@ public class ArmyTests
             while ((c = run.Server.World.Characters.FirstOrDefault(x => x.Name == "林风")) == null || c.ArmyID == 0) System.Threading.Thread.Sleep(50);
             lock (run.Server.World) run.Server.World.JoinArmy(run.Server.World.FindArmy(c.ArmyID), Named(run, "石头"), ixtador.ArmyTitle.MEMBER);
             string set = setting.Result;
+            Assert.Contains("请选择公会BOSS的日期", set);     // OK with no day chosen
             Assert.Contains("本周六20:30开启", set);
             Assert.DoesNotContain("Exception", set);
             member.Wait<ixtador.S2C_ArmyActivityInfo>(ixtador.Packet.PacketTypeS2C.GS2C_ARMY_ACTIVITY_INFO, m => m.bossWeekDay == 6);

@@ -1222,6 +1222,7 @@ public partial class World
     public const int ARMY_WAR_ARMIES = 16;
     public const int ARMY_DONE_TODAY = -4108;
     public const int ARMY_LEVEL_LOW = -4107;
+    public const int ARMY_NO_DAY = -4109;     // the boss's day not chosen
 
     // The war's bracket as the client reads it (S2C_ArmyBattleResult16.match): 16 slots, then each round's winners,
     // the list's length at the end of each round in ARMY_WAR_ROUND_ENDS; the winners of the round under way by index.
@@ -1380,9 +1381,10 @@ public partial class GameServer
     {
         Army a = LedArmy(s, false);
         if (a == null) return;
-        if (a.Level < World.ARMY_BOSS_LEVEL || m.day < 1 || m.day > 7)
+        int error = a.Level < World.ARMY_BOSS_LEVEL ? World.ARMY_LEVEL_LOW : m.day < 1 || m.day > 7 ? World.ARMY_NO_DAY : 0;
+        if (error != 0)
         {
-            ArmyError(s, World.ARMY_LEVEL_LOW);
+            ArmyError(s, error);
             return;
         }
         a.BossWeekDay = m.day;

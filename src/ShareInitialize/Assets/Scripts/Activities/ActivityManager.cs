@@ -36,18 +36,18 @@ internal enum MeiRiRenWu_Type
 
 internal enum JiangLi_Type
 {
-	XinShouJiangLi, 
-	ShangXianJiangLi,
-	ZaiXianJiangLi,
-	PaiMingJiangLi,
+	XinShouJiangLi = 1009, 
+	ShangXianJiangLi = 1008,
+	ZaiXianJiangLi = 1010,
+	PaiMingJiangLi = 1000,
 	MeiRiQianDao,
 	BossJiangLi,
-	JunTuanZhanJiangLi,
-	TiLiJiangLi,
-	XinShouLiBao,
+	JunTuanZhanJiangLi = 1017,
+	TiLiJiangLi = 1024,
+	XinShouLiBao = 1028,
 	HuoDongJiangLi,
-	ShouChongJiangLi,
-	ZhengBaZhanJiangLi,
-	JueDouJiangLi,
+	ShouChongJiangLi = 1022,
+	ZhengBaZhanJiangLi = 1033,
+	JueDouJiangLi = 1032,
 
 }

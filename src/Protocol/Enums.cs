@@ -281,21 +281,21 @@ namespace ixtador
             NONE = 0,
         }
 
-        // Ids of DailyItem (S2C_Get_Daily_Info); numbers the code uses directly are 1000..1033, 2002..2005, 19001..:
-        // those the pages send are numbered so (the arena's day reward, the stamina reward), the others apart from them
+        // Ids of DailyItem (S2C_Get_Daily_Info); those SD names (DAILY_*, 1000..1033, 2002..2005) as SD numbers them (the
+        // arena's day reward 1000, the stamina reward 1024), the others apart from them
         public enum DailyEnum
         {
             PVP_DAY_REWARD = 1000,
             HALL_REAWARD = 1034,
-            CITY4_STEP = 1004,
-            ONLINE_7_DAY = 1005,
+            CITY4_STEP = 1039,
+            ONLINE_7_DAY = 1040,
             OPEN_12_HP = 1024,
             FOLD_RESOURCE = 1035,
             LOGIN_REWARD = 1008,
             NEWBIE_AWARD = 1009,
             ONLINE_AWARD = 1010,
             MILITARY_EXP = 1017,
-            MILITARY_DONTATE = 1018,
+            MILITARY_DONTATE = 1041,
             ARMY_FIGHT_INVITATION = 1019,
             SIGN_REWARD = 1020,
             SIGN_REPEAT = 1021,
@@ -329,7 +329,7 @@ namespace ixtador
 
         public enum Daily
         {
-            DAILY_RESETELITE = 1015,
+            DAILY_RESETELITE = SD.DAILY_ELITE_RESET_COUNT,
         }
 
         public enum eDailyID

@@ -22,6 +22,7 @@ public class ServerSettings
     public int StartMoney = 1000;       // the silver and level a new character starts with
     public int StartLevel = 1;
     public int StartArmyLevel = 1;      // the level a new army starts at
+    public Dictionary<string, List<Reward>> Tickets;   // activation codes and what each gives (none: the world holds none)
 
     public static ServerSettings Load(string path)
     {
@@ -45,6 +46,7 @@ public partial class GameServer
     {
         m_settings = settings;
         if (settings.StartTime != null) World.Clock = settings.StartTime.Value;
+        if (settings.Tickets != null) World.Tickets = settings.Tickets;
         RegisterHandlers();
     }
 

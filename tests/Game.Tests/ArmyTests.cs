@@ -206,7 +206,8 @@ public class ArmyTests
         using (GameRun run = new GameRun())
         {
             const string OPEN_SIGN_IN = "tap Globals/UI_Main/topbar/JiangLi(Clone)";
-            const string SIGN_IN = "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)/btn_MeiRiQianDao(Clone)";
+            // after the login day's and the daily reward's lines (the next day, the online reward's too)
+            const string SIGN_IN = "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)#3/btn_MeiRiQianDao(Clone)";
             System.Threading.Tasks.Task<string> play = System.Threading.Tasks.Task.Run(() => run.Play(GameRun.ToTown("alice", "林风",
                 OPEN_SIGN_IN,
                 "wait 20",
@@ -228,7 +229,7 @@ public class ArmyTests
                 "wait 300",
                 OPEN_SIGN_IN,
                 "wait 20",
-                SIGN_IN,
+                SIGN_IN.Replace("#3", "#4"),
                 "wait 20",
                 "tap m_qianDaoPrefab(Clone)/contents/day1/btnSmall",
                 MESSAGE_OK,
@@ -252,6 +253,45 @@ public class ArmyTests
             Assert.Contains("value  \"10\"", signed);
             Assert.Equal(2, c.SignInDays);
             Assert.Equal(10, c.Honor);
+        }
+    }
+
+    // The rewards page's own lines: the newbie gift and the login day's reward at once, the online reward once the
+    // player has been online long enough and the stamina reward from 12:30 of the world's clock, each paid once.
+    [Fact]
+    public void TheRewardsPageOffersEachLineWhenItsTimeComesAndPaysItOnce()
+    {
+        using (GameRun run = new GameRun(new ServerSettings { Address = "127.0.0.1", StartTime = new System.DateTime(2026, 3, 8, 12, 0, 0) }))
+        {
+            const string OPEN = "tap Globals/UI_Main/topbar/JiangLi(Clone)";
+            const string LINE = "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)";
+            const string BOX = "show m_messageBoxPrefab(Clone)/info";
+            System.Threading.Tasks.Task<string> play = System.Threading.Tasks.Task.Run(() => run.Play(GameRun.ToTown("alice", "林风",
+                "show Globals/UI_Main/topbar/JiangLi(Clone)/m_hintText",
+                OPEN, "wait 20", "show UI_JiangLi(Clone)", LINE + "#4/btn_XinShouLiBao(Clone)", "wait 50", BOX, MESSAGE_OK,
+                OPEN, "wait 20", LINE + "/btn_XinShouJiangLi(Clone)", "wait 50", BOX, MESSAGE_OK,
+                "wait 300",
+                OPEN, "wait 20", LINE + "#2/btn_ZaiXianJiangLi(Clone)", "wait 50", BOX, MESSAGE_OK,
+                OPEN, "wait 20", LINE + "#3/btn_TiLiJiangLi(Clone)", "wait 50", BOX, MESSAGE_OK,
+                OPEN, "wait 20", "show UI_JiangLi(Clone)")));
+            // the two lines taken, the world's clock comes to 12:35: five minutes online, past 12:30
+            Character c = null;
+            while ((c = run.Server.World.Characters.FirstOrDefault(x => x.Name == "林风")) == null || c.LoginDays == 0 || c.Money < 8000) System.Threading.Thread.Sleep(50);
+            lock (run.Server.World) run.Server.World.Clock = run.Server.World.Clock.AddMinutes(35);
+            string taken = play.Result;
+            Assert.Contains("m_hintText  \"3\"", taken);      // the login day's and the daily reward, the sign-in
+            Assert.Contains("btn_XinShouJiangLi(Clone)", taken);
+            Assert.Contains("获得新手奖励5000银币,新手宝箱*1,小型生命药水*5", taken);
+            Assert.Contains("这是你第1天登录游戏，你今天的奖励是2000银币,10体力,小型生命药水*2", taken);
+            Assert.Contains("你这次的在线奖励是1000银币,5体力,小型生命药水*1，下一次在线奖励可在15分钟之后领取", taken);
+            Assert.Contains("本次获得体力奖励30体力", taken);
+            string last = taken.Substring(taken.LastIndexOf("UI_JiangLi(Clone)"));
+            Assert.DoesNotContain("XinShou", last);
+            Assert.DoesNotContain("ZaiXian", last);
+            Assert.DoesNotContain("TiLi", last);
+            Assert.Equal(100 + 10 + 5 + 30, c.Stamina);
+            Assert.Equal(1000 + 5000 + 2000 + 1000, c.Money);
+            Assert.Equal(1, c.DailyUsed[SD.DAILY_NEWPLAYER_ONLINE_REWARD]);
         }
     }
 

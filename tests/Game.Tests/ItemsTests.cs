@@ -229,13 +229,16 @@ public class ItemsTests
         }
     }
 
-    // The village chief's "兑换礼券": a code the world holds (put there by the test) gives its reward once; typed again it is refused.
+    // The village chief's "兑换礼券": a code of server.json gives its reward once; typed again it is refused.
     [Fact]
     public void AnActivationCodeTypedAtTheVillageChiefGivesItsRewardOnce()
     {
-        using (GameRun run = new GameRun())
+        string json = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllText(json, "{ \"Address\": \"127.0.0.1\", \"Tickets\": { \"DTHX2013\": [ { \"type\": \"MONEY\", \"count\": 5000 }, { \"type\": \"ITEM\", \"id\": 1001, \"count\": 5 } ] } }");
+        ServerSettings settings = ServerSettings.Load(json);
+        System.IO.File.Delete(json);
+        using (GameRun run = new GameRun(settings))
         {
-            run.Server.World.Tickets["DTHX2013"] = new List<Reward> { new Reward { type = Reward.RewardType.MONEY, count = 5000 }, new Reward { type = Reward.RewardType.ITEM, id = 1001, count = 5 } };
             string[] code = { "tap Globals/UI_Main/btnTrace", "wait 300", "tap m_npcTalkPrefab(Clone)/contents/list/m_itemPrefab(Clone)#2/btn", "wait 50",
                 "type m_activationCodePrefab(Clone)/contents/inputFrame/textField DTHX2013", "tap m_activationCodePrefab(Clone)/contents/btnOk", "wait 100" };
             string shown = run.Play(GameRun.ToTown("alice", "林风", code.Concat(code).Concat(new[] { "show Globals/UI_Main/characterInfo", "show" }).ToArray()));

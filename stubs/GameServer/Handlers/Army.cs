@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the requests of the army jobs (see RegisterHandlers in GameServer.cs).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ixtador;
 
 // An army (公会): its members by uid, the applications to join it, its log and the rewards its leader hands out.
@@ -498,6 +499,7 @@ public partial class World
     public const int DAILY_LOTTERY = 1025;
     public const int SIGN_IN_DAYS = 5;
     public const int SIGN_IN_VIP_LEVEL = 3;
+    public const int STAMINA_BOUGHT = 40;      // a buy's stamina, as the pages name it
 
     // Daily errors (S2C_CommErrorReturn.errorCode, rows of FailTipConfig).
     public const int DAILY_USED_UP = -4201;
@@ -516,8 +518,17 @@ public partial class World
 
 public partial class GameServer
 {
-    // The daily types these jobs count, with how many a day (VIP level 0: top-up never comes back paid).
-    static readonly int[] ms_dailyTypes = { World.DAILY_MONEY_TREE, World.DAILY_LOGIN_REWARD, World.DAILY_SIGN_IN, World.DAILY_LOTTERY, World.DAILY_GUARD, World.DAILY_ADVENTURE_POINT };
+    // The lines of the rewards page (Rewards.cs).
+    static readonly int[] ms_rewardTypes =
+    {
+        SD.DAILY_NEWPLAYER_LOGIN_REWARD, SD.DAILY_NEWPLAYER_ONLINE_REWARD, SD.DAILY_RANKREWARD, SD.DAILY_ARMY_REWARD, SD.DAILY_STAMINA_REWARD,
+        SD.DAILY_NEW_PLAYER_CARD, SD.DAILY_DUAL_RANK_REWARD, SD.DAILY_GOD_REWARD, SD.DAILY_REWARD_BOSS1, SD.DAILY_REWARD_BOSS2,
+        SD.DAILY_REWARD_BOSS3, SD.DAILY_REWARD_BOSS4,
+    };
+
+    // The daily types these jobs count, with how many a day (VIP level 0: top-up never comes back paid), and the rewards.
+    static readonly int[] ms_dailyTypes = new[] { World.DAILY_MONEY_TREE, World.DAILY_LOGIN_REWARD, World.DAILY_SIGN_IN, World.DAILY_LOTTERY, World.DAILY_GUARD,
+        World.DAILY_ADVENTURE_POINT, SD.DAILY_TILI, SD.DAILY_STONE_FREE, SD.DAILY_ELITE_RESET_COUNT }.Concat(ms_rewardTypes).ToArray();
 
     static int DailyMax(Character c, int type)
     {
@@ -529,19 +540,27 @@ public partial class GameServer
             case World.DAILY_LOTTERY: return 1;
             case World.DAILY_GUARD: return Rows<GuardCountConfig>("GuardCountConfig").Count;
             case World.DAILY_ADVENTURE_POINT: return World.ADVENTURE_POINT_BUYS;
+            case SD.DAILY_TILI: return VipRow(c).buyStaminaCount;
+            case SD.DAILY_ELITE_RESET_COUNT: return VipRow(c).eliteCount;
         }
         return 0;
     }
 
-    // A new day: yesterday's unused daily reward can be got back; the counts start again.
+    // A new day in the game: yesterday's unused daily reward and free digs can be got back; the counts start again.
     void NewDay(Character c)
     {
         int today = World.Today();
         if (c.DailyDay == today) return;
         c.DailyBack.Clear();
-        if (c.DailyDay == today - 1) c.DailyBack[World.DAILY_LOGIN_REWARD] = DailyLeft(c, World.DAILY_LOGIN_REWARD);
+        if (c.DailyDay == today - 1)
+        {
+            c.DailyBack[World.DAILY_LOGIN_REWARD] = DailyLeft(c, World.DAILY_LOGIN_REWARD);
+            c.DailyBack[SD.DAILY_STONE_FREE] = c.FreeDigs;
+        }
         c.DailyUsed.Clear();
         c.DailyDay = today;
+        c.FreeDigs = World.FREE_DIGS;
+        c.LoginDays++;
     }
 
     static int DailyUsed(Character c, int type)
@@ -559,8 +578,12 @@ public partial class GameServer
     GetDailyInfo DailyInfo(Character c, int type)
     {
         int back;
+        if (IsReward(type)) return RewardInfo(c, type);
         c.DailyBack.TryGetValue(type, out back);
         GetDailyInfo info = new GetDailyInfo { type = type, cnt = DailyLeft(c, type), useCnt = DailyUsed(c, type), back = back };
+        // stamina bought and the elite resets: useCnt the next one's number (its price); the free digs are the mine's
+        if (type == SD.DAILY_TILI || type == SD.DAILY_ELITE_RESET_COUNT) info.useCnt++;
+        if (type == SD.DAILY_STONE_FREE) info.cnt = c.FreeDigs;
         if (type == World.DAILY_SIGN_IN)
         {
             // cnt: days of the row still to come (after the fifth, the fifth again); useCnt: whether today's is still to take.
@@ -622,7 +645,11 @@ public partial class GameServer
         OnDaily(Packet.PacketTypeC2S.C2GS_USE_DAILY, UseDaily);
         OnDaily(Packet.PacketTypeC2S.C2GS_GETBACK_DAILY, GetBackDaily);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_LOTTERY_INFO, GetLotteryInfo);
-        OnEnterGame(s => SendDaily(s, true, ms_dailyTypes));
+        OnEnterGame(s =>
+        {
+            s.Character.OnlineSince = World.Clock;
+            SendDaily(s, true, ms_dailyTypes);
+        });
     }
 
     void UseDaily(Session s, C2S_UseDailyType m)
@@ -630,7 +657,7 @@ public partial class GameServer
         Character c = s.Character;
         NewDay(c);
         // the day's count comes after a refusal too: the pages wait for it
-        bool done = !(m.dailyType == World.DAILY_SIGN_IN ? c.SignInDay == World.Today() : DailyLeft(c, m.dailyType) <= 0);
+        bool done = !(m.dailyType == World.DAILY_SIGN_IN ? c.SignInDay == World.Today() : IsReward(m.dailyType) ? RewardValue(c, m.dailyType) < 0 : DailyLeft(c, m.dailyType) <= 0);
         if (!done) DailyError(s, World.DAILY_USED_UP);
         else switch (m.dailyType)
         {
@@ -646,9 +673,17 @@ public partial class GameServer
             case World.DAILY_LOTTERY:
                 done = Lottery(s);
                 break;
+            case SD.DAILY_TILI:
+                done = BuyStamina(s);
+                break;
             default:
-                DailyError(s, World.DAILY_USED_UP);
-                return;
+                if (!IsReward(m.dailyType))
+                {
+                    DailyError(s, World.DAILY_USED_UP);
+                    return;
+                }
+                TakeReward(s, m.dailyType);
+                break;
         }
         if (done)
         {
@@ -658,20 +693,22 @@ public partial class GameServer
         SendDaily(s, false, m.dailyType);
     }
 
-    // Yesterday's unused daily reward, for gold.
+    // Yesterday's unused daily reward, or free digs, for gold.
     void GetBackDaily(Session s, C2S_UseDailyType m)
     {
         Character c = s.Character;
         NewDay(c);
-        int back, cost = Rows<PayConfig>("PayConfig")[0].getBackDailyReward;
-        if (m.dailyType != World.DAILY_LOGIN_REWARD || !c.DailyBack.TryGetValue(m.dailyType, out back) || back <= 0)
+        bool digs = m.dailyType == SD.DAILY_STONE_FREE;
+        int back, cost = digs ? Rows<PayConfig>("PayConfig")[0].getBackStoneFree : Rows<PayConfig>("PayConfig")[0].getBackDailyReward;
+        if (m.dailyType != World.DAILY_LOGIN_REWARD && !digs || !c.DailyBack.TryGetValue(m.dailyType, out back) || back <= 0)
         {
             DailyError(s, World.DAILY_USED_UP);
             return;
         }
         if (!Pay(s, 0, cost, DailyError)) return;
-        c.DailyBack[m.dailyType] = back - 1;
-        LoginReward(s);
+        c.DailyBack[m.dailyType] = digs ? 0 : back - 1;
+        if (digs) c.FreeDigs += back;
+        else LoginReward(s);
         SendWallet(s);
         SendDaily(s, false, m.dailyType);
     }
@@ -712,20 +749,21 @@ public partial class GameServer
         int day = Math.Min(SignInRow(c), World.SIGN_IN_DAYS - 1) + 1;
         c.SignInDays = SignInRow(c) + 1;
         c.SignInDay = World.Today();
-        foreach (RegisterRewardConfig row in Rows<RegisterRewardConfig>("RegisterRewardConfig"))
-        {
-            if (row.id != day) continue;
-            c.Money += row.money;
-            c.Rmb += row.rmb;
-            c.Stamina += row.stamina;
-            c.Fame += row.fame;
-            c.Honor += row.honor;
-            if (row.item1 > 0) Grant(c, row.item1, row.item1Count);
-            if (row.item2 > 0) Grant(c, row.item2, row.item2Count);
-            if (row.item3 > 0) Grant(c, row.item3, row.item3Count);
-        }
-        SendStamina(s);
+        GiveReward(s, Rows<RegisterRewardConfig>("RegisterRewardConfig").Find(r => r.id == day));
         DailyReward(s, World.DAILY_SIGN_IN, day);
+    }
+
+    // Stamina bought for gold, by the buy's number (StaminaConfig: the price of the last row it has reached).
+    bool BuyStamina(Session s)
+    {
+        Character c = s.Character;
+        int number = DailyUsed(c, SD.DAILY_TILI) + 1, cost = 0;
+        foreach (StaminaConfig row in Rows<StaminaConfig>("StaminaConfig"))
+            if (row.count <= number) cost = row.rmb;
+        if (!Pay(s, 0, cost, DailyError)) return false;
+        c.Stamina += World.STAMINA_BOUGHT;
+        SendStamina(s);
+        return true;
     }
 
     static readonly Random ms_dailyRandom = new Random();
@@ -1501,6 +1539,7 @@ public partial class GameServer
             s.Send(Packet.PacketTypeS2C.GS2C_ARMY_BATTLE_INFO_AFTER_RECORD, after);
         }
         World.ArmyWarWinners[w.Count + page] = left < a.Members.Count ? a.ID : b.ID;
+        foreach (int uid in a.Members.Concat(b.Members)) RewardDue(World.FindCharacter(uid), SD.DAILY_ARMY_REWARD, round);
         World.Replays["army-" + World.ArmyWarDay.ToString("yyyyMMdd") + "-" + round + "-" + page] = records;
         ArmyWarAdvance();
     }

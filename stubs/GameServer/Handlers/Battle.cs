@@ -15,13 +15,11 @@ public partial class Character
     public int TowerStage = 1;
     public int TowerMaxLayer = 1;
     public int TowerResets;
-    // The arena: challenges made today, when the challenge cooldown ends, wins in a row, the last battles, whether
-    // today's rank reward was taken.
+    // The arena: challenges made today, when the challenge cooldown ends, wins in a row, the last battles.
     public int PvpCount;
     public DateTime PvpCoolEnd;
     public int PvpWins;
     public List<KeyValuePair<DateTime, RecentBattle>> PvpBattles = new List<KeyValuePair<DateTime, RecentBattle>>();
-    public bool RankRewardTaken;
     // The duel: the grade (DualSceneConfig), its points, the duels today (free, then paid), the gold refreshes of
     // rivals today, the cooldown, the rivals offered and those beaten, the guardian coins won.
     public int DuelGrade = 1;
@@ -129,7 +127,7 @@ public partial class GameServer
         On<C2S_PvpBattle>(Packet.PacketTypeC2S.C2GS_PVP_BATTLE, PvpBattle);
         On<C2S_GetRankTopInfo>(Packet.PacketTypeC2S.C2GS_GET_PVP_TOP_INFO, PvpTopInfo);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_CLEAR_PVP_COOLDOWN, ClearPvpCooldown);
-        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_RANK_REWARD, RankReward);
+        On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_RANK_REWARD, (s, m) => UseDaily(s, new C2S_UseDailyType { dailyType = SD.DAILY_RANKREWARD }));
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_GET_DUAL_INFO, (s, m) => SendDuelInfo(s));
         On<C2S_DualBattle>(Packet.PacketTypeC2S.C2GS_DUAL_BATTLE, DuelBattle);
         On<C2S_BlankInfo>(Packet.PacketTypeC2S.C2GS_DUAL_CLEAR_COOLDOWN, DuelClearCooldown);
@@ -373,12 +371,11 @@ public partial class World
     public const int NO_COUNT_LEFT = -7002;
     public const int TOWER_OVER = -7003;
     public const int BATTLE_NOT_ENOUGH_RMB = -7004;
-    public const int NOT_ENOUGH_STAMINA = -7005;
+    public const int NOT_ENOUGH_STAMINA = -2800;
     public const int COOLING_DOWN = -7006;
     public const int NOT_OPEN = -7007;
     public const int REGISTERED = -7008;
     public const int NO_SUCH_TEAM = -7009;
-    public const int NO_REWARD = -7010;
     public const int NOT_ENOUGH_HONOR = -7011;
     public const int BATTLE_NOT_ENOUGH_MONEY = -7012;
 
@@ -721,23 +718,6 @@ public partial class GameServer
         }
         s.Send(Packet.PacketTypeS2C.GS2C_CLEAR_PVP_COOLDOWN_RETURN, new S2C_ClearPvpCoolDownReturn { errCode = error });
     }
-
-    // The reward of the rank held (RankRewardConfig: the first row whose rank is not above it), once a day.
-    void RankReward(Session s, C2S_BlankInfo m)
-    {
-        Character c = s.Character;
-        int rank = World.ArenaRank(c) + 1;
-        RankRewardConfig row = Tables.Rows<RankRewardConfig>("RankRewardConfig.protodata").Find(r => r.rank >= rank);
-        if (row == null || c.RankRewardTaken)
-        {
-            s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = World.NO_REWARD });
-            return;
-        }
-        c.RankRewardTaken = true;
-        c.Money += row.money;
-        c.Fame += row.fame;
-        SendWallet(s);
-    }
 }
 
 public partial class GameServer
@@ -1056,6 +1036,9 @@ public partial class GameServer
         if (boss.Hp <= 0)
         {
             boss.Killer = c.Uid;
+            // a world boss's ranking reward for each who fought it, by rank (the bosses' rows of BossConfig from 2002)
+            int index = Tables.Rows<BossConfig>("BossConfig.protodata").FindIndex(r => r.sceneID == boss.Scene);
+            if (index >= 0) foreach (BossRank r in info.ranks) RewardDue(World.CharacterOf(r.uid), SD.DAILY_REWARD_BOSS1 + index, r.rank);
             S2C_BossKilled killed = new S2C_BossKilled();
             killed.ranks.AddRange(info.ranks);
             killed.killers.Add(c.Uid);
@@ -1350,6 +1333,12 @@ public partial class GameServer
                 m.Records.Add(Fight(ixtador.BattleRecord.BattleType.PVP, new List<Fighter> { PlayerFighter(a, BattleActor.BattleSide.LEFT), PlayerFighter(b, BattleActor.BattleSide.RIGHT) }));
             int winner = m.LeftWon ? a.Uid : b.Uid;
             next.Add(winner);
+            // the final's champion and runner-up: the reward of their place (the value: the place's state, twice)
+            if (state == World.GOD_INNER_OVER - 1)
+            {
+                RewardDue(World.CharacterOf(winner), SD.DAILY_GOD_REWARD, World.GOD_INNER_OVER * 2);
+                RewardDue(winner == a.Uid ? b : a, SD.DAILY_GOD_REWARD, state * 2);
+            }
             foreach (KeyValuePair<int, KeyValuePair<int, int>> bet in new List<KeyValuePair<int, KeyValuePair<int, int>>>(World.GodBets))
             {
                 if (bet.Value.Key != m.Left && bet.Value.Key != m.Right) continue;
@@ -1509,6 +1498,7 @@ public partial class GameServer
                 if (OpenBosses(s.Character) != s.Character.BossesOpen) SendBattleDaily(s);
                 // a new day on the world's clock starts the day's counts again (rewards, sign-in, lottery)
                 if (s.Character.DailyDay != World.Today()) SendDaily(s, false, ms_dailyTypes);
+                TellRewards(s);
                 // the army war opening or closing changes the state by which the client offers its sign-up or field
                 if (s.Character.ArmyID > 0 && World.ArmyWarState() != s.Character.ArmyWarStateTold) SendArmyActivityInfo(s);
             }

@@ -18,7 +18,7 @@ public partial class Character
     public int Fame;
     public Dictionary<int, GrowthPet> Pets = new Dictionary<int, GrowthPet>();   // the partners recruited (and released)
     public int HoleLevel = 1;                                           // the deepest mine hole open
-    public int FreeDigs = 3;
+    public int FreeDigs = World.FREE_DIGS;                             // today's free digs left (daily 1011)
     public Dictionary<int, int> HoleStones = new Dictionary<int, int>();  // place in the mine -> stone id
     public Dictionary<int, ixtador.StoneInfo> Stones = new Dictionary<int, ixtador.StoneInfo>();   // stone index -> stone
     public Dictionary<int, int> StoneBag = new Dictionary<int, int>();    // bag slot -> stone index
@@ -46,6 +46,8 @@ public partial class Character
 
 public partial class World
 {
+    public const int FREE_DIGS = 3;             // a day's free digs in the mine
+
     TimeSpan m_clockShift;
 
     // the world's one clock: the machine's, or (set) running on from the time set
@@ -598,6 +600,7 @@ public partial class GameServer
         S2C_StoneHoleInfo info = new S2C_StoneHoleInfo { holeLevel = c.HoleLevel, freeCnt = c.FreeDigs };
         foreach (KeyValuePair<int, int> h in c.HoleStones) info.stones.Add(new HoleStoneInfo { index = h.Key, stoneID = h.Value });
         s.Send(Packet.PacketTypeS2C.GS2C_STONE_HOLE_INFO, info);
+        SendDaily(s, false, SD.DAILY_STONE_FREE);
     }
 
     void StoneError(Session s, int code)

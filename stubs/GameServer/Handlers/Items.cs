@@ -22,7 +22,7 @@ public partial class Character
 
 public partial class World
 {
-    // Activation codes: each gives its rewards once. The world starts with none.
+    // Activation codes: each gives its rewards once. The world starts with those of server.json (Tickets), if any.
     public Dictionary<string, List<Reward>> Tickets = new Dictionary<string, List<Reward>>();
     public HashSet<string> UsedTickets = new HashSet<string>();
     public List<SecretBuyData> SecretBuys = new List<SecretBuyData>();  // the latest secret shop purchases, newest first

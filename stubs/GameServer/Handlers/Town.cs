@@ -446,18 +446,22 @@ public partial class GameServer
         return info;
     }
 
-    // A reset opens again the elite stages cleared, for gold.
+    // A reset opens again the elite stages cleared, for gold, as many times a day as the VIP level allows.
     void ResetElite(Session s)
     {
         Character c = s.Character;
+        NewDay(c);
         int cost = TownTables.Rows<PayConfig>("PayConfig.protodata").First(p => p.id == 1).resetEliteCost;
-        if (c.Pay(0, cost) != 0)
+        int error = DailyLeft(c, SD.DAILY_ELITE_RESET_COUNT) <= 0 ? World.DAILY_USED_UP : c.Pay(0, cost) != 0 ? NOT_ENOUGH_GOLD : 0;
+        if (error != 0)
         {
-            s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = NOT_ENOUGH_GOLD });
+            s.Send(Packet.PacketTypeS2C.GS2C_COMM_ERROR, new S2C_CommErrorReturn { errorCode = error });
             return;
         }
+        c.DailyUsed[SD.DAILY_ELITE_RESET_COUNT] = DailyUsed(c, SD.DAILY_ELITE_RESET_COUNT) + 1;
         c.EliteCleared.Clear();
         SendWallet(s);
+        SendDaily(s, false, SD.DAILY_ELITE_RESET_COUNT);
         s.Send(Packet.PacketTypeS2C.GS2C_ELITE_INFO, EliteInfo(c));
     }
 

@@ -295,6 +295,28 @@ public class ArmyTests
         }
     }
 
+    // The stage list's buy button: gold for 40 stamina (StaminaConfig's price by the buy), two buys a day at VIP 0.
+    [Fact]
+    public void StaminaIsBoughtForGoldFromTheStageList()
+    {
+        using (GameRun run = new GameRun())
+        {
+            string[] buy = { "touch Portal", "wait 200", "touch Portal", "wait 50", "tap UI_Instance/contents/btnBuyTili", "wait 20", "show m_messageBoxPrefab(Clone)/info",
+                MESSAGE_OK, "wait 50" };
+            string poor = run.Play(GameRun.ToTown("alice", "林风", Then(buy, "show m_messageBoxPrefab(Clone)/info")));
+            Assert.Contains("花费20金币购买40体力", poor);
+            Assert.Contains("金币不足", poor);
+            Character c = Named(run, "林风");
+            c.Rmb = 20;
+            string bought = run.Play(GameRun.Login("alice", Then(buy, "show UI_Instance/contents/textTili", "tap UI_Instance/closeBtn",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)", "wait 20", "show UI_Help(Clone)/contents/list/m_itemPrefab(Clone)/text")));
+            Assert.Contains("textTili  \"体力：140\"", bought);
+            Assert.Contains("今日还可购买体力1次(花费20金币购买40体力)", bought);
+            Assert.Equal(140, c.Stamina);
+            Assert.Equal(0, c.Rmb);
+        }
+    }
+
     [Fact]
     public void TheMoneyTreeAndTheLotteryTakeGoldForSilver()
     {
@@ -549,6 +571,11 @@ public class ArmyTests
             // and the match's battles play on the field, downloaded from the record server
             Assert.Contains("m_battleMainPrefab(Clone)", war);
             Assert.Contains("RunningSkills", war);
+            // the war's reward for each member of the armies that fought, from the rewards page
+            string reward = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20",
+                "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)#4/btn_JunTuanZhanJiangLi(Clone)", "wait 50", "show m_messageBoxPrefab(Clone)/info"));
+            Assert.Contains("你的公会奖励是20000银币,50声望,50荣誉", reward);
+            Assert.Contains(SD.DAILY_ARMY_REWARD, Named(run, "石头").RewardsDue.Keys);
         }
     }
 

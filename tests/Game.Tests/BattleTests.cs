@@ -109,15 +109,28 @@ public class BattleTests
             c.Level = 3;
             string arena = run.Play(GameRun.Login("fay", Then(OpenDailyTask(ARENA_LINE),
                 "show Globals/UI_Coliseum/contents/TiaoZhan/mess/rank", "tap " + FIRST_RIVAL, "wait 800", "show m_pvpWinPrefab(Clone)",
-                "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show Globals/UI_Coliseum/contents/TiaoZhan")));
+                "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show Globals/UI_Coliseum/contents/TiaoZhan", "tap Globals/UI_Coliseum/closeBtn",
+                // the day's reward of the rank held, from the rewards page (after the login day's and the daily reward)
+                "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20", "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)#3/btn_PaiMingJiangLi(Clone)", "wait 50",
+                "show m_messageBoxPrefab(Clone)/info")));
             Assert.Contains("\"排名：2\"", arena);
             Assert.Contains("竞技场排名提升！您目前排名1！", arena);
             Assert.Contains("\"排名：1\"", arena);
             Assert.Contains("你 挑战了 对手,你 获胜了 排名升至第 1", arena);
             Assert.Contains("今日还可免费挑战 14 次", arena);
             Assert.Equal(new List<int> { c.Uid, rival.Uid }, run.Server.World.ArenaRanks);
-            Assert.Equal(1200, c.Money);
-            Assert.Equal(20, c.Fame);
+            Assert.Contains("你在竞技场中排名第1名，本次获得奖励100000银币,500声望", arena);
+            Assert.Equal(1200 + 100000, c.Money);
+            Assert.Equal(20 + 500, c.Fame);
+            // the arena's own request takes the same day's reward: the rival's once
+            using (OtherPlayer other = new OtherPlayer(run.Server, "rival", rival))
+            {
+                other.Send(ixtador.Packet.PacketTypeC2S.C2GS_GET_RANK_REWARD, new ixtador.C2S_BlankInfo());
+                other.Send(ixtador.Packet.PacketTypeC2S.C2GS_USE_DAILY, new ixtador.C2S_UseDailyType { dailyType = SD.DAILY_RANKREWARD });
+                Assert.Equal(2, other.Wait<ixtador.S2C_Daily_Reward_Return>(ixtador.Packet.PacketTypeS2C.GS2C_DAILY_REWARD_RETURN, m => true).value);
+                other.Wait<ixtador.S2C_CommErrorReturn>(ixtador.Packet.PacketTypeS2C.GS2C_ACTIVITY_ERROR, m => m.errorCode == World.DAILY_USED_UP);
+                Assert.Equal(1000 + 50000, rival.Money);
+            }
         }
     }
 
@@ -151,7 +164,7 @@ public class BattleTests
     [Fact]
     public void ADuelWonBringsPointsThatRaiseTheGrade()
     {
-        using (GameRun run = new GameRun())
+        using (GameRun run = new GameRun(new ServerSettings { Address = "127.0.0.1", StartTime = new System.DateTime(2026, 3, 8, 10, 0, 0) }))
         {
             MakeRival(run);
             Character c = MakeCharacter(run, "hana", "流云", World.FIRST_TOWN, UILockType.UI_ARENAFIGHT, UILockType.UILockType_DailyTask);
@@ -159,6 +172,12 @@ public class BattleTests
             string duel = run.Play(GameRun.Login("hana", Then(OpenDailyTask(DUEL_LINE),
                 "show " + DUEL + "/m_rankT", "tap " + DUEL + "/m_rivalPrefab(Clone)/m_btn", "wait 800", "show m_pvpWinPrefab(Clone)",
                 "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show " + DUEL,
+                // the best of its grade: the duel's reward on the rewards page (its fifth line, after the login day's, the
+                // daily reward, the sign-in and the newbie gift)
+                "tap UI_Duel(Clone)/m_closeBtn", "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20",
+                "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)#5/btn_JueDouJiangLi(Clone)", "wait 50", "show m_messageBoxPrefab(Clone)/info",
+                "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)", "wait 30",
+                "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)#" + DUEL_LINE + "/m_btn", "wait 100",
                 "tap UI_Duel(Clone)/m_rbt1", "wait 20", "tap UI_Duel(Clone)/m_duelUpPrefab(Clone)/m_upBtn", "wait 20",
                 "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50", "tap UI_Duel(Clone)/m_rbt0", "wait 20", "show " + DUEL + "/m_sceneNameT",
                 "show " + DUEL + "/m_rivalPrefab(Clone)")));
@@ -170,10 +189,11 @@ public class BattleTests
             Assert.Contains("m_sceneNameT  \"白银论武场\"", duel);
             // alone in the new grade: the old grade's rival is no longer offered
             Assert.DoesNotContain("对手", duel.Substring(duel.LastIndexOf("m_sceneNameT")));
+            Assert.Contains("恭喜您称霸青铜论武场，获得了50000银币,100荣誉,50守护币", duel);
             Assert.Equal(2, c.DuelGrade);
-            Assert.Equal(2000, c.Money);
-            Assert.Equal(10, c.Honor);
-            Assert.Equal(2, c.Star);
+            Assert.Equal(2000 + 50000, c.Money);
+            Assert.Equal(10 + 100, c.Honor);
+            Assert.Equal(2 + 50, c.Star);
         }
     }
 
@@ -321,12 +341,17 @@ public class BattleTests
             w.GodRegistered.AddRange(new[] { rival.Uid, c.Uid });
             w.GodBets[rival.Uid] = new KeyValuePair<int, int>(c.Uid, 1);
             w.Clock = new System.DateTime(2026, 3, 12, 12, 0, 0);
-            string god = run.Play(GameRun.Login("olga", Then(OpenGodBattle, "show " + GOD, "tap " + GOD + "/btn2", "wait 50", "show MyBattleResultPrefab(Clone)")));
+            string god = run.Play(GameRun.Login("olga", Then(OpenGodBattle, "show " + GOD, "tap " + GOD + "/btn2", "wait 50", "show MyBattleResultPrefab(Clone)",
+                // the champion's reward, from the rewards page
+                "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20", "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)#5/btn_ZhengBaZhanJiangLi(Clone)", "wait 50",
+                "show m_messageBoxPrefab(Clone)/info")));
             Assert.Contains("当前活动阶段：服内争霸赛已经结束", god);
             Assert.Contains("我的参赛情况：服内争霸赛天神榜冠军", god);
             Assert.Contains("round  \"天神榜决赛\"", god);
             Assert.Contains("score  \"3:0\"", god);
             Assert.Equal(1000 + World.GOD_PAYOUT * 10 * World.GOD_STAKE_UNIT, rival.Money);
+            Assert.Contains("您在天神争霸赛-服内争霸赛-获得天神榜冠军，获得了100000银币,200声望,100荣誉", god);
+            Assert.Equal(World.GOD_INNER_OVER * 2 - 2, rival.RewardsDue[SD.DAILY_GOD_REWARD]);     // the runner-up's
 
             byte[] file = run.Server.GodBattleRecordFile("god_" + c.Uid + "_" + rival.Uid + "_14_1");
             ixtador.S2C_GodBattleRecord replay = (ixtador.S2C_GodBattleRecord)ixtador.Packet.m_serializer.Deserialize(new System.IO.MemoryStream(file), null, typeof(ixtador.S2C_GodBattleRecord));

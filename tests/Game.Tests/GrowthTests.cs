@@ -287,10 +287,14 @@ public class GrowthTests
                 "tap UI_StoneBag/contents/m_stoneMessPrefab(Clone)/btnCJ",
                 "wait 80",
                 "show UI_StoneBag/contents/clip",
+                "tap Globals/UI_Main/topbar/XiaoZhuShou(Clone)",
+                "wait 20",
+                "show UI_Help(Clone)",
             });
             Character hero = Hero(run);
             Assert.Contains("name  \"20级解锁\"", shown);     // the stone slots of the equipment
             Assert.Contains("今日你还可以免费狩猎 2 次", shown);
+            Assert.Contains("今日还可免费挖矿2次", shown);       // the helper's line, the mine's count
             Assert.Contains("btn0  [button hidden]", shown);      // the auto dig and the radar: VIP rights
             Assert.Contains("vip  [button hidden]", shown);
             Assert.Contains("name  \"蓝宝石 LV1\"", shown);

@@ -301,6 +301,18 @@ public class TownTests
             Assert.Equal(new[] { 27030 }, c.EliteCleared);
             Assert.Equal(27030, c.EliteStage);
             Assert.Equal((int)SD.QuestState.QUEST_COMPLETE, c.Quests[250001]);
+
+            // a VIP 1 (gold topped up by the test) resets the cleared stage for gold, once a day
+            c.VipPoint = 10;
+            c.Rmb = 20;
+            string reset = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)", "wait 30",
+                "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)#5/m_btn", "wait 100", "show m_jingYingFuBenPrefab(Clone)",
+                "tap m_jingYingFuBenPrefab(Clone)/m_btnReset", "wait 20", "show m_messageBoxPrefab(Clone)/info", MSG_OK, "wait 50",
+                "show m_jingYingFuBenPrefab(Clone)"));
+            Assert.Contains("本次重置将花费20金币", reset);
+            Assert.Empty(c.EliteCleared);
+            Assert.Equal(0, c.Rmb);
+            Assert.Equal(1, c.DailyUsed[SD.DAILY_ELITE_RESET_COUNT]);
         }
     }
 }

@@ -228,8 +228,9 @@ public class TownTests
             bob.Send(Packet.PacketTypeC2S.C2GS_FINISH_QUEST, new C2S_FinishQuest { npcID = 30003, questID = 100003 });
             Assert.NotNull(bob.Wait<S2C_QuestReturn>(Packet.PacketTypeS2C.GS2C_QUEST_RETURN, m => m.questID == 100003 && m.result == GameServer.QUEST_NOT_COMPLETE));
 
-            // an elite stage cleared today opens again after a reset, which costs gold
+            // an elite stage cleared today opens again after a reset (a VIP 1's), which costs gold
             c.Level = 5;
+            c.VipPoint = 10;
             c.EliteCleared.Add(27030);
             bob.Send(Packet.PacketTypeC2S.C2GS_MOVE_TO_SCENE, new C2S_MoveToScene { sceneID = 27030 });
             bob.Send(Packet.PacketTypeC2S.C2GS_RESET_ELITE, new C2S_BlankInfo());

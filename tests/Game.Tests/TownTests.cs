@@ -85,6 +85,7 @@ public class TownTests
     const string ACTIVITIES = "tap Globals/UI_Main/topbar/RiChangHuoDong(Clone)";
     const string FIRST_ACTIVITY = "UI_RiChangHuoDong(Clone)/m_list/RiChangHuoDongItem(Clone)#1";
     const string BOSS_UI = "Globals/UI_Main/m_bossUiPrefab(Clone)";
+    const string HINT_CANCEL = "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnCancel(Clone)";     // a hint of the town (a new skill, partner, ...) closed
 
     static string[] Join(params string[][] parts)
     {
@@ -179,14 +180,17 @@ public class TownTests
             Assert.Equal(4, c.Bag.Values.Where(i => i.itemID == 1001 || i.itemID == 1002).Sum(i => i.itemNum));
             Assert.Equal(10002, c.SceneID);     // back in the town the boss was entered from
 
-            // inspired with honor, the boss at its last hp dies; then it is no longer offered
+            // inspired with honor, the boss at its last hp dies; staying in its scene past the fight's cooldown, the player
+            // is asked no more fights (no "不在活动时间内" over the leave confirmation); then it is no longer offered
             c.Honor = 20;
             run.Server.World.Bosses[10500].Hp = 50;
             string killed = run.Play(GameRun.Login("alice", "wait 50", ACTIVITIES, "wait 30", "tap " + FIRST_ACTIVITY + "/m_btnTrans/btn_CanYu(Clone)", "wait 150",
                 "tap " + BOSS_UI + "/m_btnRongYuGuWu", "wait 50", "show " + BOSS_UI + "/m_txtValue", "wait 2500", "show " + BOSS_UI + "/m_bossHpText",
-                LEAVE, MSG_OK, "wait 200", ACTIVITIES, "wait 30", "show " + FIRST_ACTIVITY));
+                "wait 3000", HINT_CANCEL, HINT_CANCEL, HINT_CANCEL, "wait 10", "show m_messageBoxPrefab(Clone)", LEAVE, "show m_messageBoxPrefab(Clone)", MSG_OK, "wait 200", ACTIVITIES, "wait 30", "show " + FIRST_ACTIVITY));
             Assert.Contains("伤害值提升：+20%", killed);
             Assert.Contains("m_bossHpText  \"0%\"", killed);
+            Assert.DoesNotContain("不在活动时间内", killed);
+            Assert.Contains("确定要离开副本吗？", killed);
             Assert.DoesNotContain("btn_CanYu", killed.Substring(killed.LastIndexOf("RiChangHuoDongItem")));
             Assert.Equal(1, c.BossInspires);
             Assert.Equal(0, c.Honor);

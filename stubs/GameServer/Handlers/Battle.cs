@@ -1031,6 +1031,7 @@ public partial class GameServer
         Character c = s.Character;
         WorldBoss boss = c.SceneID == m.bossSceneID ? OpenBoss(m.bossSceneID, c) : null;
         int error = boss == null ? World.NOT_OPEN : c.BossCoolEnd > DateTime.UtcNow ? World.COOLING_DOWN : 0;
+        if (boss == null && c.BossCoolEnd > DateTime.UtcNow) return;     // asked as the boss fell (ready before the kill): no box, the cooldown told at the kill stands
         if (error != 0)
         {
             BossError(s, error);
@@ -1055,6 +1056,14 @@ public partial class GameServer
         foreach (Session o in InScene(boss.Scene)) o.Send(Packet.PacketTypeS2C.GS2C_BOSS_INFO, info);
         if (boss.Hp <= 0)
         {
+            // all in the scene are told a cooldown till the boss is next open (the next day at its hour), so they ask no more fights
+            BossConfig row = BossRow(boss.Scene);
+            double start = row != null ? row.startTime.ToFloat() : Tables.Rows<ArmyBossConfig>("ArmyBossConfig.protodata").Find(r => r.sceneID == boss.Scene).startTime.ToFloat();
+            foreach (Session o in InScene(boss.Scene))
+            {
+                o.Character.BossCoolEnd = DateTime.UtcNow + (boss.Day.AddDays(1).AddHours(start) - World.Clock);
+                SendBossSelf(o, boss);
+            }
             boss.Killer = c.Uid;
             S2C_BossKilled killed = new S2C_BossKilled();
             killed.ranks.AddRange(info.ranks);

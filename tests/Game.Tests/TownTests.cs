@@ -186,15 +186,19 @@ public class TownTests
             run.Server.World.Bosses[10500].Hp = 50;
             string killed = run.Play(GameRun.Login("alice", "wait 50", ACTIVITIES, "wait 30", "tap " + FIRST_ACTIVITY + "/m_btnTrans/btn_CanYu(Clone)", "wait 150",
                 "tap " + BOSS_UI + "/m_btnRongYuGuWu", "wait 50", "show " + BOSS_UI + "/m_txtValue", "wait 2500", "show " + BOSS_UI + "/m_bossHpText",
-                "wait 3000", HINT_CANCEL, HINT_CANCEL, HINT_CANCEL, "wait 10", "show m_messageBoxPrefab(Clone)", LEAVE, "show m_messageBoxPrefab(Clone)", MSG_OK, "wait 200", ACTIVITIES, "wait 30", "show " + FIRST_ACTIVITY));
+                "wait 3000", HINT_CANCEL, HINT_CANCEL, HINT_CANCEL, "wait 10", "show m_messageBoxPrefab(Clone)", LEAVE, "show m_messageBoxPrefab(Clone)", MSG_OK, "wait 200", ACTIVITIES, "wait 30", "show " + FIRST_ACTIVITY,
+                // its ranking reward, from the rewards page (after the login day's, the daily reward and the sign-in)
+                "tap UI_RiChangHuoDong(Clone)/closeBtn", "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20",
+                "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)#4/btn_BossJiangLi(Clone)", "wait 50", "show m_messageBoxPrefab(Clone)/info"));
             Assert.Contains("伤害值提升：+20%", killed);
             Assert.Contains("m_bossHpText  \"0%\"", killed);
             Assert.DoesNotContain("不在活动时间内", killed);
             Assert.Contains("确定要离开副本吗？", killed);
             Assert.DoesNotContain("btn_CanYu", killed.Substring(killed.LastIndexOf("RiChangHuoDongItem")));
             Assert.Equal(1, c.BossInspires);
-            Assert.Equal(0, c.Honor);
+            Assert.Equal(50, c.Honor);      // the inspire's 20 spent, the ranking reward's 50 won
             Assert.Equal(c.Uid, run.Server.World.Bosses[10500].Killer);
+            Assert.Contains("你在BOSS战中表现英勇，排名第1名，获得奖励20000银币,50荣誉", killed);
         }
     }
 

@@ -147,18 +147,24 @@ public class EngineHost
         control.OnInput(ptr);
     }
 
-    // An object is seen when a camera draws its layer and it lies within a camera's clip range (a page hides a panel
-    // by moving it far behind the cameras; the pages' own objects lie on the default layer, which the 3D camera draws).
+    // An object is seen when a camera draws its layer and it lies within a camera's clip range (the pages' own objects
+    // lie on the default layer, which the 3D camera draws).
     static bool Seen(GameObject go)
     {
-        bool drawn = false, inRange = false;
+        bool drawn = false;
+        foreach (Camera cam in Camera.allCameras) drawn |= (cam.cullingMask & (1 << go.layer)) != 0;
+        return drawn && InRange(go);
+    }
+
+    // Within a camera's clip range: a page hides a panel by moving it far behind the cameras.
+    static bool InRange(GameObject go)
+    {
         foreach (Camera cam in Camera.allCameras)
         {
             float depth = cam.transform.InverseTransformPoint(go.transform.position).z;
-            drawn |= (cam.cullingMask & (1 << go.layer)) != 0;
-            inRange |= depth >= cam.near && depth <= cam.far;
+            if (depth >= cam.near && depth <= cam.far) return true;
         }
-        return drawn && inRange;
+        return false;
     }
 
     // A touch on the screen where the object at path is (seen by the main camera): a finger down for a frame, lifted the next.
@@ -226,6 +232,7 @@ public class EngineHost
             string d = Describe(c);
             if (d != null) sb.Append("  ").Append(d);
         }
+        if (!InRange(t.gameObject) && (t.parent == null || InRange(t.parent.gameObject))) sb.Append("  [off screen]");
         sb.AppendLine();
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
     }

@@ -239,6 +239,7 @@ public class GrowthTests
                 "wait 80",
                 "tap " + Page + "m_petAttrPrefab(Clone)/message/btn2",
                 "wait 80",
+                "show UI_Pet",
                 "tap UI_Pet/closeBtn",
                 "touch Actors/NpcProto(Clone)#6",
                 "wait 400",
@@ -255,6 +256,9 @@ public class GrowthTests
             Assert.Contains("物攻资质    " + (pet.Foster[0] > 0 ? "0 +" + pet.Foster[0] : "0") + "\"", shown);
             Assert.Contains("btn3  [button]", shown);
             Assert.Equal(2, pet.NorSkillLevel);
+            // released, the page says there is no partner and has moved the partner's panels off screen
+            Assert.Contains("目前未携带伙伴", shown);
+            Assert.Contains("m_petAttrPrefab(Clone)  [off screen]", shown);
             // released, it is hired back at the recruiter for nothing
             Assert.Contains("petCount  \"伙伴数    1/9\"", shown);
             Assert.Equal(Pet.PetState.REST, pet.State);

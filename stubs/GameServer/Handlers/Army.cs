@@ -699,7 +699,8 @@ public partial class GameServer
         Character c = s.Character;
         NewDay(c);
         bool digs = m.dailyType == SD.DAILY_STONE_FREE;
-        int back, cost = digs ? Rows<PayConfig>("PayConfig")[0].getBackStoneFree : Rows<PayConfig>("PayConfig")[0].getBackDailyReward;
+        PayConfig pay = Rows<PayConfig>("PayConfig")[0];
+        int back, cost = digs ? pay.getBackStoneFree : pay.getBackDailyReward;
         if (m.dailyType != World.DAILY_LOGIN_REWARD && !digs || !c.DailyBack.TryGetValue(m.dailyType, out back) || back <= 0)
         {
             DailyError(s, World.DAILY_USED_UP);

@@ -342,7 +342,12 @@ public partial class GameServer
             else if (r.type == Reward.RewardType.GOLD) c.Rmb += r.count;
             else if (r.type == Reward.RewardType.EXP) GiveExp(s, r.count);
             else if (r.type == Reward.RewardType.ITEM) Grant(c, r.id, r.count);
+            else if (r.type == Reward.RewardType.FAME) c.Fame += r.count;
+            else if (r.type == Reward.RewardType.HONOR) c.Honor += r.count;
+            else if (r.type == Reward.RewardType.DEMONCOIN) c.Star += r.count;
+            else if (r.type == Reward.RewardType.ENERGY) c.Stamina += r.count;
         }
+        if (reward.rewards.Exists(r => r.type == Reward.RewardType.ENERGY)) SendStamina(s);
         SendWallet(s);
         CountCollects(s);
     }

@@ -86,8 +86,9 @@ public partial class GameServer
     // The lines that can be taken changed (a time come, a rank won, a boss down): the page is told.
     void TellRewards(Session s)
     {
-        if (RewardsReady(s.Character) == s.Character.RewardsTold) return;
-        s.Character.RewardsTold = RewardsReady(s.Character);
+        int ready = RewardsReady(s.Character);
+        if (ready == s.Character.RewardsTold) return;
+        s.Character.RewardsTold = ready;
         SendDaily(s, false, ms_rewardTypes);
     }
 
@@ -131,28 +132,17 @@ public partial class GameServer
         return GiveReward(s, row.money, row.rmb, row.stamina, row.fame, row.honor, 0, row.item1, row.item1Count, row.item2, row.item2Count, row.item3, row.item3Count);
     }
 
-    // Hands out what a reward's columns give (items: id and count, into the bag); what the client shows of it.
+    // Hands out (Give) what a reward's columns give (items: id and count, into the bag); what the client shows of it.
     List<Reward> GiveReward(Session s, int money, int rmb, int stamina, int fame, int honor, int star, params int[] items)
     {
-        Character c = s.Character;
-        List<Reward> given = new List<Reward>();
+        BattleReward reward = new BattleReward();
         int[] counts = { money, rmb, stamina, fame, honor, star };
         Reward.RewardType[] types = { Reward.RewardType.MONEY, Reward.RewardType.GOLD, Reward.RewardType.ENERGY, Reward.RewardType.FAME, Reward.RewardType.HONOR, Reward.RewardType.DEMONCOIN };
         for (int i = 0; i < counts.Length; i++)
-            if (counts[i] > 0) given.Add(new Reward { type = types[i], count = counts[i] });
-        c.Money += money;
-        c.Rmb += rmb;
-        c.Stamina += stamina;
-        c.Fame += fame;
-        c.Honor += honor;
-        c.Star += star;
+            if (counts[i] > 0) reward.rewards.Add(new Reward { type = types[i], count = counts[i] });
         for (int i = 0; i + 1 < items.Length; i += 2)
-        {
-            if (items[i] <= 0) continue;
-            Grant(c, items[i], items[i + 1]);
-            given.Add(new Reward { type = Reward.RewardType.ITEM, id = items[i], count = items[i + 1] });
-        }
-        SendStamina(s);
-        return given;
+            if (items[i] > 0) reward.rewards.Add(new Reward { type = Reward.RewardType.ITEM, id = items[i], count = items[i + 1] });
+        Give(s, reward);
+        return reward.rewards;
     }
 }

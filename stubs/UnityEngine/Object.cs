@@ -516,7 +516,10 @@ namespace UnityEngine
         {
             Component found = FindComponent(type);
             if (found != null) return found;
-            if (m_placeholder && !m_destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            // a placeholder already holding a kind that the asked type derives from (a SpriteText asked as an MWSuperLabel)
+            // is that kind, not the other
+            if (m_placeholder && !m_destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract
+                && !m_components.Exists(c => c.GetType().IsAssignableFrom(type)))
             {
                 found = AddComponent(type);
                 found.m_blank = true;

@@ -99,26 +99,33 @@ public class BattleTests
         }
     }
 
+    // Won on one day, the rank's reward (what the arena page shows) is settled at the world's midnight and taken after.
     [Fact]
     public void AnArenaChallengeWonTakesTheRivalsRank()
     {
-        using (GameRun run = new GameRun())
+        using (GameRun run = new GameRun(new ServerSettings { Address = "127.0.0.1", StartTime = new System.DateTime(2026, 3, 8, 23, 0, 0) }))
         {
             Character rival = MakeRival(run);
             Character c = MakeCharacter(run, "fay", "紫电", World.FIRST_TOWN, UILockType.UI_JINGJJC, UILockType.UILockType_DailyTask);
             c.Level = 3;
             string arena = run.Play(GameRun.Login("fay", Then(OpenDailyTask(ARENA_LINE),
-                "show Globals/UI_Coliseum/contents/TiaoZhan/mess/rank", "tap " + FIRST_RIVAL, "wait 800", "show m_pvpWinPrefab(Clone)",
-                "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show Globals/UI_Coliseum/contents/TiaoZhan", "tap Globals/UI_Coliseum/closeBtn",
-                // the day's reward of the rank held, from the rewards page (after the login day's and the daily reward)
-                "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20", "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)#3/btn_PaiMingJiangLi(Clone)", "wait 50",
-                "show m_messageBoxPrefab(Clone)/info")));
+                "show Globals/UI_Coliseum/contents/TiaoZhan/mess/rank", "show Globals/UI_Coliseum/contents/TiaoZhan/news/news2", "tap " + FIRST_RIVAL,
+                "wait 800", "show m_pvpWinPrefab(Clone)", "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show Globals/UI_Coliseum/contents/TiaoZhan",
+                "tap Globals/UI_Coliseum/closeBtn", "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20", "show UI_JiangLi(Clone)/m_list")));
             Assert.Contains("\"排名：2\"", arena);
+            Assert.Contains("排名2的奖励:\n\n94444银币\n\n466声望\n\n领取时间明天", arena);
             Assert.Contains("竞技场排名提升！您目前排名1！", arena);
             Assert.Contains("\"排名：1\"", arena);
             Assert.Contains("你 挑战了 对手,你 获胜了 排名升至第 1", arena);
             Assert.Contains("今日还可免费挑战 14 次", arena);
             Assert.Equal(new List<int> { c.Uid, rival.Uid }, run.Server.World.ArenaRanks);
+            Assert.DoesNotContain("btn_PaiMingJiangLi", arena);
+            // the world's midnight: the day's reward of the rank held then, from the rewards page (after the login day's
+            // and the daily reward)
+            lock (run.Server.World) run.Server.World.Clock = new System.DateTime(2026, 3, 9, 0, 0, 1);
+            System.Threading.Thread.Sleep(1500);
+            arena = run.Play(GameRun.Login("fay", "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20",
+                "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)#3/btn_PaiMingJiangLi(Clone)", "wait 50", "show m_messageBoxPrefab(Clone)/info"));
             Assert.Contains("你在竞技场中排名第1名，本次获得奖励100000银币,500声望", arena);
             Assert.Equal(1200 + 100000, c.Money);
             Assert.Equal(20 + 500, c.Fame);
@@ -129,7 +136,8 @@ public class BattleTests
                 other.Send(ixtador.Packet.PacketTypeC2S.C2GS_USE_DAILY, new ixtador.C2S_UseDailyType { dailyType = SD.DAILY_RANKREWARD });
                 Assert.Equal(2, other.Wait<ixtador.S2C_Daily_Reward_Return>(ixtador.Packet.PacketTypeS2C.GS2C_DAILY_REWARD_RETURN, m => true).value);
                 other.Wait<ixtador.S2C_CommErrorReturn>(ixtador.Packet.PacketTypeS2C.GS2C_ACTIVITY_ERROR, m => m.errorCode == World.DAILY_USED_UP);
-                Assert.Equal(1000 + 50000, rival.Money);
+                Assert.Equal(1000 + 94444, rival.Money);
+                Assert.Equal(466, rival.Fame);
             }
         }
     }
@@ -171,16 +179,18 @@ public class BattleTests
             c.Level = 3;
             string duel = run.Play(GameRun.Login("hana", Then(OpenDailyTask(DUEL_LINE),
                 "show " + DUEL + "/m_rankT", "tap " + DUEL + "/m_rivalPrefab(Clone)/m_btn", "wait 800", "show m_pvpWinPrefab(Clone)",
-                "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show " + DUEL,
-                // the best of its grade: the duel's reward on the rewards page (its fifth line, after the login day's, the
-                // daily reward, the sign-in and the newbie gift)
-                "tap UI_Duel(Clone)/m_closeBtn", "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20",
+                "tap m_pvpWinPrefab(Clone)/m_btnOk", "wait 300", "show " + DUEL)));
+            // the best of its grade at the world's midnight ("每日0点结算"): the duel's reward on the rewards page (its fifth
+            // line, after the login day's, the daily reward, the sign-in and the newbie gift)
+            lock (run.Server.World) run.Server.World.Clock = new System.DateTime(2026, 3, 9, 0, 0, 1);
+            System.Threading.Thread.Sleep(1500);
+            duel += run.Play(GameRun.Login("hana", "tap Globals/UI_Main/topbar/JiangLi(Clone)", "wait 20",
                 "tap UI_JiangLi(Clone)/m_list/JiangLiItem(Clone)#5/btn_JueDouJiangLi(Clone)", "wait 50", "show m_messageBoxPrefab(Clone)/info",
                 "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "tap Globals/UI_Main/topbar/MeiRiRenWu(Clone)", "wait 30",
                 "tap UI_MeiRiRenWu(Clone)/m_list/MeiRiRenWuItem(Clone)#" + DUEL_LINE + "/m_btn", "wait 100",
                 "tap UI_Duel(Clone)/m_rbt1", "wait 20", "tap UI_Duel(Clone)/m_duelUpPrefab(Clone)/m_upBtn", "wait 20",
                 "tap m_messageBoxPrefab(Clone)/btns/MsgBoxBtnOk(Clone)", "wait 50", "tap UI_Duel(Clone)/m_rbt0", "wait 20", "show " + DUEL + "/m_sceneNameT",
-                "show " + DUEL + "/m_rivalPrefab(Clone)")));
+                "show " + DUEL + "/m_rivalPrefab(Clone)"));
             Assert.Contains("\"排名：青铜论武场2名\"", duel);
             Assert.Contains("战斗胜利！\n获得1000银币,10荣誉", duel);
             Assert.Contains("\"排名：青铜论武场1名\"", duel);

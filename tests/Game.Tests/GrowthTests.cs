@@ -54,7 +54,7 @@ public class GrowthTests
             Character c = Hero(run);
             Assert.Equal(900, c.Money);
             Assert.Null(c.FosterOffer);
-            Assert.Contains("value  \"1000\"  \"900\"", shown);
+            Assert.Contains("value  \"900\"\n", shown);
             Assert.Contains("力量    " + (c.Foster[0] > 0 ? "12+" + c.Foster[0] : "12") + "\"", shown);
             Assert.Contains("普通培养100银币", shown);
         }
@@ -132,7 +132,7 @@ public class GrowthTests
             Assert.Contains("恭喜您已经学完了所有技能", shown);
             Assert.Contains("SkillName  \"战吼\"", shown);
             Assert.Contains("ChoseSkillBtn  [button disabled]", shown);
-            Assert.Contains("value  \"100\"  \"40\"", shown);
+            Assert.Contains("value  \"40\"\n", shown);
             Assert.Contains("info  \"荣誉不足\"", shown);
             Assert.Equal(new Dictionary<int, int> { { 101, 2 }, { 102, 1 } }, hero.Skills);
             Assert.Equal(101, hero.NorSkill);
@@ -201,7 +201,7 @@ public class GrowthTests
             Assert.Contains("name  \"火精灵\"", shown);
             Assert.Contains("info  \"声望不足，无法招募该伙伴\"", shown);
             Assert.Contains("petCount  \"伙伴数    1/9\"", shown);
-            Assert.Contains("value  \"6000\"  \"5000\"", shown);
+            Assert.Contains("value  \"5000\"\n", shown);
             Assert.Equal(new[] { 1 }, Hero(run).Pets.Keys);
             Assert.Equal(Pet.PetState.REST, Hero(run).Pets[1].State);
         }
@@ -251,8 +251,8 @@ public class GrowthTests
             });
             GrowthPet pet = Hero(run).Pets[2];
             Assert.Contains("lv  \"LV 2级\"", shown);
-            Assert.Contains("value  \"100\"  \"28\"", shown);
-            Assert.Contains("value  \"1000\"  \"700\"", shown);
+            Assert.Contains("value  \"28\"\n", shown);
+            Assert.Contains("value  \"700\"\n", shown);
             Assert.Contains("物攻资质    " + (pet.Foster[0] > 0 ? "0 +" + pet.Foster[0] : "0") + "\"", shown);
             Assert.Contains("btn3  [button]", shown);
             Assert.Equal(2, pet.NorSkillLevel);
@@ -396,7 +396,7 @@ public class GrowthTests
             Assert.Contains("今日还可以进行升级守护5次", shown);
             Assert.Contains("m_lvT  \"守护等级：2级\"", shown);
             Assert.Contains("m_countT  \"今日还可提升守护经验：4次\"", shown);
-            Assert.Contains("value  \"100\"  \"90\"", shown);
+            Assert.Contains("value  \"90\"\n", shown);
             Assert.Contains("m_coolDownBtn  [button]", shown);
             Assert.Contains("m_coolDownBtn  [button hidden]", shown.Substring(shown.LastIndexOf("m_xingXiangPrefab(Clone)")));
             Assert.Equal(2, hero.StarLevel);

@@ -214,13 +214,13 @@ public class ItemsTests
                 "tap " + SHOP + "m_bagPrefab(Clone)/tab0", "tap " + SHOP + "m_bagPrefab(Clone)/gridlist/m_itemPrefab(Clone)", "tap " + SHOP + "btnSale", "wait 100",
                 "show " + SHOP + "m_moneyPrefab(Clone)", "tap " + SHOP + "m_shopPrefab(Clone)/tab1", "wait 50", "show " + SHOP + "m_shopPrefab(Clone)",
                 GOODS, "tap " + SHOP + "btnGet", "wait 100", "show " + SHOP));
-            Assert.Contains("value  \"1000\"  \"960\"", shown);
+            Assert.Contains("value  \"960\"\n", shown);
             string back = shown.Substring(shown.IndexOf("m_shopPrefab(Clone)"));
             Assert.Contains("name  \"小型生命药水\"", back);
             Assert.Contains("money  \"银币：10\"", back);
             string after = shown.Substring(shown.LastIndexOf("contents"));
             Assert.Contains("count  \"1/60\"", after);
-            Assert.Contains("value  \"1000\"  \"950\"", after);
+            Assert.Contains("value  \"950\"\n", after);
             Character c = run.Server.World.Characters.Single();
             Assert.Equal(950, c.Money);
             Assert.Equal(1, Count(c, 1001));

@@ -1503,6 +1503,7 @@ public partial class GameServer
         lock (m_sessions) all = new List<Session>(m_sessions);
         lock (World)
         {
+            SettleRanks();
             foreach (Session s in all)
             {
                 if (s.Character == null) continue;

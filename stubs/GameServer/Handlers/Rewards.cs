@@ -17,6 +17,8 @@ public partial class Character
 public partial class World
 {
     public static readonly double[] STAMINA_REWARD_HOURS = { 12.5, 18.5 };
+
+    public int RanksSettledDay = -1;                                    // the day (Today) whose 0:00 settled the rankings' rewards
 }
 
 public partial class GameServer
@@ -42,7 +44,7 @@ public partial class GameServer
     // The value of a reward that can be taken now (the day, a rank, a grade, a state), else -1.
     int RewardValue(Character c, int type)
     {
-        int value, rank;
+        int value;
         if (c.RewardsDue.TryGetValue(type, out value)) return value;
         if (DailyUsed(c, type) > 0 && type != SD.DAILY_NEWPLAYER_ONLINE_REWARD && type != SD.DAILY_STAMINA_REWARD) return -1;
         switch (type)
@@ -54,13 +56,47 @@ public partial class GameServer
             case SD.DAILY_STAMINA_REWARD:
                 int passed = Array.FindAll(World.STAMINA_REWARD_HOURS, h => World.Clock.TimeOfDay.TotalHours >= h).Length;
                 return passed > DailyUsed(c, type) ? 0 : -1;
-            case SD.DAILY_RANKREWARD:
-                rank = World.ArenaRanks.IndexOf(c.Uid) + 1;
-                return rank > 0 && Rows<RankRewardConfig>("RankRewardConfig").Exists(r => r.rank >= rank) ? rank : -1;
-            case SD.DAILY_DUAL_RANK_REWARD:
-                return c.DuelElo > 0 && DuelLadder(c.DuelGrade)[0] == c ? c.DuelGrade : -1;
         }
         return -1;
+    }
+
+    // 0:00 of the world's clock (the arena's "领取时间明天", the duel's "每日0点结算"): each character then ranked in the
+    // arena is due its rank's reward, the best of each duel grade its grade's, to be taken from that day on.
+    void SettleRanks()
+    {
+        int today = World.Today();
+        if (World.RanksSettledDay == today) return;
+        bool midnight = World.RanksSettledDay >= 0;     // else the server's start
+        World.RanksSettledDay = today;
+        if (!midnight) return;
+        for (int i = 0; i < World.ArenaRanks.Count; i++)
+        {
+            Character c = World.FindCharacter(World.ArenaRanks[i]);
+            if (c != null && ArenaReward(i + 1) != null) RewardDue(c, SD.DAILY_RANKREWARD, i + 1);
+        }
+        foreach (Character c in World.Characters)
+            if (c.DuelElo > 0 && DuelLadder(c.DuelGrade)[0] == c) RewardDue(c, SD.DAILY_DUAL_RANK_REWARD, c.DuelGrade);
+    }
+
+    // An arena rank's reward as the arena page shows it (RankRewardTable.GetRankReward): a row's own, else blended
+    // between the rows around the rank; none past the last row.
+    static RankRewardConfig ArenaReward(int rank)
+    {
+        List<RankRewardConfig> rows = Rows<RankRewardConfig>("RankRewardConfig");
+        int after = rows.FindIndex(r => r.rank >= rank);
+        if (after < 0) return null;
+        if (rows[after].rank == rank) return rows[after];
+        RankRewardConfig a = rows[after - 1], b = rows[after];
+        float f = (float)(rank - a.rank) / (float)(b.rank - a.rank);
+        return new RankRewardConfig { rank = rank, fame = (int)(a.fame - f * (a.fame - b.fame)), money = (int)(a.money - f * (a.money - b.money)) };
+    }
+
+    // A duel reward (DualRewardConfig's first, the best's) as the duel page works it out for a grade (DualRewardInfo).
+    static int DuelReward(int value, TFloat k, TFloat b, int grade)
+    {
+        float v = value;
+        for (int i = 0; i < grade - 1; ++i) v = (v + b.ToFloat()) * k.ToFloat();
+        return (int)v;
     }
 
     // A line of the page: offered when it can be taken (the online reward all day, with the seconds to wait).
@@ -102,7 +138,7 @@ public partial class GameServer
     void TakeReward(Session s, int type)
     {
         Character c = s.Character;
-        int value = RewardValue(c, type), rank = value;
+        int value = RewardValue(c, type);
         List<Reward> given;
         c.RewardsDue.Remove(type);
         switch (type)
@@ -113,12 +149,14 @@ public partial class GameServer
                 given = GiveReward(s, online.money, online.rmb, online.stamina, online.fame, online.honor, 0, online.item1, 1, online.item2, 1);
                 break;
             case SD.DAILY_RANKREWARD:
-                RankRewardConfig row = Rows<RankRewardConfig>("RankRewardConfig").Find(r => r.rank >= rank);
+                RankRewardConfig row = ArenaReward(value);
                 given = GiveReward(s, row.money, 0, 0, row.fame, 0, 0);
                 break;
             case SD.DAILY_DUAL_RANK_REWARD:
                 DualRewardConfig duel = Rows<DualRewardConfig>("DualRewardConfig").Find(r => r.rank >= 1);
-                given = GiveReward(s, duel.money, 0, 0, 0, duel.honor, duel.star);
+                DualConfig k = Rows<DualConfig>("DualConfig")[0];
+                given = GiveReward(s, DuelReward(duel.money, k.moneyK, k.moneyB, value), 0, 0, 0, DuelReward(duel.honor, k.honorK, k.honorB, value),
+                    DuelReward(duel.star, k.starK, k.starB, value));
                 break;
             default:
                 given = GiveReward(s, Rows<RegisterRewardConfig>("RegisterRewardConfig").Find(r => r.id == type));

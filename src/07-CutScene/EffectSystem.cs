@@ -62,7 +62,7 @@ public class EffectSystem : MonoBehaviour
         ModelEffect me = new ModelEffect();
         me.m_data = md;
         me.m_modelObject = GameObject.Instantiate(md.model) as GameObject;
-        me.m_timer = md.duration <= 0 ? float.MaxValue : md.time;
+        me.m_timer = md.duration <= 0 ? float.MaxValue : md.duration;
         if (me.m_data.attach)
         {
             me.m_modelObject.transform.parent = socket.transform;

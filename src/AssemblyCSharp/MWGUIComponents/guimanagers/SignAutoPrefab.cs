@@ -312,6 +312,7 @@ public class SignAutoPrefab : MWGUIPageMobile
 	private void SetMoneyText()
 	{
 		int lvByRmb = Globals.Instance.VIPUpgradeTable.GetLvByRmb(Globals.PPM.m_vipRmb);
+		this.m_autoSignBtn.controlIsEnabled = true;
 		if (Globals.PPM.m_autoSignIsFreeFirst && Globals.Instance.VIPUpgradeTable.CheckAutoSignFirstFree(lvByRmb))
 		{
 			this.m_moneyText = GUIColors.C1 + "本次附魔免费";
@@ -368,6 +369,7 @@ public class SignAutoPrefab : MWGUIPageMobile
 				else
 				{
 					this.m_moneyText = GUIColors.C9 + "金币不足";
+					this.m_mobilePayText = this.m_moneyText;
 					this.m_autoSignBtn.controlIsEnabled = false;
 				}
 			}

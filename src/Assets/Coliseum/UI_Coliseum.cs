@@ -366,7 +366,7 @@ public class UI_Coliseum : MWGUIPageMobile {
 				m_text0.Text = string.Empty;
 				m_text1.Text = GUIColors.C9+"今日挑战次数已用完";
 			}else{
-				m_text0.Text = string.Format("{0}今日还可额外挑战{1} {2} {3}次", GUIColors.C1, GUIColors.C4, item.m_cnt, GUIColors.C1);
+				m_text0.Text = string.Format("{0}今日还可额外挑战{1} {2} {3}次", GUIColors.C1, GUIColors.C4, num3, GUIColors.C1);
 
 				PayPvpData data = Globals.Instance.PayPvpTable.GetPayPvpDataByCount(item.m_useCnt);
 				if(data != null) 

@@ -60,6 +60,7 @@ public static class MWGUITools
 		{
 			Vector3 v = go.transform.localPosition;
 			float z = m_z[m_pos[go]].m_z;
+			m_z[m_pos[go]] = new GameObjectZ();
 			go.transform.localPosition = new Vector3(v.x,v.y, z);
 
 			m_pos.Remove(go);

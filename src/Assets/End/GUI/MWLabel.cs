@@ -105,8 +105,11 @@ public class MWLabel : MWGUIElement
 			if (sm.font != m_font || force)
 			{
 				sm.font = m_font;
-				sr.material = m_font.material;
-				sr.material.SetColor("_Color", Color.black);
+				if (m_font != null)
+				{
+					sr.material = m_font.material;
+					sr.material.SetColor("_Color", Color.black);
+				}
 			}
 			sm.fontSize = m_fontSize;
 			if (sm.text != m_text || force)

@@ -44,6 +44,7 @@ public class MWListUI : MonoBehaviour, IUIObject, IEZDragDrop
 			ReturnToFreeList(e);
 		}
 		m_entries.Clear();
+		m_selectedItem = -1;
 		m_isDirty = true;
 		m_totalHeight = 0;
 	}
@@ -133,7 +134,6 @@ public class MWListUI : MonoBehaviour, IUIObject, IEZDragDrop
 		
 		m_firstDisp = i;
 		m_mouseOverItem = -1;
-		m_selectedItem = -1;
 		
 		Vector3 c = collider.bounds.center;
 		Vector3 e = collider.bounds.extents;
@@ -161,6 +161,7 @@ public class MWListUI : MonoBehaviour, IUIObject, IEZDragDrop
 		{
 			ReturnToFreeList(m_entries[i]);
 		}
+		_OnSelect(m_selectedItem);
 		
 		if (m_scrollBar != null)
 		{

@@ -116,6 +116,8 @@ public class SceneManager : MonoBehaviour
 			yield return 0;
 		}	
 		
+		if ( m_startPos != null )
+			m_startPos.gameObject.SetActive(false);
 		GameObject go = GameObject.Find("StartPosition");
 		if ( go != null )
 		{	
@@ -125,6 +127,8 @@ public class SceneManager : MonoBehaviour
 			m_startPos = go.GetComponent<StartPosition>();	
 			DontDestroyOnLoad(m_startPos);	
 		}
+		else if ( m_startPos != null )
+			m_startPos.gameObject.SetActive(true);
 		
 		yield return 0;
 		
@@ -190,6 +194,8 @@ public class SceneManager : MonoBehaviour
 			yield return 0;
 		}	
 		
+		if ( m_startPos != null )
+			m_startPos.gameObject.SetActive(false);
 		GameObject go = GameObject.Find("StartPosition");
 		if ( go != null )
 		{	
@@ -199,6 +205,8 @@ public class SceneManager : MonoBehaviour
 			m_startPos = go.GetComponent<StartPosition>();	
 			DontDestroyOnLoad(m_startPos);	
 		}
+		else if ( m_startPos != null )
+			m_startPos.gameObject.SetActive(true);
 		
 		yield return 0;
 		
@@ -419,6 +427,8 @@ public class SceneManager : MonoBehaviour
 			LocalLogic.SetGameState(LocalLogic.GameState.GAME_IN_STAGE);
 		}
 
+		if ( m_startPos != null )
+			m_startPos.gameObject.SetActive(false);
 		go = GameObject.Find("StartPosition");
 		if ( go != null )
 		{	
@@ -428,6 +438,8 @@ public class SceneManager : MonoBehaviour
 			m_startPos = go.GetComponent<StartPosition>();	
 			DontDestroyOnLoad(m_startPos);	
 		}
+		else if ( m_startPos != null )
+			m_startPos.gameObject.SetActive(true);
 
 		Debug.Log("load time: " + (Time.time - t0));
 

@@ -762,7 +762,8 @@ public class MainUIMobile : MWGUIPageMobile
 				StageData sd = Globals.Instance.StageTable.GetStage(questInfo.questData.m_sceneID);
 				Globals.Instance.GUIManagerMobile.Create_JingYingFuBen(sd.m_linkTown, sd.m_id, true);
 			}
-			else if(questInfo.questData.m_type == TaskType.TaskType_Interaction)
+			else if(questInfo.questData.m_type == TaskType.TaskType_Interaction &&
+				state != SD.QuestState.QUEST_CAN_ACCEPT)
 			{
 				questInfo.ClickHyperLink_FinNPC();
 			}

@@ -643,6 +643,8 @@ public class GrowthTests
             }, WearFirstEquipment, OpenDock("KeYing"), new[]
             {
                 "tap " + Sign + "BaseSign/btn1", "wait 10", "tap " + MsgOk, "wait 600", "show " + Sign + "BaseSign",
+                // a lock costs more than is left, so the engraving is refused; unlocked again, it can be paid again
+                "tap " + Sign + "BaseSign/box0", "show " + Sign + "BaseSign/payText", "tap " + Sign + "BaseSign/box0", "show " + Sign + "BaseSign/btn1",
                 "tap " + Sign + "btn3", "wait 20", "show " + Sign + "BaseWash/pay", "tap " + Sign + "BaseWash/wash", "wait 10", "tap " + MsgOk, "wait 100",
                 "show " + Sign + "BaseWash/btn0",
             });
@@ -652,6 +654,8 @@ public class GrowthTests
             string first = new[] { "力量", "生命" }[signs.data.Find(d => d.slot == 1).signID - 1];
             Assert.Matches("box0  \\[toggle Unnamed \"" + first + " \\+\\d+ \\( ", shown);
             Assert.Contains("btn1  [button]", shown);
+            Assert.Contains("金币不足", shown);
+            Assert.StartsWith("btn1  [button]", shown.Substring(shown.LastIndexOf("btn1  ")));
             Assert.Contains("本次洗练将消耗2水晶币 1000银币", shown);
             Assert.Contains("text  \"" + first + " +" + signs.data.Find(d => d.slot == 1).value + " (", shown.Substring(shown.IndexOf("pay  ")));
             Assert.Equal(0, hero.Crystal);

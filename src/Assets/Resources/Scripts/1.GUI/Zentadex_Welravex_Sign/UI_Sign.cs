@@ -585,6 +585,7 @@ public class UI_Sign : MWGUIPageMobile
             m_payText.Text = GUIColors.C1 + "本次附魔将消耗" + GUIColors.C6 + needCrystal + "水晶币" + GUIColors.C1 + text;
             m_mobilePayText = GUIColors.C1 + "本次附魔将消耗" + GUIColors.C6 + realNeed + "水晶币";
             m_useRmb = false;
+            EnableSignBtns();
         }
         else
         {
@@ -594,6 +595,7 @@ public class UI_Sign : MWGUIPageMobile
                 m_useRmb = true;
                 m_payText.Text = GUIColors.C1 + "本次附魔将消耗" + GUIColors.C3 + needCrystal + "金币" + GUIColors.C1 + text;
                 m_mobilePayText = GUIColors.C1 + "本次附魔将消耗" + GUIColors.C3 + realNeed + "金币";
+                EnableSignBtns();
             }
             else
             {
@@ -602,6 +604,12 @@ public class UI_Sign : MWGUIPageMobile
                 m_autoSignBtn.controlIsEnabled = false;
             }
         }
+    }
+
+    private void EnableSignBtns()
+    {
+        m_signBtn.controlIsEnabled = true;
+        m_autoSignBtn.controlIsEnabled = Globals.Instance.VIPUpgradeTable.CheckCanAutoSign(m_vipLv) && m_signs != null && m_signs.ContainsKey(m_nowEquipIndex);
     }
 
     private int GetNeedCrystal()

@@ -184,10 +184,11 @@ public class UI_SkillGet : MWGUIPageMobile
 		}
 		
 		//delete
-		for (int i = list.Count; i < m_idxs.Count; i++) {
+		for (int i = m_idxs.Count - 1; i >= list.Count; i--) {
 			int idx = m_idxs[i];
 			m_listT.DeleteItem(m_page, idx);
 		}
+		m_idxs.RemoveRange(list.Count, m_idxs.Count - list.Count);
 		ClearBase(m_listT.GetPageItemCount(m_page) == 0);
 	}
 	

@@ -53,7 +53,7 @@ public class HttpHelper : MonoBehaviour
             }
             else
             {
-                Debug.LogWarning("http request failed: " + r.m_task.Exception.GetBaseException().Message);
+                Debug.LogWarning("http request failed: " + (r.m_task.Exception != null ? r.m_task.Exception.GetBaseException().Message : "canceled"));
             }
             r.m_callback(result);
         }

@@ -882,7 +882,7 @@ public static class MWGUIStringUtility
     public static string GetColorByStarAttrQuality(int quality)
     {
         string[] colorArray = new string[4] { GUIColors.C4, GUIColors.C6, GUIColors.C7, GUIColors.C15 };
-        if (quality <= colorArray.Length)
+        if (quality < colorArray.Length)
         {
             return colorArray[quality];
         }
@@ -945,7 +945,7 @@ public static class MWGUIStringUtility
     {
         System.DateTime time = LocalLogic.ConvertFromUnixTimestamp(timestamp);
         time = time.ToLocalTime();
-        System.TimeSpan ts = PreStart.Instance.GetServerNow().ToUniversalTime() - time;
+        System.TimeSpan ts = PreStart.Instance.GetServerNow().ToUniversalTime() - time.ToUniversalTime();
         return GetTimeSpan(ts);
     }
 

@@ -20,6 +20,7 @@ public class MyCameraController : MonoBehaviour
 
     private float m_cameraShakeForce;
     private float m_cameraShakeTimer;
+    private Vector3 m_cameraShakeOffset;
 
     private bool m_multiTouchScale = false;
     private float m_multiTouchScaleStartDis;
@@ -150,6 +151,7 @@ public class MyCameraController : MonoBehaviour
         {
             if(Camera.main.GetComponent<CameraSetting>().m_fixedCamera)
             {
+                Camera.main.transform.position -= m_cameraShakeOffset;
                 CalcCameraShake();
                 Globals.Instance.GUIManagerMobile.Update3DUI();
                 return;
@@ -169,7 +171,7 @@ public class MyCameraController : MonoBehaviour
             m_target = m_targetObj.position;  
             m_delta = m_target - m_start;  
         }
-        else
+        else if (!m_isEasing)
         {
              m_targetObj = m_actor.transform;
         }
@@ -243,10 +245,12 @@ public class MyCameraController : MonoBehaviour
 
     void CalcCameraShake()
     {
+        m_cameraShakeOffset = Vector3.zero;
         if (m_cameraShakeTimer > 0.0f)
         {
             Vector3 cameraPos = Camera.main.transform.position;
-            cameraPos += UnityEngine.Random.insideUnitSphere * m_cameraShakeForce;
+            m_cameraShakeOffset = UnityEngine.Random.insideUnitSphere * m_cameraShakeForce;
+            cameraPos += m_cameraShakeOffset;
             Camera.main.transform.position = cameraPos;
             
             m_cameraShakeTimer -= Time.deltaTime;

@@ -260,7 +260,7 @@ public class MWIOSAgent : MonoBehaviour
             string[] paras = strs[1].Split(new char[] { ',' });
             foreach (var para in paras)
             {
-                string[] kv = para.Split(new char[] { '=' });
+                string[] kv = para.Split(new char[] { '=' }, 2);
                 obj.Add(kv[0], kv[1]);
             }
         }

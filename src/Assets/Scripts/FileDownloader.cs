@@ -180,21 +180,31 @@ public class Downloader : MonoBehaviour {
 			Stream stm = resp.GetResponseStream();
 
 			bool downloadOk;
+			int readBytes = 0;
 			while(fileinfo.m_downloadedBytes < fileinfo.m_totalBytes) {
 				downloadOk = false;
+				readBytes = 0;
 				asyncResult = stm.BeginRead(buf, 0, buf.Length, 
 				(r) => {
-					int bytes = stm.EndRead(r);
-					fs.Write(buf, 0, bytes);
-					fs.Flush();
+					try {
+						int bytes = stm.EndRead(r);
+						fs.Write(buf, 0, bytes);
+						fs.Flush();
 
-					fileinfo.m_downloadedBytes += bytes;
+						fileinfo.m_downloadedBytes += bytes;
+						readBytes = bytes;
+					} catch (Exception ex) {
+						Debug.LogWarning("read failed: " + ex.Message);
+					}
 					downloadOk = true;
 				}, null);
 
 				while(!downloadOk) {
 					yield return null;
 				};
+				if (readBytes <= 0) {
+					break;
+				}
 			} 
 
 			m_downloadingFiles.Remove(fileinfo);

@@ -51,6 +51,8 @@ public class BuildCharMobile : MWGUIPageMobile
 
     private GameObject m_rightWeapon;
 
+    private IEnumerator m_setModelRoutine;
+
     protected override void Awake()
     {
         m_isBuilding = true;
@@ -288,8 +290,12 @@ public class BuildCharMobile : MWGUIPageMobile
 
     void SetModel(string modelName, string leftWeapon, string rightWeapon)
     {
-        StopCoroutine("DoSetModel");
-        StartCoroutine(DoSetModel(modelName, leftWeapon, rightWeapon));
+        if (m_setModelRoutine != null)
+        {
+            StopCoroutine(m_setModelRoutine);
+        }
+        m_setModelRoutine = DoSetModel(modelName, leftWeapon, rightWeapon);
+        StartCoroutine(m_setModelRoutine);
     }
 
     IEnumerator DoSetModel(string modelName, string leftWeapon, string rightWeapon)

@@ -247,6 +247,7 @@ public class WashMobileUI : MWGUIPageMobile
                 m_payText.Text = GUIColors.C1 + "本次洗练将消耗" + GUIColors.C6 + costCrystal + "水晶币 " + GUIColors.C4 + costMoney + "银币" + GUIColors.C1 + discount;
                 m_mobilePayText = GUIColors.C1 + "本次洗练将消耗" + GUIColors.C6 + realCrystal + "水晶币 " + GUIColors.C4 + realMoney + "银币";
                 m_useRmb = false;
+                m_washBtn.controlIsEnabled = true;
             }
             else
             {
@@ -261,6 +262,7 @@ public class WashMobileUI : MWGUIPageMobile
                 m_payText.Text = GUIColors.C1 + "本次洗练将消耗" + GUIColors.C2 + costCrystal + "金币 " + GUIColors.C4 + costMoney + "银币" + GUIColors.C1 + discount;
                 m_mobilePayText = GUIColors.C1 + "本次洗练将消耗" + GUIColors.C2 + realCrystal + "金币 " + GUIColors.C4 + realMoney + "银币";
                 m_useRmb = true;
+                m_washBtn.controlIsEnabled = true;
             }
             else
             {

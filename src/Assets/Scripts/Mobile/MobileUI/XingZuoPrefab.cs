@@ -215,7 +215,7 @@ public class XingZuoPrefab : MonoBehaviour
             }
         }
 
-        if (m_slot >= 0 && m_slot <= m_xingZuoAttrList.GetPageItemCount(0))
+        if (m_slot >= 0 && m_slot < m_xingZuoAttrList.GetPageItemCount(0))
         {
             m_xingZuoAttrList.SelectItem(0, m_slot);
 

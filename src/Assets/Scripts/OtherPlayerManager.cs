@@ -80,6 +80,7 @@ public class OtherPlayerManager : MonoBehaviour {
 			actor.m_Property.iId = uid;
 			actor.m_isDummy = true;
 			actorObject.transform.parent = m_otherPlayerContainer.transform;
+			this.m_players[uid] = actor;
 		}
 		this.m_dirtyTime[uid] = Time.time;
 		PropertyManager pm = actor.m_Property;
@@ -121,11 +122,11 @@ public class OtherPlayerManager : MonoBehaviour {
 		
 		if(back.m_norSkill > 0) {
 			SkillPlateInfo skillPlateInfo = new SkillPlateInfo(pm.m_jobID, back.m_norSkill, 1);
-			back.m_plates.Add(back.m_norSkill, skillPlateInfo);
+			back.m_plates[back.m_norSkill] = skillPlateInfo;
 		}
 		if (back.m_speSkill > 0) {
 			SkillPlateInfo skillPlateInfo1 = new SkillPlateInfo(pm.m_jobID, back.m_speSkill, 1);
-			back.m_plates.Add(back.m_speSkill, skillPlateInfo1);
+			back.m_plates[back.m_speSkill] = skillPlateInfo1;
 		}
 		
 		//talent infos

@@ -19,7 +19,7 @@ using UnityEngine;
 	       Melee = 0, 
 		   Range = 1,
 		   Mag = 2,
-		   Elite = 3,
+		   Elite = 8,
 		   Boss = 4
 		}
 		

@@ -467,7 +467,7 @@ public class UI_Tower : MWGUIPageMobile
 			}
 			if (stage < array[i])
 			{
-				if (i == 1)
+				if (i <= 1)
 				{
 					return 1;
 				}
@@ -507,7 +507,7 @@ public class UI_Tower : MWGUIPageMobile
 	private void SetTowerLPos()
 	{
 		Vector3 localPosition = this.m_towerL.localPosition;
-		this.m_towerL.localPosition = new Vector3(localPosition.x, this.m_towerLPos[this.m_nowTowerMessage.Layer - 1], localPosition.z);
+		this.m_towerL.localPosition = new Vector3(localPosition.x, this.m_towerLPos[Mathf.Min(this.m_nowTowerMessage.Layer, this.m_towerLPos.Length) - 1], localPosition.z);
 	}
 
 	private void UpdateArrowsPos()

@@ -155,12 +155,13 @@ public class ItemsTests
             Character c = Make(run, "alice", "林风");
             c.VipPoint = 150;
             string shown = run.Play(GameRun.Login("alice", "wait 50", "tap Globals/UI_Main/characterInfo/btnChongZhi", "wait 100", "show UI_VIP",
-                "tap UI_VIP/contents/btn", "wait 20", "show m_topUpPrefab(Clone)/contents/item0", "tap m_topUpPrefab(Clone)/contents/item0/btn",
+                "tap UI_VIP/contents/tabs/tab3", "show UI_VIP/contents/gridlist", "tap UI_VIP/contents/btn", "wait 20", "show m_topUpPrefab(Clone)/contents/item0", "tap m_topUpPrefab(Clone)/contents/item0/btn",
                 "wait 100", "show"));
             Assert.Contains("您当前的等级：VIP2", shown);
             Assert.Contains("再充值150金币，您可以升级为VIP3", shown);
             Assert.Contains("可重置精英副本1次", shown);
             Assert.Contains("60金币", shown);
+            Assert.Contains("强化无冷却", shown);     // the VIP 4 tab's rights
             string after = shown.Substring(shown.LastIndexOf("PreStart"));
             Assert.DoesNotContain("m_topUpPrefab(Clone)", after);
             Assert.Contains("textRmb  \"0\"", after);

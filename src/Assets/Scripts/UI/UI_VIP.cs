@@ -150,6 +150,7 @@ public class UI_VIP : MWGUIPageMobile
 	private void ClickRBtn(int index)
 	{
 		this.m_nowMessVipLv = index + 1;
+		this.m_listT.SetPage(index);
 	}
 
 	private void SetVIPRightMess()

@@ -95,9 +95,11 @@ public class BattleTrigger : MonoBehaviour
 				
 				Vector3 pos;
 				Quaternion rot;
-				GetSlot(4, out pos, out rot);		
-				Globals.Instance.CameraController.LockCamera = false;
-				Globals.Instance.CameraController.EasingCamera(pos, 0.75f, EZAnimation.EASING_TYPE.Linear);
+				if( NumSlots > 4 ) {
+					GetSlot(4, out pos, out rot);
+					Globals.Instance.CameraController.LockCamera = false;
+					Globals.Instance.CameraController.EasingCamera(pos, 0.75f, EZAnimation.EASING_TYPE.Linear);
+				}
 			}
 			else if( lastIn && !currentIn )
 			{

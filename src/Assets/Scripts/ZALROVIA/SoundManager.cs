@@ -128,6 +128,7 @@ public class SoundManager : MonoBehaviour
 		if( null == m_bgm ) {
 			yield break;
 		}
+		GameObject bgm = m_bgm;
 		
 		AudioSource src = m_bgm.GetComponent<AudioSource>();
 		
@@ -140,12 +141,15 @@ public class SoundManager : MonoBehaviour
 		while(t < duration)
 		{
 			float v = interp(t, currentVol, delta, duration);
+			if( null == src ) {
+				yield break;
+			}
 			src.volume = v;
 			t += Time.deltaTime;
 			yield return null;
 		}
 		
-		Destroy( m_bgm );
+		Destroy( bgm );
 	}
 	
 	public void PlayBGM(string name)

@@ -44,6 +44,7 @@ public class DuelInfo
         }
 
 		Dictionary<int, int> existRankDic = new Dictionary<int, int> ();
+        if (m_players != null)
         foreach(ixtador.DualPlayerInfo info1 in m_players)
         {
 			int val = info1.dualGrade + info1.dualRank * 100;
@@ -55,7 +56,8 @@ public class DuelInfo
 			existRankDic.Add (val, 1);
         }
 
-		m_players.Sort (Compare);
+		if (m_players != null)
+			m_players.Sort (Compare);
 
         if (info.currentGradePlayer != null)
         {

@@ -116,6 +116,8 @@ public class Lesson_JINENG : Lesson
 
         GameObject.Destroy(mask);
 
+        if(skillWnd == null) yield break;
+
         mask = ShowMask((int)skillWnd.transform.position.x + 559, (int)skillWnd.transform.position.y - 536, 152, 66);
         m_tempObjs.Add(mask.gameObject);
 		
@@ -185,6 +187,8 @@ public class Lesson_JINENG : Lesson
 		while (hint != null) yield return null;
 
         GameObject.Destroy(mask);
+
+        if(skillWnd == null) yield break;
 
         mask = ShowMask((int)skillWnd.transform.position.x + 559, (int)skillWnd.transform.position.y - 536, 152, 66);
         m_tempObjs.Add(mask.gameObject);

@@ -70,7 +70,10 @@ public class MWGridListItem_StoneDHItem : MWGridListItem
 	public override void OnTap()
 	{
 		base.OnTap();
-		this.m_callback(this.m_id);
+		if (this.m_id != -1)
+		{
+			this.m_callback(this.m_id);
+		}
 	}
 
 	public override void OnDeselect()

@@ -178,7 +178,7 @@ public class MWGridListItem_PVETeamItem : MWGridListItem
 			m_btn.Hide(true);
 			m_noEnterT.Text = GUIColors.C5+"已加入";
 		}
-		else if (info.m_members.Count == MEMBER_COUNT)
+		else if (info.m_members.Count + 1 >= MEMBER_COUNT)
 		{
 			m_btn.Hide(true);
 			m_noEnterT.Text = GUIColors.C5+"满员";

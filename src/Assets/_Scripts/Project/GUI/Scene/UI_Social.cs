@@ -129,6 +129,10 @@ public class UI_Social : MWGUIPageMobile
 		{
 			m_subSocialInfo.Unsubscribe();
 		}
+		if (m_pmGetter != null)
+		{
+			GameObject.Destroy(m_pmGetter);
+		}
 	}
 	
 	protected override void Update ()

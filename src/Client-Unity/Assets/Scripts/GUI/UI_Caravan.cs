@@ -243,8 +243,14 @@ public class UI_Caravan:MWGUIPageMobile {
 
 	protected void Update() {
 		base.Update ();
+		bool wasCooling = m_coolTime > 0;
 		m_coolTime -= Time.deltaTime;
 		SetCoolTime();
+		if(wasCooling && m_coolTime <= 0)
+		{
+			m_escortBtn.Hide(false);
+			m_clearTimeBtn.Hide(true);
+		}
 	}
 	
 	protected void OnDestroy()
@@ -277,7 +283,7 @@ public class UI_Caravan:MWGUIPageMobile {
 			}
 		}
 		//当为最高商人时刷新商人等级按钮灰掉
-		if(personLv == 4)
+		if(personLv == 3)
 		{
 			m_refreshLvBtn.controlIsEnabled = false;
 		}

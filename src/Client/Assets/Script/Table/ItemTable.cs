@@ -240,7 +240,7 @@ public class ItemTable : MonoBehaviour
         foreach (var item in m_ItemData)
         {
             // 把数据是装备碎片，而且有合成关系的找出来
-            if (item.Value.m_itemType == ItemType.EQUIP_FRAGMENTS && item.Value.m_mergeItem != null)
+            if (item.Value.m_itemType == ItemType.EQUIP_FRAGMENTS && item.Value.m_mergeItem != null && item.Value.m_mergeItem.m_needItems != null)
             {
                 foreach (var item2 in m_ItemData)
                 {

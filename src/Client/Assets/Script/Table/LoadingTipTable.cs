@@ -82,11 +82,16 @@ public class LoadingTipTable : MonoBehaviour
         bool bIsLook = true;
         int nCount = m_dess.Count;
 
+        if (nCount == 0)
+        {
+            return string.Empty;
+        }
+
         // 一直随机直到返回一个值
         while (bIsLook == true)
         {
             index = UnityEngine.Random.Range(0, nCount);
-            bIsLook = GetIsHaveIndex(index);
+            bIsLook = nCount > CHECK_COUNT && GetIsHaveIndex(index);
         }
 
         // 是否到达检测长度

@@ -144,7 +144,7 @@ public class WarehousePrefab : MWGUIPageMobile
         {
             int slot = de.Key;
             ItemSlotInfo item = de.Value;
-            if (slot >= 1000 && slot < 1000)
+            if (slot >= 1000 && slot < Globals.PPM.m_storageSlot)
             {
                 count++;
             }

@@ -14,6 +14,8 @@ public class PlayerInfo : UI_TabContent
 
     private PackedSprite m_picGround;
 
+    private GameObject m_picObj;
+
     private SpriteText m_nameText;
 
     private SpriteText m_jobText;
@@ -178,10 +180,12 @@ public class PlayerInfo : UI_TabContent
         if (!m_canSelectEquip)
         {
             m_picGround.Hide(false);
+            if (m_picObj != null) Destroy(m_picObj);
+            GameObject res = null;
             switch (playerInfo.m_jobID)
             {
                 case (int)JOB.TANK:
-                    GameObject res = Instantiate(m_picPrefabs[0]) as GameObject;
+                    res = Instantiate(m_picPrefabs[0]) as GameObject;
                     res.transform.parent = this.transform;
                     res.transform.localPosition = new Vector3(21f, -469f, -2f);
                     res.transform.GetComponent<Sprite>().anchor = SpriteRoot.ANCHOR_METHOD.BOTTOM_LEFT;
@@ -215,6 +219,7 @@ public class PlayerInfo : UI_TabContent
                 default:
                     break;
             }
+            m_picObj = res;
         }
         else
         {

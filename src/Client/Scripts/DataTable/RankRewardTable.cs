@@ -67,7 +67,7 @@ public class RankRewardTable : MonoBehaviour
         m_rankList.Sort();
 
         int index = m_rankList.IndexOf(rank);
-        if (index == m_rankList.Count - 1)
+        if (index == 0 || index == m_rankList.Count - 1)
         {
             m_rankList.Remove(rank);
             return m_bakRankRewardData;

@@ -87,6 +87,10 @@ public class AdventureBlockTable : MonoBehaviour
             temp.Add(kv.Value);
         }
         temp.Sort(Compare);
+        if (temp.Count == 0)
+        {
+            return null;
+        }
         //blockid为零表示最开始进入，需要获取到第一块数据
         if (blockID == 0)
         {
@@ -115,6 +119,10 @@ public class AdventureBlockTable : MonoBehaviour
             temp.Add(kv.Value);
         }
         temp.Sort(Compare);
+        if (temp.Count == 0)
+        {
+            return null;
+        }
         //blockid为零表示最开始进入，需要获取到第一块数据
         if (blockID == 0)
         {

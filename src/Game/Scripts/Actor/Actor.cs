@@ -413,6 +413,8 @@ public class Actor : MonoBehaviour {
                     }
                 }
                 m_modelName = modelName;
+            } else {
+                Destroy(prepareModel);
             }
             m_ModelBlankUse = false;
         } else {
@@ -614,7 +616,8 @@ public class Actor : MonoBehaviour {
             for(int i = 0; i < oldChildren.Length; i++)
                 oldChildren[i] = socket.transform.GetChild(i).gameObject;
             foreach (GameObject child in oldChildren)
-                DestroyImmediate(child);
+                if (child != obj)
+                    DestroyImmediate(child);
         }
 
         if (obj) {

@@ -65,7 +65,7 @@ public class DanceRewardTable : MonoBehaviour
             m_rankList.Add(rank);
             m_rankList.Sort();
             int index = m_rankList.IndexOf(rank);
-            if (index == m_rankList.Count -1)
+            if (index == 0 || index == m_rankList.Count -1)
             {
                 m_rankList.Remove(rank);
                 return m_bakDanceRewardData;

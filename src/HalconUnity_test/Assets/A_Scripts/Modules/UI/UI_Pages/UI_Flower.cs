@@ -118,7 +118,10 @@ public class UI_Flower : MWGUIPageMobile
 	public void SetTarget(Socialist s)
 	{
 		m_target = s;
-        (m_currentContent as IFlowerTabContent).SetTarget(m_target);
+		if (m_currentContent != null)
+		{
+            (m_currentContent as IFlowerTabContent).SetTarget(m_target);
+		}
 	}
 
 

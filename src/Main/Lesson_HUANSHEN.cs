@@ -180,6 +180,7 @@ public class Lesson_HUANSHEN : Lesson
       while (pet != null) 
         yield return null;
     }
+    else yield break;
 
     NetSender.Instance.SendCompleteLessonQuest(100011);
     Debug.Log("SendCompleteLessonQuest 100011");

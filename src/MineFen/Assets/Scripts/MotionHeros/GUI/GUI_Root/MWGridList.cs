@@ -119,7 +119,9 @@ class GridListPage
         m_items.RemoveAt (idx);
 
         if (m_selected == idx)
-            Select (-1);
+            m_selected = -1;
+        else if (m_selected > idx)
+            m_selected--;
     }
 }
 

@@ -308,7 +308,7 @@ public class StoneEquipPrefab : MWGUIPageMobile
             {
                 // 获取当前页面权杖的Index
                 int equipIndex = m_equipIndex[index];
-                if (equipIndex > 0)
+                if (equipIndex >= 0)
                 {
                     Dictionary<int, int> stoneList = new Dictionary<int, int>();
                     if (m_stoneEquips.ContainsKey(equipIndex))

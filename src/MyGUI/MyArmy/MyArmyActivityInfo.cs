@@ -82,10 +82,13 @@ public class MyArmyActivityInfo : UI_MyArmyTabContent
             int index = i;
             if (index >= m_activityBtnPrefabs.Length) break;
 
-            UIButton temp = UnityEngine.Object.Instantiate(m_activityBtnPrefabs[index]) as UIButton;
+            if (index >= buttList.Count)
+            {
+                UIButton temp = UnityEngine.Object.Instantiate(m_activityBtnPrefabs[index]) as UIButton;
 
-            if (temp == null) break;
-            buttList.Add(temp);
+                if (temp == null) break;
+                buttList.Add(temp);
+            }
 
             buttList[index].transform.parent = this.transform;
             if ((index - 1) / 5 < 1)

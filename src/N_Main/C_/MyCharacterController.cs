@@ -89,7 +89,8 @@ public class MyCharacterController : MonoBehaviour {
 					collideTimer += Time.deltaTime;
 					if ( collideTimer > 0.5f ) {
 						m_velocity = Vector3.zero;
-						break;
+						if (param.m_callback != null) param.m_callback(false);
+						yield break;
 					}
 				}
 				else {

@@ -69,7 +69,7 @@ public class SensitiveWordTable : MonoBehaviour
 				startMatch = false;
 				matchOffset = 0;
 			}
-			if (enter[i] == match[0] && (enter.Length - i) >= match.Length)
+			if (!startMatch && enter[i] == match[0] && (enter.Length - i) >= match.Length)
 			{
 				if (startMatch)
 				{
@@ -93,12 +93,17 @@ public class SensitiveWordTable : MonoBehaviour
 						continue;
 					else
 					{
+						i = lisMatchStr[lastMatchOffset];
 						lisMatchStr.RemoveRange(lastMatchOffset, lisMatchStr.Count - lastMatchOffset);
 						startMatch = false;
 						matchOffset = 0;
 					}
 				}
 			}
+		}
+		if (startMatch && matchOffset < match.Length)
+		{
+			lisMatchStr.RemoveRange(lastMatchOffset, lisMatchStr.Count - lastMatchOffset);
 		}
 
 		List<int> replocaList = new List<int>();

@@ -85,7 +85,7 @@ public class MWSprite : MWGUIElement, ISpriteAggregator
         int verticalColorsLength = m_verticalColors.Length;
         if ( verticalColorsLength > 0 )
         {
-            float y = -v.y / m_size.y * ( verticalColorsLength - 1 );
+            float y = -v.y / ( m_worldUnitsPerScreenPixel * m_size.y ) * ( verticalColorsLength - 1 );
             float y1 = Mathf.Floor( y );
             int topIndex = (int)y1;
 
@@ -107,7 +107,7 @@ public class MWSprite : MWGUIElement, ISpriteAggregator
         int horizontalColorsLength = m_horizontalColors.Length;
         if ( horizontalColorsLength > 0 )
         {
-            float x = v.x / m_size.x * ( horizontalColorsLength - 1 );
+            float x = v.x / ( m_worldUnitsPerScreenPixel * m_size.x ) * ( horizontalColorsLength - 1 );
             float x1 = Mathf.Floor( x );
             int leftIndex = (int)x1;
 

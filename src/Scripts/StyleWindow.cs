@@ -61,7 +61,14 @@ public class StyleWindow : MonoBehaviour
     {
         if (m_rBtns[1] != null)
         {
-            m_rBtns[1].Value = true;
+            int style = 2;
+            int saved;
+            Dictionary<int, int> systems = Globals.Instance.PlayerManager.GetMainPlayer().m_Property.m_mainPro.m_systems;
+            if (systems.TryGetValue((int)SystemSettings.SYSTEM_KEY.SYSTEM_BLOOM_OPTION, out saved) && saved >= 1 && saved <= m_rBtns.Length)
+            {
+                style = saved;
+            }
+            m_rBtns[style - 1].Value = true;
         }
     }
     // Update is called once per frame

@@ -217,21 +217,21 @@ public class NpcTalkMobile : MWGUIPageMobile
 			case NPCFuncType.shop:
 				AddLinkLabel(string.Format("{0}{1}", GUIColors.C1, "道具商店"), delegate
 				{
-					Globals.Instance.GUIManagerMobile.Create_Shop(Globals.Instance.SceneManager.SceneID, talkData.m_funcType1);
+					Globals.Instance.GUIManagerMobile.Create_Shop(Globals.Instance.SceneManager.SceneID, NPCFuncType.shop);
 					Close();
 				});
 				break;
 			case NPCFuncType.zhuangbeiShop:
 				AddLinkLabel(string.Format("{0}{1}", GUIColors.C1, "装备商店"), delegate
 				{
-					Globals.Instance.GUIManagerMobile.Create_Shop(Globals.Instance.SceneManager.SceneID, talkData.m_funcType1);
+					Globals.Instance.GUIManagerMobile.Create_Shop(Globals.Instance.SceneManager.SceneID, NPCFuncType.zhuangbeiShop);
 					Close();
 				});
 				break;
 			case NPCFuncType.exchange:
 				AddLinkLabel(string.Format("{0}{1}", GUIColors.C1, "勋章兑换"), delegate
 				{
-					Globals.Instance.GUIManagerMobile.Create_Shop(Globals.Instance.SceneManager.SceneID, talkData.m_funcType1);
+					Globals.Instance.GUIManagerMobile.Create_Shop(Globals.Instance.SceneManager.SceneID, NPCFuncType.exchange);
 					Close();
 				});
 				break;

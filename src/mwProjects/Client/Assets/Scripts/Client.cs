@@ -44,7 +44,11 @@ namespace ixtador
 		}
 
 		private void OnEndConnect(IAsyncResult ar) {
-			m_socket.EndConnect(ar);
+			try {
+				m_socket.EndConnect(ar);
+			} catch (SocketException e) {
+				Log("Connect failed: " + e.Message);
+			}
 		}
 
 		public bool CheckOk() {
@@ -103,6 +107,9 @@ namespace ixtador
 				if (m_socket.Connected) {
 					if (m_socket.Poll(1, SelectMode.SelectRead)) {
 						int len = m_socket.Receive(buf);
+						if (len == 0) {
+							m_socket.Disconnect(false);
+						}
 						long pos = ms.Position;
 						ms.Seek(0, SeekOrigin.End);
 						ms.Write(buf, 0, len);

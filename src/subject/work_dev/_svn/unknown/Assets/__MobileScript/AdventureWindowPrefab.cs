@@ -174,7 +174,7 @@ public class AdventureWindowPrefab : MWGUIPageMobile
 			for(int i = 0; i < m_pets.Count; i++){
 				m_list.AddItem( m_list.AddPage(),  new object[]{ m_pets[i], new System.Action<PetInfo>(SelectPet)} );
 			}
-		}else{
+		}else if( m_pets.Count > 0 ){
 			m_list.AddItem( m_list.AddPage(),  new object[]{ m_pets[0], new System.Action<PetInfo>(SelectPet)} );
 		}		
 	}
@@ -286,6 +286,8 @@ public class AdventureWindowPrefab : MWGUIPageMobile
 	}
 
 	void SendBtnClick( IUIObject ui ){
+		if( m_nowPet == null )
+			return;
 		if( m_isFirst ){
 			NetSender.Instance.SendAdventure( m_mapID, m_blockId, m_nowPet.m_petID );
 		}else{

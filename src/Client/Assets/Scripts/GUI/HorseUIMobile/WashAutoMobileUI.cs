@@ -229,6 +229,7 @@ public class WashAutoMobileUI : MWGUIPageMobile
                 m_payText = GUIColors.C1 + "本次洗练将消耗" + GUIColors.C6 + crystal + "水晶币 " + GUIColors.C4 + money + "银币" + GUIColors.C1 + disprompt;
                 m_mobilePayText = GUIColors.C1 + "本次洗练将消耗" + GUIColors.C6 + crystaldis + "水晶币 " + GUIColors.C4 + moneydis + "银币";
                 m_useRmb = false;
+                m_autoWashBtn.controlIsEnabled = true;
             }
             else
             {
@@ -243,6 +244,7 @@ public class WashAutoMobileUI : MWGUIPageMobile
                 m_payText = GUIColors.C1 + "本次洗练将消耗" + GUIColors.C2 + crystal + "金币 " + GUIColors.C4 + money + "银币" + GUIColors.C1 + disprompt;
                 m_mobilePayText = GUIColors.C1 + "本次洗练将消耗" + GUIColors.C2 + crystaldis + "金币 " + GUIColors.C4 + moneydis + "银币";
                 m_useRmb = true;
+                m_autoWashBtn.controlIsEnabled = true;
             }
             else
             {

@@ -248,8 +248,7 @@ public class UI_Caravan:MWGUIPageMobile {
 		SetCoolTime();
 		if(wasCooling && m_coolTime <= 0)
 		{
-			m_escortBtn.Hide(false);
-			m_clearTimeBtn.Hide(true);
+			SetGuardState(m_caravanCount);
 		}
 	}
 	

@@ -71,11 +71,6 @@ public class SensitiveWordTable : MonoBehaviour
 			}
 			if (!startMatch && enter[i] == match[0] && (enter.Length - i) >= match.Length)
 			{
-				if (startMatch)
-				{
-					lisMatchStr.RemoveRange(lastMatchOffset, lisMatchStr.Count - lastMatchOffset);
-
-				}
 				startMatch = true;
 				lastMatchOffset = lisMatchStr.Count;
 				matchOffset = 0;

@@ -139,6 +139,7 @@ public class MyArmyRewardInfo : UI_MyArmyTabContent
             m_listRewardT.AddItem(m_pageReward, m_rewards[i], new System.Action<ArmyReward, int>(ClickArmyRewardItem), i);
         }
 
+        m_nowRewardIndex = -1;
         if (m_selectRewardID > 0)
         {
             for (int i = 0; i < m_rewards.Count; ++i)
@@ -146,10 +147,12 @@ public class MyArmyRewardInfo : UI_MyArmyTabContent
                 if (m_rewards[i].m_itemId == m_selectRewardID)
                 {
                     m_listRewardT.SelectItem(m_pageReward, i);
+                    m_nowRewardIndex = i;
                     break;
                 }
             }
         }
+        ClickCallBack();
     }
     private void ClickArmyRewardItem(ArmyReward reward, int index)
     {
